@@ -1,0 +1,21 @@
+namespace FastBuff
+{
+    /// <summary>
+    /// Default and Required share the value 0, so they cannot be told apart at runtime.
+    /// </summary>
+    public enum FbFieldRule
+    {
+        /// <summary>
+        /// Always serialize this field.
+        /// </summary>
+        Required = 0,
+        /// <summary>
+        /// Only serialize this field if the value isn't null.
+        /// </summary>
+        Optional = 1,
+        /// <summary>
+        /// Same as <c>Required</c>.
+        /// </summary>
+        Default = 0
+    }
+}

@@ -1,0 +1,15 @@
+using System;
+using ProtoSharp;
+using ProtoSharp.Runtime;
+
+namespace Brivabex.Protocol.Battle {
+/// <summary>
+/// All is 3, which is Cat | Mouse. No member is zero.
+/// </summary>
+[global::System.Flags]
+public enum CharacterFlags {
+    Cat = (int) 1,
+    Mouse = (int) 2,
+    All = (int) 3,
+}
+}

@@ -1,0 +1,16 @@
+using FastBuff;
+using ProtoSharp;
+using static Brivabex.Protocol.Battle.Entities.Attributes.FastBuffMessageAttributeForClient;
+
+namespace Brivabex.Protocol.Battle;
+
+[ProtoMessage]
+[FbMessage]
+public class CheeseSpawnerDisabledSnapshot : ComponentSnapshot.IArgs
+{
+    /// <summary>
+    /// Same meaning as AutoEnable on CheeseSpawnerDisabledEvent, but it defaults to false here.
+    /// </summary>
+    [ProtoField(1), FbField(1)]
+    public bool AutoEnable;
+}

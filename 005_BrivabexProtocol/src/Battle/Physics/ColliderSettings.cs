@@ -1,0 +1,29 @@
+using ProtoSharp;
+using Brivabex.Physics;
+using DataConfig;
+
+namespace Brivabex.Protocol.Battle.Physics
+{
+    /// <summary>
+    /// Shared base for box and circle settings. LayerId is a plain int here, while ColliderTemplate
+    /// stores a CollisionLayer.
+    /// </summary>
+    [ProtoMessage]
+    [FastBuff.FbMessage]
+    public class ColliderSettings : SimulatorObject.ISettings
+    {
+        /// <summary>
+        /// 碰撞体中心。
+        /// </summary>
+        [ProtoField(1)]
+        [FastBuff.FbField((byte)1)]
+        public Vector2D Center;
+
+        /// <summary>
+        /// 所属碰撞层。
+        /// </summary>
+        [ProtoField(2)]
+        [FastBuff.FbField((byte)2)]
+        public int LayerId;
+    }
+}

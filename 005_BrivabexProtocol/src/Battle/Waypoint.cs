@@ -1,0 +1,4 @@
+namespace Brivabex.Protocol.Battle {
+    public sealed class Waypoint : SceneElementComponent {
+    }
+}

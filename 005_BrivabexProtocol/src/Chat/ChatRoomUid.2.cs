@@ -1,0 +1,9 @@
+using ProtoSharp;
+
+namespace Brivabex.Protocol.Chat
+{
+    [ProtoMessage(TrimMissingTail = true)]
+    partial class ChatRoomUid
+    {
+    }
+}

@@ -1,0 +1,14 @@
+using System;
+using ProtoSharp;
+using ProtoSharp.Runtime;
+
+namespace Brivabex.Protocol.Lobbies {
+/// <summary>
+/// Random is 0, so an unset preference means Random.
+/// </summary>
+public enum BattleCharacterPref {
+    Random = (int) 0,
+    Cat = (int) 1,
+    Mouse = (int) 2,
+}
+}

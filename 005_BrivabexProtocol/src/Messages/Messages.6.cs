@@ -1,0 +1,196 @@
+using Brivabex.Protocol;
+
+namespace Brivabex.Protocol.Messages
+{
+#region Constants
+
+public enum IconType
+{
+    System = 0,
+    User = 1,
+    Channel = 2,
+}
+/// <summary>
+/// From ChunkUploaded on, each failure is its stage value plus one, e.g. PreliminaryAudit 8,
+/// PreliminaryAuditFailure 9.
+/// </summary>
+public enum IconStatus
+{
+    Initial = 0,
+    ManifestCreated = 1,
+    ChunkUploaded = 2,
+    ChunkUploadFailure = 3,
+    ThumbnailGenerated = 4,
+    ThumbnailGenerationFailure = 5,
+    CdnPrefetched = 6,
+    CdnPrefetchFailure = 7,
+    PreliminaryAudit = 8,
+    PreliminaryAuditFailure = 9,
+    FinalAudit = 10,
+    FinalAuditFailure = 11,
+}
+#endregion Constants
+
+#region ObjectStorageType
+
+/// <summary>
+/// Byte-backed, so values must stay within 0 to 255.
+/// </summary>
+public enum ObjectStorageType : byte
+{
+    Icon = 0,
+}
+#endregion ObjectStorageType
+
+#region Permissions
+
+public enum ChatSenderType
+{
+    User = 0,
+    System = 1,
+}
+public enum ChatContentType
+{
+    Text = 0,
+    TeamInvitation = 1,
+    TeamInvitationReceipt = 2,
+    ContactFollower = 3,
+    TeamInvitationExpire = 4,
+    LikePlayer = 5,
+}
+public enum TeamInvitationType
+{
+    User = 0,
+    World = 1,
+    Direct = 2,
+}
+
+#endregion Permissions
+
+#region Platforms
+
+public enum PlatformId
+{
+    Windows = 0,
+    Android = 1,
+    Ios = 2,
+    OSX = 3,
+}
+#endregion Platforms
+
+#region Genders
+
+public enum Gender
+{
+    None = 0,
+    Male = 1,
+    Female = 2,
+}
+
+#endregion Genders
+}
+
+namespace Brivabex.Protocol.Rankings
+{
+#region Constants
+public enum WorldRankingType
+{
+    LadderCups = 0,
+    ChampionCount = 1,
+    BestPlayer = 2,
+}
+/// <summary>
+/// Numbers do not follow period length; Hourly is 3.
+/// </summary>
+public enum WorldRankingTime
+{
+    AllTime = 0,
+    Daily = 1,
+    Weekly = 2,
+    Hourly = 3,
+}
+#endregion Constants
+}
+
+namespace Brivabex.Protocol.Lobbies {
+#region Lobbies
+/// <summary>
+/// Values are explicit and out of declaration order, so keep each number when adding members.
+/// </summary>
+public enum LobbyType
+{
+    LadderTournament = 11,
+    FreestyleMatch_Cheese = 1,
+    FreestyleMatch_Sym3v3 = 2,
+}
+#endregion Lobbies
+}
+
+namespace Brivabex.Protocol.Users
+{
+
+#region Players
+
+public enum RuneType
+{
+    Normal = 0,
+    Special = 1,
+}
+public enum MissionDifficulty
+{
+    Easy = 0,
+    Normal = 1,
+    Hard = 2,
+}
+public enum MissionCounterType
+{
+    PlayLadderCount = 0,
+    Cups = 1,
+    GamePoint = 2,
+    LadderWinCount = 3,
+    MouseLadderCount = 4,
+    CatLadderCount = 5,
+    WithFriendLadderCount = 6,
+    Treasure = 7,
+    TopOneCount = 8,
+    WinnerCount = 9,
+    TopTwoCount = 10,
+}
+/// <summary>
+/// The tens digit is the tier group and the ones digit the step, e.g. Diamond3 = 43; values rise
+/// with rank.
+/// </summary>
+public enum LadderTier
+{
+    Bronze0 = 0,
+    Bronze1 = 1,
+    Silver1 = 11,
+    Gold1 = 21,
+    Gold2 = 22,
+    Platinum1 = 31,
+    Platinum2 = 32,
+    Diamond1 = 41,
+    Diamond2 = 42,
+    Diamond3 = 43,
+    Master1 = 51,
+    Master2 = 52,
+    Master3 = 53,
+    King1 = 61,
+    King2 = 62,
+    King3 = 63,
+    God1 = 71,
+    God2 = 72,
+    God3 = 73,
+}
+#endregion Players
+
+#region Authentication
+public interface IForbiddenWordsResult
+{
+    bool Success
+    {
+        get;
+    }
+}
+#endregion Authentication
+}

@@ -1,0 +1,2 @@
+using ProtoSharp;
+using ProtoSharp.Runtime;
