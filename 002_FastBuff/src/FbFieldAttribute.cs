@@ -20,6 +20,17 @@ namespace FastBuff
         }
 
         /// <summary>
+        /// Initializes new instance of FbFieldAttribute with a rule.
+        /// </summary>
+        /// <param name="tag">Tag of the field.</param>
+        /// <param name="rule">Rule placed on the field.</param>
+        public FbFieldAttribute(byte tag, FbFieldRule rule)
+            : this(tag)
+        {
+            Rule = rule;
+        }
+
+        /// <summary>
         /// Tag of the field. Has to be unique among all tags of the message.
         /// </summary>
         public byte Tag { get; set; }

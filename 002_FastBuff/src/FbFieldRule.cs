@@ -16,6 +16,22 @@ namespace FastBuff
         /// <summary>
         /// Same as <c>Required</c>.
         /// </summary>
-        Default = 0
+        Default = 0,
+        /// <summary>
+        /// The field is a sequence of values.
+        /// </summary>
+        Repeated = 2,
+        /// <summary>
+        /// No rule is placed on the field.
+        /// </summary>
+        None = 3,
+        /// <summary>
+        /// The field is an array of values.
+        /// </summary>
+        Array = 4,
+        /// <summary>
+        /// The field is a nullable value, serialized only when it has a value.
+        /// </summary>
+        Nullable = 5
     }
 }

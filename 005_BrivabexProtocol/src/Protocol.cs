@@ -88,8 +88,14 @@ namespace Brivabex.Protocol.Characters
 	public  enum CharacterRole
 	{
 		Cat,
-		Mouse
+		Mouse,
 		
+		Melee = 2,
+		CharacterRoleCat = 3,
+		CharacterRoleMouse = 4,
+		Horns = 5,
+		Hulk = 6,
+		Lead = 7,
 	}
 	
 }

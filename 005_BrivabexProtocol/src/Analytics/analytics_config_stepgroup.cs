@@ -15,6 +15,9 @@ public enum StepGroupId {
     CatTutorial2 = (int) 2,
     MouseTutorial2 = (int) 3,
     Training = (int) 4,
+    Cat1Tutorial = 5,
+    Tutorial = 6,
+    Yidongshaozhang = 7,
 }
 
 /// <summary>

@@ -1,4 +1,3 @@
-using Brivabex.Protocol.Battle.Args;
 using FastBuff;
 using ProtoSharp;
 using System;

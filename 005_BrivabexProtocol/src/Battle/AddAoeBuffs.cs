@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using DataConfig;
+using static Brivabex.Protocol.DataConfig;
 
 namespace Brivabex.Protocol.Battle {
 	/// <summary>

@@ -4,8 +4,6 @@
 ///////////////////////////////////////////////////////////////////////
 
 using System.Xml.Serialization;
-using Brivabex.Protocol.Battle.GameEntity.Character;
-using Brivabex.Protocol.Battle.GameEntity.Character.Monster;
 using ProtoSharp;
 using FastBuff;
 using Brivabex.Physics;

@@ -1,4 +1,3 @@
-using Brivabex.Util;
 using FastBuff;
 using ProtoSharp;
 using Brivabex.Protocol.Utils;

@@ -4,9 +4,7 @@ using System.Linq;
 using System.Linq.Expressions;
 using System.Xml.Serialization;
 using Brivabex.Physics;
-using Cm.Util;
 using Brivabex.Protocol.Utils;
-using Cm.Util.CloneExtensions;
 using Brivabex.Protocol.Battle.Physics;
 using PhysicsDependency = Brivabex.Protocol.Battle.Physics;
 
@@ -350,7 +348,7 @@ namespace Brivabex.Protocol.Battle
                     // within its radius.
                     if (area.Template.MaxEnergyPotionSpawnCount
                         != 0
-                        && Scene.Physics.OverlapCircleAll(out var colliders, area.Transform.Position, area.Template.Radius, s_layer)
+                        && Scene.Physics.OverlapCircleAll(out ICollider[] colliders, area.Transform.Position, area.Template.Radius, s_layer)
                         && colliders.Count(c => c.Context is CircleCollider cc && ((Item)cc.Entity).Role is EnergyPotion)
                         >= area.Template.MaxEnergyPotionSpawnCount)
                         continue;

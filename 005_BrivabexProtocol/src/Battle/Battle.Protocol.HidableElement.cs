@@ -2,8 +2,6 @@ using System.Xml.Serialization;
 using Brivabex.Protocol.Battle.AI;
 using Brivabex.Protocol.Battle.Physics;
 using Brivabex.Protocol.Utils;
-using Cm.Util;
-using Cm.Util.CloneExtensions;
 
 namespace Brivabex.Protocol.Battle
 {

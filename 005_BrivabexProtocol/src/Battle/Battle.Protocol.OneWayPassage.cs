@@ -4,8 +4,6 @@ using Brivabex.Physics;
 using Brivabex.Protocol.Battle.AI;
 using Brivabex.Protocol.Battle.Physics;
 using Brivabex.Protocol.Utils;
-using Cm.Util;
-using Cm.Util.CloneExtensions;
 
 namespace Brivabex.Protocol.Battle
 {

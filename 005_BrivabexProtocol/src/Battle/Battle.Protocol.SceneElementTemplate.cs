@@ -1,6 +1,5 @@
 using System;
 using System.Xml.Serialization;
-using Cm.Util.CloneExtensions;
 using Brivabex.Protocol.Utils;
 
 namespace Brivabex.Protocol.Battle

@@ -1,4 +1,3 @@
-using Telderen.Physics.Configs;
 using ProtoSharp;
 using FastBuff;
 using System;
@@ -6,7 +5,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Serialization;
 using Brivabex.Protocol.Utils;
-using DataConfig;
+using static Brivabex.Protocol.DataConfig;
 using System.Runtime.CompilerServices;
 using Brivabex.Protocol.Battle.Tutorials;
 

@@ -1,3 +1,5 @@
+using ProtoSharp;
+using FastBuff;
 namespace Brivabex.Protocol.Battle
 {
 	#region BattleSceneSettings

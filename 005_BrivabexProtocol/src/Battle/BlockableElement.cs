@@ -1,4 +1,5 @@
-namespace Brivabex.Protocol.Battle;
+namespace Brivabex.Protocol.Battle
+{
 
 /// <summary>
 /// Declares no members, so only its type sets it apart from other scene element components.
@@ -6,4 +7,5 @@ namespace Brivabex.Protocol.Battle;
 public sealed class BlockableElement : SceneElementComponent
 {
 
+}
 }

@@ -1,9 +1,9 @@
 using FastBuff;
 using ProtoSharp;
 
-using Brivabex.Protocol.Battle.Entities.Attributes;
 
-namespace Brivabex.Protocol.Battle;
+namespace Brivabex.Protocol.Battle
+{
 
 /// <summary>
 /// Blockable elements must have a collider, and validation fails without one.
@@ -17,4 +17,5 @@ public class BlockableElementTemplate : SceneElementTemplate
         base.Validate();
         ValidateColliderExists();
     }
+}
 }

@@ -1,10 +1,10 @@
 using FastBuff;
 using ProtoSharp;
 
-using Brivabex.Protocol.Battle.Entities.Attributes;
 using System.Xml.Serialization;
 
-namespace Brivabex.Protocol.Battle;
+namespace Brivabex.Protocol.Battle
+{
 
 /// <summary>
 /// Declares no fields of its own, so every setting comes from VehicleTemplate.
@@ -13,4 +13,5 @@ namespace Brivabex.Protocol.Battle;
 [FbMessage]
 public class BroomTemplate : VehicleTemplate
 {
+}
 }

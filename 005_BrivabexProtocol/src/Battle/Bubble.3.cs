@@ -1,6 +1,5 @@
 using System;
 using Brivabex.Protocol.Battle.Physics;
-using Brivabex.Protocol.Levels;
 using Brivabex.Protocol.Utils;
 using ProtoSharp;
 

@@ -2,9 +2,8 @@ using ProtoSharp;
 using System;
 using System.Linq;
 using System.Xml.Serialization;
-using Brivabex.Protocol.Inbattle;
 using Brivabex.Protocol.Utils;
-using DataConfig;
+using static Brivabex.Protocol.DataConfig;
 using FastBuff;
 
 namespace Brivabex.Protocol.Battle

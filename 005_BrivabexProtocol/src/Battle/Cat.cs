@@ -2,7 +2,6 @@ using Brivabex.Physics;
 using Brivabex.Protocol;
 using Brivabex.Protocol.Battle;
 using Brivabex.Protocol.Battle.Physics;
-using Brivabex.Protocol.Battle.Biome;
 using Brivabex.Protocol.Characters;
 using ProtoSharp;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Xml.Serialization;
 using Brivabex.Protocol.Battle.Physics;
-using Brivabex.Protocol.Levels;
 using Brivabex.Protocol.Utils;
 using FastBuff;
 using ProtoSharp;

@@ -1,8 +1,6 @@
 using System;
 using Brivabex.Protocol.Battle.AI;
 using Brivabex.Protocol.Battle.Physics;
-using Brivabex.Protocol.Data.Templates;
-using SimulatorObject;
 
 namespace Brivabex.Protocol.Battle
 {

@@ -1,10 +1,6 @@
 using System;
-using Brivabex.Math;
-using Brivabex.Math.Utils;
 using Brivabex.Physics;
-using Brivabex.Protocol.Battle.GameLogic.Characters;
-using Brivabex.Protocol.Battle.Managers;
-using Brivabex.Timepoint;
+using static Brivabex.Protocol.Battle.Timepoint;
 
 namespace Brivabex.Protocol.Battle
 {

@@ -2,7 +2,6 @@ using Brivabex.Physics;
 using Brivabex.Protocol.Battle.Physics;
 using FastBuff;
 using ProtoSharp;
-using SimulatorObject;
 
 namespace Brivabex.Protocol.Battle
 {

@@ -1,7 +1,6 @@
 using Brivabex.Physics;
 using FastBuff;
 using ProtoSharp;
-using SimulatorObject;
 
 namespace Brivabex.Protocol.Battle
 {

@@ -6,7 +6,8 @@ using Brivabex.Physics;
 using Brivabex.Protocol.Battle.Physics;
 using Brivabex.Protocol.Characters;
 
-namespace Brivabex.Protocol.Battle;
+namespace Brivabex.Protocol.Battle
+{
 
 public class CharacterSpawner : SceneElementComponent
 {
@@ -180,4 +181,5 @@ public class CharacterSpawner : SceneElementComponent
 
         return bestSpawner!;
     }
+}
 }

@@ -1,11 +1,11 @@
 using FastBuff;
 using ProtoSharp;
 
-using Brivabex.Protocol.Battle.Entities.Attributes;
 using Brivabex.Protocol.Utils;
 using System.Xml.Serialization;
 
-namespace Brivabex.Protocol.Battle;
+namespace Brivabex.Protocol.Battle
+{
 
 [ProtoMessage]
 [FbMessage]
@@ -36,4 +36,5 @@ public class CharacterSpawnerTemplate : SceneElementTemplate
 
         ValidateColliderExists();
     }
+}
 }

@@ -1,6 +1,6 @@
 using System;
 using System.Linq;
-using Brivabex.Protocol.Battle.Event;
+using static Brivabex.Protocol.Battle.Event;
 using Brivabex.Protocol.Battle.Physics;
 using Brivabex.Protocol.Utils;
 namespace Brivabex.Protocol.Battle

@@ -1,6 +1,5 @@
 using System;
 using System.Xml.Serialization;
-using Brivabex.Protocol.Levels;
 using Brivabex.Protocol.Utils;
 using FastBuff;
 using ProtoSharp;

@@ -1,7 +1,8 @@
 using Brivabex.Physics;
 using Brivabex.Protocol.Battle.Physics;
 
-namespace Brivabex.Protocol.Battle;
+namespace Brivabex.Protocol.Battle
+{
 
 public sealed class CheeseLamp : SceneElementComponent
 {
@@ -25,4 +26,5 @@ public sealed class CheeseLamp : SceneElementComponent
             LayerId = CollisionLayerId.CheeseTrigger
         });
     }
+}
 }

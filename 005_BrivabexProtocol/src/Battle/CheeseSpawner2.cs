@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Brivabex.Physics;
 using Brivabex.Protocol.Utils;
-using Calnero.DataConfig;
 using ProtoSharp;
 
 namespace Brivabex.Protocol.Battle

@@ -1,11 +1,9 @@
 using FastBuff;
 using ProtoSharp;
 
-using Brivabex.Protocol.Battle.Entities;
-using Brivabex.Protocol.Battle.Entities.Attributes;
-using static Brivabex.Protocol.Battle.Entities.Attributes.FastBuffMessageAttributeForClient;
 
-namespace Brivabex.Protocol.Battle;
+namespace Brivabex.Protocol.Battle
+{
 
 /// <summary>
 /// Field numbers fix the form shared by server and clients, and changing them breaks decoding on
@@ -20,4 +18,5 @@ public class CheeseSpawner2EnergyChargedEvent : Event.IArgs
 
     [ProtoField(2), FbField(2)]
     public uint LampEntityId;
+}
 }

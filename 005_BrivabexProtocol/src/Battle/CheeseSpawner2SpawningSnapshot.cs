@@ -1,8 +1,8 @@
 using FastBuff;
 using ProtoSharp;
-using static Brivabex.Protocol.Battle.Entities.Attributes.FastBuffMessageAttributeForClient;
 
-namespace Brivabex.Protocol.Battle;
+namespace Brivabex.Protocol.Battle
+{
 
 [ProtoMessage]
 [FbMessage]
@@ -16,4 +16,5 @@ public class CheeseSpawner2SpawningSnapshot : ComponentSnapshot.IArgs
 
     [ProtoField(2), FbField(2)]
     public uint LampEntityId;
+}
 }

@@ -1,8 +1,8 @@
 using FastBuff;
 using ProtoSharp;
-using static Brivabex.Protocol.Battle.Entities.Attributes.FastBuffMessageAttributeForClient;
 
-namespace Brivabex.Protocol.Battle;
+namespace Brivabex.Protocol.Battle
+{
 
 /// <summary>
 /// Shares its fields with CheeseSpawner2SpawningSnapshot, so keep the two in step when changing
@@ -17,4 +17,5 @@ public class CheeseSpawner2SpawningStartedEvent : Event.IArgs
 
     [ProtoField(2), FbField(2)]
     public uint LampEntityId;
+}
 }

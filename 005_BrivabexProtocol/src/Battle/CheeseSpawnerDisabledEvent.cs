@@ -1,11 +1,9 @@
 using FastBuff;
 using ProtoSharp;
 
-using Brivabex.Protocol.Battle.Entities;
-using Brivabex.Protocol.Battle.Entities.Attributes;
-using static Brivabex.Protocol.Battle.Entities.Attributes.FastBuffMessageAttributeForClient;
 
-namespace Brivabex.Protocol.Battle;
+namespace Brivabex.Protocol.Battle
+{
 
 /// <summary>
 /// AutoEnable defaults to true here, whereas the disabled snapshot's field defaults to false.
@@ -19,4 +17,5 @@ public class CheeseSpawnerDisabledEvent : Event.IArgs
     /// </summary>
     [ProtoField(1), FbField(1)]
     public bool AutoEnable = true;
+}
 }

@@ -1,8 +1,8 @@
 using FastBuff;
 using ProtoSharp;
-using static Brivabex.Protocol.Battle.Entities.Attributes.FastBuffMessageAttributeForClient;
 
-namespace Brivabex.Protocol.Battle;
+namespace Brivabex.Protocol.Battle
+{
 
 [ProtoMessage]
 [FbMessage]
@@ -13,4 +13,5 @@ public class CheeseSpawnerDisabledSnapshot : ComponentSnapshot.IArgs
     /// </summary>
     [ProtoField(1), FbField(1)]
     public bool AutoEnable;
+}
 }

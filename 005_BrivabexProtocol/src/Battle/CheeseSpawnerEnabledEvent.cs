@@ -1,11 +1,9 @@
 using FastBuff;
 using ProtoSharp;
 
-using Brivabex.Protocol.Battle.Entities;
-using Brivabex.Protocol.Battle.Entities.Attributes;
-using static Brivabex.Protocol.Battle.Entities.Attributes.FastBuffMessageAttributeForClient;
 
-namespace Brivabex.Protocol.Battle;
+namespace Brivabex.Protocol.Battle
+{
 
 /// <summary>
 /// Carries no data, so the event type alone reports that the spawner was enabled.
@@ -14,4 +12,5 @@ namespace Brivabex.Protocol.Battle;
 [FbMessage]
 public class CheeseSpawnerEnabledEvent : Event.IArgs
 {
+}
 }

@@ -1,7 +1,8 @@
 using FastBuff;
 using ProtoSharp;
 
-namespace Brivabex.Protocol.Battle;
+namespace Brivabex.Protocol.Battle
+{
 
 [ProtoMessage]
 [FbMessage]
@@ -12,4 +13,5 @@ public class CheeseSpawnerIdleSnapshot : ComponentSnapshot.IArgs
     /// </summary>
     [ProtoField(1), FbField(1)]
     public uint Energy;
+}
 }

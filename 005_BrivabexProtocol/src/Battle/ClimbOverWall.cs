@@ -1,5 +1,4 @@
 using System;
-using Brivabex.Event;
 using Brivabex.Physics;
 using Brivabex.Protocol.Battle.Physics;
 

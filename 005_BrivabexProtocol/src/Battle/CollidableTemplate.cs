@@ -1,7 +1,7 @@
 namespace Brivabex.Protocol.Battle
 {
     using Battle.Physics;
-    using DataConfig;
+    using static Brivabex.Protocol.DataConfig;
     using FastBuff;
     using ProtoSharp;
     using System.Xml.Serialization;

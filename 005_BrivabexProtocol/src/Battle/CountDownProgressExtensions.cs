@@ -1,5 +1,4 @@
 using System.Xml.Serialization;
-using Brivabex.Protocol.Battle.GameEntity.Character.Monster;
 using ProtoSharp;
 using FastBuff;
 using Brivabex.Physics;

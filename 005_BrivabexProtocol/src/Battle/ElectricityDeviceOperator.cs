@@ -359,7 +359,7 @@ namespace Brivabex.Protocol.Battle
 
             // The character is pushed clear only if it is alive and still overlaps that same
             // device's box.
-            if (Life.IsAlive && Scene.Physics.OverlapCircleAll(out var hits, position, Collider.Radius,
+            if (Life.IsAlive && Scene.Physics.OverlapCircleAll(out ICollider[] hits, position, Collider.Radius,
                 CollisionLayerUtils.GetMask(CollisionLayer.ElectricityDevice)))
             {
                 var hit = Array.Find(hits, h =>

@@ -1,5 +1,5 @@
 using System.Xml.Serialization;
-using Brivabex.Protocol.Battle.Event;
+using static Brivabex.Protocol.Battle.Event;
 using ProtoSharp;
 using FastBuff;
 using Brivabex.Protocol.Utils;

@@ -1,3 +1,5 @@
+using ProtoSharp;
+using FastBuff;
 using System;
 
 namespace Brivabex.Protocol.Battle

@@ -66,7 +66,7 @@ namespace Brivabex.Protocol.Battle
             // its absence is accepted.
             if (message.UsedRunePage != null)
             {
-                __writer.WriteBytes(19, global::Brivabex.Protocol.PlayerSettings_RunePage_Serializer.Serialize_Static(message.UsedRunePage));
+                __writer.WriteBytes(19, global::Brivabex.Protocol.Battle.PlayerSettings_RunePage_Serializer.Serialize_Static(message.UsedRunePage));
             }
 
             return __writer.ToBytesBuffer();
@@ -135,7 +135,7 @@ namespace Brivabex.Protocol.Battle
                             // Enum.ToObject does not check that the number names a defined member.
                             // An unknown team id reads in as an undefined enum value instead of
                             // throwing.
-                            message.TeamId = (global::Brivabex.Protocol.BattleTeamId)Enum.ToObject(typeof(global::Brivabex.Protocol.BattleTeamId), field.ToInt32(ProtoFieldEncoding.Varint));
+                            message.TeamId = (global::Brivabex.Protocol.Battle.BattleTeamId)Enum.ToObject(typeof(global::Brivabex.Protocol.Battle.BattleTeamId), field.ToInt32(ProtoFieldEncoding.Varint));
                             TeamId__found = true;
                             break;
                         }
@@ -235,7 +235,7 @@ namespace Brivabex.Protocol.Battle
                             var __value = field.ToBytesRef();
                             // The rune page is decoded from its slice of the outer buffer, and a
                             // second tag 19 replaces the first.
-                            message.UsedRunePage = global::Brivabex.Protocol.PlayerSettings_RunePage_Serializer.Deserialize_Static(__value.Buffer, __value.Start, __value.Length);
+                            message.UsedRunePage = global::Brivabex.Protocol.Battle.PlayerSettings_RunePage_Serializer.Deserialize_Static(__value.Buffer, __value.Start, __value.Length);
                             break;
                         }
                 }

@@ -3,7 +3,7 @@ using System.Linq;
 using System.Xml.Serialization;
 using Brivabex.Protocol.Characters;
 using Brivabex.Protocol.Utils;
-using DataConfig;
+using static Brivabex.Protocol.DataConfig;
 using FastBuff;
 using ProtoSharp;
 

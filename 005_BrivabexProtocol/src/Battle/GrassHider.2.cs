@@ -1,12 +1,6 @@
 using System;
 using System.Linq;
 using System.Xml.Serialization;
-using Brivabex.Protocol.Battle.GameEntity.Character;
-using Brivabex.Protocol.Battle.GameEntity.Character.Item;
-using Brivabex.Protocol.Battle.GameEntity.Character.Item.Consumable;
-using Brivabex.Protocol.Battle.GameEntity.Character.Monster;
-using Brivabex.Protocol.Battle.GameEntity.Character.Skill;
-using Brivabex.Protocol.Battle.GameEntity.Element;
 using Brivabex.Protocol.Battle.Physics;
 using ProtoSharp;
 using FastBuff;

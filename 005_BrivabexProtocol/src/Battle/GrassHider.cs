@@ -1,5 +1,4 @@
-using Brivabex.Protocol.Battle.Event;
-using Brivabex.Protocol.Battle.Event.Report;
+using static Brivabex.Protocol.Battle.Event;
 using Brivabex.Protocol.Battle.Physics;
 
 namespace Brivabex.Protocol.Battle

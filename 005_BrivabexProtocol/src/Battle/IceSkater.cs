@@ -1,6 +1,4 @@
 using System.Xml.Serialization;
-using Brivabex.Protocol.Battle.GameEntity.Character;
-using Brivabex.Protocol.Battle.GameEntity.Character.Monster;
 using Brivabex.Protocol.Battle.Physics;
 using ProtoSharp;
 using FastBuff;

@@ -1,6 +1,4 @@
 using Brivabex.Protocol;
-using Brivabex.Protocol.Battle.Skill;
-using Brivabex.Protocol.Battle.GameManager;
 
 namespace Brivabex.Protocol.Battle
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using Brivabex.Protocol;
-using Brivabex.Protocol.Battle.GameManager;
 
 namespace Brivabex.Protocol.Battle
 {

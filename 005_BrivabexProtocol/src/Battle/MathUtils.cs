@@ -8,6 +8,13 @@ namespace Brivabex.Protocol.Battle
     /// </summary>
     static class MathUtils
     {
+        /// <summary>
+        /// The tolerance of IsApproximate's default error.
+        /// </summary>
+        public const float Epsilon = 0.001f;
+
+        public const float EpsilonSquared = Epsilon * Epsilon;
+
         public static float Clamp(float value, float minValue, float maxValue)
         {
             if (value < minValue)
@@ -41,7 +48,7 @@ namespace Brivabex.Protocol.Battle
             return angle / 180 * (float)Math.PI;
         }
 
-        public static bool IsApproximate(float a, float b, float error = 0.001f)
+        public static bool IsApproximate(this float a, float b, float error = 0.001f)
         {
             if (error <= 0)
                 throw new ArgumentOutOfRangeException(nameof(error));
@@ -50,7 +57,7 @@ namespace Brivabex.Protocol.Battle
             return Math.Abs(b - a) < error;
         }
 
-        public static bool IsApproximate(Vector2D a, Vector2D b, float error = 0.001f)
+        public static bool IsApproximate(this Vector2D a, Vector2D b, float error = 0.001f)
         {
             if (error <= 0)
                 throw new ArgumentOutOfRangeException(nameof(error));
@@ -118,7 +125,7 @@ namespace Brivabex.Protocol.Battle
         /// <summary>
         /// 数值减法,当a小于b时,取值0
         /// </summary>
-        public static uint SafeSub(uint a, uint b)
+        public static uint SafeSub(this uint a, uint b)
         {
             return (uint)(a > b ? a - b : 0);
         }

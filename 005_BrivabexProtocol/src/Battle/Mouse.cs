@@ -23,7 +23,7 @@ namespace Brivabex.Protocol.Battle
         /// </summary>
         [ProtoSharp.ProtoField(2, Rule = ProtoSharp.ProtoFieldRule.Optional)]
         [FastBuff.FbField(2, Rule = FastBuff.FbFieldRule.Optional)]
-        public Physics.Vector2D? GhostHammerDirection;
+        public Brivabex.Physics.Vector2D? GhostHammerDirection;
         /// <summary>
         /// 鬼锤准备停止时间
         /// </summary>
@@ -56,7 +56,7 @@ namespace Brivabex.Protocol.Battle
     {
         [ProtoSharp.ProtoField(1)]
         [FastBuff.FbField(1)]
-        public Physics.Vector2D Direction;
+        public Brivabex.Physics.Vector2D Direction;
     }
     
     [ProtoSharp.ProtoMessage]
@@ -108,7 +108,7 @@ namespace Brivabex.Protocol.Battle
     {
         [ProtoSharp.ProtoField(1)]
         [FastBuff.FbField(1)]
-        public Physics.Vector2D Direction;
+        public Brivabex.Physics.Vector2D Direction;
         [ProtoSharp.ProtoField(2)]
         [FastBuff.FbField(2)]
         public uint StopTime;
@@ -552,7 +552,7 @@ namespace Brivabex.Protocol.Battle
             Life.ApplyRespawnedEvent();
         }
 
-        private void ApplyHammerPreparingStartedEvent(Physics.Vector2D direction)
+        private void ApplyHammerPreparingStartedEvent(Brivabex.Physics.Vector2D direction)
         {
             // Movement stays locked through prepare and release. It is unlocked when the release
             // completes.

@@ -1,4 +1,5 @@
 using System;
+using Random = System.Random;
 using System.Collections.Generic;
 using System.Linq;
 using Brivabex.Protocol.Characters;

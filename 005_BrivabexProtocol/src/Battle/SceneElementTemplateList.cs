@@ -13,7 +13,7 @@ namespace Brivabex.Protocol.Battle
     /// </summary>
     [ProtoSharp.ProtoMessage]
     [FastBuff.FbMessage]
-    public class SceneElementTemplateList : Brivabex.Protocol.Battle.DataConfigContainer<string, Brivabex.Protocol.Battle.SceneElementTemplate>
+    public class SceneElementTemplateList : Brivabex.Protocol.DataConfigContainer<string, Brivabex.Protocol.Battle.SceneElementTemplate>
     {
         /// <summary>
         /// Tag numbers are the wire identity for both ProtoSharp and FastBuff. Renumbering or

@@ -6,7 +6,6 @@ using Brivabex;
 using Brivabex.Physics;
 using Brivabex.Protocol.Utils;
 using Brivabex.Protocol.Battle.Physics;
-using XmlConfig = Brivabex.Protocol.Utils.Config.Xml;
 
 namespace Brivabex.Protocol.Battle
 {

@@ -1,3 +1,5 @@
+using ProtoSharp;
+using FastBuff;
 using System;
 using System.Collections.Generic;
 

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;
-using DataConfig;
+using static Brivabex.Protocol.DataConfig;
 using FastBuff;
 using ProtoSharp;
 

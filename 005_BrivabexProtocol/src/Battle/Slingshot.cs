@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Xml.Serialization;
 using Brivabex.Physics;
-using Brivabex.Protocol.Battle.Event;
+using static Brivabex.Protocol.Battle.Event;
 using Brivabex.Protocol.Battle.Physics;
 using Brivabex.Protocol.Utils;
 using FastBuff;

@@ -4,7 +4,6 @@ using System.Xml.Serialization;
 using FastBuff;
 using Brivabex.Protocol.Utils;
 using Brivabex.Protocol.Battle.Physics;
-using XmlConfig = Brivabex.Protocol.Utils.Config.Xml;
 
 namespace Brivabex.Protocol.Battle
 {

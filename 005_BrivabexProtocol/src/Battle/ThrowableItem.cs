@@ -5,7 +5,7 @@ using Brivabex.Protocol.Battle.Physics;
 using Brivabex.Protocol.Utils;
 using FastBuff;
 using ProtoSharp;
-using Random = Brivabex.Protocol.Utils.Random;
+using Random = Brivabex.Protocol.Battle.Random;
 using Collider = Brivabex.Protocol.Battle.Physics.Collider;
 
 namespace Brivabex.Protocol.Battle

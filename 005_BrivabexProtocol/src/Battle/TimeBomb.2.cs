@@ -1,5 +1,4 @@
 using Brivabex.Physics;
-using Brivabex.Protocol.Battle.Buffs;
 using Brivabex.Protocol.Battle.Physics;
 using ProtoSharp;
 using FastBuff;

@@ -2,7 +2,7 @@ using System.Linq;
 using Brivabex.Physics;
 using Brivabex.Protocol.Utils;
 using ProtoSharp;
-using Random = Brivabex.Protocol.Utils.Random;
+using Random = Brivabex.Protocol.Battle.Random;
 
 namespace Brivabex.Protocol.Battle
 {

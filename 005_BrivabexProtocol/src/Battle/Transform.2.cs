@@ -1,6 +1,4 @@
 using Brivabex.Physics;
-using Brivabex.Util;
-using d2;
 
 namespace Brivabex.Protocol.Battle
 {

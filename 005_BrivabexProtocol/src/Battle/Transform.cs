@@ -140,6 +140,8 @@ namespace Brivabex.Protocol.Battle
     /// <summary>
     /// 同步坐标的发给服务器的指令
     /// </summary>
+    [ProtoCustomSerializer(typeof(Battle.Ps_SyncTransformCommandSerializer))]
+    [ProtoMessage]
     [FbMessage]
     public class SyncTransformCommand : Command.IArgs
     {
@@ -162,6 +164,8 @@ namespace Brivabex.Protocol.Battle
         public Vector2D Velocity;
     }
 
+    [ProtoCustomSerializer(typeof(Battle.Ps_TransformMovedEventSerializer))]
+    [ProtoMessage]
     [FbMessage]
     public class TransformMovedEvent : Event.IArgs
     {
@@ -172,6 +176,8 @@ namespace Brivabex.Protocol.Battle
         public float RotationAngle;
     }
 
+    [ProtoCustomSerializer(typeof(Battle.Ps_TransformTeleportedEventSerializer))]
+    [ProtoMessage]
     [FbMessage]
     public class TransformTeleportedEvent : Event.IArgs
     {
@@ -182,6 +188,8 @@ namespace Brivabex.Protocol.Battle
         public float RotationAngle;
     }
 
+    [ProtoCustomSerializer(typeof(Battle.Ps_TransformVelocityChangedEventSerializer))]
+    [ProtoMessage]
     [FbMessage]
     public class TransformVelocityChangedEvent : Event.IArgs
     {
@@ -201,6 +209,8 @@ namespace Brivabex.Protocol.Battle
         public uint? FollowEntityId;
     }
 
+    [ProtoCustomSerializer(typeof(Battle.Ps_TransformSyncedEventSerializer))]
+    [ProtoMessage]
     [FbMessage]
     public class TransformSyncedEvent : Event.IArgs
     {
@@ -214,6 +224,8 @@ namespace Brivabex.Protocol.Battle
         public Vector2D Velocity;
     }
 
+    [ProtoCustomSerializer(typeof(Battle.Ps_TransformSyncResetEventSerializer))]
+    [ProtoMessage]
     [FbMessage]
     public class TransformSyncResetEvent : Event.IArgs
     {

@@ -85,7 +85,7 @@ namespace Brivabex.Protocol.Battle
                 {
                     bool withOtherTreasure = false;
 
-                    if (Scene.Physics.OverlapCircleAll(out var otherColliders, position, Template.TreasureRadius, s_itemMask))
+                    if (Scene.Physics.OverlapCircleAll(out ICollider[] otherColliders, position, Template.TreasureRadius, s_itemMask))
                     {
                         withOtherTreasure = otherColliders.Any(CheckCollider);
 

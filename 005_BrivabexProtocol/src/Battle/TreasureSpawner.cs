@@ -1,5 +1,6 @@
 using Brivabex.Protocol.Battle.Physics;
 using FastBuff;
+using Brivabex.Physics;
 using ProtoSharp;
 using System.Xml.Serialization;
 using System.Collections.Generic;
@@ -213,7 +214,7 @@ namespace Brivabex.Protocol.Battle
                         // qualifies when it holds fewer idle treasures of this template within its
                         // radius than its cap.
                         if ((spawnableArea.Template.MaxTreasureSpawnCount == 0) 
-                            || (!Scene.Physics.OverlapCircleAll(out var areaColliders, spawnableArea.Transform.Position, spawnableArea.Template.Radius, s_layer)
+                            || (!Scene.Physics.OverlapCircleAll(out ICollider[] areaColliders, spawnableArea.Transform.Position, spawnableArea.Template.Radius, s_layer)
                             || areaColliders.Count(c => c.Context is CircleCollider circleCollider && ((Item)circleCollider.Entity).Role is Treasure treasure && treasure.IsIdle && treasure.ItemTemplate.Id == m_treasureTemplate.Id) < spawnableArea.Template.MaxTreasureSpawnCount))
                         {
                             spawnableAreaChoices.Add(spawnableArea);

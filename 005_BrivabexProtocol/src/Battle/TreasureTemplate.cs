@@ -2,7 +2,7 @@ using System.Xml.Serialization;
 using Brivabex.Protocol.Utils;
 using FastBuff;
 using ProtoSharp;
-using Random = Brivabex.Protocol.Utils.Random;
+using Random = Brivabex.Protocol.Battle.Random;
 
 namespace Brivabex.Protocol.Battle
 {

@@ -1,7 +1,5 @@
 using Brivabex.Physics;
-using Brivabex.Protocol.Battle.Command;
-using Brivabex.Protocol.Battle.Component.Snapshot;
-using Brivabex.Protocol.Battle.Event;
+using static Brivabex.Protocol.Battle.Event;
 using Brivabex.Protocol.Battle.Physics;
 using System;
 

@@ -4,7 +4,7 @@ using System.Xml.Serialization;
 using Brivabex.Protocol.Utils;
 using ProtoSharp;
 using FastBuff;
-using DataConfig;
+using static Brivabex.Protocol.DataConfig;
 using Brivabex.Protocol.DataAdapters;
 
 namespace Brivabex.Protocol.Characters

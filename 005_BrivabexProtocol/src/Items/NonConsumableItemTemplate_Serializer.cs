@@ -1,6 +1,6 @@
 #pragma warning disable 1591, 1573, 0612
 
-namespace Brivabex.Protocol.Items
+namespace Brivabex.Protocol.Users
 {
     using System;
     using ProtoSharp;
@@ -10,7 +10,7 @@ namespace Brivabex.Protocol.Items
     /// Serializer for NonConsumableItemTemplate. The ItemTemplate base fields are nested under tag
     /// 127, and the required Type enum is under tag 1.
     /// </summary>
-    public class NonConsumableItemTemplate_Serializer : IProtoSerializer<global::Brivabex.Protocol.Items.NonConsumableItemTemplate>, IProtoSerializer, IProtoMetaProvider
+    public class NonConsumableItemTemplate_Serializer : IProtoSerializer<global::Brivabex.Protocol.Users.NonConsumableItemTemplate>, IProtoSerializer, IProtoMetaProvider
     {
         public static readonly System.Guid MetaId_Static = new System.Guid("7cb9b3c5-d77b-3b64-934f-2dcdcd93e1b6");
         public System.Guid MetaId { get { return MetaId_Static; } }
@@ -23,7 +23,7 @@ namespace Brivabex.Protocol.Items
 
         public static readonly NonConsumableItemTemplate_Serializer Instance = new NonConsumableItemTemplate_Serializer();
 
-        public static byte[] Serialize_Static(global::Brivabex.Protocol.Items.NonConsumableItemTemplate message)
+        public static byte[] Serialize_Static(global::Brivabex.Protocol.Users.NonConsumableItemTemplate message)
         {
             if (message == null)
             {
@@ -43,20 +43,20 @@ namespace Brivabex.Protocol.Items
 
         public static byte[] SerializeObject_Static(object message)
         {
-            return Serialize_Static((global::Brivabex.Protocol.Items.NonConsumableItemTemplate)message);
+            return Serialize_Static((global::Brivabex.Protocol.Users.NonConsumableItemTemplate)message);
         }
 
-        public byte[] Serialize(global::Brivabex.Protocol.Items.NonConsumableItemTemplate message)
+        public byte[] Serialize(global::Brivabex.Protocol.Users.NonConsumableItemTemplate message)
         {
             return Serialize_Static(message);
         }
 
         byte[] IProtoSerializer.Serialize(object message)
         {
-            return Serialize_Static((global::Brivabex.Protocol.Items.NonConsumableItemTemplate)message);
+            return Serialize_Static((global::Brivabex.Protocol.Users.NonConsumableItemTemplate)message);
         }
 
-        public static void DeserializeFields_Static(global::Brivabex.Protocol.Items.NonConsumableItemTemplate message, ProtoReader reader)
+        public static void DeserializeFields_Static(global::Brivabex.Protocol.Users.NonConsumableItemTemplate message, ProtoReader reader)
         {
             bool _has_Type = false;
             foreach (ProtoFieldReader _fieldReader in reader)
@@ -67,7 +67,7 @@ namespace Brivabex.Protocol.Items
                     {
                         // The int is cast straight to ItemType with no range check. A value with
                         // no named member is kept as it is rather than rejected.
-                        message.@Type = (global::Brivabex.Protocol.Items.NonConsumableItemTemplate.ItemType)(_fieldReader.@ToInt32((ProtoSharp.ProtoFieldEncoding)(1)));
+                        message.@Type = (global::Brivabex.Protocol.Users.NonConsumableItemTemplate.ItemType)(_fieldReader.@ToInt32((ProtoSharp.ProtoFieldEncoding)(1)));
                         _has_Type = true;
                         break;
                     }
@@ -79,7 +79,7 @@ namespace Brivabex.Protocol.Items
                         if (_sub_ref_.@Length > 0)
                         {
                             ProtoReader _sub_reader = new ProtoReader(_sub_ref_.@Buffer, _sub_ref_.@Start, _sub_ref_.@Length);
-                            Brivabex.Protocol.Items.ItemTemplate_Serializer.DeserializeFields_Static(message, _sub_reader);
+                            Brivabex.Protocol.Users.ItemTemplate_Serializer.DeserializeFields_Static(message, _sub_reader);
                         }
 
                         break;
@@ -90,17 +90,17 @@ namespace Brivabex.Protocol.Items
             // Only Type is checked. The base block is not required to be present.
             if (!_has_Type)
             {
-                throw new ProtoMissingRequiredFieldException(typeof(Brivabex.Protocol.Items.NonConsumableItemTemplate), 1, "Type");
+                throw new ProtoMissingRequiredFieldException(typeof(Brivabex.Protocol.Users.NonConsumableItemTemplate), 1, "Type");
             }
         }
 
-        public static global::Brivabex.Protocol.Items.NonConsumableItemTemplate Deserialize_Static(byte[] buffer, int start, int length)
+        public static global::Brivabex.Protocol.Users.NonConsumableItemTemplate Deserialize_Static(byte[] buffer, int start, int length)
         {
             if (buffer == null || buffer.Length == 0 || length == 0)
             {
                 // An empty payload is reported as missing Type, the only required tag of this
                 // message.
-                throw new ProtoMissingRequiredFieldException(typeof(Brivabex.Protocol.Items.NonConsumableItemTemplate), 1, "Type");
+                throw new ProtoMissingRequiredFieldException(typeof(Brivabex.Protocol.Users.NonConsumableItemTemplate), 1, "Type");
             }
             if (start < 0 || start >= buffer.Length)
             {
@@ -111,7 +111,7 @@ namespace Brivabex.Protocol.Items
                 throw new ArgumentOutOfRangeException("length");
             }
 
-            Brivabex.Protocol.Items.NonConsumableItemTemplate _message = new Brivabex.Protocol.Items.NonConsumableItemTemplate();
+            Brivabex.Protocol.Users.NonConsumableItemTemplate _message = new Brivabex.Protocol.Users.NonConsumableItemTemplate();
             ProtoReader _reader = new ProtoReader(buffer, start, length);
 
             DeserializeFields_Static(_message, _reader);
@@ -124,12 +124,12 @@ namespace Brivabex.Protocol.Items
             return Deserialize_Static(buffer, start, length);
         }
 
-        public global::Brivabex.Protocol.Items.NonConsumableItemTemplate Deserialize(byte[] buffer, int start, int length)
+        public global::Brivabex.Protocol.Users.NonConsumableItemTemplate Deserialize(byte[] buffer, int start, int length)
         {
             return Deserialize_Static(buffer, start, length);
         }
 
-        public global::Brivabex.Protocol.Items.NonConsumableItemTemplate Deserialize(byte[] buffer)
+        public global::Brivabex.Protocol.Users.NonConsumableItemTemplate Deserialize(byte[] buffer)
         {
             // Forwarding null with zero length turns a null buffer into the missing-Type exception
             // rather than a NullReferenceException.

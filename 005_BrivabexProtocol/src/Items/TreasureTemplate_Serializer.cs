@@ -1,6 +1,6 @@
 #pragma warning disable 1591, 1573, 0612
 
-namespace Brivabex.Protocol.Items
+namespace Brivabex.Protocol.Users
 {
     using System;
     using System.Collections.Generic;
@@ -13,7 +13,7 @@ namespace Brivabex.Protocol.Items
     /// repeated ItemFallLists string list sits under tag 1, and the required OpenMinutes is under
     /// tag 2.
     /// </summary>
-    public class TreasureTemplate_Serializer : IProtoSerializer<global::Brivabex.Protocol.Items.TreasureTemplate>, IProtoSerializer, IProtoMetaProvider
+    public class TreasureTemplate_Serializer : IProtoSerializer<global::Brivabex.Protocol.Users.TreasureTemplate>, IProtoSerializer, IProtoMetaProvider
     {
         public static readonly System.Guid MetaId_Static = new System.Guid("582814d9-faa0-35e3-b0db-bd3c616bd50f");
         public System.Guid MetaId { get { return MetaId_Static; } }
@@ -26,7 +26,7 @@ namespace Brivabex.Protocol.Items
 
         public static readonly TreasureTemplate_Serializer Instance = new TreasureTemplate_Serializer();
 
-        public static byte[] Serialize_Static(global::Brivabex.Protocol.Items.TreasureTemplate message)
+        public static byte[] Serialize_Static(global::Brivabex.Protocol.Users.TreasureTemplate message)
         {
             if (message == null)
             {
@@ -56,20 +56,20 @@ namespace Brivabex.Protocol.Items
 
         public static byte[] SerializeObject_Static(object message)
         {
-            return Serialize_Static((global::Brivabex.Protocol.Items.TreasureTemplate)message);
+            return Serialize_Static((global::Brivabex.Protocol.Users.TreasureTemplate)message);
         }
 
-        public byte[] Serialize(global::Brivabex.Protocol.Items.TreasureTemplate message)
+        public byte[] Serialize(global::Brivabex.Protocol.Users.TreasureTemplate message)
         {
             return Serialize_Static(message);
         }
 
         byte[] IProtoSerializer.Serialize(object message)
         {
-            return Serialize_Static((global::Brivabex.Protocol.Items.TreasureTemplate)message);
+            return Serialize_Static((global::Brivabex.Protocol.Users.TreasureTemplate)message);
         }
 
-        public static void DeserializeFields_Static(global::Brivabex.Protocol.Items.TreasureTemplate message, ProtoReader reader)
+        public static void DeserializeFields_Static(global::Brivabex.Protocol.Users.TreasureTemplate message, ProtoReader reader)
         {
             ICollection<System.String> _collection_ItemFallLists = new List<System.String>();
             bool _has_OpenMinutes = false;
@@ -100,7 +100,7 @@ namespace Brivabex.Protocol.Items
                         if (_sub_ref_.@Length > 0)
                         {
                             ProtoReader _sub_reader = new ProtoReader(_sub_ref_.@Buffer, _sub_ref_.@Start, _sub_ref_.@Length);
-                            Brivabex.Protocol.Items.ItemTemplate_Serializer.DeserializeFields_Static(message, _sub_reader);
+                            Brivabex.Protocol.Users.ItemTemplate_Serializer.DeserializeFields_Static(message, _sub_reader);
                         }
 
                         break;
@@ -113,17 +113,17 @@ namespace Brivabex.Protocol.Items
             message.@ItemFallLists = _collection_ItemFallLists.ToArray();
             if (!_has_OpenMinutes)
             {
-                throw new ProtoMissingRequiredFieldException(typeof(Brivabex.Protocol.Items.TreasureTemplate), 2, "OpenMinutes");
+                throw new ProtoMissingRequiredFieldException(typeof(Brivabex.Protocol.Users.TreasureTemplate), 2, "OpenMinutes");
             }
         }
 
-        public static global::Brivabex.Protocol.Items.TreasureTemplate Deserialize_Static(byte[] buffer, int start, int length)
+        public static global::Brivabex.Protocol.Users.TreasureTemplate Deserialize_Static(byte[] buffer, int start, int length)
         {
             if (buffer == null || buffer.Length == 0 || length == 0)
             {
                 // An empty payload is reported as missing OpenMinutes, because tags 127 and 1 are
                 // not required.
-                throw new ProtoMissingRequiredFieldException(typeof(Brivabex.Protocol.Items.TreasureTemplate), 2, "OpenMinutes");
+                throw new ProtoMissingRequiredFieldException(typeof(Brivabex.Protocol.Users.TreasureTemplate), 2, "OpenMinutes");
             }
             if (start < 0 || start >= buffer.Length)
             {
@@ -134,7 +134,7 @@ namespace Brivabex.Protocol.Items
                 throw new ArgumentOutOfRangeException("length");
             }
 
-            Brivabex.Protocol.Items.TreasureTemplate _message = new Brivabex.Protocol.Items.TreasureTemplate();
+            Brivabex.Protocol.Users.TreasureTemplate _message = new Brivabex.Protocol.Users.TreasureTemplate();
             ProtoReader _reader = new ProtoReader(buffer, start, length);
 
             DeserializeFields_Static(_message, _reader);
@@ -147,12 +147,12 @@ namespace Brivabex.Protocol.Items
             return Deserialize_Static(buffer, start, length);
         }
 
-        public global::Brivabex.Protocol.Items.TreasureTemplate Deserialize(byte[] buffer, int start, int length)
+        public global::Brivabex.Protocol.Users.TreasureTemplate Deserialize(byte[] buffer, int start, int length)
         {
             return Deserialize_Static(buffer, start, length);
         }
 
-        public global::Brivabex.Protocol.Items.TreasureTemplate Deserialize(byte[] buffer)
+        public global::Brivabex.Protocol.Users.TreasureTemplate Deserialize(byte[] buffer)
         {
             if (buffer == null)
             {

@@ -10,5 +10,10 @@ public enum BattleCharacterPref {
     Random = (int) 0,
     Cat = (int) 1,
     Mouse = (int) 2,
+    None = 3,
+    Role0Character = 4,
+    Freestyle = 5,
+    ProtossGroupChaos = 6,
+    ProtossSingleChaos = 7,
 }
 }

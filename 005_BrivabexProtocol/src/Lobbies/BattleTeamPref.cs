@@ -13,5 +13,10 @@ public enum BattleTeamPref {
     Mouse = (int) 2,
     Red = (int) 3,
     Blue = (int) 4,
+    Single = 5,
+    Group = 6,
+    None = 7,
+    ProtossGroup = 8,
+    SinglePup = 9,
 }
 }

@@ -2,7 +2,7 @@ namespace Brivabex.Protocol.Lobbies
 {
     using Brivabex.Protocol.LobbyTeams;
     using Brivabex.Protocol.Utils;
-    using DataConfig;
+using static Brivabex.Protocol.DataConfig;
     using FastBuff;
     using ProtoSharp;
     using System.Runtime.CompilerServices;

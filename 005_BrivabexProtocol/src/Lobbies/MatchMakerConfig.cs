@@ -3,7 +3,7 @@ using System.Linq;
 using System.Xml.Serialization;
 using FastBuff;
 using ProtoSharp;
-using DataConfig;
+using static Brivabex.Protocol.DataConfig;
 using Brivabex.Protocol.Utils;
 
 namespace Brivabex.Protocol.Lobbies

@@ -1,6 +1,6 @@
 using System.Linq;
 using ProtoSharp;
-using DataConfig;
+using static Brivabex.Protocol.DataConfig;
 using FastBuff;
 using System.Xml.Serialization;
 using Brivabex.Protocol.Utils;

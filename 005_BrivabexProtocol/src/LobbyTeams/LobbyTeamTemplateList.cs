@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using DataConfig;
+using static Brivabex.Protocol.DataConfig;
 using ProtoSharp;
 using FastBuff;
 using System.Xml.Serialization;

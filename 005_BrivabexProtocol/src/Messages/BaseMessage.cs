@@ -5,7 +5,6 @@ using Brivabex.Protocol.Lobbies;
 using Brivabex.Protocol.Users;
 using Brivabex.Protocol.Chat;
 using Brivabex.Protocol.LobbyTeams;
-using Brivabex.Protocol.LobbyBattleMatchings;
 
 namespace Brivabex.Protocol.Messages
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Brivabex.Protocol.Accounts;
 using Brivabex.Protocol.Battle;
 using Brivabex.Protocol.Lobbies;
 using Brivabex.Protocol.EventSourcing;

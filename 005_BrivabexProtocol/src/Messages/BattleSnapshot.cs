@@ -152,7 +152,9 @@ namespace Brivabex.Protocol.Messages
             Matched,
             Started,
             Completed,
-            Removed
+            Removed,
+            BattleNotReady = 5,
+            Ready = 6,
         }
 
         [ProtoSharp.ProtoMessage, FastBuff.FbMessage]

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 
-using DvmCommon;
 
 using ProtoSharp;
 using ProtoSharp.Inspection;

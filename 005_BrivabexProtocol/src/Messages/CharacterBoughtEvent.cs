@@ -23,6 +23,11 @@ namespace Brivabex.Protocol.Messages
             LevelNotEnough,
             GoldNotEnough,
             DiamondNotEnough,
+            NotUnlockable = 6,
+            AlreadyOwned = 7,
+            InsufficientFunds = 8,
+            NotEnoughDiamond = 9,
+            NotEnoughGold = 10,
         }
 
         [ProtoField(1)]

@@ -1,12 +1,8 @@
 using System.Collections.Generic;
-using Brivabex.Protocol.Accounts;
-using Brivabex.Protocol.MarketItems;
 using Brivabex.Protocol.Characters;
 using Brivabex.Protocol.Battle;
 using Brivabex.Protocol.Lobbies;
-using Brivabex.Protocol.PlayerSettings;
 using Brivabex.Protocol.Chat;
-using Brivabex.Protocol.Pushes;
 using Dvm;
 using ProtoSharp;
 using FastBuff;

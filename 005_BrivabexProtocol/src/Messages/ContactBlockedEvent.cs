@@ -1,4 +1,3 @@
-using Brivabex.Protocol.Enums;
 using Brivabex.Protocol.EventSourcing;
 using Dvm;
 using FastBuff;

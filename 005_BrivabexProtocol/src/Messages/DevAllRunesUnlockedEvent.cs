@@ -2,7 +2,7 @@ using ProtoSharp;
 using FastBuff;
 using System.Xml.Serialization;
 using Dvm;
-using DataConfig;
+using static Brivabex.Protocol.DataConfig;
 using Brivabex.Protocol.Utils;
 using Brivabex.Protocol.EventSourcing;
 

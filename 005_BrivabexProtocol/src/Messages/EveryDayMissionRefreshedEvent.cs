@@ -1,7 +1,6 @@
 using Dvm;
 using Brivabex.Protocol.EventSourcing;
 using System;
-using Brivabex.Protocol.Enums;
 using Brivabex.Protocol.Utils;
 using ProtoSharp;
 using FastBuff;

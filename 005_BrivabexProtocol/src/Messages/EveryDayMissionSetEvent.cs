@@ -1,7 +1,6 @@
 using Dvm;
 using ProtoSharp;
 using FastBuff;
-using Brivabex.Protocol.Activities;
 
 namespace Brivabex.Protocol.Messages
 {

@@ -1,5 +1,4 @@
 using Brivabex.Protocol.EventSourcing;
-using Dvm.Common;
 using ProtoSharp;
 using ProtoSharp.Inspection;
 using System;

@@ -1,5 +1,4 @@
 using System;
-using Ipc;
 using ProtoSharp;
 using ProtoSharp.Inspection;
 

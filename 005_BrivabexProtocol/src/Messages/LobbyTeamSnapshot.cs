@@ -16,6 +16,8 @@ namespace Brivabex.Protocol.Messages
             Empty,
             Member,
             UserInvitation,
+            Invited = 3,
+            Joined = 4,
         }
 
         [ProtoSharp.ProtoMessage, FastBuff.FbMessage]
@@ -64,7 +66,9 @@ namespace Brivabex.Protocol.Messages
         public enum TeamStatus
         {
             Created,
-            Removed
+            Removed,
+            Exist = 2,
+            NotExist = 3,
         }
 
         public static MetaInfo s_metaInfo = null;

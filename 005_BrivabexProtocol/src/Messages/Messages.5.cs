@@ -1,19 +1,13 @@
 using System;
-using Brivabex.Cluster;
-using Brivabex.Protocol.Datas;
 
 namespace Brivabex.Protocol.Messages
 {
     using Lobbies;
     using FastBuff;
     using ProtoSharp;
-    using Mathf;
-    using FixMath;
-    using Operation;
     using PathFinding;
     using Physics;
     using Items;
-    using Contacts;
     using Users;
     using Characters;
     using Chat;

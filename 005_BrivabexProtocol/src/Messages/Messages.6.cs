@@ -9,6 +9,7 @@ public enum IconType
     System = 0,
     User = 1,
     Channel = 2,
+    Default = 3,
 }
 /// <summary>
 /// From ChunkUploaded on, each failure is its stage value plus one, e.g. PreliminaryAudit 8,
@@ -28,6 +29,7 @@ public enum IconStatus
     PreliminaryAuditFailure = 9,
     FinalAudit = 10,
     FinalAuditFailure = 11,
+    Ok = 12,
 }
 #endregion Constants
 
@@ -57,12 +59,19 @@ public enum ChatContentType
     ContactFollower = 3,
     TeamInvitationExpire = 4,
     LikePlayer = 5,
+    Follow = 6,
+    Invitation = 7,
+    InvitationAccepted = 8,
+    InvitationInvalid = 9,
+    Like = 10,
+    LobbyTeamInvitation = 11,
 }
 public enum TeamInvitationType
 {
     User = 0,
     World = 1,
     Direct = 2,
+    LobbyTeam = 3,
 }
 
 #endregion Permissions
@@ -75,6 +84,8 @@ public enum PlatformId
     Android = 1,
     Ios = 2,
     OSX = 3,
+    Apple = 4,
+    MacOs = 5,
 }
 #endregion Platforms
 
@@ -85,6 +96,7 @@ public enum Gender
     None = 0,
     Male = 1,
     Female = 2,
+    Unknown = 3,
 }
 
 #endregion Genders
@@ -98,6 +110,10 @@ public enum WorldRankingType
     LadderCups = 0,
     ChampionCount = 1,
     BestPlayer = 2,
+    PaperPlayerScore = 3,
+    Popularity = 4,
+    Tier = 5,
+    TodayMvp = 6,
 }
 /// <summary>
 /// Numbers do not follow period length; Hourly is 3.
@@ -108,6 +124,8 @@ public enum WorldRankingTime
     Daily = 1,
     Weekly = 2,
     Hourly = 3,
+    Today = 4,
+    Total = 5,
 }
 #endregion Constants
 }
@@ -122,6 +140,18 @@ public enum LobbyType
     LadderTournament = 11,
     FreestyleMatch_Cheese = 1,
     FreestyleMatch_Sym3v3 = 2,
+    LadderMatch = 12,
+    FreestyleMatch = 13,
+    TournamentFreestyle = 14,
+    TournamentRandomPair = 15,
+    Cheese = 16,
+    CheeseLadder = 17,
+    SpecialBattle = 18,
+    CheeseNormal = 19,
+    Competitive3v3 = 20,
+    RuneBattle = 21,
+    RuneSurvival = 22,
+    Sym3v3 = 23,
 }
 #endregion Lobbies
 }
@@ -135,6 +165,8 @@ public enum RuneType
 {
     Normal = 0,
     Special = 1,
+    Cat = 2,
+    Mouse = 3,
 }
 public enum MissionDifficulty
 {
@@ -181,6 +213,11 @@ public enum LadderTier
     God1 = 71,
     God2 = 72,
     God3 = 73,
+    Bronze = 74,
+    Default = 75,
+    Level0 = 76,
+    Level1 = 77,
+    None = 78,
 }
 #endregion Players
 

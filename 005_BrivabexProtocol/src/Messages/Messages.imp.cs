@@ -729,6 +729,8 @@ namespace Brivabex.Protocol.Messages
             ValidateTimeout,
             ValidateFailure,
             ChannelLoginFailure,
+            DataFormatError = 17,
+            VersionError = 18,
         }
 
         public static MetaInfo s_metaInfo;
@@ -803,6 +805,7 @@ namespace Brivabex.Protocol.Messages
             InvalidRootVersion,
             InvalidAppVersion,
             InvalidAbVersion,
+            InvalidRequest = 11,
         }
 
         public static MetaInfo s_metaInfo;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Brivabex.Protocol.Missions;
 
 namespace Brivabex.Protocol.Messages
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 
-using DvmCommon;
 
 using ProtoSharp;
 using ProtoSharp.Inspection;

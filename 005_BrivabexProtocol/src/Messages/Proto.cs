@@ -1,6 +1,6 @@
 using System;
 using Brivabex.Protocol.EventSourcing;
-using Dvm.Message;
+using static Dvm.Message;
 using Brivabex.Protocol.Chat;
 using ProtoSharp;
 using FastBuff;
@@ -8,7 +8,6 @@ using Brivabex.Protocol.Utils;
 using Brivabex.Protocol.Rankings;
 using Brivabex.Protocol.Lobbies;
 using Brivabex.Protocol.LobbyTeams;
-using Brivabex.Protocol.Runes;
 namespace Brivabex.Protocol.Messages
 {
 #region UserInitializedEvent
@@ -165,6 +164,7 @@ public class BestPlayerRewardAcquiredEvent : Event
         NotPlayBestPlayer,
         NotInTopThree,
         QueryWorldRankingFailure,
+        AlreadyAcquired = 6,
     }
     [ProtoField(2, Rule = ProtoFieldRule.Optional)] [FbField(2, Rule = FbFieldRule.Optional)] public RankingsUid RankingId;
 
@@ -357,6 +357,7 @@ public class LobbyTeamStatusUpdatedEvent : Event
         TeamNotExist,
         TeamMemberNotExist,
         QueryTeamStatusFailure,
+        UserKicked = 4,
     }
     [ProtoField(2)] [FbField(2)] public LobbyTeamSnapshot.TeamStatus TeamStatus;
 
@@ -380,6 +381,7 @@ public class LobbyTeamMemberPrefsExchangedEvent : Event
         NotTeamLeader,
         TeamSlotNotExist,
         ChangeTeamMemberPrefsFailure,
+        UserKicked = 5,
     }
     public static MetaInfo s_metaInfo = null;
     protected override MetaInfo Meta { get { return s_metaInfo; } }

@@ -807,6 +807,7 @@ BattleAlreadyStarted,
 /// 移除大厅申请失败
 /// </summary>
 RemoveApplicationFailure,
+AlreadyMatched = 4,
 }
     
     /// <summary>
@@ -871,6 +872,9 @@ QueryBattleRoomStatusFailure,
 /// 战场结果不合法
 /// </summary>
 InvalidBattleResult,
+ObjectNotExist = 9,
+RequestPending = 10,
+SessionVersionConflict = 11,
 }
     
     /// <summary>
@@ -1009,6 +1013,13 @@ BattleRoomNotExist,
 /// 尚未开始
 /// </summary>
 BattleRoomNotStarted,
+Queueing = 5,
+BattleAbnormal = 6,
+BattleOverdue = 7,
+Battling = 8,
+Invalid = 9,
+MatchOk = 10,
+Matching = 11,
 }
     
     /// <summary>

@@ -3,10 +3,9 @@ using ProtoSharp;
 using FastBuff;
 using System.Xml.Serialization;
 using Dvm;
-using DataConfig;
+using static Brivabex.Protocol.DataConfig;
 using Brivabex.Protocol.Rankings;
 using Brivabex.Protocol.Utils;
-using Brivabex.Protocol.Misc;
 
 namespace Brivabex.Protocol.Messages
 {

@@ -2,11 +2,9 @@ using ProtoSharp;
 using FastBuff;
 using System.Xml.Serialization;
 using Dvm;
-using DataConfig;
+using static Brivabex.Protocol.DataConfig;
 using Brivabex.Protocol.Utils;
 using Brivabex.Protocol.Characters;
-using Brivabex.Protocol.Profiles;
-using Brivabex.Protocol.Ladders;
 
 namespace Brivabex.Protocol.Messages
 {

@@ -3,7 +3,7 @@ using ProtoSharp;
 using FastBuff;
 using System.Xml.Serialization;
 using Dvm;
-using DataConfig;
+using static Brivabex.Protocol.DataConfig;
 using Brivabex.Protocol.Utils;
 
 namespace Brivabex.Protocol.Messages
@@ -28,6 +28,7 @@ namespace Brivabex.Protocol.Messages
 			/// </summary>
 			OutOfMaxCount = 2,
 			MissingUsers = 3,
+			Error = 4,
 		}
 
 		/// <summary>

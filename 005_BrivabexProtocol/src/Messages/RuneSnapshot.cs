@@ -3,10 +3,8 @@ using System.Collections.Generic;
 
 namespace Brivabex.Protocol.Messages
 {
-    using Operation;
     using FastBuff;
     using ProtoSharp;
-    using Mathf;
     using Physics;
     using PathFinding;
     using Users;

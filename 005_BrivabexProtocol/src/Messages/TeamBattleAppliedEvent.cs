@@ -2,7 +2,6 @@ using Dvm;
 using Brivabex.Protocol.EventSourcing;
 using System;
 using Brivabex.Protocol.Lobbies;
-using Brivabex.Protocol.Enums;
 using ProtoSharp;
 using FastBuff;
 

@@ -55,6 +55,7 @@ namespace Brivabex.Protocol.Messages
             TreasureNotFound = 1,
             TreasureAlreadyOpened = 2,
             OtherTreasureOpening = 3,
+            LackCases = 4,
         }
 
         [ProtoField(1), FbField(1)]

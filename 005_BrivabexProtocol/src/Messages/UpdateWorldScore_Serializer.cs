@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Ipc;
 using ProtoSharp;
 using ProtoSharp.Inspection;
 

@@ -2,13 +2,9 @@ using System;
 using System.Xml.Serialization;
 using ProtoSharp;
 using FastBuff;
-using Brivabex.Protocol.InternalData;
-using Brivabex.Protocol.ServerData;
-using Brivabex.Protocol.Types;
 using Brivabex.Protocol.Utils;
-using Brivabex.Protocol.Inspections;
 using Brivabex.Protocol.Rankings;
-using DataConfig;
+using static Brivabex.Protocol.DataConfig;
 using Brivabex.Protocol.Users;
 
 namespace Brivabex.Protocol.Rankings

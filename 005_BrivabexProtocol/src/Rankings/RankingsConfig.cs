@@ -2,9 +2,7 @@ using ProtoSharp;
 using System;
 using System.Linq;
 using System.Xml.Serialization;
-using Brivabex.Protocol.ServerData;
 using Brivabex.Protocol.Utils;
-using Brivabex.Protocol.Handlers;
 using FastBuff;
 
 

@@ -1,14 +1,11 @@
-using DataConfig;
-using Plan.Data.Script;
+using static Brivabex.Protocol.DataConfig;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 
 using FastBuff;
-using FastBuff.Tools;
 using ProtoSharp;
 
-using DvmCommon.Utils;
 using Brivabex.Protocol.Messages;
 using System.Xml.Serialization;
 using Brivabex.Protocol.Utils;

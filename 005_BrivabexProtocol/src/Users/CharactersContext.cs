@@ -4,7 +4,6 @@ using System.Linq;
 using Brivabex.Protocol.Characters;
 using Brivabex.Protocol.EventSourcing;
 using Brivabex.Protocol.Messages;
-using Brivabex.Protocol.Staffs;
 using Brivabex.Protocol.Utils;
 
 namespace Brivabex.Protocol.Users

@@ -1,6 +1,6 @@
 using ProtoSharp;
 using System.Xml.Serialization;
-using DataConfig;
+using static Brivabex.Protocol.DataConfig;
 using Brivabex.Protocol.Utils;
 using System.Collections.Generic;
 

@@ -128,7 +128,7 @@ namespace Brivabex.Protocol.Users
             ContactsUpdatedEvent e = User.CreateEvent<ContactsUpdatedEvent>();
             if (request.UpdateFollowers)
             {
-                if (followerResponse == null || followerResponse.R != CmResult.SUCCESS)
+                if (followerResponse == null || followerResponse.R != QueryReverseContactViewsAck.Result.Ok)
                     e.R = ContactsUpdatedEvent.Result.QueryFollowersFailure;
                 else
                 {
@@ -149,7 +149,7 @@ namespace Brivabex.Protocol.Users
             {
                 // The follower count and liked count sections read the same user view response.
                 // Only its first view is used.
-                if (userViewResponse == null || userViewResponse.R != CmResult.SUCCESS || userViewResponse.UserViews == null || userViewResponse.UserViews.Count == 0)
+                if (userViewResponse == null || userViewResponse.R != QueryUserViewsAck.Result.Ok || userViewResponse.UserViews == null || userViewResponse.UserViews.Count == 0)
                     e.R = ContactsUpdatedEvent.Result.QueryFollowerCountFailure;
                 else
                     e.FollowerCount = userViewResponse.UserViews.First().FollowerCount;
@@ -158,7 +158,7 @@ namespace Brivabex.Protocol.Users
             }
             if (request.UpdateLikedCount)
             {
-                if (userViewResponse == null || userViewResponse.R != CmResult.SUCCESS || userViewResponse.UserViews == null || userViewResponse.UserViews.Count == 0)
+                if (userViewResponse == null || userViewResponse.R != QueryUserViewsAck.Result.Ok || userViewResponse.UserViews == null || userViewResponse.UserViews.Count == 0)
                     e.R = ContactsUpdatedEvent.Result.QueryLikedCountFailure;
                 else
                     e.LikedCount = userViewResponse.UserViews.First().LikedCount;

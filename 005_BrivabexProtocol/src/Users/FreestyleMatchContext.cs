@@ -30,7 +30,7 @@ namespace Brivabex.Protocol.Users
         /// </summary>
         protected override void OnLobbyBattleCompletedEvent(LobbyBattleCompletedEvent e)
         {
-            if (e.R == CmResult.SUCCESS && e.LobbyUid?.BattleEntry == BattleEntry.FreestyleMatch)
+            if (e.R == LobbyBattleCompletedEvent.Result.Ok && e.LobbyUid?.BattleEntry == BattleEntry.FreestyleMatch)
                 base.OnLobbyBattleCompletedEvent(e);
         }
 

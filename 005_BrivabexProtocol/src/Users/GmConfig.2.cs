@@ -1,6 +1,6 @@
 using System.Xml.Serialization;
 using Brivabex.Protocol.Utils;
-using DataConfig;
+using static Brivabex.Protocol.DataConfig;
 using FastBuff;
 using ProtoSharp;
 

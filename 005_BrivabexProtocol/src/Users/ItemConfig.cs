@@ -1,7 +1,7 @@
 using System;
 using System.Xml.Serialization;
 using Brivabex.Protocol.Utils;
-using DataConfig;
+using static Brivabex.Protocol.DataConfig;
 using FastBuff;
 using ProtoSharp;
 

@@ -80,7 +80,7 @@ namespace Brivabex.Protocol.Users
         protected override void OnLobbyBattleCompletedEvent(LobbyBattleCompletedEvent e)
         {
             // Only successful ladder-entry battles reach the base handler or the ladder update.
-            if (e.R == LobbyBattleCompletedEvent.Result.Success && e.LobbyUid?.BattleEntry == Battle.BattleEntry.LadderTournament)
+            if (e.R == LobbyBattleCompletedEvent.Result.Ok && e.LobbyUid?.BattleEntry == global::Brivabex.Protocol.Battle.BattleEntry.LadderTournament)
             {
                 // Call the base method at first
                 base.OnLobbyBattleCompletedEvent(e);
@@ -97,7 +97,7 @@ namespace Brivabex.Protocol.Users
 
         private void OnLadderBattleCompletedEvent(LadderBattleCompletedEvent e)
         {
-            if (e.R != LadderBattleCompletedEvent.Result.Success)
+            if (e.R != LadderBattleCompletedEvent.Result.Ok)
                 return;
 
             // Uses the season id stored when the event was created, so a later replay lands in the
@@ -182,7 +182,7 @@ namespace Brivabex.Protocol.Users
             uint rank = (uint)(result.Players.Count(p => p.PlayerScore > localPlayer.PlayerScore) + 1);
 
             Battle.GameResult.Team teamScore = result.GetTeam(localPlayer.TeamId);
-            bool isWinner = teamScore.Result == Battle.GameResultType.Win;
+            bool isWinner = teamScore.Result == global::Brivabex.Protocol.Battle.GameResultType.Win;
 
             // Handle ladder battle
             CompleteLadderBattle(e, rank, teamScore);
@@ -215,7 +215,7 @@ namespace Brivabex.Protocol.Users
             UpdateTierCups(evt, rank, teamScore, FindSeason(evt.SeasonId));
 
             // Increase item, if any
-            if (teamScore.Result == Battle.GameResultType.Win)
+            if (teamScore.Result == global::Brivabex.Protocol.Battle.GameResultType.Win)
             {
                 LadderTournamentConfig.TierTemplate tier = DataConfig.User.LadderTournament.Tiers.FindElement(evt.Tier);
                 // Rewards come from the tier reached after this match and are indexed by rank - 1.
@@ -238,7 +238,7 @@ namespace Brivabex.Protocol.Users
             // nothing.
             if (e.Tier == LadderTier.Bronze0)
             {
-                if (teamScore.Result == Battle.GameResultType.Win)
+                if (teamScore.Result == global::Brivabex.Protocol.Battle.GameResultType.Win)
                 {
                     LadderTournamentConfig.TierTemplate tier = DataConfig.User.LadderTournament.Tiers.Tiers[0];
                     e.CupsChanged = tier.CalculateCupChanges(true, rank);
@@ -248,10 +248,10 @@ namespace Brivabex.Protocol.Users
             {
                 // Above Bronze0 a tie leaves cups unchanged, while wins and losses both go through
                 // the current tier's rules.
-                if (teamScore.Result != Battle.GameResultType.Tie)
+                if (teamScore.Result != global::Brivabex.Protocol.Battle.GameResultType.Tie)
                 {
                     LadderTournamentConfig.TierTemplate tier = DataConfig.User.LadderTournament.Tiers.FindElement(e.Tier);
-                    e.CupsChanged = tier.CalculateCupChanges(teamScore.Result == Battle.GameResultType.Win, rank);
+                    e.CupsChanged = tier.CalculateCupChanges(teamScore.Result == global::Brivabex.Protocol.Battle.GameResultType.Win, rank);
                 }
             }
 
@@ -306,13 +306,13 @@ namespace Brivabex.Protocol.Users
 
                 switch (rankingsTemplate.RankingType)
                 {
-                    case Rankings.WorldRankingType.LadderCups:
+                    case global::Brivabex.Protocol.Rankings.WorldRankingType.LadderCups:
                         // The signed cup change is submitted, so losses lower the ladder-cups
                         // score.
                         if (e.LadderBattleCompleted != null && e.LadderBattleCompleted.CupsChanged != 0)
                             e.WorldScores.Add(new WorldScore(rankingsUid, e.LadderBattleCompleted.CupsChanged));
                         break;
-                    case Rankings.WorldRankingType.ChampionCount:
+                    case global::Brivabex.Protocol.Rankings.WorldRankingType.ChampionCount:
                         if (rank == 1)
                             e.WorldScores.Add(new WorldScore(rankingsUid, 1));
                         break;
@@ -336,7 +336,7 @@ namespace Brivabex.Protocol.Users
                 mission = Missions.CreateEveryDayMissionIncreasedEvent(MissionCounterType.WinnerCount, 1); if (mission != null) collection.Add(mission);
             }
             // Any role other than Cat counts as a mouse game.
-            if (localPlayer.CharacterRole == Characters.CharacterRole.Cat)
+            if (localPlayer.CharacterRole == global::Brivabex.Protocol.Characters.CharacterRole.Cat)
                 mission = Missions.CreateEveryDayMissionIncreasedEvent(MissionCounterType.CatLadderCount, 1);
             else
                 mission = Missions.CreateEveryDayMissionIncreasedEvent(MissionCounterType.MouseLadderCount, 1);

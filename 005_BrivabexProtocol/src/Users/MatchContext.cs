@@ -30,7 +30,7 @@ namespace Brivabex.Protocol.Users
         /// </summary>
         protected virtual void OnLobbyBattleCompletedEvent(LobbyBattleCompletedEvent e)
         {
-            if (e.R != LobbyBattleCompletedEvent.Result.Success || e.LobbyUid == null)
+            if (e.R != LobbyBattleCompletedEvent.Result.Ok || e.LobbyUid == null)
                 return;
             if (e.GameResult == null)
                 return;

@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using Brivabex.Protocol.Messages;
 using Brivabex.Protocol.EventSourcing;
 using Brivabex.Protocol.Utils;
-using EveryDayMission;
-using DataConfig;
-using Debug;
+using static Brivabex.Protocol.DataConfig;
 
 namespace Brivabex.Protocol.Users
 {

@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Brivabex.Protocol.Stream.Writer;
 using Brivabex.Protocol.EventSourcing;
 using Brivabex.Protocol.Messages;
 using Brivabex.Protocol.Utils;
-using Brivabex.Util;
 
 namespace Brivabex.Protocol.Users
 {

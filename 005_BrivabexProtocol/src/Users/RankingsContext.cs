@@ -7,9 +7,6 @@ namespace Brivabex.Protocol.Users
     using Brivabex.Protocol.Utils;
     using Brivabex.Protocol.EventSourcing;
     using Brivabex.Protocol.Rankings;
-    using Brivabex.Protocol.Utils.Tuples;
-    using Brivabex.Protocol.Utils.Tuples.Helpers;
-    using Brivabex.Protocol.Rankings.Extensions;
 
 
 

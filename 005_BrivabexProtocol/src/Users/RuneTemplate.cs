@@ -4,7 +4,7 @@ using System.Xml.Serialization;
 using Brivabex.Protocol.Battle;
 using Brivabex.Protocol.Characters;
 using Brivabex.Protocol.Utils;
-using DataConfig;
+using static Brivabex.Protocol.DataConfig;
 using ProtoSharp;
 using FastBuff;
 

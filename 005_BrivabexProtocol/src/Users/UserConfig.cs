@@ -1,14 +1,12 @@
 using System;
 using System.Linq;
 using Brivabex.Protocol.Utils;
-using DataConfig.Serialization;
 using FastBuff;
-using DataConfig;
+using static Brivabex.Protocol.DataConfig;
 using ProtoSharp;
 using Brivabex.Protocol.Battle;
 using Brivabex.Protocol.Battle.AI;
 using System.Xml.Serialization;
-using Brivabex.Protocol.Battle.AI.AlwaysBattle;
 using System.Xml;
 
 namespace Brivabex.Protocol.Users

@@ -141,7 +141,7 @@ namespace Brivabex.Protocol.Users
         private void OnUserInitializedEvent(UserInitializedEvent e)
         {
             // A rejected initialization leaves the state unchanged; only the cached event remains.
-            if (e.R != UserInitializedEvent.Result.OK)
+            if (e.R != UserInitializedEvent.Result.Ok)
                 return;
 
             // This is seeded from the entity id, so applying the event again for the same id draws
@@ -169,12 +169,12 @@ namespace Brivabex.Protocol.Users
             // gives the same value.
             this.Snapshot.Missions.NextEveryDayResetTime = everyDayMission.GetNextEveryDayResetTime(e.Timestamp).ToTimestamp();
             this.Snapshot.Missions.EveryDayProcessMissions = everyDayMission.GetRandomMissionGroup(random,
-                everyDayMission.EveryDayMissionCount, this.Snapshot.Player.Level).ToList();
+                everyDayMission.EveryDayMissionCount, this.Snapshot.Player.Level, null, null).ToList();
             // Slots number the drawn missions 0..n-1 in the order they were drawn.
             for (var i = 0; i < this.Snapshot.Missions.EveryDayProcessMissions.Count; i++)
                 this.Snapshot.Missions.EveryDayProcessMissions[i].Slot = (uint)i;
 
-            this.Snapshot.Chat.WorldChatRoomUid = Brivabex.Protocol.Chat.ChatRoomUid.CreateWorld();
+            this.Snapshot.Chat.WorldChatRoomUid = Brivabex.Protocol.Chat.ChatRoomUid.CreateWorld((uint)random.Next((int)DataConfig.User.Chat.MaxWorldChannelCount));
 
             // Pages are appended to the existing list, so it must already exist.
             for (var i = 0; i < DataConfig.User.Runes.RunePage.DefaultCount; i++)
@@ -202,7 +202,7 @@ namespace Brivabex.Protocol.Users
             return character;
         }
 
-        private string GetDefaultCharacterTemplateId(Characters.CharacterRole role)
+        private string GetDefaultCharacterTemplateId(global::Brivabex.Protocol.Characters.CharacterRole role)
         {
             return this.Snapshot.Characters.Characters.First(c =>
             {

@@ -1,4 +1,4 @@
-using Dvm.Message;
+using static Dvm.Message;
 
 namespace Brivabex.Protocol.Utils {
     /// <summary>

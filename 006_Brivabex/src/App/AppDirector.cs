@@ -1,6 +1,4 @@
 using Brivabex.Bundles;
-using Cm.Community;
-using Cm.Config;
 using Brivabex.Localization;
 using Brivabex.Platforms;
 using Brivabex.Protocol;
@@ -10,8 +8,6 @@ using Brivabex.UI;
 using Brivabex.Users;
 using Brivabex.Audio;
 using Brivabex.Utils;
-using DvmCommon;
-using EasyWebCam;
 using System;
 using System.Collections;
 using System.Collections.Generic;

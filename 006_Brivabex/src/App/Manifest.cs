@@ -9,17 +9,6 @@ using UnityEngine;
 namespace Brivabex.App
 {
     /// <summary>
-    /// Result of comparing one resource between the local and the latest manifest.
-    /// </summary>
-    public enum SyncType
-    {
-        Keep,
-        Add,
-        Remove,
-        Modify,
-    }
-
-    /// <summary>
     /// 资源的同步
     /// </summary>
     public class SyncItem

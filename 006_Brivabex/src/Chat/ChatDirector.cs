@@ -8,7 +8,6 @@ using Brivabex.Users;
 using Brivabex.Guide;
 using Brivabex.Protocol;
 using Brivabex.Protocol.Chat;
-using Brivabex.Protocol.Config;
 using Brivabex.Protocol.DataAdapters;
 using Brivabex.Protocol.Battle;
 using Brivabex.Protocol.Lobbies;

@@ -2,7 +2,6 @@ using Brivabex.UI;
 using Brivabex.Main;
 using Brivabex.App;
 using Brivabex.Audio;
-using Brivabex.Battle.Gameplay;
 using Brivabex.App;
 
 

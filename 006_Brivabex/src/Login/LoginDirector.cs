@@ -8,7 +8,7 @@ namespace Brivabex.Login {
     using Dvm;
     using Brivabex.Protocol.Messages;
     using Brivabex.UI;
-    using Brivabex.Protocol.DataConfig;
+    using static Brivabex.Protocol.DataConfig;
     using Brivabex.Protocol;
     using Brivabex.Utils;
     using Brivabex.Battle;

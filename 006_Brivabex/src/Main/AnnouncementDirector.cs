@@ -1,6 +1,4 @@
-using CmEntity;
 using Brivabex.App;
-using Brivabex.Battle.Gameplay;
 using Brivabex.Bundles;
 using Brivabex.UI;
 using UnityEngine;

@@ -1,15 +1,12 @@
 using Brivabex.App;
 using Brivabex.Protocol.Messages;
 using Brivabex.Users;
-using Brivabex.SoundEffect;
 using Brivabex.Utils;
 using Brivabex.UI;
-using Brivabex.Protocol.Settings;
-using Brivabex.Protocol.DataConfig;
+using static Brivabex.Protocol.DataConfig;
 using Brivabex.Protocol;
 using Brivabex.Protocol.Rankings;
 using Dvm;
-using Brivabex.Users.UserViews;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,5 +1,5 @@
 using Brivabex.Bundles;
-using Brivabex.Protocol.DataConfig;
+using static Brivabex.Protocol.DataConfig;
 using Brivabex.Protocol.Users;
 using Brivabex.UI;
 using Brivabex.Utils;

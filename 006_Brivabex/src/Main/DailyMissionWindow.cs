@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Brivabex.App;
 using Brivabex.Protocol;
-using Brivabex.Protocol.DataConfig;
+using static Brivabex.Protocol.DataConfig;
 using Brivabex.Protocol.Messages;
 using Brivabex.UI;
 using UnityEngine;

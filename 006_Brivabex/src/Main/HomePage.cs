@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using Brivabex.Protocol.DataAdapters;
-using Brivabex.Protocol.DataConfig;
+using static Brivabex.Protocol.DataConfig;
 using Brivabex.UI;
 
 namespace Brivabex.Main

@@ -9,7 +9,7 @@ using Brivabex.App;
 using Brivabex.Bundles;
 using Brivabex.Protocol.Battle;
 using Brivabex.Protocol.DataAdapters;
-using Brivabex.Protocol.DataConfig;
+using static Brivabex.Protocol.DataConfig;
 using Brivabex.UI;
 using Dvm;
 

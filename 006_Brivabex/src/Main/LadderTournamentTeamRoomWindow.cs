@@ -2,12 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brivabex.Protocol.DataAdapters;
-using Brivabex.Protocol.DataConfig;
+using static Brivabex.Protocol.DataConfig;
 using Brivabex.Protocol.Lobbies;
 using Brivabex.Protocol.LobbyTeams;
-using Brivabex.Protocol.Teams;
 using Brivabex.UI;
-using Brivabex.UI.SmallPopup;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -3,8 +3,7 @@ using UnityEngine;
 using Brivabex.App;
 using Brivabex.Battle;
 using Brivabex.Protocol.Battle;
-using Brivabex.Protocol.DataConfig;
-using Cm.Samples;
+using static Brivabex.Protocol.DataConfig;
 using Brivabex.UI;
 
 namespace Brivabex.Main

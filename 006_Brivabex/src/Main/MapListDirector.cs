@@ -5,7 +5,7 @@ using Brivabex.Protocol;
 using Brivabex.Protocol.Battle;
 using Brivabex.Protocol.Lobbies;
 using Brivabex.Protocol.Users;
-using Brivabex.Protocol.Users.UserConfig;
+using static Brivabex.Protocol.Users.UserConfig;
 using UnityEngine;
 
 namespace Brivabex.Main

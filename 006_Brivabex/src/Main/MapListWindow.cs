@@ -8,7 +8,7 @@ namespace Brivabex.Main
     using Dvm;
     using Brivabex.App;
     using Brivabex.Bundles;
-    using Brivabex.Protocol.Users.UserConfig;
+    using static Brivabex.Protocol.Users.UserConfig;
     using Brivabex.UI;
 
     /// <summary>

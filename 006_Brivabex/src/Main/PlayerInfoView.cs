@@ -4,7 +4,6 @@ using System.Linq;
 using Brivabex.App;
 using Brivabex.Bundles;
 using Brivabex.Protocol.DataAdapters;
-using Brivabex.Protocol.DataConfig.User;
 using Brivabex.Protocol.Messages;
 using Brivabex.UI;
 using Brivabex.Utils;

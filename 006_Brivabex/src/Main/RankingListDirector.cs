@@ -1,8 +1,5 @@
 using Brivabex.App;
-using Brivabex.Protocol.Effects;
-using Brivabex.Protocol.Heroes;
 using Brivabex.Protocol.Messages;
-using Brivabex.Protocol.RewardBoxes;
 using Brivabex.Protocol.Rankings;
 using Brivabex.UI;
 using Brivabex.Users;

@@ -7,8 +7,6 @@ using Brivabex.UI;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using Brivabex.Character;
-using Brivabex.Logging;
 
 namespace Brivabex.Main
 {

@@ -1,6 +1,5 @@
 using System;
 using Brivabex.App;
-using Brivabex.Character;
 using Brivabex.Protocol.DataAdapters;
 using Brivabex.UI;
 using Brivabex.Utils;

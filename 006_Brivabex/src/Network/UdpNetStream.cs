@@ -23,14 +23,14 @@ namespace Brivabex.Network
             listener.NetworkReceiveEvent += Listener_NetworkReceiveEvent;
             listener.NetworkErrorEvent += Listener_NetworkErrorEvent;
 
-            m_netManager = new NetManager(listener, connectKey);
-            m_netManager.MergeEnabled = true;
-            m_netManager.DisconnectTimeout = disconnectTimeout;
+            m_netManager = new NetManager(listener);
+            m_netManager.EnableStatistics = true;
+            m_netManager.DisconnectTimeout = (int)disconnectTimeout;
             m_netManager.Start();
 
             // The connection is asynchronous. Call FetchConnection until it returns true, then
             // check Connected.
-            m_netManager.Connect(m_remoteEndPoint.Address.ToString(), m_remoteEndPoint.Port);
+            m_netManager.Connect(m_remoteEndPoint.Address.ToString(), m_remoteEndPoint.Port, connectKey);
         }
 
         protected override void DisposeManaged()
@@ -53,16 +53,16 @@ namespace Brivabex.Network
             m_connectComplete = true;
         }
         
-        private void Listener_NetworkReceiveEvent(NetPeer peer, NetDataReader reader)
+        private void Listener_NetworkReceiveEvent(NetPeer peer, NetPacketReader reader, byte channel, DeliveryMethod deliveryMethod)
         {
             if (m_receiveQueue == null)
             {
                 m_receiveQueue = new List<BasicMessage>();
             }
-            m_receiveQueue.Add(BasicMessage.Create(reader.Data));
+            m_receiveQueue.Add(BasicMessage.Create(reader.GetRemainingBytes()));
         }
         
-        private void Listener_NetworkErrorEvent(NetEndPoint endPoint, int socketErrorCode)
+        private void Listener_NetworkErrorEvent(IPEndPoint endPoint, System.Net.Sockets.SocketError socketErrorCode)
         {
             Debug.LogErrorFormat("Listener_NetworkErrorEvent: ep: {0}, errorCode: {1}, connectComplete: {2}", endPoint, socketErrorCode, m_connectComplete);
             m_disconnected = true;
@@ -96,7 +96,7 @@ namespace Brivabex.Network
             m_dataWriter.Reset();
             m_dataWriter.Put(message.BasicMessage.ToBytes());
             // m_netPeer is set only after the peer connects, so sending before that throws.
-            m_netPeer.Send(m_dataWriter, SendOptions.ReliableOrdered);
+            m_netPeer.Send(m_dataWriter, DeliveryMethod.ReliableOrdered);
         }
 
         public bool Connected
@@ -107,12 +107,12 @@ namespace Brivabex.Network
         public ulong ReceivedBytes
         {
             // These are manager-wide totals and need a connected peer.
-            get { return (ulong)m_netPeer.NetManager.BytesReceived; }
+            get { return (ulong)m_netPeer.NetManager.Statistics.BytesReceived; }
         }
 
         public ulong SentBytes
         {
-            get { return (ulong)m_netPeer.NetManager.BytesSent; }
+            get { return (ulong)m_netPeer.NetManager.Statistics.BytesSent; }
         }
 
         private IPEndPoint m_remoteEndPoint;

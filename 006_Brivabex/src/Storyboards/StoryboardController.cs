@@ -1,6 +1,5 @@
 using System.Collections;
 using Brivabex.Intro;
-using Brivabex.Resource;
 using UnityEngine;
 
 namespace Brivabex.Storyboards

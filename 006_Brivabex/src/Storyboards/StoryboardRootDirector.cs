@@ -3,7 +3,7 @@ using Brivabex.Battle;
 using Brivabex.Bundles;
 using Brivabex.Protocol;
 using Brivabex.Protocol.Battle;
-using Brivabex.Protocol.Battle.GameplayTemplate;
+using static Brivabex.Protocol.Battle.GameplayTemplate;
 using Brivabex.UI;
 using System;
 using System.Collections;

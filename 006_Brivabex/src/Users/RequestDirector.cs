@@ -1,7 +1,6 @@
 #region Using Directive
 
 using UnityEngine;
-using Session = Brivabex.App.Session;
 using AppRuntime = Brivabex.App.AppRuntime;
 using ProtocolMessages = Brivabex.Protocol.Messages;
 using System.Collections.Generic;

@@ -3,15 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using ProtoSharp;
 using ProtoSharp.Inspection;
-using Brivabex.Protocol.CommonTypes.Math;
-using Brivabex.Protocol.CommonTypes.Game;
-using Brivabex.Protocol.Games.ItemsAndEffects;
-using Brivabex.Protocol.Games.CharacterSelectAndMatchBatching;
-using Brivabex.Protocol.Games.PlayingPhase.FrameMessages;
-using Brivabex.Protocol.Games.PlayingPhase.BattleLog;
-using Brivabex.Protocol.Configs;
-using Brivabex.Protocol.Templates;
-using Brivabex.Protocol.Templates.CommonTypes.Entity;
 
 namespace Brivabex.Protocol.Battle.AI{
 	// Message(Brivabex.ED.EDSimple.AIAction.ChaseMouseAction{PlayerScore:Int32:E2, AIScore:Int32:E2, CheeseTransporterScore:Int32:E2, PlayerCheeseTransporterScore:Int32:E2, RunningScore:UInt32:E1, RollingScore:UInt32:E1, EnableChaseLastMouse:Bool, EnableRunning:Bool, EnableRolling:Bool, EnablePretending:Bool, AbortTimeThreshold:UInt32:E1, ForceAbortTimeThreshold:UInt32:E1, AbortDistanceThreshold:Float, TargetCooldownDuration:UInt32:E1, ScoreCooldownDuration:UInt32:E1, PretendDistance:Float, MinRollingAngle:Float, MaxRollingAngle:Float, Base:Brivabex.ED.EDSimple.AIAction.DistanceStepScore})

@@ -7,6 +7,7 @@ using ProtoSharp;
 namespace Brivabex.Protocol.Battle.AI
 {
     /// <summary>
+    /// The ai agent configurations to build an ai agent.
     /// Field numbers are the serialized identity of each member. Keep existing numbers unchanged
     /// when adding fields.
     /// </summary>
@@ -14,13 +15,31 @@ namespace Brivabex.Protocol.Battle.AI
     [FbMessage]
     public class AIAgentTemplate : DataConfig.IConfigElement<string>, DataConfig.IConfg
     {
+        /// <summary>
+        /// The template id of the ai.
+        /// </summary>
         [ProtoField(1), FbField(1), XmlAttribute] public string Id { get; set; }
 
+        /// <summary>
+        /// Mouse CAN open door.
+        /// </summary>
         [ProtoField(2), FbField(2), XmlAttribute] public bool CanOpenDoor = true;
+        /// <summary>
+        /// Mouse CAN close door.
+        /// </summary>
         [ProtoField(3), FbField(3), XmlAttribute] public bool CanCloseDoor = true;
+        /// <summary>
+        /// The X extent to detect whether a mouse in front of the closed door.
+        /// </summary>
         [ProtoField(4), FbField(4), XmlAttribute] public float DetectDoorExtentX = 5f;
+        /// <summary>
+        /// The Y extent to detect whether a mouse in front of the closed door.
+        /// </summary>
         [ProtoField(5), FbField(5), XmlAttribute] public float DetectDoorExtentY = 5f;
 
+        /// <summary>
+        /// The expect win rate.
+        /// </summary>
         [ProtoField(11), FbField(11), XmlAttribute]
         public float ExpectWinRate = 0f;
 

@@ -2,8 +2,6 @@ namespace Brivabex.Protocol.Battle.AI
 {
     using System.Linq;
 
-    using Brivabex.PathFinder;
-    using Brivabex.Protocol.Battle.Entities;
 
     /// <summary>
     /// Action of walking to a random point inside a grass hidable. The cat and mouse evaluators
@@ -62,14 +60,14 @@ namespace Brivabex.Protocol.Battle.AI
                 // A cheese lamp counts only while the spawner is idle or spawning.
                 if (this.Character.Scene.CheeseSpawner2.IsIdle || this.Character.Scene.CheeseSpawner2.IsSpawning)
                 {
-                    var cheeseLamp = this.Observation.GetNearestCheeseLamp(AgentTemplate.ViewRadius);
+                    var cheeseLamp = this.Observation.GetNearestCheeseLamp(AgentTemplate.ViewRadius, 0);
                     hasCheese = cheeseLamp != null;
                 }
                 // A storage spot is checked only when no lamp was found, and only while the
                 // spawner is spawning or disabled. A spawning spawner allows either source.
                 if (!hasCheese && (this.Character.Scene.CheeseSpawner2.IsSpawning || this.Character.Scene.CheeseSpawner2.IsDisabled))
                 {
-                    var statureSpot = this.Observation.GetNearestCheeseStorageSpot(AgentTemplate.ViewRadius);
+                    var statureSpot = this.Observation.GetNearestCheeseStorageSpot(AgentTemplate.ViewRadius, 0);
                     hasCheese = statureSpot != null;
                 }
                 if (!hasCheese)

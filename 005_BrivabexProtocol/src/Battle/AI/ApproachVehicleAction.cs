@@ -2,8 +2,6 @@ namespace Brivabex.Protocol.Battle.AI
 {
     using System.Collections.Generic;
 
-    using Brivabex.PathFinder;
-    using Brivabex.Protocol.Battle.Entities;
     using Brivabex.Protocol.Battle.Physics;
 
     /// <summary>

@@ -2,8 +2,6 @@ namespace Brivabex.Protocol.Battle.AI
 {
     using System.Collections.Generic;
 
-    using Brivabex.PathFinder;
-    using Brivabex.Protocol.Battle.Entities;
 
     /// <summary>
     /// Action of stepping away from a teammate whose collider overlaps this character.

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using AgentBase;
 using Brivabex.Protocol.Battle.AI;
 using Brivabex.Protocol.Battle.Physics;
 
@@ -98,7 +97,7 @@ namespace Brivabex.Protocol.Battle.AI
 
         public ActionRunner CreateRunner(Agent.Runner runner)
         {
-            return new ActionRunner(runner, new ApproachCharacterState(Target, Path, teleporting: false));
+            return new ActionRunner(runner, new ApproachCharacterState(Target, Path, useRunning: false));
         }
 
         public override string ToString()
@@ -196,7 +195,7 @@ namespace Brivabex.Protocol.Battle.AI
 
         public ActionRunner CreateRunner(Agent.Runner runner)
         {
-            return new ActionRunner(runner, new ApproachCharacterState(Target, Path, teleporting: false));
+            return new ActionRunner(runner, new ApproachCharacterState(Target, Path, useRunning: false));
         }
 
         public override string ToString()
@@ -567,7 +566,7 @@ namespace Brivabex.Protocol.Battle.AI
                 // Aims at a point around the target within ApproachRadius instead of the
                 // collider's own position.
                 var approachAround = Observation.GetAroundPosition(target, AgentTemplate.ApproachCheeseLamp.ApproachRadius, NegativeScore);
-                var path = Observation.PathFinder.FindPath(approachAround, collideOtherCollider: true);
+                var path = Observation.PathFinder.FindPath(approachAround, enableEscape: true);
                 if (path == null) return null;
 
                 return new ApproachCheeseLampAction(target.Transform, path);
@@ -636,7 +635,7 @@ namespace Brivabex.Protocol.Battle.AI
 
             protected override ApproachEnergyPotionAction? EvaluateNew(EnergyPotion target)
             {
-                var path = Observation.PathFinder.FindPath(target.Item, collideOtherCollider: true);
+                var path = Observation.PathFinder.FindPath(target.Item, enableEscape: true);
                 if (path == null) return null;
 
                 return new ApproachEnergyPotionAction(target, path);

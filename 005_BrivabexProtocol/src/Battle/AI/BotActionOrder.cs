@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Cm.EasingEquations;
 using Brivabex.Physics;
-using Brivabex.Protocol.Battle.Collections;
 using Brivabex.Protocol.Battle.Physics;
 
 namespace Brivabex.Protocol.Battle.AI
@@ -118,7 +116,7 @@ namespace Brivabex.Protocol.Battle.AI
                     pretendDestination,
                     true,
                     pretendChaseing ? (AgentTemplate.ChaseMouse.PretendDistance + 0.1f) : AgentTemplate.EscapePath.DefaultDeviationDistance,
-                    escapable: true);
+                    enableFallback: true);
                 // When no path is found this target yields no action.
                 return null != path ? (RunningChaseEnemyAction?)new RunningChaseEnemyAction(target, path, m_useRunning, pretendChaseing) : null;
             }
@@ -178,7 +176,7 @@ namespace Brivabex.Protocol.Battle.AI
             {
                 // The destination is a point around the cat at hammer range, and the path
                 // tolerance is 0.1 above that range.
-                Vector2D destination = Observation.GetAroundPosition(target, DataConfig.Battle.MouseGhostHammerDistance, negativeScore: NegativeScore);
+                Vector2D destination = Observation.GetAroundPosition(target, DataConfig.Battle.MouseGhostHammerDistance, minDistance: NegativeScore);
                 EscapePathFinder.Path path = Observation.PathFinder.FindPath(
                     target,
                     destination,
@@ -243,7 +241,7 @@ namespace Brivabex.Protocol.Battle.AI
             {
                 // Running permission comes from the mouse-chase settings here as well.
                 bool useRunning = AgentTemplate.ChaseMouse.EnableRunning && Observation.CanRun();
-                var path = Observation.PathFinder.FindPath(target, escapable: true);
+                var path = Observation.PathFinder.FindPath(target, enableEscape: true);
                 return null != path ? (RunningChaseEnemyAction?)new RunningChaseEnemyAction(target, path, useRunning, false) : null;
             }
 
@@ -340,7 +338,7 @@ namespace Brivabex.Protocol.Battle.AI
             {
                 bool useRunning = AgentTemplate.EscapeFromEnemy.EnableRunning && Observation.CanRun();
                 Vector2D escapePosition = Observation.GetEscapePosition(target.Character);
-                var path = Observation.PathFinder.FindPath(escapePosition, escapable: true);
+                var path = Observation.PathFinder.FindPath(escapePosition, enableEscape: true);
                 return null != path ? (RunningEscapeAction?)new RunningEscapeAction(target.Character, path, useRunning) : null;
             }
 
@@ -385,7 +383,7 @@ namespace Brivabex.Protocol.Battle.AI
             protected override RunningEscapeAction? EvaluateNew(EnemyView.Enemy target)
             {
                 Vector2D escapeTarget = Observation.GetEscapePosition(target.Character);
-                var path = Observation.PathFinder.FindPath(escapeTarget, escapable: true);
+                var path = Observation.PathFinder.FindPath(escapeTarget, enableEscape: true);
                 return null != path ? (RunningEscapeAction?)new RunningEscapeAction(target.Character, path, false) : null;
             }
 
@@ -663,11 +661,11 @@ namespace Brivabex.Protocol.Battle.AI
                 bool useRunning = !useRolling && Observation.CanRun();
                 // The path ends at a point around the friend at the safe distance instead of on
                 // the friend.
-                Vector2D destination = Observation.GetAroundPosition(target.Collider, AgentTemplate.RescueMouse.SafeDistance, negativeScore: NegativeScore);
+                Vector2D destination = Observation.GetAroundPosition(target.Collider, AgentTemplate.RescueMouse.SafeDistance, minDistance: NegativeScore);
                 var path = Observation.PathFinder.FindPath(
                     target,
                     destination,
-                    escapable: true);
+                    enableEscape: true);
                 return null != path ? (RescueFriendAction?)new RescueFriendAction(target, path, useRunning, useRolling) : null;
             }
 

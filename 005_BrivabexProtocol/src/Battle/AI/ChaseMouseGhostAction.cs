@@ -1,8 +1,6 @@
 namespace Brivabex.Protocol.Battle.AI
 {
-    using Brivabex.PathFinder;
     using Brivabex.Physics;
-    using Brivabex.Protocol.Battle.Entities;
 
     /// <summary>
     /// Action of chasing a mouse that is in ghost form.

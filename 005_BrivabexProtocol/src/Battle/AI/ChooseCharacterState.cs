@@ -1,4 +1,3 @@
-using Brivabex.Protocol.Battle.CharacterTemplateNamespace;
 using System.Linq;
 
 namespace Brivabex.Protocol.Battle.AI

@@ -1,6 +1,5 @@
 namespace Brivabex.Protocol.Battle.AI
 {
-    using Brivabex.Protocol.Battle.Entities;
 
     /// <summary>
     /// Action of climbing over a wall toward a given character.

@@ -1,8 +1,6 @@
 namespace Brivabex.Protocol.Battle.AI
 {
-    using Brivabex.PathFinder;
     using Brivabex.Physics;
-    using Brivabex.Protocol.Battle.Entities;
 
     /// <summary>
     /// Action of dodging a ghost hammer, either by rolling or by escaping along a path.

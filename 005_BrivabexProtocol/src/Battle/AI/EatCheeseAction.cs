@@ -2,8 +2,6 @@ namespace Brivabex.Protocol.Battle.AI
 {
     using System.Collections.Generic;
 
-    using Brivabex.PathFinder;
-    using Brivabex.Protocol.Battle.Entities;
 
     /// <summary>
     /// Action of reaching a cheese and eating it.

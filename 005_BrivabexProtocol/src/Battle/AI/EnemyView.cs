@@ -4,6 +4,7 @@ namespace Brivabex.Protocol.Battle.AI
     using System.Collections.Generic;
     using System.Linq;
     using System.Runtime.CompilerServices;
+    using Brivabex.Physics;
     using Dvm;
     using Physics;
     using CEnemies = System.Collections.Generic.SortedList<uint, EnemyView.Enemy>;

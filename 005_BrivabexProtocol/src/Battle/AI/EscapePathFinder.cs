@@ -98,6 +98,12 @@ namespace Brivabex.Protocol.Battle.AI
             {
             }
 
+            // 目的地の Collider を指定 (目的地の座標が省略された場合は Collider の中心、敵の場合は予測位置)
+            public Path(EscapePathFinder finder, Collider targetCollider, Enemy targetEnemy, Vector2D? targetPos, bool enableEscape, float deviationDistance, float stopDistance, bool enableFallback)
+                : this(finder, targetCollider, targetEnemy, targetPos ?? GetColliderCenter(targetCollider, targetEnemy), enableEscape, deviationDistance, stopDistance, enableFallback)
+            {
+            }
+
             private Path(EscapePathFinder finder, Collider targetCollider, Enemy targetEnemy, Vector2D targetPos,
                         bool enableEscape, float deviationDistance, float stopDistance, bool enableFallback)
             {

@@ -1,6 +1,5 @@
 namespace Brivabex.Protocol.Battle.AI
 {
-    using Brivabex.Protocol.Battle.Entities;
 
     /// <summary>
     /// Action of carrying out a held Fake item. It carries no data, so all instances are the same

@@ -1,4 +1,3 @@
-using Brivabex.Util;
 
 namespace Brivabex.Protocol.Battle.AI
 {

@@ -1,4 +1,3 @@
-using Brivabex.Util;
 using Brivabex.Physics;
 using Brivabex.Protocol.Battle.Physics;
 using System.Collections.Generic;

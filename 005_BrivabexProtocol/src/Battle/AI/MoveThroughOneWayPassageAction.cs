@@ -1,6 +1,5 @@
 namespace Brivabex.Protocol.Battle.AI
 {
-    using Brivabex.Protocol.Battle.Entities;
     using Brivabex.Protocol.Battle.Physics;
 
     /// <summary>

@@ -1,6 +1,5 @@
 namespace Brivabex.Protocol.Battle.AI
 {
-    using Brivabex.PathFinder;
     using Brivabex.Physics;
 
     /// <summary>

@@ -4,8 +4,6 @@ namespace Brivabex.Protocol.Battle.AI
     using System.Collections.Generic;
     using System.Linq;
 
-    using Brivabex.PathFinder;
-    using Brivabex.Protocol.Battle.Entities;
 
     /// <summary>
     /// Action of walking to a cheese in order to pick it up and carry it.

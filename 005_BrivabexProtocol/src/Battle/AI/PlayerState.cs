@@ -1,4 +1,3 @@
-using Brivabex.Protocol.Battle.SkillNamespace;
 
 namespace Brivabex.Protocol.Battle.AI
 {

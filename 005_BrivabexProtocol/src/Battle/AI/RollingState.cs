@@ -1,6 +1,5 @@
 using Brivabex.Physics;
 using Brivabex.Protocol.Battle.Physics;
-using Brivabex.Util;
 
 namespace Brivabex.Protocol.Battle.AI
 {

@@ -1,5 +1,4 @@
 using Brivabex.PathFinding;
-using Brivabex.Util;
 
 namespace Brivabex.Protocol.Battle.AI
 {

@@ -1,4 +1,3 @@
-using Brivabex.Protocol.Battle.FSM;
 using Dvm;
 using System;
 namespace Brivabex.Protocol.Battle.AI

@@ -1,6 +1,6 @@
 using System;
 using System.Linq;
-using Brivabex.Protocol.Battle.FSM;
+using Dvm;
 namespace Brivabex.Protocol.Battle.AI
 {
     /// <summary>

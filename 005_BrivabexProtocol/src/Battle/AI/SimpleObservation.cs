@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using Brivabex.Physics;
 using Brivabex.Protocol.Battle.Physics;
-using Brivabex.Protocol.Battle.Utils;
 
 namespace Brivabex.Protocol.Battle.AI
 {
@@ -14,6 +13,8 @@ namespace Brivabex.Protocol.Battle.AI
     {
         private readonly SimpleEnv m_env;
         private uint? m_overlapFriendStartTime;
+
+        public override float Reward => 0f;
 
         public SimpleObservation(SimpleEnv env)
         {

@@ -1,9 +1,9 @@
-using Brivabex.FastBuff;
-using Brivabex.ProtoSharp;
 using Brivabex.PathFinding;
 using Brivabex.Physics;
 using Brivabex.Protocol.Battle.Physics;
 using Dvm;
+using FastBuff;
+using ProtoSharp;
 using System;
 
 namespace Brivabex.Protocol.Battle.AI
@@ -122,7 +122,7 @@ namespace Brivabex.Protocol.Battle.AI
         public Mouse GetChasingMouse()
         {
             Mouse mouse;
-            if (m_env.Character.Role is Cat && m_env.Action is RunningChaseEnemyAction action)
+            if (m_env != null && m_env.Character.Role is Cat && m_env.Action is RunningChaseEnemyAction action)
                 return (mouse = action.Enemy.Character.Role as Mouse) != null ? mouse : null;
 
             return null;
@@ -134,26 +134,22 @@ namespace Brivabex.Protocol.Battle.AI
         /// </summary>
         public EnergyPotion GetPickingEnergyPotion()
         {
-            ApproachEnergyPotionAction action;
-            return m_env != null && m_env.Character.Role is Mouse && (action = m_env.Action as ApproachEnergyPotionAction) != null ? action.EnergyPotion : null;
+            return m_env != null && m_env.Character.Role is Mouse && m_env.Action is ApproachEnergyPotionAction action ? action.EnergyPotion : null;
         }
 
         public Cheese GetPickingCheese()
         {
-            PickUpCheeseAction action;
-            return m_env != null && m_env.Character.Role is Mouse && (action = m_env.Action as PickUpCheeseAction) != null ? action.Cheese : null;
+            return m_env != null && m_env.Character.Role is Mouse && m_env.Action is PickUpCheeseAction action ? action.Cheese : null;
         }
 
         public Character GetAbortingTimeBombFriend()
         {
-            AbortTimeBombBySelfAction action;
-            return m_env != null && (action = m_env.Action as AbortTimeBombBySelfAction) != null ? action.Target : null;
+            return m_env != null && m_env.Action is AbortTimeBombBySelfAction action ? action.Target : null;
         }
 
         public Vehicle GetApproachVehicle()
         {
-            ApproachVehicleAction action;
-            return m_env != null && (action = m_env.Action as ApproachVehicleAction) != null ? action.Vehicle : null;
+            return m_env != null && m_env.Action is ApproachVehicleAction action ? action.Vehicle : null;
         }
 
         public uint GetLastUseGhostHammerTime()
@@ -166,20 +162,17 @@ namespace Brivabex.Protocol.Battle.AI
         /// </summary>
         public CheeseLamp GetTransportingCheeseLamp()
         {
-            TransportEnergyPotionAction action;
-            return m_env != null && m_env.Character.Role is Mouse && (action = m_env.Action as TransportEnergyPotionAction) != null ? action.Lamp : null;
+            return m_env != null && m_env.Character.Role is Mouse && m_env.Action is TransportEnergyPotionAction action ? action.Lamp : null;
         }
 
         public CheeseStorageSpot GetTransportingCheeseStorageSpot()
         {
-            TransportCheeseAction action;
-            return m_env != null && m_env.Character.Role is Mouse && (action = m_env.Action as TransportCheeseAction) != null ? action.Spot : null;
+            return m_env != null && m_env.Character.Role is Mouse && m_env.Action is TransportCheeseAction action ? action.Spot : null;
         }
 
         public Treasure GetPickingTreasure()
         {
-            PickUpTreasureAction action;
-            return m_env != null && (action = m_env.Action as PickUpTreasureAction) != null ? action.Treasure : null;
+            return m_env != null && m_env.Action is PickUpTreasureAction action ? action.Treasure : null;
         }
 
         /// <summary>

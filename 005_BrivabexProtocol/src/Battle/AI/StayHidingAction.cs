@@ -1,9 +1,5 @@
 using System.Linq;
-using Brivabex.Common;
 using Brivabex.Physics;
-using Brivabex.Physics.Math;
-using Brivabex.Protocol.Battle.AI.Agent;
-using Brivabex.Protocol.Battle.Item;
 
 namespace Brivabex.Protocol.Battle.AI
 {

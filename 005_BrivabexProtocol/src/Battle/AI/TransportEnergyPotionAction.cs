@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Brivabex.Physics;
-using Brivabex.Protocol.Battle.AI.Agent;
 
 namespace Brivabex.Protocol.Battle.AI
 {

@@ -1,5 +1,4 @@
 using Brivabex.Physics;
-using Brivabex.Protocol.Battle.AI.Agent;
 
 namespace Brivabex.Protocol.Battle.AI
 {

@@ -1,4 +1,3 @@
-using Brivabex.Protocol.Battle.AI.Agent;
 
 namespace Brivabex.Protocol.Battle.AI
 {

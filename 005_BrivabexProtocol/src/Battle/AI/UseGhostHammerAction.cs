@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Brivabex.Protocol.Battle.AI.Agent;
 
 namespace Brivabex.Protocol.Battle.AI
 {

@@ -1,5 +1,4 @@
 using Brivabex.Protocol.Battle.Physics;
-using Brivabex.Util;
 
 namespace Brivabex.Protocol.Battle.AI
 {

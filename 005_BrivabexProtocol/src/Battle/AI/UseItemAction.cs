@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Brivabex.Physics;
-using Brivabex.Physics.Math;
-using Brivabex.Protocol.Battle.AI.Agent;
-using Brivabex.Protocol.Battle.Item;
 
 namespace Brivabex.Protocol.Battle.AI
 {

@@ -14,7 +14,7 @@ namespace Brivabex.Protocol.Battle.AI
 
         public ActionRunner CreateRunner(Agent.Runner runner)
         {
-            return new ActionRunner(runner, new IdleState(keepIdleState: true));
+            return new ActionRunner(runner, new IdleState(checkMovable: true));
         }
 
         public override string ToString()

@@ -1,6 +1,5 @@
 using System;
 using ProtoSharp;
-using ProtoSharp.Runtime;
 
 namespace Brivabex.Protocol.Battle.AI {
 /// <summary>

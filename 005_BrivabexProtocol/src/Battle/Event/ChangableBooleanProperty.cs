@@ -3,11 +3,11 @@ using System.Collections.Generic;
 using FastBuff;
 using ProtoSharp;
 
-namespace Brivabex.Protocol.Battle.Event
+namespace Brivabex.Protocol.Battle
 {
     [ProtoMessage]
     [FbMessage]
-    public class ChangableBooleanPropertyChangedEvent : IArgs
+    public class ChangableBooleanPropertyChangedEvent : Event.IArgs
     {
         [ProtoField(1)]
         [FbField(1)]
@@ -20,7 +20,7 @@ namespace Brivabex.Protocol.Battle.Event
 
     [ProtoMessage]
     [FbMessage]
-    public class ChangableBooleanPropertyCancelChangedEvent : IArgs
+    public class ChangableBooleanPropertyCancelChangedEvent : Event.IArgs
     {
         [ProtoField(1)]
         [FbField(1)]
@@ -28,7 +28,7 @@ namespace Brivabex.Protocol.Battle.Event
     }
     [ProtoMessage]
     [FbMessage]
-    public class ChangableBooleanPropertyCancelAllChangedEvent : IArgs
+    public class ChangableBooleanPropertyCancelAllChangedEvent : Event.IArgs
     { }
 }
 

@@ -3,11 +3,11 @@ using System.Collections.Generic;
 using FastBuff;
 using ProtoSharp;
 
-namespace Brivabex.Protocol.Battle.Event
+namespace Brivabex.Protocol.Battle
 {
     [ProtoMessage]
     [FbMessage]
-    public class ChangableEnumPropertyChangedEvent : IArgs
+    public class ChangableEnumPropertyChangedEvent : Event.IArgs
     {
         [ProtoField(1)]
         [FbField(1)]
@@ -20,7 +20,7 @@ namespace Brivabex.Protocol.Battle.Event
 
     [ProtoMessage]
     [FbMessage]
-    public class ChangableEnumPropertyCancelChangedEvent : IArgs
+    public class ChangableEnumPropertyCancelChangedEvent : Event.IArgs
     {
         [ProtoField(1)]
         [FbField(1)]

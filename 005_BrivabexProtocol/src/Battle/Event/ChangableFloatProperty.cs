@@ -4,11 +4,11 @@ using FastBuff;
 using ProtoSharp;
 
 
-namespace Brivabex.Protocol.Battle.Event
+namespace Brivabex.Protocol.Battle
 {
     [ProtoMessage]
     [FbMessage]
-    public class ChangableFloatPropertyChangedEvent : IArgs
+    public class ChangableFloatPropertyChangedEvent : Event.IArgs
     {
         [ProtoField(1)]
         [FbField(1)]
@@ -23,7 +23,7 @@ namespace Brivabex.Protocol.Battle.Event
 
     [ProtoMessage]
     [FbMessage]
-    public class ChangableFloatPropertyCancelChangedEvent : IArgs
+    public class ChangableFloatPropertyCancelChangedEvent : Event.IArgs
     {
         [ProtoField(1)]
         [FbField(1)]

@@ -3,11 +3,11 @@ using System.Collections.Generic;
 using FastBuff;
 using ProtoSharp;
 
-namespace Brivabex.Protocol.Battle.Event
+namespace Brivabex.Protocol.Battle
 {
     [ProtoMessage]
     [FbMessage]
-    public class ChangableUIntPropertyChangedEvent : IArgs
+    public class ChangableUIntPropertyChangedEvent : Event.IArgs
     {
         [ProtoField(1)]
         [FbField(1)]
@@ -22,7 +22,7 @@ namespace Brivabex.Protocol.Battle.Event
 
     [ProtoMessage]
     [FbMessage]
-    public class ChangableUIntPropertyCancelChangedEvent : IArgs
+    public class ChangableUIntPropertyCancelChangedEvent : Event.IArgs
     {
         [ProtoField(1)]
         [FbField(1)]

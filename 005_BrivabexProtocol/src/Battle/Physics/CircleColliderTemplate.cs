@@ -2,7 +2,7 @@ using ProtoSharp;
 using System.Xml.Serialization;
 using Brivabex.Physics;
 using Brivabex.Protocol.Utils;
-using DataConfig;
+using static Brivabex.Protocol.DataConfig;
 
 namespace Brivabex.Protocol.Battle.Physics
 {

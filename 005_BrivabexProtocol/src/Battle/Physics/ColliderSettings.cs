@@ -1,6 +1,6 @@
 using ProtoSharp;
 using Brivabex.Physics;
-using DataConfig;
+using static Brivabex.Protocol.DataConfig;
 
 namespace Brivabex.Protocol.Battle.Physics
 {

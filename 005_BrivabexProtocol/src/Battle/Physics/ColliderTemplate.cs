@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Xml.Serialization;
 using Brivabex.Physics;
 using Brivabex.Protocol.Utils;
-using DataConfig;
+using static Brivabex.Protocol.DataConfig;
 
 namespace Brivabex.Protocol.Battle.Physics
 {

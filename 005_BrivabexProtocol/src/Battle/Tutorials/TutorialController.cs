@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Brivabex.Physics;
-using Brivabex.Protocol.Battle.Players;
 using Dvm;
 
 namespace Brivabex.Protocol.Battle.Tutorials

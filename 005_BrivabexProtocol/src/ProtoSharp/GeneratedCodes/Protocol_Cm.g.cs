@@ -4,7 +4,6 @@ using global::ProtoSharp.Utils;
 using global::ProtoSharp;
 using global::ProtoSharp.Extensions;
 using global::ProtoSharp.Encoding;
-using global::DvmCommon.Collections;
 using global::FastBuff;
 using ProtoSharp.MessageDispatch;
 using global::ProtoSharp.Inspection;
