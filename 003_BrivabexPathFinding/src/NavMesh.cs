@@ -175,7 +175,7 @@ namespace Brivabex.PathFinding
                 }
             }
 
-            return !hitEdge;
+            return false;
         }
 
         public Vector2D GetRandomPointInRange(Vector2D center, float range, Random random, bool needCorrect = true)

@@ -34,12 +34,13 @@ namespace Brivabex.Physics
             node.Free();
         }
         /// <summary>
-        /// Returns false when the leaf's box still holds aabb. Otherwise the leaf is reinserted with
-        /// a box reaching ahead along displacement; a zero or NaN displacement reaches nowhere.
+        /// Returns false when the leaf's box still holds aabb or the node was removed. Otherwise the
+        /// leaf is reinserted with a box reaching ahead along displacement; a zero or NaN
+        /// displacement reaches nowhere.
         /// </summary>
         public bool MoveProxy(DynamicTreeNode node, AABB aabb, Vector2D displacement)
         {
-            if (node.AABB.Contains(aabb)) return false;
+            if (node.IsFree || node.AABB.Contains(aabb)) return false;
             RemoveLeaf(node);
             var fat = aabb.Enlarge(new Vector2D(AABBMargin));
             var d = displacement * AABBDisplacement;
@@ -166,7 +167,6 @@ namespace Brivabex.Physics
             }
             var oldParent = sibling.Parent;
             var parent = new DynamicTreeNode();
-            parent.Initialize(sibling.AABB.Combine(leaf.AABB), null, 1);
             parent.Parent = oldParent;
             parent.LeftChild = sibling;
             parent.RightChild = leaf;
@@ -175,7 +175,7 @@ namespace Brivabex.Physics
             if (oldParent == null) m_root = parent;
             else if (oldParent.LeftChild == sibling) oldParent.LeftChild = parent;
             else oldParent.RightChild = parent;
-            Refit(oldParent);
+            Refit(parent);
         }
         /// <summary>
         /// Takes the leaf out and puts its sibling in the place of their parent.
