@@ -39,10 +39,12 @@ namespace UnityEngine
         public float length { get; set; }
     }
 
+    /// <summary>Plays named states; with no clip data a state lasts its length (0 unless set), so it ends at once.</summary>
     public class Animation : Behaviour
     {
         readonly Dictionary<string, AnimationState> m_states = new Dictionary<string, AnimationState>();
         string m_playing;
+        float m_start;
 
         public AnimationState this[string name]
         {
@@ -53,7 +55,7 @@ namespace UnityEngine
             }
         }
 
-        public bool isPlaying => m_playing != null;
+        public bool isPlaying => m_playing != null && Time.time - m_start < this[m_playing].length;
 
         /// <summary>Plays the default clip (named after the object here, as no clip is loaded).</summary>
         public bool Play() => Play(name);
@@ -61,6 +63,7 @@ namespace UnityEngine
         public bool Play(string animation)
         {
             m_playing = animation;
+            m_start = Time.time;
             return true;
         }
 

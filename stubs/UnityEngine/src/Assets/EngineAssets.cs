@@ -180,7 +180,8 @@ namespace UnityEngine
                 else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(target, Activator.CreateInstance(t));
                 else if (typeof(Object).IsAssignableFrom(t))
                 {
-                    if (owner != null && IsEngineType(t)) f.SetValue(target, Blank(t, BlankName(f.Name), owner));
+                    bool needsOwner = t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t);
+                    if (IsEngineType(t) && (owner != null || !needsOwner)) f.SetValue(target, Blank(t, BlankName(f.Name), owner));
                 }
                 else if (!t.IsValueType && depth < 8)
                 {

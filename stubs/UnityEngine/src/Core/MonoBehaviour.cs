@@ -1,6 +1,6 @@
 // Plain stand-in for the Unity engine API, written from the client's calls.
 // MonoBehaviour: the base of scripts. The frame loop (PlayerLoop) finds the messages Awake,
-// OnEnable, Start, Update, LateUpdate, FixedUpdate, OnDisable and OnDestroy by reflection on
+// OnEnable, Start, Update, LateUpdate, OnDisable and OnDestroy by reflection on
 // private, protected or public parameterless methods, and runs Invoke and coroutines.
 using System;
 using System.Collections;
@@ -16,7 +16,7 @@ namespace UnityEngine
         internal bool m_startQueued;
         internal bool m_registered;
         internal MessageSet m_messages;
-        internal Action m_update, m_lateUpdate, m_fixedUpdate;
+        internal Action m_update, m_lateUpdate;
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {

@@ -11,8 +11,8 @@
 //   1. Time: frameCount + 1, deltaTime = FrameSeconds (or the measured time when RealTime is on),
 //      time += deltaTime * timeScale.
 //   2. Pending scene loads (SceneManager.LoadScene / LoadSceneAsync) and other async operations.
-//   3. Start of every behaviour enabled since the last frame; then FixedUpdate and Update of every
-//      active and enabled behaviour, then the Updating event (for tween engines and the like).
+//   3. Start of every behaviour enabled since the last frame; then Update of every active and
+//      enabled behaviour, then the Updating event (for tween engines and the like).
 //   4. Invoke / InvokeRepeating calls that are due, then coroutines waiting on null, WaitForSeconds,
 //      custom instructions, async operations or other coroutines.
 //   5. LateUpdate, then coroutines waiting on WaitForEndOfFrame.
@@ -93,7 +93,6 @@ namespace UnityEngine
             ProcessAsyncOperations();
 
             RunStarts();
-            CallEach(b => b.m_fixedUpdate);
             CallEach(b => b.m_update);
             Raise(Updating);
 
@@ -154,10 +153,19 @@ namespace UnityEngine
                 if (m_disposed) return;
                 m_disposed = true;
                 if (--s_deferDepth > 0) return;
-                var pending = s_deferred.ToArray();
+                // Parents before children, as the engine wakes a hierarchy from its root.
+                var pending = new List<GameObject>(new HashSet<GameObject>(s_deferred));
                 s_deferred.Clear();
+                pending.Sort((a, b) => Depth(a).CompareTo(Depth(b)));
                 foreach (var go in pending) SyncHierarchy(go);
             }
+        }
+
+        static int Depth(GameObject go)
+        {
+            int d = 0;
+            for (var t = go.m_transform.m_parent; t != null; t = t.m_parent) d++;
+            return d;
         }
 
         internal static void RequestQuit() => s_quitRequested = true;
@@ -273,7 +281,6 @@ namespace UnityEngine
             var m = b.m_messages ?? (b.m_messages = GetMessages(b.GetType()));
             b.m_update = m.Bind(m.Update, b);
             b.m_lateUpdate = m.Bind(m.LateUpdate, b);
-            b.m_fixedUpdate = m.Bind(m.FixedUpdate, b);
             s_behaviours.Add(b);
         }
 
@@ -579,13 +586,14 @@ namespace UnityEngine
             ExceptionCount = 0;
             SceneManager.ResetScenes();
             Time.ResetClock();
+            Input.EndFrame();
         }
     }
 
     /// <summary>The message methods a MonoBehaviour type declares, found by reflection.</summary>
     internal sealed class MessageSet
     {
-        public readonly MethodInfo Awake, OnEnable, Start, Update, LateUpdate, FixedUpdate, OnDisable, OnDestroy;
+        public readonly MethodInfo Awake, OnEnable, Start, Update, LateUpdate, OnDisable, OnDestroy;
 
         public MessageSet(Type type)
         {
@@ -594,7 +602,6 @@ namespace UnityEngine
             Start = FindMethod(type, "Start");
             Update = FindMethod(type, "Update");
             LateUpdate = FindMethod(type, "LateUpdate");
-            FixedUpdate = FindMethod(type, "FixedUpdate");
             OnDisable = FindMethod(type, "OnDisable");
             OnDestroy = FindMethod(type, "OnDestroy");
         }

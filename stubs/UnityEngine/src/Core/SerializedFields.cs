@@ -1,8 +1,8 @@
 // Plain stand-in for the Unity engine API: which fields the engine serializes, and copying them.
 // A field is serialized when it is an instance field that is public or marked [SerializeField],
 // is not marked [NonSerialized], is not readonly, and its type is serializable: a primitive, an
-// enum, a string, a UnityEngine.Object reference, a struct or class marked [Serializable] (or an
-// engine value type such as Vector3 or Color), or an array or List<T> of those.
+// enum, a string, a UnityEngine.Object reference, a struct or class of the game or the engine marked
+// [Serializable] (such as Vector3 or Color), or an array or List<T> of those.
 // Class values are copied deeply (the engine keeps no shared references among them);
 // UnityEngine.Object references are kept, or mapped to their clones.
 using System;
@@ -54,6 +54,8 @@ namespace UnityEngine
             if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return IsElementType(t.GetGenericArguments()[0]);
             if (typeof(Delegate).IsAssignableFrom(t) || t.IsInterface || t.IsAbstract || t.IsPointer) return false;
             if (t.IsGenericType && t.IsValueType && t.GetGenericTypeDefinition() == typeof(Nullable<>)) return false;
+            // Only the game's and the engine's own [Serializable] types: not the base library's (Dictionary and the like).
+            if (t.Assembly == typeof(object).Assembly || (t.Namespace != null && t.Namespace.StartsWith("System"))) return false;
             return t.IsDefined(typeof(SerializableAttribute), false);
         }
 

@@ -168,7 +168,6 @@ namespace UnityEngine
             foreach (var part in n.Split('/'))
             {
                 if (part.Length == 0) continue;
-                if (part == "..") { t = t.m_parent; if (t == null) return null; continue; }
                 Transform next = null;
                 foreach (var c in t.m_children)
                 {

@@ -57,7 +57,7 @@ namespace UnityEngine.Networking
 
     public class UnityWebRequestAsyncOperation : AsyncOperation { }
 
-    public class UnityWebRequest
+    public class UnityWebRequest : System.IDisposable
     {
         readonly string m_url;
 
@@ -66,6 +66,8 @@ namespace UnityEngine.Networking
         public static UnityWebRequest Get(string uri) => new UnityWebRequest(uri);
 
         public DownloadHandler downloadHandler { get; } = new DownloadHandler();
+
+        public void Dispose() { }
 
         /// <summary>Starts the download; the operation is done once the response is in.</summary>
         public UnityWebRequestAsyncOperation SendWebRequest()

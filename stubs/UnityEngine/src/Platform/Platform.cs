@@ -1,8 +1,11 @@
 // Plain stand-in for the Unity engine API, written from the client's calls.
-// Android Java bridge: there is no Java VM here, so a call returns the default value of its type
-// and is written to the log. GUI/GUILayout (the debug menu drawn in OnGUI) draw nothing; the
+// Android Java bridge: there is no Java VM here, so a static call goes to the public static member of
+// the .NET type whose full name is the Java class name (a plug-in's stand-in); without one it returns
+// the default value of its type and is written to the log. GUI/GUILayout (the debug menu drawn in OnGUI) draw nothing; the
 // clipboard is kept in memory. GL and ScreenCapture have nothing to draw or capture.
 using System;
+using System.Linq;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -12,15 +15,33 @@ namespace UnityEngine
 
         internal string ClassName { get; }
 
-        public void CallStatic(string methodName, params object[] args) => Debug.Log($"AndroidJavaClass {ClassName}.{methodName}: no Java VM");
+        /// <summary>The .NET type whose full name is the Java class name (a plug-in's stand-in), or null.</summary>
+        Type PluginType => AppDomain.CurrentDomain.GetAssemblies()
+            .Select(a => a.GetType(ClassName, false)).FirstOrDefault(t => t != null)
+            ?? Type.GetType(ClassName + ", Plugins", false);
 
-        public T CallStatic<T>(string methodName, params object[] args)
+        object Call(string methodName, object[] args)
         {
-            Debug.Log($"AndroidJavaClass {ClassName}.{methodName}: no Java VM");
-            return default(T);
+            var method = PluginType?.GetMethod(methodName, BindingFlags.Public | BindingFlags.Static);
+            if (method == null)
+            {
+                Debug.Log($"AndroidJavaClass {ClassName}.{methodName}: no Java VM");
+                return null;
+            }
+            return method.Invoke(null, args);
         }
 
-        public T GetStatic<T>(string fieldName) => default(T);
+        public void CallStatic(string methodName, params object[] args) => Call(methodName, args);
+
+        public T CallStatic<T>(string methodName, params object[] args) => Call(methodName, args) is T value ? value : default(T);
+
+        public T GetStatic<T>(string fieldName)
+        {
+            var type = PluginType;
+            object value = type?.GetField(fieldName, BindingFlags.Public | BindingFlags.Static)?.GetValue(null)
+                ?? type?.GetProperty(fieldName, BindingFlags.Public | BindingFlags.Static)?.GetValue(null);
+            return value is T t ? t : default(T);
+        }
     }
 
     public class AndroidJavaClass : AndroidJavaObject

@@ -187,7 +187,7 @@ namespace UnityEngine
             public float duration => m_system.m_duration;
         }
 
-        internal float m_duration = 5f;
+        [SerializeField] internal float m_duration = 5f;
         bool m_playing;
 
         public MainModule main => new MainModule(this);

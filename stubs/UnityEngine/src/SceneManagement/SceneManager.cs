@@ -111,7 +111,8 @@ namespace UnityEngine.SceneManagement
             s_active = scene;
             using (PlayerLoop.DeferAwake())
             {
-                s_builders[sceneName]();
+                try { s_builders[sceneName](); }
+                catch (Exception e) { PlayerLoop.Report(e); }
             }
             scene.IsLoaded = true;
 

@@ -1,0 +1,120 @@
+// Plain stand-in for the game's lobby server, which is not rebuilt: a TCP listener on this
+// machine that hands each framed request to 005's entity logic and keeps all state in memory.
+using System;
+using System.Collections.Generic;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using Dvm;
+using Brivabex.Protocol.Messages;
+
+namespace Brivabex.Server
+{
+    public sealed class LobbyServer : IDisposable
+    {
+        private readonly TcpListener m_listener;
+        private readonly List<Session> m_sessions = new List<Session>();
+        private Thread m_acceptThread;
+        private volatile bool m_stopped;
+
+        /// <summary>Listens on 127.0.0.1 only; port 0 picks a free port.</summary>
+        public LobbyServer(int port)
+        {
+            m_listener = new TcpListener(IPAddress.Loopback, port);
+            Users = new UserService(this);
+        }
+
+        /// <summary>Every request runs under this lock, so the entities see one caller at a time.</summary>
+        internal object Sync { get; } = new object();
+
+        internal UserService Users { get; }
+
+        public int Port => ((IPEndPoint)m_listener.LocalEndpoint).Port;
+
+        public void Start()
+        {
+            m_listener.Start();
+            m_acceptThread = new Thread(AcceptLoop) { IsBackground = true, Name = "LobbyServer.Accept" };
+            m_acceptThread.Start();
+        }
+
+        private void AcceptLoop()
+        {
+            while (!m_stopped)
+            {
+                TcpClient client;
+                try
+                {
+                    client = m_listener.AcceptTcpClient();
+                }
+                catch (SocketException)
+                {
+                    break;
+                }
+                catch (ObjectDisposedException)
+                {
+                    break;
+                }
+
+                var session = new Session(this, client);
+                lock (m_sessions)
+                    m_sessions.Add(session);
+                session.Start();
+            }
+        }
+
+        internal void OnSessionClosed(Session session)
+        {
+            lock (m_sessions)
+                m_sessions.Remove(session);
+            lock (Sync)
+                Users.OnSessionClosed(session);
+        }
+
+        /// <summary>
+        /// Answers one request; null means no answer is sent. The answer is serialized here,
+        /// under the lock, because it may be a snapshot the entities keep changing.
+        /// </summary>
+        internal ResponseMessage Handle(Session session, RequestMessage request)
+        {
+            var message = ProtocolMessages.Serializers.Deserialize(request.Message);
+            lock (Sync)
+            {
+                Message response;
+                try
+                {
+                    response = Users.Handle(session, message);
+                }
+                catch (Exception e)
+                {
+                    // The entity logic failed on this request; the connection stays usable.
+                    Log("{0} from {1} failed: {2}", message.GetType().Name, session, e);
+                    return null;
+                }
+                if (response == null)
+                {
+                    Log("No answer to {0} from {1}", message.GetType().Name, session);
+                    return null;
+                }
+                return new ResponseMessage(request.Sequence, response);
+            }
+        }
+
+        internal static void Log(string format, params object[] args)
+        {
+            Console.WriteLine("[{0:HH:mm:ss.fff}] {1}", DateTime.Now, string.Format(format, args));
+        }
+
+        public void Dispose()
+        {
+            m_stopped = true;
+            m_listener.Stop();
+            Users.Stop();
+            Session[] sessions;
+            lock (m_sessions)
+                sessions = m_sessions.ToArray();
+            foreach (var session in sessions)
+                session.Dispose();
+        }
+    }
+}

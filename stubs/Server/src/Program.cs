@@ -1,0 +1,58 @@
+// Plain stand-in for the game's lobby server, which is not rebuilt. It only hosts 005's own
+// entity logic for the client to talk to; it holds no game rules of its own.
+using System;
+using System.IO;
+using System.Threading;
+using Brivabex.Protocol;
+using Brivabex.Protocol.Messages;
+
+namespace Brivabex.Server
+{
+    public static class Program
+    {
+        /// <summary>The lobby port the client's shipped address setting points at (127.0.0.1:9100, as the client's LoginDirector prefab ships it).</summary>
+        public const int DefaultPort = 9100;
+
+        /// <summary>
+        /// Usage: Brivabex.Server [--port N] [--data DIR]. DIR holds 005's config tables and
+        /// defaults to the data folder copied beside the program.
+        /// </summary>
+        public static int Main(string[] args)
+        {
+            int port = DefaultPort;
+            string dataDirectory = Path.Combine(AppContext.BaseDirectory, "data");
+            for (int i = 0; i + 1 < args.Length; i += 2)
+            {
+                switch (args[i])
+                {
+                    case "--port": port = int.Parse(args[i + 1]); break;
+                    case "--data": dataDirectory = args[i + 1]; break;
+                    default:
+                        Console.Error.WriteLine("Usage: Brivabex.Server [--port N] [--data DIR]");
+                        return 2;
+                }
+            }
+
+            Initialize(dataDirectory);
+            using (var server = new LobbyServer(port))
+            {
+                server.Start();
+                Console.WriteLine("Lobby server stand-in listening on 127.0.0.1:{0}", server.Port);
+                var stop = new ManualResetEventSlim();
+                Console.CancelKeyPress += (s, e) => { e.Cancel = true; stop.Set(); };
+                stop.Wait();
+            }
+            return 0;
+        }
+
+        /// <summary>
+        /// Loads the message ids and serializers and the config tables the entities read. Runs once.
+        /// </summary>
+        public static void Initialize(string dataDirectory)
+        {
+            ProtocolMessages.InitializeSerializers();
+            if (!DataConfig.IsInitialized)
+                DataConfig.Initialize(new DataConfigXmlLoader(dataDirectory), new KeywordsTxtLoader(dataDirectory));
+        }
+    }
+}
