@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 
 using Brivabex.Protocol.Battle;
+using ItemTemplateList = Brivabex.Protocol.Battle.ItemTemplateList;
 using Brivabex.Protocol.Characters;
 using Brivabex.Protocol.Utils;
 using Brivabex.Protocol.Users;

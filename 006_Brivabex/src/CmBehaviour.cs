@@ -62,6 +62,14 @@ namespace Brivabex
 
         public bool Disposed { get { return m_disposed != 0; } }
 
+        /// <summary>
+        /// Disposes the object if there is one and clears the reference.
+        /// </summary>
+        public static void SafeDispose<T>(ref T obj) where T : class, IDisposable
+        {
+            Dvm.DisposableObject.SafeDispose(ref obj);
+        }
+
         public void LogObject(object content)
         {
             Debug.Log(content, this);

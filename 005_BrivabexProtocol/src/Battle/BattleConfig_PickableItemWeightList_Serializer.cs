@@ -70,7 +70,7 @@ namespace Brivabex.Protocol.Battle
             
             foreach (var field in reader)
             {
-                int tag = field.Tag;
+                int tag = (int)field.Tag;
                 // Tags other than 1 fall through the switch and are ignored.
                 switch(tag)
                 {

@@ -200,7 +200,7 @@ namespace Brivabex.Protocol.Battle
 
             switch (buffTemplate.SlotType)
             {
-                case BuffSlotType.ONE:
+                case BuffSlotType.Unique:
                     // Only the first buff in a slot applies effects. Later stacked buffs just keep
                     // the slot occupied longer.
                     if (buffSlot.Buffs.Count == 1)
@@ -242,7 +242,7 @@ namespace Brivabex.Protocol.Battle
 
             switch (buffTemplate.SlotType)
             {
-                case BuffSlotType.ONE:
+                case BuffSlotType.Unique:
                     // Effects are cancelled only when the slot becomes empty, matching the single
                     // application made by the first buff.
                     if (buffSlot.Buffs.Count == 0)

@@ -24,10 +24,10 @@ namespace Brivabex.Protocol.Battle
             // character, so the cache must hold null. When the id changes, the character is looked
             // up again in the scene.
             m_character = new CachedProperty<Character>(
-                isValueValid: v => TheState.CharacterEntityId > 0
+                checker: v => TheState.CharacterEntityId > 0
                     ? v != null && v.Id.Value == TheState.CharacterEntityId
                     : v == null,
-                valueGetter: () => TheState.CharacterEntityId > 0
+                getter: () => TheState.CharacterEntityId > 0
                     ? Scene.FindEntity<Character>((InstanceId) TheState.CharacterEntityId)
                     : null);
 

@@ -94,7 +94,7 @@ namespace Brivabex.Protocol.Battle
             
             foreach (var field in reader)
             {
-                int tag = field.Tag;
+                int tag = (int)field.Tag;
                 switch(tag)
                 {
                     case 1:

@@ -21,11 +21,11 @@ public class CharacterSpawner : SceneElementComponent
     /// <summary>
     /// Filled only on the client, by the collision handlers attached in OnStart.
     /// </summary>
-    private HashSet<InstanceId> m_clientStayCharacters = new();
+    private HashSet<InstanceId> m_clientStayCharacters = new HashSet<InstanceId>();
 
     public delegate void CharacterEventHandler(CharacterSpawner sender, Character character);
-    public CharacterEventHandler? OnCharacterEntered;
-    public CharacterEventHandler? OnCharacterLeft;
+    public CharacterEventHandler OnCharacterEntered;
+    public CharacterEventHandler OnCharacterLeft;
 
     public bool ClientHasStayCharacters => m_clientStayCharacters.Count > 0;
 

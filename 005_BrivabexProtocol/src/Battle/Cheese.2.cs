@@ -80,7 +80,7 @@ namespace Brivabex.Protocol.Battle
             if (IsServer && State is CheeseIdleSnapshot s && s.PusherEntityId.HasValue && collider.Entity is SceneElement se && se.Role is CheeseStorageSpot cs)
             {
                 var entity = Scene.FindEntity<Character, CheeseTransporter>((InstanceId)s.PusherEntityId.Value);
-                entity.ApplyCheeseTransportCompletedEvent(Entity.Id.Value, cs, shakeup: true);
+                entity.ApplyCheeseTransportCompletedEvent(Entity.Id.Value, cs, isPush: true);
             }
         }
         private void OnCollisionExit(Collider collider)

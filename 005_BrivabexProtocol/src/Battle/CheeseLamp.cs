@@ -23,7 +23,7 @@ public sealed class CheeseLamp : SceneElementComponent
         {
             Center = boxTemplate.Offset,
             Size = boxTemplate.Size + new Vector2D(template.TriggerSize * 2),
-            LayerId = CollisionLayerId.CheeseTrigger
+            LayerId = (int)CollisionLayer.Trigger
         });
     }
 }

@@ -8,6 +8,13 @@ namespace Brivabex.Protocol.Battle
     public sealed partial class Command
     {
         /// <summary>
+        /// 命令参数。
+        /// </summary>
+        public interface IArgs
+        {
+        }
+
+        /// <summary>
         /// 组件ID。
         /// </summary>
         public uint ComponentId { get; private set; }

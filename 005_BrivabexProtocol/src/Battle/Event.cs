@@ -6,6 +6,20 @@ namespace Brivabex.Protocol.Battle
     public abstract partial class Event
     {
         /// <summary>
+        /// 事件参数。
+        /// </summary>
+        public interface IArgs
+        {
+        }
+
+        /// <summary>
+        /// 事件起源。
+        /// </summary>
+        public interface ISender
+        {
+        }
+
+        /// <summary>
         /// 事件发生的时间。
         /// </summary>
         public uint Time { get; private set; }

@@ -116,7 +116,7 @@ namespace Brivabex.Protocol.Battle
 
         private uint? QueryFakeableElementsAround()
         {
-            if (Scene.Physics.OverlapCircleAll(out ICollider[] colliders, Picker.Collider.Position + Picker.Collider.Center, Template.FakeQueryRadius, s_fakeableElementLayer))
+            if (Scene.Physics.OverlapCircleAll(out Physics.ICollider[] colliders, Picker.Collider.Position + Picker.Collider.Center, Template.FakeQueryRadius, s_fakeableElementLayer))
                 return GetFakeableElement(colliders);
             return null;
         }

@@ -115,7 +115,7 @@ namespace Brivabex.Protocol.Battle
             
             foreach (var field in reader)
             {
-                int tag = field.Tag;
+                int tag = (int)field.Tag;
                 switch(tag)
                 {
                     case 1:

@@ -169,7 +169,7 @@ namespace Brivabex.Protocol.Battle
             // At expiry, enemies still inside get the outside slow as if they had walked out. The
             // casts assume every hit has a CircleCollider context whose entity is a Character.
             var targetFilterMask = TargetFilterUtils.GetMask(TargetRoleFilter.All);
-            if (Scene.Physics.OverlapCircleAll(out ICollider[] possibleTargets, Transform.Position + CircleCollider.Center, CircleCollider.Radius, targetFilterMask))
+            if (Scene.Physics.OverlapCircleAll(out Physics.ICollider[] possibleTargets, Transform.Position + CircleCollider.Center, CircleCollider.Radius, targetFilterMask))
             {
                 foreach (var t in possibleTargets)
                 {

@@ -14,6 +14,8 @@ public enum InterruptionFilter {
     DriveVehicle = (int) 8,
     EatCheese = (int) 16,
     TransportCheese = (int) 32,
+    Bubble = (int) 64,
+    Knockback = (int) 128,
     All = (int) 2147483647,
 }
 }

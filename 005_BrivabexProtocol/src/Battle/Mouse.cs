@@ -618,7 +618,7 @@ namespace Brivabex.Protocol.Battle
         public Cat QueryGhostHamerTarget(bool checkVisible = true)
         {
             // Closest enemy cat within the hammer distance of the collider centre.
-            var character = Scene.QueryClosestCharacterInCircle(Character, Collider.Position + Collider.Center, DataConfig.Battle.MouseGhostHammerDistance, TargetTeamFilter.Enemies, TargetRoleFilter.Cat, checkVisible ? TargetStatusFilter.NotHidden : 0);
+            var character = Scene.QueryClosestCharacterInCircle(Character, Collider.Position + Collider.Center, DataConfig.Battle.MouseGhostHammerDistance, TargetTeamFilter.Enemies, TargetRoleFilter.Cat, checkVisible ? TargetStatusFilter.Visible : 0);
             return character?.Cat;
         }
         

@@ -1,5 +1,4 @@
 using System;
-using Random = System.Random;
 using System.Collections.Generic;
 using System.Linq;
 using Brivabex.Protocol.Characters;
@@ -87,7 +86,7 @@ namespace Brivabex.Protocol.Battle
             string defaultCharacterTemplateId,
             string aiAgentTemplateId = "Default",
             bool isAI = false,
-            Random random = null,
+            System.Random random = null,
             IEnumerable<string> characterTemplateIds = null,
             IEnumerable<RunePage> runePages = null)
         {
@@ -123,7 +122,7 @@ namespace Brivabex.Protocol.Battle
             bool isCat,
             bool isAI = false,
             string aiAgentTemplateId = "Default",
-            Random random = null,
+            System.Random random = null,
             IEnumerable<RunePage> runePages = null)
         {
             var availableCharacters = CreateAllCharacters(isCat, random);
@@ -144,7 +143,7 @@ namespace Brivabex.Protocol.Battle
             };
         }
 
-        private static Character[] CreateAllCharacters(bool? isCat, Random random, IEnumerable<string> characterTemplateIds = null)
+        private static Character[] CreateAllCharacters(bool? isCat, System.Random random, IEnumerable<string> characterTemplateIds = null)
         {
             IEnumerable<CharacterTemplate> characterTemplateList = characterTemplateIds == null
                 ? DataConfig.Characters.GetElements()
@@ -165,7 +164,7 @@ namespace Brivabex.Protocol.Battle
 
         public static Character CreateCharacter(
             string characterTemplateId, 
-            Random random = null)
+            System.Random random = null)
         {
             var template = DataConfig.Characters.FindElement(characterTemplateId);
             if (template == null) throw new InvalidOperationException($"Missing character '{characterTemplateId}'");
@@ -174,7 +173,7 @@ namespace Brivabex.Protocol.Battle
 
         private static Character CreateCharacter(
             CharacterTemplate characterTemplate,
-            Random random)
+            System.Random random)
         {
             var character = new Character
             {
@@ -188,7 +187,7 @@ namespace Brivabex.Protocol.Battle
             return character;
         }
 
-        private static CharacterProps.Skin CreateCharacterSkin(SkinTemplate skinTemplate, Random random)
+        private static CharacterProps.Skin CreateCharacterSkin(SkinTemplate skinTemplate, System.Random random)
         {
             // Random skin colours are kept at or above the configured minimum saturation and
             // brightness.

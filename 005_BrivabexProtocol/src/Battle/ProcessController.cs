@@ -131,7 +131,8 @@ namespace Brivabex.Protocol.Battle {
 
         private void OnUpdate_Running(RunningSnapshot s) {
             switch (Scene.Settings.BattleGameplay) {
-                case BattleGameplay.TwoTeams:
+                case BattleGameplay.Cheese:
+                case BattleGameplay.Sym3v3:
                     OnUpdate_Running_TwoTeams(s);
                     break;
 
@@ -152,10 +153,10 @@ namespace Brivabex.Protocol.Battle {
             var result1 = GetGameResult1(winReason1 != null, winReason2 != null);
             var result2 = GetEnemyGameResult(result1);
 
-            // A team that met no condition is recorded with TimeOut, including the losing side
+            // A team that met no condition is recorded with Timeout, including the losing side
             // when the other team reached its condition.
-            winReason1 = winReason1 ?? GameWinReason.TimeOut;
-            winReason2 = winReason2 ?? GameWinReason.TimeOut;
+            winReason1 = winReason1 ?? GameWinReason.Timeout;
+            winReason2 = winReason2 ?? GameWinReason.Timeout;
 
             Team1.ApplyGameResultChanged(result1, winReason1.Value);
             Team2.ApplyGameResultChanged(result2, winReason2.Value);

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 
 namespace Brivabex.Protocol.Battle
 {
@@ -34,7 +35,10 @@ namespace Brivabex.Protocol.Battle
             for (; m_index < m_replay.Frames.Count && m_replay.Frames[m_index].Time <= Time; ++m_index)
             {
                 var frame = m_replay.Frames[m_index];
-                if (frame.DeltaSyncFrame != null && frame.DeltaSyncFrame.Events != null)
+                // A saved full snapshot already holds that frame's events, so it replaces them.
+                if (frame.FullSyncFrame != null)
+                    RecoverFullSync(frame.FullSyncFrame);
+                else if (frame.DeltaSyncFrame != null && frame.DeltaSyncFrame.Events != null)
                 {
                     foreach (var e in frame.DeltaSyncFrame.Events)
                         DispatchEvent(e);
@@ -43,6 +47,22 @@ namespace Brivabex.Protocol.Battle
 
             Scene.Update();
             Scene.LateUpdate();
+        }
+
+        /// <summary>
+        /// Brings the scene to a saved full snapshot the way ClientSimulator does: entities the
+        /// snapshot lacks are removed, the others recovered or created.
+        /// </summary>
+        private void RecoverFullSync(FullSyncFrame frame)
+        {
+            foreach (var entity in Scene.Entities.Where(e => !frame.Entities.Any(s => s.EntityId == e.Id.Value)).ToArray())
+                Scene.RemoveEntity(entity);
+
+            foreach (var snapshot in frame.Entities)
+            {
+                var entity = Scene.FindEntity(new InstanceId(snapshot.EntityId)) ?? Scene.CreateEntity(new InstanceId(snapshot.EntityId), snapshot.Settings);
+                entity.RecoverSnapshot(frame.Time, snapshot);
+            }
         }
     }
 }

@@ -24,7 +24,7 @@ namespace Brivabex.Protocol.Battle
             {
                 Radius = DataConfig.Battle.SafetyAreaRadius,
                 Center = new Vector2D(DataConfig.Battle.SafetyOffsetX, DataConfig.Battle.SafetyOffsetY),
-                LayerId = CollisionLayer.Safety
+                LayerId = (int)CollisionLayer.SafetyArea
             });
 
             State = new SafetyAreaSnapshot();

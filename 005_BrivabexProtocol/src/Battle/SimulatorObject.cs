@@ -5,6 +5,13 @@ namespace Brivabex.Protocol.Battle
     public abstract partial class SimulatorObject : Event.ISender
     {
         /// <summary>
+        /// 创建参数。
+        /// </summary>
+        public interface ISettings
+        {
+        }
+
+        /// <summary>
         /// Declaration order matters: IsInitialized uses &gt;=, so Started and Destroyed also count
         /// as initialized.
         /// </summary>

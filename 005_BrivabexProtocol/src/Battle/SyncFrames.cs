@@ -35,6 +35,13 @@ namespace Brivabex.Protocol.Battle
     /// </summary>
     public sealed partial class ComponentSnapshot
     {
+        /// <summary>
+        /// 快照参数。
+        /// </summary>
+        public interface IArgs
+        {
+        }
+
         public uint ComponentId { get; private set; }
 
         public IArgs Args { get; private set; }

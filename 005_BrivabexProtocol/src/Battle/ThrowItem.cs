@@ -281,7 +281,8 @@ namespace Brivabex.Protocol.Battle
                     Transform.Position + Collider.Center,
                     Template.QueryRadius,
                     Template.QueryTargetTeam,
-                    Template.QueryTargetRole);
+                    Template.QueryTargetRole,
+                    TargetStatusFilter.ExceptBlocking);
                 if (enemy != null)
                     return Vector2D.Normalize(enemy.Transform.Position - Transform.Position);
             }

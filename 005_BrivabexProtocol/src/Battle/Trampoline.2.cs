@@ -50,7 +50,7 @@ namespace Brivabex.Protocol.Battle
                 {
                     Center = collider.Offset,
                     Radius = Template.HintTriggerRadius,
-                    LayerId = (int)CollisionLayer.CharacterTrigger
+                    LayerId = (int)CollisionLayer.HintTrigger
                 });
             }
         }

@@ -154,8 +154,8 @@ namespace Brivabex.Protocol.Battle {
 
 			if (velocity.LengthSquared() > float.Epsilon) {
 				var collisionResultType = Vehicle.Driver.IceSkater.IsSkating
-						? CollisionSolver.SolveType.SpeedComponent
-						: CollisionSolver.SolveType.DirectionalSpeedComponent;
+						? CollisionSolver.SolveType.Bounce
+						: CollisionSolver.SolveType.Slide;
 				var p = CollisionSolver.Solve(Vehicle.Driver.Collider, deltaTime, oldPosition, collisionResultType, ref velocity, s_layerMask, out var isBounced, out var blockedOneWayPassage, true);
 				if (isBounced) {
 					velocity *= 1 + DataConfig.Battle.IceBounceVelocityCoefficient;

@@ -11,10 +11,11 @@ public enum BattleTeamId {
     Mouse = (int) 2,
     Red = (int) 3,
     Blue = (int) 4,
+    Green = (int) 5,
 }
 
 /// <summary>
-/// Values fall in three ranges with gaps: 21 to 32, 41 to 54, and 61 to 67. Streaks count up by
+/// Values fall in three ranges with gaps: 21 to 32, 41 to 54, and 61 to 69. Streaks count up by
 /// one, for example QuintupleKill is Kill + 4.
 /// </summary>
 public enum PlayerScoreReason {
@@ -51,5 +52,7 @@ public enum PlayerScoreReason {
     BubbleSingleMouse = (int) 65,
     BubbleDoubleMouse = (int) 66,
     BubbleTripleMouse = (int) 67,
+    OpenTreasureChest = (int) 68,
+    Rob = (int) 69,
 }
 }

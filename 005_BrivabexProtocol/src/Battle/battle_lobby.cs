@@ -12,6 +12,7 @@ public enum BattleEntry : byte {
     TrainingCamp = (int) 2,
     FreestyleMatch = (int) 3,
     LadderTournament = (int) 4,
+    Directly = (int) 5,
 }
 
 /// <summary>
@@ -27,11 +28,20 @@ public enum BattleFlags {
 public enum BattleGameplay : byte {
     Cheese = (byte) 0,
     Sym3v3 = (byte) 1,
+    Tournament = (byte) 2,
+    Story = (byte) 3,
+    BattleGround = (byte) 4,
+    Survival = (byte) 5,
+    Battle1V1V1V1 = (byte) 6,
+    Tag = (byte) 7,
+    ScoreBattle = (byte) 8,
+    Pass = (byte) 9,
 }
 
 public enum BattleRoomSize : byte {
     Small = (byte) 0,
     Medium = (byte) 1,
     Large = (byte) 2,
+    Shared = (byte) 3,
 }
 }

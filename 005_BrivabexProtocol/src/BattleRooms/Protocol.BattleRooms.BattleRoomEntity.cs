@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Brivabex.Protocol.Battle;
 using Brivabex.Protocol.EventSourcing;
+using Event = Brivabex.Protocol.EventSourcing.Event;
 using Brivabex.Protocol.Lobbies;
 using Brivabex.Protocol.Messages;
 using Brivabex.Protocol.Rankings;

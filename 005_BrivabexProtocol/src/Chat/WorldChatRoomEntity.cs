@@ -137,7 +137,7 @@ namespace Brivabex.Protocol.Chat
         protected override bool IsSenderBlocked(ChatSender sender)
         {
             // Only user senders are checked, so UserId is read only for them.
-            return sender.Type == ChatSender.ChatSenderType.User && m_blockedUsers.Contains(sender.UserId.Value);
+            return sender.Type == ChatSenderType.User && m_blockedUsers.Contains(sender.UserId.Value);
         }
 
         /// <summary>

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Serialization;
 using Brivabex.Protocol.Battle;
+using Random = System.Random;
 using Brivabex.Protocol.Battle.AI;
 using Brivabex.Protocol.Utils;
 using ProtoSharp;

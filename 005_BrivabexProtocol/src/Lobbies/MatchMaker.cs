@@ -1,4 +1,5 @@
 using Brivabex.Protocol.Battle;
+using Random = System.Random;
 using Brivabex.Protocol.Characters;
 using Brivabex.Protocol.Messages;
 using Brivabex.Protocol.Utils;

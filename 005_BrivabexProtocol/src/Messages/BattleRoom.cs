@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Brivabex.Protocol.Battle;
 using Brivabex.Protocol.Lobbies;
 using Brivabex.Protocol.EventSourcing;
+using Event = Brivabex.Protocol.EventSourcing.Event;
 using Dvm;
 using ProtoSharp;
 using FastBuff;

@@ -1,5 +1,6 @@
 using Brivabex.Protocol.Battle;
 using Brivabex.Protocol.EventSourcing;
+using Event = Brivabex.Protocol.EventSourcing.Event;
 using Dvm;
 
 namespace Brivabex.Protocol.Messages

@@ -7,7 +7,6 @@ namespace Brivabex.Protocol.Messages
     using ProtoSharp;
     using PathFinding;
     using Physics;
-    using Items;
     using Users;
     using Characters;
     using Chat;

@@ -24,9 +24,9 @@ namespace Brivabex.Protocol.Messages {
 		/// <summary>
 		/// Exposed through MetaId. Each serializer in these files has its own value.
 		/// </summary>
-		public static readonly Guid MetaId_Static = new Guid(
+		public static readonly Guid MetaId_Static = new Guid(new byte[] {
 			0xa8,0xd1,0x17,0x55,0x5d,0x2d,0x34,0x8f,0x89,0x3b,0xbb,0xc2,0x68,0x20,0x64,0x1d
-		);
+		});
 
 		public byte[] MetaData {
 			get { return MetaData_Static; }
@@ -188,9 +188,9 @@ namespace Brivabex.Protocol.Messages {
 			get { return MetaId_Static; }
 		}
 
-		public static readonly Guid MetaId_Static = new Guid(
+		public static readonly Guid MetaId_Static = new Guid(new byte[] {
 			0x7b,0xe9,0x21,0x62,0x49,0x67,0x37,0x6e,0xbf,0xc7,0xfb,0x4c,0xe4,0xf0,0x55,0x3d
-		);
+		});
 
 		public byte[] MetaData {
 			get { return MetaData_Static; }

@@ -9,7 +9,6 @@ namespace Brivabex.Protocol.Messages
     using PathFinding;
     using Users;
     using Characters;
-    using Items;
 
     [ProtoMessage, FbMessage]
     public class RuneSnapshot : UserSnapshot.GameplaySnapshot

@@ -21,9 +21,9 @@ namespace Brivabex.Protocol.Messages {
 			get { return MetaId_Static; }
 		}
 
-		public static readonly Guid MetaId_Static = new Guid(
+		public static readonly Guid MetaId_Static = new Guid(new byte[] {
 			0xa6,0x15,0xc2,0xb5,0x5b,0x06,0x36,0x33,0xa1,0x2f,0x0d,0x96,0x09,0x65,0x5b,0xa8
-		);
+		});
 
 		public byte[] MetaData {
 			get { return MetaData_Static; }
@@ -240,9 +240,9 @@ namespace Brivabex.Protocol.Messages {
 			get { return MetaId_Static; }
 		}
 
-		public static readonly Guid MetaId_Static = new Guid(
+		public static readonly Guid MetaId_Static = new Guid(new byte[] {
 			0x37,0xfb,0xa8,0x29,0xd9,0x08,0x3b,0x7e,0xb5,0x6a,0xe6,0x8e,0x65,0x89,0xb7,0xef
-		);
+		});
 
 		public byte[] MetaData {
 			get { return MetaData_Static; }
@@ -489,9 +489,9 @@ namespace Brivabex.Protocol.Messages {
 			get { return MetaId_Static; }
 		}
 
-		public static readonly Guid MetaId_Static = new Guid(
+		public static readonly Guid MetaId_Static = new Guid(new byte[] {
 			0xb9,0x0a,0x48,0x3e,0x8c,0x05,0x3e,0x1e,0x87,0x10,0x80,0xb8,0xc2,0xed,0x4c,0xa4
-		);
+		});
 
 		public byte[] MetaData {
 			get { return MetaData_Static; }

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Xml.Serialization;
 using ProtoSharp;
 using FastBuff;
@@ -110,7 +111,7 @@ namespace Brivabex.Protocol.Rankings
     }
 
     [ProtoMessage]
-    public class RankingsTemplateList
+    public class RankingsTemplateList : IConfg
     {
         [ProtoField(1, IsOptional = true)]
         public LadderRankingsTemplate[] LadderRankings;
@@ -136,15 +137,46 @@ namespace Brivabex.Protocol.Rankings
     public class BestPlayerRankingsTemplate : RankingsTemplate
     {
         [ProtoMessage]
-        public class Round
+        public class Round : IConfg
         {
             // 分析时间
             [ProtoField(1, IsXmlElement = true)]
             public Time BeginTime;
 
+            // 结束时间
+            [ProtoField(2, IsXmlElement = true)]
+            public Time EndTime;
+
             // 计算玩家排名天数(BeginTime-Days+1)
             [ProtoField(3)]
             public uint Days = 1;
+
+            public void Validate()
+            {
+                if (BeginTime == null) throw new ValidationNullException("开始时间");
+                if (EndTime == null) throw new ValidationNullException("结束时间");
+                if (EndTime.TimeOfDay <= BeginTime.TimeOfDay) throw new ValidationException("结束时间须晚于开始时间");
+            }
+
+            public TimeSpan RoundStartTime { get { return BeginTime.TimeOfDay; } }
+
+            public TimeSpan RoundEndTime { get { return EndTime.TimeOfDay; } }
+
+            /// <summary>
+            /// True when the time of day lies in [RoundStartTime, RoundEndTime).
+            /// </summary>
+            public bool Contains(DateTime time)
+            {
+                return time.TimeOfDay >= RoundStartTime && time.TimeOfDay < RoundEndTime;
+            }
+
+            /// <summary>
+            /// Time left until the round ends today; negative once it has ended.
+            /// </summary>
+            public TimeSpan RemainingTime(DateTime now)
+            {
+                return now.Date + RoundEndTime - now;
+            }
         }
 
         // 上局
@@ -166,5 +198,100 @@ namespace Brivabex.Protocol.Rankings
         // 发放奖励的名次
         [ProtoField(5)]
         public string[] RewardIds;
+
+        public override void Validate()
+        {
+            base.Validate();
+            Rounds.ValidateNotEmpty("轮次");
+            Rewards.ValidateNotNull("奖励");
+            if (RewardIds != null)
+            {
+                foreach (var rewardId in RewardIds)
+                {
+                    if (Rewards.FindElement(rewardId) == null)
+                        throw new ArgumentException("找不到奖励模板. RewardId:" + rewardId);
+                }
+            }
+        }
+
+        /// <summary>
+        /// The round open at the time of day of time, or null between rounds.
+        /// </summary>
+        public Round FindCurrentRound(DateTime time)
+        {
+            return Rounds.FirstOrDefault(r => r.Contains(time));
+        }
+
+        /// <summary>
+        /// The round that starts next after time, wrapping to the first round of the next day.
+        /// </summary>
+        public Round FindNextRound(DateTime time)
+        {
+            return Rounds.OrderBy(r => r.RoundStartTime > time.TimeOfDay ? r.RoundStartTime - time.TimeOfDay : r.RoundStartTime - time.TimeOfDay + TimeSpan.FromDays(1)).FirstOrDefault();
+        }
+
+        /// <summary>
+        /// The round that ended last before time, wrapping to the last round of the day before.
+        /// </summary>
+        public Round FindLastRound(DateTime time)
+        {
+            return Rounds.OrderBy(r => r.RoundEndTime <= time.TimeOfDay ? time.TimeOfDay - r.RoundEndTime : time.TimeOfDay - r.RoundEndTime + TimeSpan.FromDays(1)).FirstOrDefault();
+        }
+
+        /// <summary>
+        /// The reward of a 1-based ranking, or null when the ranking gets none.
+        /// </summary>
+        public RewardConfig FindReward(uint ranking)
+        {
+            if (ranking == 0 || RewardIds == null || ranking > RewardIds.Length) return null;
+            return Rewards.FindElement(RewardIds[ranking - 1]);
+        }
+
+        /// <summary>
+        /// The board of the round open at time, keyed by the round's start. Without an open round
+        /// it is null when onlyCurrent is set, else the board of the round that ended last.
+        /// </summary>
+        public override RankingsUid GetRankingsUid(DateTime time, bool onlyCurrent = true)
+        {
+            var round = FindCurrentRound(time);
+            if (round == null)
+            {
+                if (onlyCurrent) return null;
+                round = FindLastRound(time);
+                if (round == null) return null;
+                var date = round.RoundEndTime <= time.TimeOfDay ? time.Date : time.Date.AddDays(-1);
+                return new RankingsUid() { TemplateId = Id, CreateDate = date + round.RoundStartTime };
+            }
+            return new RankingsUid() { TemplateId = Id, CreateDate = time.Date + round.RoundStartTime };
+        }
+
+        /// <summary>
+        /// A board is final once its round has ended.
+        /// </summary>
+        public override bool IsFinalVersion(RankingsUid rankingsUid, DateTime time)
+        {
+            var start = rankingsUid.CreateDate.Value;
+            var round = Rounds.FirstOrDefault(r => r.RoundStartTime == start.TimeOfDay);
+            if (round == null) return true;
+            return time >= start.Date + round.RoundEndTime;
+        }
+
+        /// <summary>
+        /// A time of day written as hours, minutes and seconds.
+        /// </summary>
+        [ProtoMessage, FbMessage]
+        public class Time
+        {
+            [ProtoField(1), FbField(1), XmlAttribute]
+            public uint Hour;
+
+            [ProtoField(2), FbField(2), XmlAttribute]
+            public uint Minute;
+
+            [ProtoField(3), FbField(3), XmlAttribute]
+            public uint Second;
+
+            public TimeSpan TimeOfDay { get { return new TimeSpan((int)Hour, (int)Minute, (int)Second); } }
+        }
     }
 }

@@ -2,10 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brivabex.Protocol.Battle;
+using Random = System.Random;
+using Character = Brivabex.Protocol.Characters.Character;
 using Brivabex.Protocol.Battle.Tutorials;
 using Brivabex.Protocol.Characters;
 using Brivabex.Protocol.Chat;
 using Brivabex.Protocol.EventSourcing;
+using Event = Brivabex.Protocol.EventSourcing.Event;
 using Brivabex.Protocol.LobbyTeams;
 using Brivabex.Protocol.Lobbies;
 using Brivabex.Protocol.Messages;
@@ -1538,7 +1541,7 @@ namespace Brivabex.Protocol.Users
 			if (find == null)
 				return null;
 
-			BattleTeamId teamId = isCat ? BattleTeamId.Team1 : BattleTeamId.Team2;
+			BattleTeamId teamId = isCat ? BattleTeamId.Cat : BattleTeamId.Mouse;
 			PlayerSettings player = CreatePlayerSettings(teamId, characterRole);
 			int winCount = results.Sum(b => b.win);
 			float winRate = totalCount > 0 ? (float) winCount / totalCount : 0;

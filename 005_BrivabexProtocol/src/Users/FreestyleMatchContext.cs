@@ -1,5 +1,6 @@
 using Brivabex.Protocol.Battle;
 using Brivabex.Protocol.EventSourcing;
+using Event = Brivabex.Protocol.EventSourcing.Event;
 using Brivabex.Protocol.Messages;
 using Brivabex.Protocol.Lobbies;
 using System.Linq;

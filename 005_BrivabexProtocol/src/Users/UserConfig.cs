@@ -5,6 +5,7 @@ using FastBuff;
 using static Brivabex.Protocol.DataConfig;
 using ProtoSharp;
 using Brivabex.Protocol.Battle;
+using Random = System.Random;
 using Brivabex.Protocol.Battle.AI;
 using System.Xml.Serialization;
 using System.Xml;

@@ -79,6 +79,10 @@ namespace Brivabex.Protocol.Utils {
             config.Validate();
         }
 
+        public static void ValidateNotNull<T> (this T config, string name = null) where T : DataConfig.IConfg {
+            ValidateNotNull((DataConfig.IConfg)config, name);
+        }
+
         public static void ValidateNotEmpty (this string value, string name = null) {
             if (string.IsNullOrEmpty(value))
                 throw new ValidationNullException(name ?? "string");

@@ -203,7 +203,7 @@ namespace Brivabex.App
             {
                 case PlatformId.Android:
                     return AndroidAppVersion;
-                case PlatformId.IOS:
+                case PlatformId.Ios:
                     return IosAppVersion;
                 case PlatformId.Windows:
                     return WindowsAppVersion;
@@ -218,7 +218,7 @@ namespace Brivabex.App
             {
                 case PlatformId.Android:
                     return AndroidAbVersion;
-                case PlatformId.IOS:
+                case PlatformId.Ios:
                     return IosAbVersion;
                 case PlatformId.Windows:
                     return WindowsAbVersion;
@@ -234,7 +234,7 @@ namespace Brivabex.App
                 case PlatformId.Android:
                     AndroidAbVersion = version;
                     break;
-                case PlatformId.IOS:
+                case PlatformId.Ios:
                     IosAbVersion = version;
                     break;
                 case PlatformId.Windows:
@@ -260,7 +260,7 @@ namespace Brivabex.App
                 case PlatformId.Android:
                     sources = AndroidAppSources;
                     break;
-                case PlatformId.IOS:
+                case PlatformId.Ios:
                     sources = IosAppSources;
                     break;
                 case PlatformId.Windows:

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using UnityEngine;
+using Transform = UnityEngine.Transform;
 using Dvm;
 using Brivabex.App;
 using Brivabex.Bundles;

@@ -5,6 +5,7 @@ namespace Brivabex.Battle
 {
     using Protocol;
     using Protocol.Battle;
+    using Transform = UnityEngine.Transform;
 
     class AsylumeCircle : Pawn
     {

@@ -4,8 +4,6 @@ using System;
 
 namespace Brivabex.Battle
 {
-    using Procedure;
-
     class AutoDestroyEffect : EffectPawn
     {
         private DOTweenAnimation[] m_animations;

@@ -1,5 +1,6 @@
 using UnityEngine;
 using Brivabex.Protocol.Battle;
+using Transform = UnityEngine.Transform;
 
 namespace Brivabex.Battle
 {
@@ -26,7 +27,7 @@ namespace Brivabex.Battle
         {
             base.Initialize(entityPawn);
 
-            m_bananaPeel = Entity.BananaPeel;
+            m_bananaPeel = ((Item)Entity).BananaPeel;
 
             // A peel that was already used before this pawn was set up gets no OnUsed event, so
             // its model is shown here.

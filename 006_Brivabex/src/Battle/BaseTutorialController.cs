@@ -92,7 +92,7 @@ namespace Brivabex.Battle
                 case GameResultType.Win:
                     stepId = StepId.BattleWin;
                     break;
-                case GameResultType.Draw:
+                case GameResultType.Tie:
                     stepId = StepId.BattleDraw;
                     break;
                 case GameResultType.Lose:
@@ -486,8 +486,8 @@ namespace Brivabex.Battle
 
         protected void HideAll()
         {
-            HideUIText(UITextType.TopHint);
-            HideUIText(UITextType.Hint);
+            HideUIText(UITextType.Tips);
+            HideUIText(UITextType.Popup);
             HideUIHint();
             StopNavPathCoroutine();
             HideTransformHint();

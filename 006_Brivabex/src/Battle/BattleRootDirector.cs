@@ -32,7 +32,7 @@ namespace Brivabex.Battle
         private BattleGameplay m_gameplay;
 
         [SerializeField]
-        private BattleRoomSize m_roomSize = BattleRoomSize.v2V2;
+        private BattleRoomSize m_roomSize = BattleRoomSize.Small;
 
         [SerializeField]
         private bool m_cameraFreeMode;
@@ -308,7 +308,7 @@ namespace Brivabex.Battle
 
             var battleSceneSettings = new BattleSceneSettings
             {
-                BattleEntry = BattleEntry.None,
+                BattleEntry = BattleEntry.Development,
                 BattleGameplay = m_gameplay,
                 BattleRoomSize = m_roomSize,
                 SceneName = m_sceneName,
@@ -541,7 +541,7 @@ namespace Brivabex.Battle
         [Serializable]
         public class Player
         {
-            public BattleTeamId Team = BattleTeamId.Alpha;
+            public BattleTeamId Team = BattleTeamId.Cat;
             public string Name = "Player";
             public string Character = "BoMao";
             public string AI = "Default";

@@ -222,7 +222,7 @@ namespace Brivabex.Battle {
                 res => {
                     if (res != null) {
                         var ack = (LoginBattleUserAck)res;
-                        if (ack.R == LoginBattleUserAck.Result.OK) {
+                        if (ack.R == LoginBattleUserAck.Result.Ok) {
                             m_sceneSettings = ack.SceneSettings;
                             // The clock is created only after a successful login, from the server
                             // time and the measured round trip.
@@ -258,7 +258,7 @@ namespace Brivabex.Battle {
                 res => {
                     if (res != null) {
                         var ack = (ReloginBattleUserAck)res;
-                        if (ack.R == ReloginBattleUserAck.Result.OK) {
+                        if (ack.R == ReloginBattleUserAck.Result.Ok) {
                             m_syncClock.Synchronize((uint)ack.ServerTime, (uint)sw.ElapsedMilliseconds);
                             if (ack.DeltaSyncFrames != null) {
                                 var clientSimulator = (ClientSimulator)m_simulator;
@@ -458,7 +458,7 @@ namespace Brivabex.Battle {
             m_pauseSimulator = pause;
         }
 
-        public void InputCommand(Component component, Command.IArgs commandArgs) {
+        public void InputCommand(Protocol.Battle.Component component, Command.IArgs commandArgs) {
             // Replays take no input; commands come only from the recording.
             if (m_mode == BattleMode.Replay) {
                 return;

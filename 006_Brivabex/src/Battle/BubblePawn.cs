@@ -1,5 +1,6 @@
 using UnityEngine;
 using Brivabex.Protocol.Battle;
+using Transform = UnityEngine.Transform;
 
 namespace Brivabex.Battle
 {
@@ -30,7 +31,7 @@ namespace Brivabex.Battle
         {
             base.Initialize(entityPawn);
 
-            m_bubble = Entity.Bubble;
+            m_bubble = ((Item)Entity).Bubble;
             m_bubble.Context = this;
             m_bubble.OnFloatStarted += OnFloatStarted;
 

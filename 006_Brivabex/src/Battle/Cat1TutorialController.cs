@@ -70,7 +70,7 @@ namespace Brivabex.Battle
         protected override void OnInitialize()
         {
             base.OnInitialize();
-            StepGroupId = Analytics.StepGroupId.Cat1Tutorial;
+            StepGroupId = Analytics.StepGroupId.CatTutorial1;
         }
 
         /// <summary> 运行 </summary>
@@ -103,8 +103,8 @@ namespace Brivabex.Battle
             // The general intro page appears only when the player has started neither the
             // chasing-role tutorial nor the mouse-role tutorial for this gameplay mode. If User is
             // null, the page is skipped.
-            if (App.AppRuntime.User != null && !App.AppRuntime.User.Entity.Battle.TutorialProgress.IsStarted(Characters.CharacterRole.Cat, Scene.Settings.BattleGameplay)
-                && !App.AppRuntime.User.Entity.Battle.TutorialProgress.IsStarted(Characters.CharacterRole.Mouse, Scene.Settings.BattleGameplay))
+            if (App.AppRuntime.User != null && !App.AppRuntime.User.Entity.Battle.TutorialProgress.IsStarted(Protocol.Characters.CharacterRole.Cat, Scene.Settings.BattleGameplay)
+                && !App.AppRuntime.User.Entity.Battle.TutorialProgress.IsStarted(Protocol.Characters.CharacterRole.Mouse, Scene.Settings.BattleGameplay))
             {
                 yield return ShowUIPage("Page-TutorialIntro", "Guide.TutorialIntro");
             }
@@ -218,11 +218,11 @@ namespace Brivabex.Battle
         {
             StepLog(Analytics.StepId.ShowMoveTutorial);
             ShowUI("Normal/InBattleWindow/CustomLayout/Joystick");
-            yield return ShowUIText("Guide.G.Dialog:MoveJoystick", UITextType.Role1Text,
-                UIAnchor.BottomLeft, new Vector2D(-260, -140), new Vector2D(300, 100));
+            yield return ShowUIText("Guide.G.Dialog:MoveJoystick", UITextType.Popup,
+                UIAnchor.BottomLeft, new Vector2D(-260, -140), new Vector2D(300, 100), false);
             yield return ShowUIHint("Normal/InBattleWindow/CustomLayout/Joystick/Root",
-                0, UIHintType.Role3ArrowHint, Vector2D.Zero, true);
-            HideUIText(UITextType.Role1Text);
+                0, UIHintType.Slide, Vector2D.Zero, true);
+            HideUIText(UITextType.Popup);
             HideUIHint();
             m_joysticks++;
             yield return WaitForTime(300);
@@ -232,11 +232,11 @@ namespace Brivabex.Battle
         private IEnumerator PerceiveTutorial()
         {
             StepLog(Analytics.StepId.ShowPerceiveTutorial);
-            yield return ShowUIHint("Normal/InBattleWindow/PerceptionArrows/Character", 2, UIHintType.Role1ArrowHint,
+            yield return ShowUIHint("Normal/InBattleWindow/PerceptionArrows/Character", 2, UIHintType.Highlight,
                 new Vector2D(42, -49), false, false, new Vector2D(), new Vector2D(34, -47));
-            yield return ShowUIText("Guide.C1.Dialog:PerceiveMouse", UITextType.Role1Text,
+            yield return ShowUIText("Guide.C1.Dialog:PerceiveMouse", UITextType.Popup,
                 UIAnchor.BottomLeft, new Vector2D(-260, -140), new Vector2D(300, 100), true);
-            HideUIText(UITextType.Role1Text);
+            HideUIText(UITextType.Popup);
             HideUIHint();
             m_perceives++;
             yield return WaitForTime(100);
@@ -245,8 +245,8 @@ namespace Brivabex.Battle
         /// <summary> 找老鼠教程 </summary>
         private IEnumerator FindMouseTutorial()
         {
-            yield return ShowUIText("Guide.C.Target:TryToCatchMouse", UITextType.Role2Text,
-                UIAnchor.BottomLeft, new Vector2D(-260, -150), new Vector2D(300, 100));
+            yield return ShowUIText("Guide.C.Target:TryToCatchMouse", UITextType.Tips,
+                UIAnchor.BottomLeft, new Vector2D(-260, -150), new Vector2D(300, 100), false);
             // Guides the player toward the nearest mouse at any distance. The lambda is evaluated
             // again on each update, so the target follows whichever mouse is nearest.
             CreateNavPathCoroutine(() => GetNearestMouse(0, int.MaxValue)?.Transform);
@@ -265,7 +265,7 @@ namespace Brivabex.Battle
             // Keeps the navigation path and target text up until a branch stops "Main".
             yield return WaitForGameOver();
             StopNavPathCoroutine();
-            HideUIText(UITextType.Role2Text);
+            HideUIText(UITextType.Tips);
         }
         /// <summary> 介绍找老鼠玩法教程 介绍find mouse得分 </summary>
         private IEnumerator IntroduceFindMouseScoreTutorial()
@@ -281,18 +281,18 @@ namespace Brivabex.Battle
                 yield return null;
             }
             // Awards the find-mouse score by hand so the score UI has something to point at.
-            PlayerScoreTemplate score = DataConfig.Battle.PlayerScores.FindElement(PlayerScoreReason.Cat1FindMouse);
+            PlayerScoreTemplate score = DataConfig.Battle.PlayerScores.FindElement(PlayerScoreReason.Chase);
             // 找到老鼠就加分
             LocalPlayer.ScoreManager.ApplyPlayerScoreChangedEvent(score, nearestMouse.Character.Id.Value);
             yield return WaitForTime(100);
-            HideUIText(UITextType.Role2Text);
+            HideUIText(UITextType.Tips);
             yield return ShowUIHint("Normal/InBattleWindow/CharacterBars/LocalCharacter/Event/Score",
-                   0, UIHintType.Role1ArrowHint,
+                   0, UIHintType.Highlight,
                    new Vector2D(134, 64), false, false,
                    new Vector2D(20, 20), new Vector2D(85, 50));
-            yield return ShowUIText("Guide.G.Dialog:IntroducePersonalScore", UITextType.Role1Text,
+            yield return ShowUIText("Guide.G.Dialog:IntroducePersonalScore", UITextType.Popup,
                 UIAnchor.BottomLeft, new Vector2D(-220, -140), new Vector2D(300, 100),true);
-            HideUIText(UITextType.Role1Text);
+            HideUIText(UITextType.Popup);
             HideUIHint();
             m_introduceFindMouseScores++;
             yield return WaitForTime(1000);
@@ -311,12 +311,12 @@ namespace Brivabex.Battle
                 yield return null;
             }
             ChangeMouseAI("Guide_Cat1_Mouse4");
-            HideUIText(UITextType.Role2Text);
-            yield return ShowUIText("Guide.C1.Dialog:KillMouse", UITextType.Role1Text,
+            HideUIText(UITextType.Tips);
+            yield return ShowUIText("Guide.C1.Dialog:KillMouse", UITextType.Popup,
                 UIAnchor.BottomLeft, new Vector2D(-260, -140), new Vector2D(300, 100),true);
-            HideUIText(UITextType.Role1Text);
-            yield return ShowUIText("Guide.C.Target:TryToCatchMouse", UITextType.Role2Text,
-                UIAnchor.BottomLeft, new Vector2D(-260, -150), new Vector2D(300, 100));
+            HideUIText(UITextType.Popup);
+            yield return ShowUIText("Guide.C.Target:TryToCatchMouse", UITextType.Tips,
+                UIAnchor.BottomLeft, new Vector2D(-260, -150), new Vector2D(300, 100), false);
             // Only a real catch (a non-zero kill count) ends this lesson. The AI is then returned
             // to its normal tutorial profile.
             while (LocalPlayer.ScoreManager.KillCount == 0)
@@ -394,19 +394,19 @@ namespace Brivabex.Battle
                 if (m_useRollLoops == 0)
                 {
                     StepLog(Analytics.StepId.ShowCatDodgeGuide);
-                    yield return ShowUIText("Guide.C1.Dialog:CatUseRun", UITextType.Role1Text,
-                    UIAnchor.BottomLeft, new Vector2D(-260, -140), new Vector2D(300, 0));
+                    yield return ShowUIText("Guide.C1.Dialog:CatUseRun", UITextType.Popup,
+                    UIAnchor.BottomLeft, new Vector2D(-260, -140), new Vector2D(300, 0), false);
                     ShowUI("Normal/InBattleWindow/CustomLayout/Run");
                     yield return ShowUIHint("Normal/InBattleWindow/CustomLayout/Run/Root",
-                        0, UIHintType.Role2ArrowHint, Vector2D.Zero, true);
-                    HideUIText(UITextType.Role1Text);
+                        0, UIHintType.Click, Vector2D.Zero, true);
+                    HideUIText(UITextType.Popup);
                     HideUIHint();
                 }
                 else
                 {
                     ShowTransformHint(nearestMouse.Transform, "Guide.C.Drip:UseRun", new Vector2D(0, 135));
                     yield return ShowUIHint("Normal/InBattleWindow/CustomLayout/Run/Root",
-                      0, UIHintType.Role2ArrowHint, Vector2D.Zero, false);
+                      0, UIHintType.Click, Vector2D.Zero, false);
                 }
                 // The hint stays until the player dodges, the mouse gets 4 or more units away, the
                 // mouse dies, or branches are blocked.
@@ -474,21 +474,21 @@ namespace Brivabex.Battle
                 if (m_useSkillLoops == 0)
                 {
                     StepLog(Analytics.StepId.ShowCatSkillGuide);
-                    yield return ShowUIText("Guide.C1.Dialog:UseQigongSkill", UITextType.Role1Text,
-                        UIAnchor.BottomLeft, new Vector2D(-260, -140), new Vector2D(300, 0));
+                    yield return ShowUIText("Guide.C1.Dialog:UseQigongSkill", UITextType.Popup,
+                        UIAnchor.BottomLeft, new Vector2D(-260, -140), new Vector2D(300, 0), false);
                     {
                         ShowUI("Normal/InBattleWindow/CustomLayout/Skill");
                         yield return ShowUIHint("Normal/InBattleWindow/CustomLayout/Skill/Root",
-                            0, UIHintType.Role2ArrowHint, Vector2D.Zero, true);
+                            0, UIHintType.Click, Vector2D.Zero, true);
                     }
-                    HideUIText(UITextType.Role1Text);
+                    HideUIText(UITextType.Popup);
                     HideUIHint();
                 }
                 else
                 {
                     ShowTransformHint(nearestMouse.Transform, "Guide.C.Drip:UseQigongSkill", new Vector2D(0, 135));
                     yield return ShowUIHint("Normal/InBattleWindow/CustomLayout/Skill/Root",
-                       0, UIHintType.Role2ArrowHint, Vector2D.Zero, false);
+                       0, UIHintType.Click, Vector2D.Zero, false);
                 }
                 while (CanStartBranchLineTutorial && !LocalCharacter.CharacterSkill.IsBeingUsed && CalculateDistance(nearestMouse.Entity, LocalCharacter) < 4 &&
                     nearestMouse.Life.IsAlive)
@@ -530,19 +530,19 @@ namespace Brivabex.Battle
                 if (m_useRunLoops == 0)
                 {
                     StepLog(Analytics.StepId.ShowCatRunGuide);
-                    yield return ShowUIText("Guide.C1.Dialog:CatKeepRun", UITextType.Role1Text,
-                    UIAnchor.BottomLeft, new Vector2D(-260, -140), new Vector2D(300, 0));
+                    yield return ShowUIText("Guide.C1.Dialog:CatKeepRun", UITextType.Popup,
+                    UIAnchor.BottomLeft, new Vector2D(-260, -140), new Vector2D(300, 0), false);
                     ShowUI("Normal/InBattleWindow/CustomLayout/Run");
                     yield return ShowUIHint("Normal/InBattleWindow/CustomLayout/Run/Root",
-                        0, UIHintType.Role4ArrowHint, Vector2D.Zero, m_useRunLoops == 0);
-                    HideUIText(UITextType.Role1Text);
+                        0, UIHintType.Click, Vector2D.Zero, m_useRunLoops == 0);
+                    HideUIText(UITextType.Popup);
                     HideUIHint();
                 }
                 else
                 {
                     ShowTransformHint(nearestMouse.Transform, "Guide.C1.Drip:KeepRun", new Vector2D(0, 135));
                     yield return ShowUIHint("Normal/InBattleWindow/CustomLayout/Run/Root",
-                       0, UIHintType.Role4ArrowHint, Vector2D.Zero, false);
+                       0, UIHintType.Click, Vector2D.Zero, false);
                 }
                 while (CanStartBranchLineTutorial && !LocalCharacter.Runner.IsRunning && CalculateDistance(nearestMouse.Entity, LocalCharacter) < 4 &&
                     nearestMouse.Life.IsAlive)
@@ -606,9 +606,9 @@ namespace Brivabex.Battle
                     }
                     if (nearestGhost != null)
                     {
-                        yield return ShowUIText("Guide.C1.Dialog:IntroduceGhost", UITextType.Role1Text,
+                        yield return ShowUIText("Guide.C1.Dialog:IntroduceGhost", UITextType.Popup,
                      UIAnchor.BottomLeft, new Vector2D(-260, -140), new Vector2D(300, 0), true);
-                        HideUIText(UITextType.Role1Text);
+                        HideUIText(UITextType.Popup);
                         m_useHammerIntroduce++;
                     }
                 }
@@ -632,13 +632,13 @@ namespace Brivabex.Battle
 
                 // Points at the HP bar to explain the HP lost to the hammer.
                 yield return ShowUIHint("Normal/InBattleWindow/CharacterBars/LocalCharacter/HP",
-                 0, UIHintType.Role1ArrowHint,
+                 0, UIHintType.Highlight,
                  new Vector2D(134, 64), false, false,
            new Vector2D(20, 20), new Vector2D(2, 2));
-                yield return ShowUIText("Guide.C1.Dialog:IntroduceGhostHammer", UITextType.Role1Text,
+                yield return ShowUIText("Guide.C1.Dialog:IntroduceGhostHammer", UITextType.Popup,
                     UIAnchor.BottomLeft, new Vector2D(-260, -140), new Vector2D(300, 0), true);
                 HideUIHint();
-                HideUIText(UITextType.Role1Text);
+                HideUIText(UITextType.Popup);
                 m_useHammerLoops++;
                 yield return WaitForTime(1000);
 
@@ -653,7 +653,7 @@ namespace Brivabex.Battle
         {
             if (!LocalCharacter.BuffManager.HasBuffSlot(DataConfig.Battle.MouseGhostHammerStunBuffTemplateId))
             {
-                LocalCharacter.Life.ApplyHPDamagedEvent(sender.Entity.Id, DiedEvent.DeathReason.KillGhost, 1);
+                LocalCharacter.Life.ApplyHPDamagedEvent(sender.Entity.Id, DiedEvent.DeathReason.GhostHammer, 1);
                 LocalCharacter.BuffManager.ApplyBuffAddedEvent(DataConfig.Battle.MouseGhostHammerStunBuffTemplateId, sender.Id, Simulator.Time + DataConfig.Battle.MouseGhostHammerBuffDuration);
             }
         }
@@ -680,9 +680,9 @@ namespace Brivabex.Battle
                 Scene.CheeseSpawner2.SpawnCheese(lamp, false);
                 yield return WaitForTime(1000);
 
-                yield return ShowUIText("Guide.C1.Dialog:TryEatCheese", UITextType.Role1Text,
+                yield return ShowUIText("Guide.C1.Dialog:TryEatCheese", UITextType.Popup,
                 UIAnchor.BottomLeft, new Vector2D(-260, -140), new Vector2D(300, 100), true);
-                HideUIText(UITextType.Role1Text);
+                HideUIText(UITextType.Popup);
 
                 Cheese cheese = null;
                 // Leads the player to a big cheese if one exists, otherwise to the nearest cheese.
@@ -700,8 +700,8 @@ namespace Brivabex.Battle
                     }
                     return cheese?.Transform;
                 });
-                yield return ShowUIText("Guide.C1.Target:EatCheese", UITextType.Role2Text,
-                     UIAnchor.BottomLeft, new Vector2D(-260, -150), new Vector2D(300, 100));
+                yield return ShowUIText("Guide.C1.Target:EatCheese", UITextType.Tips,
+                     UIAnchor.BottomLeft, new Vector2D(-260, -150), new Vector2D(300, 100), false);
                 while (LocalPlayer.ScoreManager.EatCheeseCount == 0)
                 {
                     yield return null;
@@ -714,20 +714,20 @@ namespace Brivabex.Battle
                             LocalCharacter.CheeseEater.IsEating)
                         {
                             ShowTransformHighlight(cheese?.Transform ?? LocalCharacter.CheeseEater.Cheese.Transform, Vector2D.Zero, new Vector2D(0.8f, 0.8f));
-                            HideUIText(UITextType.Role2Text);
-                            yield return ShowUIText("Guide.C1.Dialog:HowToEatCheese", UITextType.Role1Text,
+                            HideUIText(UITextType.Tips);
+                            yield return ShowUIText("Guide.C1.Dialog:HowToEatCheese", UITextType.Popup,
                                 UIAnchor.BottomLeft, new Vector2D(-260, -140), new Vector2D(300, 100), true);
-                            HideUIText(UITextType.Role1Text);
+                            HideUIText(UITextType.Popup);
                             HideTransformHighlight();
-                            yield return ShowUIText("Guide.C1.Target:EatCheese", UITextType.Role2Text,
-                                 UIAnchor.BottomLeft, new Vector2D(-260, -150), new Vector2D(300, 100));
+                            yield return ShowUIText("Guide.C1.Target:EatCheese", UITextType.Tips,
+                                 UIAnchor.BottomLeft, new Vector2D(-260, -150), new Vector2D(300, 100), false);
                             m_howToEatCheese++;
                         }
                     }
                 }
                 StopNavPathCoroutine();
-                HideUIText(UITextType.Role1Text);
-                HideUIText(UITextType.Role2Text);
+                HideUIText(UITextType.Popup);
+                HideUIText(UITextType.Tips);
                 m_eatCheeseLoops++;
                 if (LocalPlayer.ScoreManager.EatCheeseCount > 0)
                 {
@@ -759,9 +759,9 @@ namespace Brivabex.Battle
                     yield return null;
                 }
                 StopOtherTutorialCoroutines("EatEnergyPotion");
-                yield return ShowUIText("Guide.C1.Dialog:HowToEatEnergyPotion", UITextType.Role1Text,
+                yield return ShowUIText("Guide.C1.Dialog:HowToEatEnergyPotion", UITextType.Popup,
                      UIAnchor.BottomLeft, new Vector2D(-260, -140), new Vector2D(300, 0), true);
-                HideUIText(UITextType.Role1Text);
+                HideUIText(UITextType.Popup);
                 m_eatEnergyPotionLoops++;
 
                 yield return WaitForTime(1000);

@@ -30,7 +30,7 @@ namespace Brivabex.Battle
         protected override void OnInitialize()
         {
             base.OnInitialize();
-            StepGroupId = StepGroupId.类型2英式短毛新手教程;
+            StepGroupId = StepGroupId.CatTutorial2;
         }
 
         protected override IEnumerator MainCoroutine()
@@ -76,7 +76,7 @@ namespace Brivabex.Battle
 
         private IEnumerator FindMouseTutorial()
         {
-            yield return ShowUIText("Guide.C.Target:TryToCatchMouse", UITextType.Dialog, UIAnchor.RightBottom, new Vector2D(-260, -150), new Vector2D(300, 0));
+            yield return ShowUIText("Guide.C.Target:TryToCatchMouse", UITextType.Popup, UIAnchor.BottomRight, new Vector2D(-260, -150), new Vector2D(300, 0), false);
             // Re-evaluated by the nav path coroutine, so the path follows whichever mouse is
             // nearest at the time.
             CreateNavPathCoroutine(delegate()
@@ -86,7 +86,7 @@ namespace Brivabex.Battle
                 });
             yield return WaitForGameOver();
             StopNavPathCoroutine();
-            HideUIText(UITextType.Dialog);
+            HideUIText(UITextType.Popup);
         }
         private void StartBranchTutorial()
         {
@@ -157,14 +157,14 @@ namespace Brivabex.Battle
                 StopOtherTutorialCoroutines("Roll");
                 ShowTransformHint(nearestMouse.Transform, "Guide.C.Drip:UseRun", new Vector2D(0, 135));
                 ShowUI("Normal/InBattleWindow/CustomLayout/Run");
-                yield return ShowUIHint("Normal/InBattleWindow/CustomLayout/Run/Root", 0, UIHintType.Arrow, Vector2D.Zero);
+                yield return ShowUIHint("Normal/InBattleWindow/CustomLayout/Run/Root", 0, UIHintType.Click, Vector2D.Zero, false);
                 // Ends when the player runs or rolls, the mouse moves 4 or more units away, or the
                 // mouse dies.
                 while (!LocalCharacter.Runner.IsRunning && !LocalCharacter.Runner.IsRolling && CalculateDistance(nearestMouse.Entity, LocalCharacter) < 4 &&
                        nearestMouse.Life.IsAlive)
                     yield return null;
                 HideTransformHint();
-                HideUIText(UITextType.Dialog);
+                HideUIText(UITextType.Popup);
                 HideUIHint();
                 // Only a real roll or run counts. It also locks the skill hint until
                 // m_rollOrSkillInterval ms from now, for example Time 10000 gives 14000.
@@ -218,13 +218,13 @@ namespace Brivabex.Battle
                 StopOtherTutorialCoroutines("Skill");
                 ShowTransformHint(nearestMouse.Transform, "Guide.C.Drip:UseQigongSkill", new Vector2D(0, 135));
                 ShowUI("Normal/InBattleWindow/CustomLayout/Skill");
-                yield return ShowUIHint("Normal/InBattleWindow/CustomLayout/Skill/Root", 0, UIHintType.Arrow, Vector2D.Zero);
+                yield return ShowUIHint("Normal/InBattleWindow/CustomLayout/Skill/Root", 0, UIHintType.Click, Vector2D.Zero, false);
                 // Ends on skill use, the mouse at 4 or more units away, or the mouse's death.
                 while (!LocalCharacter.CharacterSkill.IsBeingUsed && CalculateDistance(nearestMouse.Entity, LocalCharacter) < 4 &&
                        nearestMouse.Life.IsAlive)
                     yield return null;
                 HideTransformHint();
-                HideUIText(UITextType.Dialog);
+                HideUIText(UITextType.Popup);
                 HideUIHint();
                 // Only an actual use counts and locks the roll hint for m_rollOrSkillInterval ms.
                 if (LocalCharacter.CharacterSkill.IsBeingUsed)
@@ -292,7 +292,7 @@ namespace Brivabex.Battle
                 }
                 // Restores the chest arrow hidden above.
                 ShowTreasureTransformArrow(treasure);
-                HideUIText(UITextType.Dialog);
+                HideUIText(UITextType.Popup);
                 HideUIHint();
                 HideTransformHint();
                 yield return WaitForTime(100);
@@ -328,13 +328,13 @@ namespace Brivabex.Battle
                         // the state flips.
                         if (CompareExchange(ref showHint, true))
                         {
-                            if (door.Template.Direction == Door.Direction.下标)
+                            if (door.Template.Direction == Door.Direction.Vertical)
                                 ShowTransformHint(door.Transform, "Guide.G.Drip:ClickButtonOpenDoor", new Vector2D(55, 250));
                             else
                                 ShowTransformHint(door.Transform, "Guide.G.Drip:ClickButtonOpenDoor", new Vector2D(0, 90));
 
-                            yield return ShowUIHint("Normal/InBattleWindow/CustomLayout/Qte/Root", 0, UIHintType.Arrow,
-                                          Vector2D.Zero);
+                            yield return ShowUIHint("Normal/InBattleWindow/CustomLayout/Qte/Root", 0, UIHintType.Click,
+                                          Vector2D.Zero, false);
                             firstShowHint = false;
                         }
                     }
@@ -344,21 +344,21 @@ namespace Brivabex.Battle
                         {
                             if (firstShowHint)
                             {
-                                if (door.Template.Direction == Door.Direction.下标)
+                                if (door.Template.Direction == Door.Direction.Vertical)
                                     ShowTransformHint(door.Transform, "Guide.G.Drip.OpenDoor", new Vector2D(55, 250));
                                 else
                                     ShowTransformHint(door.Transform, "Guide.G.Drip.OpenDoor", new Vector2D(0, 90));
                             }
                             else
                                 HideTransformHint();
-                            HideUIText(UITextType.Dialog);
+                            HideUIText(UITextType.Popup);
                             HideUIHint();
                         }
                     }
                     yield return null;
                 }
                 HideTransformHint();
-                HideUIText(UITextType.Dialog);
+                HideUIText(UITextType.Popup);
                 HideUIHint();
                 ShowTransformArrow(door.Transform);
                 yield return WaitForTime(100);
@@ -386,16 +386,16 @@ namespace Brivabex.Battle
                 while (CanStartBranchLineTutorial && broom.IsIdle && CalculateDistance(broom.Element, LocalCharacter) < 2.5f && !HasOtherInteractiveEntity(broom))
                     yield return null;
                 HideTransformHint();
-                HideUIText(UITextType.GuideCenter);
+                HideUIText(UITextType.Popup);
                 // Puts the arrow back only if the broom was left unused.
                 if (broom.IsIdle)
                     ShowTransformArrow(broom.Transform);
                 // The broom introduction dialog appears at most once per match.
                 if (LocalCharacter.VehicleDriver.IsDriving && !m_stopBroomIntroduce)
                 {
-                    yield return ShowUIText("Guide.C2.Dialog:IntroduceBroom", UITextType.GuideCenter, UIAnchor.RightBottom,
+                    yield return ShowUIText("Guide.C2.Dialog:IntroduceBroom", UITextType.Popup, UIAnchor.BottomRight,
                                             new Vector2D(-260, -140), new Vector2D(300, 100), true);
-                    HideUIText(UITextType.GuideCenter);
+                    HideUIText(UITextType.Popup);
                     m_stopBroomIntroduce = true;
                 }
                 yield return WaitForTime(100);
@@ -438,7 +438,7 @@ namespace Brivabex.Battle
                     yield return null;
                 }
                 HideTransformHint();
-                HideUIText(UITextType.GuideCenter);
+                HideUIText(UITextType.Popup);
                 ShowHidableTransformArrow(grass);
             }
             yield return WaitForTime(100);
@@ -460,23 +460,23 @@ namespace Brivabex.Battle
                 yield return ShowUIHint("Normal/InBattleWindow/CharacterBars/LocalCharacter/Buffs/SkillPill/Icon", 0,
                                         UIHintType.Highlight, new Vector2D(10, 0), false, false, new Vector2D(15, 15), new Vector2D(0, 0));
 
-                yield return ShowUIText("Guide.G.Dialog:IntroduceSkillPill", UITextType.GuideCenter, UIAnchor.RightBottom,
+                yield return ShowUIText("Guide.G.Dialog:IntroduceSkillPill", UITextType.Popup, UIAnchor.BottomRight,
                                         new Vector2D(-260, -140), new Vector2D(300, 0), true);
-                HideUIText(UITextType.GuideCenter);
+                HideUIText(UITextType.Popup);
                 HideUIHint();
                 // Counters only ever go from 0 to 1 here, so each item is introduced at most once.
                 m_skillPillIntroduce++;
             }
             else if (m_lastOpenTreasureItem is Catcher && m_catcherIntroduce == 0)
             {
-                HideUIText(UITextType.Dialog);
+                HideUIText(UITextType.Popup);
                 // Delay before the catcher text, with the dialog hidden during it.
                 yield return WaitForTime(1800);
-                yield return ShowUIText("Guide.C2.Dialog:IntroduceCatcher", UITextType.GuideCenter, UIAnchor.RightBottom,
-                                        new Vector2D(-260, -150), new Vector2D(300, 0));
+                yield return ShowUIText("Guide.C2.Dialog:IntroduceCatcher", UITextType.Popup, UIAnchor.BottomRight,
+                                        new Vector2D(-260, -150), new Vector2D(300, 0), false);
 
-                yield return ShowUIHint("Normal/InBattleWindow/CustomLayout/Item/Root", 0, UIHintType.Arrow, Vector2D.Zero, true);
-                HideUIText(UITextType.GuideCenter);
+                yield return ShowUIHint("Normal/InBattleWindow/CustomLayout/Item/Root", 0, UIHintType.Click, Vector2D.Zero, true);
+                HideUIText(UITextType.Popup);
                 HideUIHint();
                 m_catcherIntroduce++;
             }

@@ -1,5 +1,6 @@
 using UnityEngine;
 using Brivabex.Protocol.Battle;
+using Transform = UnityEngine.Transform;
 
 namespace Brivabex.Battle
 {
@@ -29,7 +30,7 @@ namespace Brivabex.Battle
         {
             base.Initialize(entityPawn);
 
-            m_catcher = Entity.Catcher;
+            m_catcher = ((Item)Entity).Catcher;
 
             m_catcher.OnCaught += Catcher_OnCaught;
             

@@ -184,7 +184,7 @@ namespace Brivabex.Battle
             // A character that is already dead starts in its death animation.
             if (m_character.Life.IsDead)
             {
-                OnDied(m_character.Life, null, DiedEvent.DeathReason.Unknown);
+                OnDied(m_character.Life, null, default(DiedEvent.DeathReason));
             }
 
             if (m_character.EnergyPotionPicker != null)
@@ -500,7 +500,7 @@ namespace Brivabex.Battle
             {
                 // A random delay between 0 and m_maxGameOverAnimationDelay seconds staggers the
                 // end animations of different characters.
-                Invoke("PlayGameOverAnimation", Random.Range(0f, m_maxGameOverAnimationDelay));
+                Invoke("PlayGameOverAnimation", UnityEngine.Random.Range(0f, m_maxGameOverAnimationDelay));
             }
         }
 

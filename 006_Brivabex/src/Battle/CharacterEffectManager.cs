@@ -3,6 +3,7 @@ using Brivabex.Protocol.Battle;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using Transform = UnityEngine.Transform;
 
 namespace Brivabex.Battle
 {

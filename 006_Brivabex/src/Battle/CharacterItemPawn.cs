@@ -302,7 +302,7 @@ namespace Brivabex.Battle
             var bullet        = pawn.GetComponent<BulletEffect>();
             if (target != null)
             {
-                bullet.Initialize(ScenePawn, target);
+                bullet.Initialize(ScenePawn, target, null);
                 if (target.IsLocalCharacter)
                 {
                     ScenePawn.SfxPlayer.Play("Motion", "CatHit");

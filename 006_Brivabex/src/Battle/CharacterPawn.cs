@@ -1,5 +1,4 @@
 using Brivabex.App;
-using Brivabex.Battle.Extensions;
 using Brivabex.Characters;
 using Brivabex.Physics;
 using Brivabex.Protocol;
@@ -10,8 +9,9 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Trivial.UI;
 using UnityEngine;
+using Transform = UnityEngine.Transform;
+using Character = Brivabex.Protocol.Battle.Character;
 
 namespace Brivabex.Battle
 {
@@ -259,7 +259,7 @@ namespace Brivabex.Battle
             {
                 m_character.Cat.OnAttacked += OnAttacked;
 
-                if (ScenePawn.Scene.Settings.BattleGameplay == BattleGameplay.CatAsylum)
+                if (ScenePawn.Scene.Settings.BattleGameplay == BattleGameplay.Cheese)
                 {
                     m_character.SafetyArea.OnEnter += SafetyArea_OnEnter;
                     m_character.SafetyArea.OnExit += SafetyArea_OnExit;
@@ -405,7 +405,7 @@ namespace Brivabex.Battle
             {
                 m_character.Cat.OnAttacked -= OnAttacked;
 
-                if (ScenePawn.Scene.Settings.BattleGameplay == BattleGameplay.CatAsylum)
+                if (ScenePawn.Scene.Settings.BattleGameplay == BattleGameplay.Cheese)
                 {
                     m_character.SafetyArea.OnEnter -= SafetyArea_OnEnter;
                     m_character.SafetyArea.OnExit -= SafetyArea_OnExit;

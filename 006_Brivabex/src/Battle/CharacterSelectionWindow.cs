@@ -15,9 +15,11 @@ using UnityEngine.UI;
 using Brivabex.Bundles;
 using Brivabex.Protocol;
 using Brivabex.Protocol.Characters;
-using Brivabex.Protocol.Characters.CharacterProps;
+using static Brivabex.Protocol.Characters.CharacterProps;
 using Brivabex.Protocol.Users;
-using Brivabex.Protocol.Battle.PlayerSettings;
+using static Brivabex.Protocol.Battle.PlayerSettings;
+using Transform = UnityEngine.Transform;
+using Character = Brivabex.Protocol.Battle.Character;
 
 namespace Brivabex.Battle
 {
@@ -206,13 +208,13 @@ namespace Brivabex.Battle
             // local player.
             m_localPlayer = sortedPlayers.First(p => p.IsLocalPlayer);
 
-            // Only Cheese and Sym3V3 have a layout; any other mode throws.
+            // Only Cheese and Sym3v3 have a layout; any other mode throws.
             switch (gameplay)
             {
                 case BattleGameplay.Cheese:
                     IntializePlayers_Cheese(sortedPlayers, playerList);
                     break;
-                case BattleGameplay.Sym3V3:
+                case BattleGameplay.Sym3v3:
                     IntializePlayers_Sym3v3(sortedPlayers, playerList);
                     break;
                 default:
@@ -226,7 +228,7 @@ namespace Brivabex.Battle
             m_characterWidgets = UIHelpers.FillScrollView(charactorScrollRect, characters, (character, parent, index) =>
             {
                 var widget = Instantiate(m_characterWidgetPrefab);
-                widget.Initialize(character.TemplateId, parent, character.Template.Role == CharacterRole.Melee);
+                widget.Initialize(character.TemplateId, parent, character.Template.Role == CharacterRole.Cat);
 
                 if (character.TemplateId == defaultCharacterId)
                 {
@@ -277,11 +279,11 @@ namespace Brivabex.Battle
             foreach (var player in players)
             {
                 Transform parent = playerWidgets;
-                if (player.Team.TeamId == Protocol.Battle.BattleTeamId.TeamR)
+                if (player.Team.TeamId == Protocol.Battle.BattleTeamId.Red)
                 {
                     parent = parent.Find("Left");
                 }
-                else if (player.Team.TeamId == Protocol.Battle.BattleTeamId.TeamB)
+                else if (player.Team.TeamId == Protocol.Battle.BattleTeamId.Blue)
                 {
                     parent = parent.Find("Right");
                 }
@@ -292,7 +294,7 @@ namespace Brivabex.Battle
 
                 // The badge is taken from the player's first available character, so
                 // AvailableCharacters must not be empty.
-                var isBadgeCat = player.AvailableCharacters.First().Template.Role == Protocol.Characters.CharacterRole.Melee;
+                var isBadgeCat = ((ICharacter)player.AvailableCharacters.First()).Template.Role == Protocol.Characters.CharacterRole.Cat;
                 AddPlayerItem(player, parent, isBadgeCat);
             }
         }

@@ -120,7 +120,7 @@ namespace Brivabex.Battle
     private void OnAoeBuffsAdded(AddAoeBuffs sender, IEnumerable<Character> targets, AddAoeBuffsTemplate.Buff buff)
     {
       if (sender.SkillTemplate.Id == DataConfig.Battle.InspirationSkillTemplateId &&
-          buff.QueryTargetTeam == TargetTeamFilter.EnemyTeam)
+          buff.QueryTargetTeam == TargetTeamFilter.Enemies)
       {
         foreach (var target in targets)
         {

@@ -1,7 +1,7 @@
 using Brivabex.Battle;
 using Brivabex.Physics;
 using Brivabex.Protocol.Battle;
-using Brivabex.Protocol.Battle.Command;
+using IArgs = Brivabex.Protocol.Battle.Command.IArgs;
 using System.Linq;
 using UnityStandardAssets.CrossPlatformInput;
 
@@ -540,6 +540,47 @@ namespace Brivabex.Battle
         {
             if (!CrossPlatformInputManager.ButtonExists(name)) return false;
             return CrossPlatformInputManager.GetButtonDown(name);
+        }
+
+        /// <summary>
+        /// Reads the "Horizontal" and "Vertical" virtual axes that the on-screen joystick registers.
+        /// While the stick is pushed this gives its unit direction and its magnitude (at most 1) and
+        /// returns true. The first read after it comes back to rest returns true once more with
+        /// magnitude 0, so the stop reaches the simulation; while it stays idle it returns false.
+        /// At rest the direction is the last one the stick gave.
+        /// </summary>
+        public bool GetJoystickDirection(out Vector2D direction, out float magnitude)
+        {
+            var input = new Vector2D(GetAxis("Horizontal"), GetAxis("Vertical"));
+            float length = input.Length();
+
+            if (length > 0.001f)
+            {
+                m_lastJoystickDirection = input / length;
+                m_lastJoystickMagnitude = length < 1f ? length : 1f;
+
+                direction = m_lastJoystickDirection;
+                magnitude = m_lastJoystickMagnitude;
+                return true;
+            }
+
+            direction = m_lastJoystickDirection;
+            magnitude = 0;
+
+            if (m_lastJoystickMagnitude > 0)
+            {
+                m_lastJoystickMagnitude = 0;
+                return true;
+            }
+
+            return false;
+        }
+
+        private float GetAxis(string name)
+        {
+            // Axes are registered only while the joystick is enabled; a missing one reads as 0.
+            if (!CrossPlatformInputManager.AxisExists(name)) return 0;
+            return CrossPlatformInputManager.GetAxis(name);
         }
 
         #endregion

@@ -1,5 +1,6 @@
 using Brivabex.Protocol.Battle;
 using UnityEngine;
+using Transform = UnityEngine.Transform;
 
 namespace Brivabex.Battle
 {

@@ -1,7 +1,9 @@
 using Brivabex.Protocol.Battle;
+using DG.Tweening;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using Transform = UnityEngine.Transform;
 
 namespace Brivabex.Battle
 {

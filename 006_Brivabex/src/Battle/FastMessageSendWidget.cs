@@ -5,6 +5,7 @@ using Brivabex.Audio;
 using Brivabex.Protocol.Battle;
 using UnityEngine;
 using UnityEngine.UI;
+using Transform = UnityEngine.Transform;
 
 namespace Brivabex.Battle
 {

@@ -4,6 +4,7 @@ using System.Linq;
 using System;
 using UnityEngine.UI;
 using UnityEngine;
+using Transform = UnityEngine.Transform;
 
 namespace Brivabex.Battle
 {
@@ -128,11 +129,11 @@ namespace Brivabex.Battle
             m_rightTeamScoreEffect.color = right.ScoreColor;
             m_rightTeamProgress.color = right.ProgressColor;
 
-            if (leftTeam.TeamId == BattleTeamId.BattleTeamCat)
+            if (leftTeam.TeamId == BattleTeamId.Cat)
             {
                 m_leftTeamIcon.sprite = m_catTeamIcon;
             }
-            if (rightTeam.TeamId == BattleTeamId.BattleTeamMouse)
+            if (rightTeam.TeamId == BattleTeamId.Mouse)
             {
                 m_rightTeamIcon.sprite = m_mouseTeamIcon;
             }

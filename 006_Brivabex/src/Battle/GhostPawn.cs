@@ -5,9 +5,7 @@ using Anima2D;
 using DG.Tweening;
 
 using Brivabex.App;
-using Brivabex.App.Datas;
-using Brivabex.Battle.Events;
-using Brivabex.Protocol.DataConfig;
+using static Brivabex.Protocol.DataConfig;
 
 using Brivabex.Protocol.Battle;
 

@@ -1,9 +1,7 @@
 using UnityEngine;
 
-using Brivabex.Battle.Events;
 
 using Brivabex.Protocol.Battle;
-using Brivabex.App.Datas;
 
 namespace Brivabex.Battle
 {

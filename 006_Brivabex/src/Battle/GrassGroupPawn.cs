@@ -6,12 +6,9 @@ using System.Collections.Generic;
 
 using DG.Tweening;
 
-using Brivabex.App.Datas;
-using Brivabex.App.Scene;
 using Dvm;
 
-using Brivabex.Battle.Events;
-using Brivabex.Protocol.DataConfig;
+using static Brivabex.Protocol.DataConfig;
 using Brivabex.Protocol.Battle;
 
 namespace Brivabex.Battle

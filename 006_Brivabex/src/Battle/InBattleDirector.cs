@@ -3,8 +3,6 @@ using Brivabex.Audio;
 using Brivabex.Physics;
 using Brivabex.Protocol;
 using Brivabex.Protocol.Battle;
-using Brivabex.Protocol.Battle.Downstreams;
-using Brivabex.Protocol.Battle.OnServer;
 using Brivabex.Protocol.Battle.Tutorials;
 using Brivabex.Protocol.Messages;
 using Brivabex.UI;
@@ -426,15 +424,14 @@ namespace Brivabex.Battle
 				{
 					switch (skillResult.Value)
 					{
-						case UseSkillResult.RKSuccessfully:
-						case UseSkillResult.SpaceSuccessfully:
+						case UseSkillResult.Ok:
 							// do nothing
 							break;
 
-						case UseSkillResult.CountingDown:
-						case UseSkillResult.Disabled:
-						case UseSkillResult.Overburdened:
-						case UseSkillResult.InsufficientAP:
+						case UseSkillResult.SkillCooldown:
+						case UseSkillResult.CanNotUseSkill:
+						case UseSkillResult.ItemBeingReleasing:
+						case UseSkillResult.AttackCooldown:
 							m_window.ShowHint(InBattleWindow.ButtonType.Skill, skillResult.ToString());
 							break;
 
@@ -456,8 +453,8 @@ namespace Brivabex.Battle
 				{
 					switch (result)
 					{
-						case AbortCheeseResult.CanNotAbort:
-						case AbortCheeseResult.CountingDown:
+						case AbortCheeseResult.NotOnGround:
+						case AbortCheeseResult.LostControl:
 							m_window.ShowHint(InBattleWindow.ButtonType.Item, result.ToString());
 							break;
 						default:
@@ -473,11 +470,11 @@ namespace Brivabex.Battle
 				{
 					switch (result)
 					{
-						case UseItemResult.NotFound:
-						case UseItemResult.InsufficientAP:
-						case UseItemResult.CanNotAbort:
-						case UseItemResult.CountingDown:
-						case UseItemResult.CanNotRelease:
+						case UseItemResult.NoFakeableElementAround:
+						case UseItemResult.Unusable:
+						case UseItemResult.HasEnemyAround:
+						case UseItemResult.AlreadyUsed:
+						case UseItemResult.SkillBeingUsed:
 							m_window.ShowHint(InBattleWindow.ButtonType.Item, result.ToString());
 							break;
 						default:
@@ -764,16 +761,16 @@ namespace Brivabex.Battle
 			string message = null;
 			switch (reason)
 			{
-				case DiedEvent.DeathReason.Eating:
+				case DiedEvent.DeathReason.Attack:
 					message = string.Format(AppRuntime.StringTable["InBattleWindow.Barrage.Kill"], killer.Player.UserDisplayName.ToCatName(), sender.Player.UserDisplayName.ToMouseName());
 					break;
-				case DiedEvent.DeathReason.Bomb:
+				case DiedEvent.DeathReason.TimeBomb:
 					message = string.Format(AppRuntime.StringTable["InBattleWindow.Barrage.Bomb"], killer.Player.UserDisplayName.ToCatName(), sender.Player.UserDisplayName.ToMouseName());
 					break;
-				case DiedEvent.DeathReason.Balista:
+				case DiedEvent.DeathReason.Tunnel:
 					message = string.Format(AppRuntime.StringTable["InBattleWindow.Barrage.Tunnel"], sender.Player.UserDisplayName.ToMouseName());
 					break;
-				case DiedEvent.DeathReason.Hammer:
+				case DiedEvent.DeathReason.GhostHammer:
 					message = string.Format(AppRuntime.StringTable["InBattleWindow.Barrage.GhostHammer"], sender.Player.UserDisplayName.ToCatName(), killer.Player.UserDisplayName.ToMouseName());
 					break;
 				default:
@@ -867,7 +864,7 @@ namespace Brivabex.Battle
 
 		private void PickableItem_OnPickFailed(PickableItem sender, ItemPicker picker, PickItemResult result)
 		{
-			if (picker.IsLocalCharacter && result == PickItemResult.AlreadyFull)
+			if (picker.IsLocalCharacter && result == PickItemResult.PickerFullAP)
 			{
 				m_window.ShowFullAPHint();
 			}
@@ -1136,7 +1133,7 @@ namespace Brivabex.Battle
 				TutorialChapterId = User.SceneSettings.TutorialChapterId.Value
 			};
 			var response = AppRuntime.User.Entity.Battle.SaveBattleTutorialProgress(request);
-			if (response.R == BattleTutorialProgressSavedEvent.Result.Success)
+			if (response.R == BattleTutorialProgressSavedEvent.Result.Ok)
 			{
 				yield return AppRuntime.User.SaveBattleTutorialProgress(request);
 			}
@@ -1155,7 +1152,7 @@ namespace Brivabex.Battle
 			string message = builder.ToString();
 
 			TutorialChapterTemplate[] chapters;
-			if (Scene.Settings.BattleGameplay == BattleGameplay._3v3V2P)
+			if (Scene.Settings.BattleGameplay == BattleGameplay.Sym3v3)
 			{
 				chapters = Brivabex.Protocol.DataConfig.Battle.Tutorial.Sym3v3Chapters;
 			}
@@ -1191,13 +1188,13 @@ namespace Brivabex.Battle
 		private IEnumerator ShowGameOverResult()
 		{
 			var result = LocalPlayer.Team.GameResult.Value;
-			if (result == GameResultType.GameOver)
+			if (result == GameResultType.Tie)
 			{
 				yield return CreateCoroutine(m_window.GameOver(result, null, null));
 			}
 			else
 			{
-				// First throws if the result is not GameOver but no team has Win.
+				// First throws if the result is not a tie but no team has Win.
 				var winTeam = LocalPlayer.Team.Teams.First(t => t.GameResult == GameResultType.Win);
 				yield return CreateCoroutine(m_window.GameOver(result, winTeam.GameWinReason, winTeam.TeamId));
 			}
@@ -1302,16 +1299,16 @@ namespace Brivabex.Battle
 			if (LocalCharacter.CheeseTransporter != null && LocalCharacter.CheeseTransporter.Cheese != null)
 			{
 				return LocalCharacter.CheeseTransporter.CanAbortTransportCheese() 
-					? InBattleWindow.ItemButtonStatus.Abortable : InBattleWindow.ItemButtonStatus.NotAbortable;
+					? InBattleWindow.ItemButtonStatus.CanAbortable : InBattleWindow.ItemButtonStatus.CantAbortable;
 			}
 			var holdingItem = LocalCharacter.ItemPicker.HoldingItem;
 			if (holdingItem != null)
 			{
 				if (holdingItem.Template.IsUseAbortable && holdingItem.IsReleasing)
 				{
-					return LocalCharacter.ItemPicker.CanAbortItem() ? InBattleWindow.ItemButtonStatus.Abortable : InBattleWindow.ItemButtonStatus.NotAbortable;
+					return LocalCharacter.ItemPicker.CanAbortItem() ? InBattleWindow.ItemButtonStatus.CanAbortable : InBattleWindow.ItemButtonStatus.CantAbortable;
 				}
-				return LocalCharacter.ItemPicker.CanUseItem() ? InBattleWindow.ItemButtonStatus.Usable : InBattleWindow.ItemButtonStatus.Unusable;
+				return LocalCharacter.ItemPicker.CanUseItem() ? InBattleWindow.ItemButtonStatus.Availiable : InBattleWindow.ItemButtonStatus.Unavailable;
 			}
 			return InBattleWindow.ItemButtonStatus.None;
 		}
@@ -1425,7 +1422,7 @@ namespace Brivabex.Battle
 					yield return null;
 
 					var bpc = Scene.GameManager.ProcessController;
-					if (bpc != null && Scene.Settings.BattleGameplay == BattleGameplay._2v2)
+					if (bpc != null && Scene.Settings.BattleGameplay == BattleGameplay.Cheese)
 					{
 						var deathCount = Scene.Mice.Count(x => x.Life.IsDead);
 						var leftMouse = (Scene.Mice.Count - deathCount) == 1;
@@ -1647,7 +1644,7 @@ namespace Brivabex.Battle
 				Color color = teamColor != null ? teamColor.Value : enemy.CurrentSkin.CustomParameters[0].Color.AsUnity();
 				var perceptionArrowData = m_window.AddPerceptionArrowData(InBattleWindow.PerceptionArrowType.Character,
 					 enemy.Id, enemy.Template.Id, enemy.Transform, enemy.Collider.Center.AsUnity(), 
-					 cameraPawn.Camera.transform, color, isIgnoreEnemyWarning: enemy.CheeseTransporter != null && enemy.CheeseTransporter.Cheese != null);
+					 cameraPawn.Camera.transform, color, carryCheese: enemy.CheeseTransporter != null && enemy.CheeseTransporter.Cheese != null);
 
 				list.Add(perceptionArrowData);
 			}
@@ -1656,7 +1653,7 @@ namespace Brivabex.Battle
 				var cheeseConfig = ((ScenePawn)Scene.Context).GetCheeseConfig(cheese.TheTemplate.Id);
 				var perceptionArrowData = m_window.AddPerceptionArrowData(InBattleWindow.PerceptionArrowType.Cheese,
 					cheese.Id, cheese.TheTemplate.Id, cheese.Transform, cheese.Collider.Center.AsUnity(),
-					cameraPawn.Camera.transform, cheeseConfig.ArrowBgColor, spriteOverride: cheeseConfig.MapIcon);
+					cameraPawn.Camera.transform, cheeseConfig.ArrowBgColor, iconSprite: cheeseConfig.MapIcon);
 
 				list.Add(perceptionArrowData);
 			}

@@ -4,7 +4,7 @@ using Brivabex.Bundles;
 using Brivabex.Main;
 using Brivabex.Protocol;
 using Brivabex.Protocol.Battle;
-using Brivabex.Protocol.DataConfig;
+using static Brivabex.Protocol.DataConfig;
 using Brivabex.UI;
 using DG.Tweening;
 using Dvm;
@@ -325,7 +325,7 @@ namespace Brivabex.Battle
             DisposableObject.SafeDispose(ref m_messageBox);
 
             var message = string.Empty;
-            if(result == GameResultType.Drew)
+            if(result == GameResultType.Tie)
             {
                 message = AppRuntime.StringTable[$"InBattleWindow.Result.Tie"];
             }
@@ -806,9 +806,9 @@ namespace Brivabex.Battle
             m_mapWidget.InitializeMapIcons(size, dynamicIcons);
         }
 
-        public UIMapIconData GetUIMapIconData(uint id, UIMapIconType type, string icon, CP.Transform transform, bool enable)
+        public UIMapIconData GetUIMapIconData(uint id, UIMapIconType type, string characterTemplateId = null, CP.Transform transform = null, bool isEnabled = true)
         {
-            return m_mapWidget.GetUIMapIconData(id, type, icon, transform, enable);
+            return m_mapWidget.GetUIMapIconData(id, type, characterTemplateId, transform, isEnabled);
         }
 
         public void UpdateMapIcons(IEnumerable<UIMapIconData> icons)
@@ -1365,10 +1365,10 @@ namespace Brivabex.Battle
                     case UIMapIconType.CheeseStorageSpot:
                         switch(data.TeamId)
                         {
-                            case BattleTeamId.TeamA:
+                            case BattleTeamId.Red:
                                 return m_cheeseStorageSpotRed;
 
-                            case BattleTeamId.TeamB:
+                            case BattleTeamId.Blue:
                                 return m_cheeseStorageSpotBlue;
 
                             default:
@@ -4021,6 +4021,23 @@ namespace Brivabex.Battle
                 m_tips.CalculateLayoutInputHorizontal();
 
                 m_tipsAnimation.DORestart();
+            }
+
+            /// <summary>
+            /// Called when the tips animation has played in. The tips stay for a second and are
+            /// then rewound out of view; a game-over message stays on screen.
+            /// </summary>
+            public void TipsAnimationComplete()
+            {
+                if (m_gameOver)
+                {
+                    return;
+                }
+
+                DisposableObject.SafeDispose(ref m_tipsAnimationPlayBackwards);
+                m_tipsAnimationPlayBackwards = (CmTween)DOTween.Sequence()
+                    .AppendInterval(1)
+                    .OnComplete(() => m_tipsAnimation.CmRewind());
             }
         }
         #endregion

@@ -4,7 +4,7 @@ using DG.Tweening;
 
 
 using Brivabex.Protocol.Battle;
-using Brivabex.Protocol.DataConfig;
+using static Brivabex.Protocol.DataConfig;
 using Brivabex.Protocol;
 using Brivabex.Physics;
 

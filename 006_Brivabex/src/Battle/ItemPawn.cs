@@ -2,10 +2,9 @@ using UnityEngine;
 
 using Dvm;
 
-using Brivabex.Battle.Events;
 
 using Brivabex.Protocol.Battle;
-using Brivabex.Protocol.DataConfig;
+using static Brivabex.Protocol.DataConfig;
 
 namespace Brivabex.Battle
 {

@@ -51,8 +51,8 @@ namespace Brivabex.Battle
 				, "Normal/InBattleWindow/CustomLayout/Item"
 				, "Normal/InBattleWindow/CustomLayout/Joystick");
 			if (Brivabex.App.AppRuntime.User != null
-				&& !Brivabex.App.AppRuntime.User.Entity.Battle.TutorialProgress.IsStarted(Protocol.Characters.CharacterRole.CharacterRoleCat, Scene.Settings.BattleGameplay)
-				&& !Brivabex.App.AppRuntime.User.Entity.Battle.TutorialProgress.IsStarted(Protocol.Characters.CharacterRole.CharacterRoleMouse, Scene.Settings.BattleGameplay))
+				&& !Brivabex.App.AppRuntime.User.Entity.Battle.TutorialProgress.IsStarted(Protocol.Characters.CharacterRole.Cat, Scene.Settings.BattleGameplay)
+				&& !Brivabex.App.AppRuntime.User.Entity.Battle.TutorialProgress.IsStarted(Protocol.Characters.CharacterRole.Mouse, Scene.Settings.BattleGameplay))
 			{
 				yield return ShowUIPage("Page-TutorialIntro", "Guide.TutorialIntro");
 			}
@@ -151,9 +151,9 @@ namespace Brivabex.Battle
 		{
 			StepLog(Protocol.Analytics.StepId.StepId000);
 			ShowUI("Normal/InBattleWindow/CustomLayout/Joystick");
-			yield return ShowUIText("Guide.G.Dialog:MoveJoystick", Protocol.Battle.Tutorials.UITextType.Dialog, Protocol.Battle.Tutorials.UIAnchor.BottomLeft, new Physics.Vector2D(-260, -140), new Physics.Vector2D(300, 100), false);
-			yield return ShowUIHint("Normal/InBattleWindow/CustomLayout/Joystick/Root", 0, Protocol.Battle.Tutorials.UIHintType.Joystick, new Physics.Vector2D(0, 0), true, false, null, null);
-			HideUIText(Protocol.Battle.Tutorials.UITextType.Dialog);
+			yield return ShowUIText("Guide.G.Dialog:MoveJoystick", Protocol.Battle.Tutorials.UITextType.Popup, Protocol.Battle.Tutorials.UIAnchor.BottomLeft, new Physics.Vector2D(-260, -140), new Physics.Vector2D(300, 100), false);
+			yield return ShowUIHint("Normal/InBattleWindow/CustomLayout/Joystick/Root", 0, Protocol.Battle.Tutorials.UIHintType.Slide, new Physics.Vector2D(0, 0), true, false, null, null);
+			HideUIText(Protocol.Battle.Tutorials.UITextType.Popup);
 			HideUIHint();
 			if (m_joystickLoops == 0)
 			{
@@ -177,8 +177,8 @@ namespace Brivabex.Battle
 				potion = GetNearestEnergyPotion(null);
 				return potion != null ? potion.Transform : null;
 			});
-			yield return ShowUIHint("Normal/InBattleWindow/StageProgress/CountDown", 0, Protocol.Battle.Tutorials.UIHintType.Square, new Physics.Vector2D(0, 15), false, false, new Physics.Vector2D(55, 20), new Physics.Vector2D(-15, 0));
-			yield return ShowUIText("Guide.M.Target:PickEnergyPotion", Protocol.Battle.Tutorials.UITextType.TargetText, Protocol.Battle.Tutorials.UIAnchor.BottomLeft, new Physics.Vector2D(-260, -150), new Physics.Vector2D(300, 100), false);
+			yield return ShowUIHint("Normal/InBattleWindow/StageProgress/CountDown", 0, Protocol.Battle.Tutorials.UIHintType.Highlight, new Physics.Vector2D(0, 15), false, false, new Physics.Vector2D(55, 20), new Physics.Vector2D(-15, 0));
+			yield return ShowUIText("Guide.M.Target:PickEnergyPotion", Protocol.Battle.Tutorials.UITextType.Tips, Protocol.Battle.Tutorials.UIAnchor.BottomLeft, new Physics.Vector2D(-260, -150), new Physics.Vector2D(300, 100), false);
 			// Leaves once the spawner stops idling or the potion count reaches the cap. It also
 			// leaves on the first personal score, before that score has been introduced, so the
 			// intro can run right away.
@@ -194,14 +194,14 @@ namespace Brivabex.Battle
 				{
 					StepLog(Protocol.Analytics.StepId.StepId080);
 					m_introduceEnergyPotion = true;
-					HideUIText(Protocol.Battle.Tutorials.UITextType.TargetText);
-					yield return ShowUIText("Guide.M1.Dialog:IntroduceEnergyPotion", Protocol.Battle.Tutorials.UITextType.Dialog, Protocol.Battle.Tutorials.UIAnchor.BottomLeft, new Physics.Vector2D(-260, -140), new Physics.Vector2D(300, 100), true);
-					HideUIText(Protocol.Battle.Tutorials.UITextType.Dialog);
-					yield return ShowUIText("Guide.M.Target:PickEnergyPotion", Protocol.Battle.Tutorials.UITextType.TargetText, Protocol.Battle.Tutorials.UIAnchor.BottomLeft, new Physics.Vector2D(-260, -150), new Physics.Vector2D(300, 100), false);
+					HideUIText(Protocol.Battle.Tutorials.UITextType.Tips);
+					yield return ShowUIText("Guide.M1.Dialog:IntroduceEnergyPotion", Protocol.Battle.Tutorials.UITextType.Popup, Protocol.Battle.Tutorials.UIAnchor.BottomLeft, new Physics.Vector2D(-260, -140), new Physics.Vector2D(300, 100), true);
+					HideUIText(Protocol.Battle.Tutorials.UITextType.Popup);
+					yield return ShowUIText("Guide.M.Target:PickEnergyPotion", Protocol.Battle.Tutorials.UITextType.Tips, Protocol.Battle.Tutorials.UIAnchor.BottomLeft, new Physics.Vector2D(-260, -150), new Physics.Vector2D(300, 100), false);
 				}
 				yield return null;
 			}
-			HideUIText(Protocol.Battle.Tutorials.UITextType.TargetText);
+			HideUIText(Protocol.Battle.Tutorials.UITextType.Tips);
 			StopNavPathCoroutine();
 			// The full-energy explanation runs at most once, and only when the loop ended because
 			// the cap was reached.
@@ -223,9 +223,9 @@ namespace Brivabex.Battle
 		{
 			StepLog(Protocol.Analytics.StepId.StepId090);
 			m_introduceFullEnergy = true;
-			yield return ShowUIHint("Normal/InBattleWindow/CharacterBars/LocalCharacter/EP", 0, Protocol.Battle.Tutorials.UIHintType.Square, new Physics.Vector2D(0, 0), false, false, new Physics.Vector2D(8, 20), new Physics.Vector2D(0, 0));
-			yield return ShowUIText("Guide.M1.Dialog:TransportEnergyPotion", Protocol.Battle.Tutorials.UITextType.Dialog, Protocol.Battle.Tutorials.UIAnchor.BottomLeft, new Physics.Vector2D(-215, -190), new Physics.Vector2D(300, 100), true);
-			HideUIText(Protocol.Battle.Tutorials.UITextType.Dialog);
+			yield return ShowUIHint("Normal/InBattleWindow/CharacterBars/LocalCharacter/EP", 0, Protocol.Battle.Tutorials.UIHintType.Highlight, new Physics.Vector2D(0, 0), false, false, new Physics.Vector2D(8, 20), new Physics.Vector2D(0, 0));
+			yield return ShowUIText("Guide.M1.Dialog:TransportEnergyPotion", Protocol.Battle.Tutorials.UITextType.Popup, Protocol.Battle.Tutorials.UIAnchor.BottomLeft, new Physics.Vector2D(-215, -190), new Physics.Vector2D(300, 100), true);
+			HideUIText(Protocol.Battle.Tutorials.UITextType.Popup);
 			HideUIHint();
 		}
 
@@ -233,7 +233,7 @@ namespace Brivabex.Battle
 		{
 			// Guide the player to the nearest cheese lamp while carrying energy.
 			CreateNavPathCoroutine(() => GetNearestCheeseLamp().Transform);
-			yield return ShowUIText("Guide.M.Target:TransportEnergyPotion", Protocol.Battle.Tutorials.UITextType.TargetText, Protocol.Battle.Tutorials.UIAnchor.BottomLeft, new Physics.Vector2D(-260, -150), new Physics.Vector2D(300, 100), false);
+			yield return ShowUIText("Guide.M.Target:TransportEnergyPotion", Protocol.Battle.Tutorials.UITextType.Tips, Protocol.Battle.Tutorials.UIAnchor.BottomLeft, new Physics.Vector2D(-260, -150), new Physics.Vector2D(300, 100), false);
 			// Same exit rules as the pick step, except it waits until carried energy drops to 0.
 			while (LocalCharacter.EnergyPotionPicker.Energy > 0
 				&& Scene.CheeseSpawner2.IsIdle
@@ -242,7 +242,7 @@ namespace Brivabex.Battle
 				yield return null;
 			}
 			StopNavPathCoroutine();
-			HideUIText(Protocol.Battle.Tutorials.UITextType.TargetText);
+			HideUIText(Protocol.Battle.Tutorials.UITextType.Tips);
 			if (m_playerScoreIntroductionLoops == 0
 				&& LocalPlayer.ScoreManager.PlayerScore > 0)
 			{
@@ -266,9 +266,9 @@ namespace Brivabex.Battle
 		{
 			StepLog(Protocol.Analytics.StepId.StepId110);
 			yield return WaitForTime(300);
-			yield return ShowUIHint("Normal/InBattleWindow/CharacterBars/LocalCharacter/Event/Score", 0, Protocol.Battle.Tutorials.UIHintType.Square, new Physics.Vector2D(134, 64), false, false, new Physics.Vector2D(10, 10), new Physics.Vector2D(90, 60));
-			yield return ShowUIText("Guide.G.Dialog:IntroducePersonalScore", Protocol.Battle.Tutorials.UITextType.Dialog, Protocol.Battle.Tutorials.UIAnchor.BottomLeft, new Physics.Vector2D(-210, -144), new Physics.Vector2D(300, 100), true);
-			HideUIText(Protocol.Battle.Tutorials.UITextType.Dialog);
+			yield return ShowUIHint("Normal/InBattleWindow/CharacterBars/LocalCharacter/Event/Score", 0, Protocol.Battle.Tutorials.UIHintType.Highlight, new Physics.Vector2D(134, 64), false, false, new Physics.Vector2D(10, 10), new Physics.Vector2D(90, 60));
+			yield return ShowUIText("Guide.G.Dialog:IntroducePersonalScore", Protocol.Battle.Tutorials.UITextType.Popup, Protocol.Battle.Tutorials.UIAnchor.BottomLeft, new Physics.Vector2D(-210, -144), new Physics.Vector2D(300, 100), true);
+			HideUIText(Protocol.Battle.Tutorials.UITextType.Popup);
 			HideUIHint();
 			m_playerScoreIntroductionLoops++;
 			yield return WaitForTime(1000);
@@ -284,9 +284,9 @@ namespace Brivabex.Battle
 			{
 				StepLog(Protocol.Analytics.StepId.StepId120);
 				yield return WaitForTime(300);
-				yield return ShowUIHint("Normal/InBattleWindow/PerceptionArrows/CheeseLamp/Arrow/Icon", 0, Protocol.Battle.Tutorials.UIHintType.Square, new Physics.Vector2D(0, 50), false, false, null, null);
-				yield return ShowUIText("Guide.M1.Dialog:WaitForSpawningCheese", Protocol.Battle.Tutorials.UITextType.Dialog, Protocol.Battle.Tutorials.UIAnchor.BottomLeft, new Physics.Vector2D(-260, -140), new Physics.Vector2D(300, 100), true);
-				HideUIText(Protocol.Battle.Tutorials.UITextType.Dialog);
+				yield return ShowUIHint("Normal/InBattleWindow/PerceptionArrows/CheeseLamp/Arrow/Icon", 0, Protocol.Battle.Tutorials.UIHintType.Highlight, new Physics.Vector2D(0, 50), false, false, null, null);
+				yield return ShowUIText("Guide.M1.Dialog:WaitForSpawningCheese", Protocol.Battle.Tutorials.UITextType.Popup, Protocol.Battle.Tutorials.UIAnchor.BottomLeft, new Physics.Vector2D(-260, -140), new Physics.Vector2D(300, 100), true);
+				HideUIText(Protocol.Battle.Tutorials.UITextType.Popup);
 				HideUIHint();
 			}
 			CreateNavPathCoroutine(() =>
@@ -299,8 +299,8 @@ namespace Brivabex.Battle
 			{
 				ChangeMouseAI("Guide_Mouse1_Mouse5");
 			}
-			yield return ShowUIHint("Normal/InBattleWindow/StageProgress/CountDown", 0, Protocol.Battle.Tutorials.UIHintType.Square, new Physics.Vector2D(0, 15), false, false, new Physics.Vector2D(55, 20), new Physics.Vector2D(-15, 0));
-			yield return ShowUIText("Guide.M1.Target:WaitForSpawningCheese", Protocol.Battle.Tutorials.UITextType.TargetText, Protocol.Battle.Tutorials.UIAnchor.BottomLeft, new Physics.Vector2D(-260, -150), new Physics.Vector2D(300, 100), false);
+			yield return ShowUIHint("Normal/InBattleWindow/StageProgress/CountDown", 0, Protocol.Battle.Tutorials.UIHintType.Highlight, new Physics.Vector2D(0, 15), false, false, new Physics.Vector2D(55, 20), new Physics.Vector2D(-15, 0));
+			yield return ShowUIText("Guide.M1.Target:WaitForSpawningCheese", Protocol.Battle.Tutorials.UITextType.Tips, Protocol.Battle.Tutorials.UIAnchor.BottomLeft, new Physics.Vector2D(-260, -150), new Physics.Vector2D(300, 100), false);
 			// The second spawn round is given four BigCheese. This is the round whose cheeses the
 			// big cheese dialog waits for after the counter moves to 2.
 			if (m_spawnCheeseIntroductionLoops == 1)
@@ -321,15 +321,15 @@ namespace Brivabex.Battle
 				}
 			}
 			StopNavPathCoroutine();
-			HideUIText(Protocol.Battle.Tutorials.UITextType.TargetText);
+			HideUIText(Protocol.Battle.Tutorials.UITextType.Tips);
 			HideUIHint();
 			// The cheese dialog plays after the first spawn has finished, once the spawn hints are
 			// hidden.
 			if (m_spawnCheeseIntroductionLoops == 0)
 			{
 				yield return WaitForTime(350);
-				yield return ShowUIText("Guide.M1.Dialog:IntroduceCheese", Protocol.Battle.Tutorials.UITextType.Dialog, Protocol.Battle.Tutorials.UIAnchor.BottomLeft, new Physics.Vector2D(-260, -140), new Physics.Vector2D(300, 100), true);
-				HideUIText(Protocol.Battle.Tutorials.UITextType.Dialog);
+				yield return ShowUIText("Guide.M1.Dialog:IntroduceCheese", Protocol.Battle.Tutorials.UITextType.Popup, Protocol.Battle.Tutorials.UIAnchor.BottomLeft, new Physics.Vector2D(-260, -140), new Physics.Vector2D(300, 100), true);
+				HideUIText(Protocol.Battle.Tutorials.UITextType.Popup);
 			}
 			m_spawnCheeseIntroductionLoops++;
 			yield return WaitForTime(100);
@@ -370,17 +370,17 @@ namespace Brivabex.Battle
 				{
 					if (CompareExchange(ref showPickCheese, true))
 					{
-						yield return ShowUIText("Guide.M.Target:PickCheese", Protocol.Battle.Tutorials.UITextType.TargetText, Protocol.Battle.Tutorials.UIAnchor.BottomLeft, new Physics.Vector2D(-260, -150), new Physics.Vector2D(300, 100), false);
+						yield return ShowUIText("Guide.M.Target:PickCheese", Protocol.Battle.Tutorials.UITextType.Tips, Protocol.Battle.Tutorials.UIAnchor.BottomLeft, new Physics.Vector2D(-260, -150), new Physics.Vector2D(300, 100), false);
 					}
 				}
 				else if (CompareExchange(ref showPickCheese, false))
 				{
-					yield return ShowUIText("Guide.M.Target:EscortCheese", Protocol.Battle.Tutorials.UITextType.TargetText, Protocol.Battle.Tutorials.UIAnchor.BottomLeft, new Physics.Vector2D(-260, -150), new Physics.Vector2D(300, 100), false);
+					yield return ShowUIText("Guide.M.Target:EscortCheese", Protocol.Battle.Tutorials.UITextType.Tips, Protocol.Battle.Tutorials.UIAnchor.BottomLeft, new Physics.Vector2D(-260, -150), new Physics.Vector2D(300, 100), false);
 				}
 				yield return WaitForTime(1000);
 			}
 			StopNavPathCoroutine();
-			HideUIText(Protocol.Battle.Tutorials.UITextType.TargetText);
+			HideUIText(Protocol.Battle.Tutorials.UITextType.Tips);
 
 			m_pickCheeseLoops++;
 			yield return WaitForTime(1000);
@@ -401,8 +401,8 @@ namespace Brivabex.Battle
 		private System.Collections.IEnumerator ShowBigCheeseTutorial(Protocol.Battle.Cheese cheese)
 		{
 			ShowTransformHighlight(cheese.Transform, Physics.Vector2D.Zero, new Physics.Vector2D(0.8f, 0.8f));
-			yield return ShowUIText("Guide.M1.Dialog:TryTransportBigCheese", Protocol.Battle.Tutorials.UITextType.Dialog, Protocol.Battle.Tutorials.UIAnchor.BottomLeft, new Physics.Vector2D(-260, -270), new Physics.Vector2D(300, 100), true);
-			HideUIText(Protocol.Battle.Tutorials.UITextType.Dialog);
+			yield return ShowUIText("Guide.M1.Dialog:TryTransportBigCheese", Protocol.Battle.Tutorials.UITextType.Popup, Protocol.Battle.Tutorials.UIAnchor.BottomLeft, new Physics.Vector2D(-260, -270), new Physics.Vector2D(300, 100), true);
+			HideUIText(Protocol.Battle.Tutorials.UITextType.Popup);
 			HideTransformHighlight();
 
 			m_tryTransportBigCheese++;
@@ -420,13 +420,13 @@ namespace Brivabex.Battle
 				yield return ShowBigCheeseTutorial(LocalCharacter.CheeseTransporter.Cheese);
 			}
 
-			yield return ShowUIText("Guide.M.Target:TransportCheese", Protocol.Battle.Tutorials.UITextType.TargetText, Protocol.Battle.Tutorials.UIAnchor.BottomLeft, new Physics.Vector2D(-260, -150), new Physics.Vector2D(300, 100), false);
+			yield return ShowUIText("Guide.M.Target:TransportCheese", Protocol.Battle.Tutorials.UITextType.Tips, Protocol.Battle.Tutorials.UIAnchor.BottomLeft, new Physics.Vector2D(-260, -150), new Physics.Vector2D(300, 100), false);
 			CreateNavPathCoroutine(() => GetNearestCheeseStorageSpot()?.Transform);
 			while (LocalCharacter.CheeseTransporter.IsTransportingCheese)
 			{
 				yield return null;
 			}
-			HideUIText(Protocol.Battle.Tutorials.UITextType.TargetText);
+			HideUIText(Protocol.Battle.Tutorials.UITextType.Tips);
 			StopNavPathCoroutine();
 			// The scoreboard intro follows the first delivery only.
 			if (m_transportCheeseLoops == 0)
@@ -434,10 +434,10 @@ namespace Brivabex.Battle
 				StepLog(Protocol.Analytics.StepId.StepId130);
 				yield return WaitForTime(1500);
 				yield return ShowUIHint("Normal/InBattleWindow/GameStatusHolder/GameStatusWidget/Bg/Progress"
-					, 0, Protocol.Battle.Tutorials.UIHintType.Square, new Physics.Vector2D(-105, -7), false, false, null, null);
-				yield return ShowUIText("Guide.M1.Dialog:ScoreBoard", Protocol.Battle.Tutorials.UITextType.Dialog, Protocol.Battle.Tutorials.UIAnchor.BottomLeft, new Physics.Vector2D(-260, -140), new Physics.Vector2D(300, 100), true);
+					, 0, Protocol.Battle.Tutorials.UIHintType.Highlight, new Physics.Vector2D(-105, -7), false, false, null, null);
+				yield return ShowUIText("Guide.M1.Dialog:ScoreBoard", Protocol.Battle.Tutorials.UITextType.Popup, Protocol.Battle.Tutorials.UIAnchor.BottomLeft, new Physics.Vector2D(-260, -140), new Physics.Vector2D(300, 100), true);
 				HideUIHint();
-				HideUIText(Protocol.Battle.Tutorials.UITextType.Dialog);
+				HideUIText(Protocol.Battle.Tutorials.UITextType.Popup);
 			}
 			// After the second spawn round, the first team point swaps the helper AI.
 			if (m_spawnCheeseIntroductionLoops == 1
@@ -455,8 +455,8 @@ namespace Brivabex.Battle
 				{
 					yield return WaitForTime(1400);
 					yield return ShowUIPage("Page-MouseIntro2", "Guide.M1.FlowChart:EscapeCat");
-					yield return ShowUIText("Guide.M1.Dialog.StartCatAI", Protocol.Battle.Tutorials.UITextType.Dialog, Protocol.Battle.Tutorials.UIAnchor.BottomLeft, new Physics.Vector2D(-260, -140), new Physics.Vector2D(300, 100), true);
-					HideUIText(Protocol.Battle.Tutorials.UITextType.Dialog);
+					yield return ShowUIText("Guide.M1.Dialog.StartCatAI", Protocol.Battle.Tutorials.UITextType.Popup, Protocol.Battle.Tutorials.UIAnchor.BottomLeft, new Physics.Vector2D(-260, -140), new Physics.Vector2D(300, 100), true);
+					HideUIText(Protocol.Battle.Tutorials.UITextType.Popup);
 
 					// First throws if no spawner belongs to the enemy team.
 					var catSpawner = Scene.CharacterSpawners.First(s => s.IsOwnerTeam(LocalPlayer.Team.EnemyTeam));
@@ -498,17 +498,17 @@ namespace Brivabex.Battle
 				if (m_useRollLoops == 0)
 				{
 					StepLog(Protocol.Analytics.StepId.StepId030);
-					yield return ShowUIText("Guide.M1.Dialog:UseRun", Protocol.Battle.Tutorials.UITextType.Dialog, Protocol.Battle.Tutorials.UIAnchor.BottomLeft, new Physics.Vector2D(-260, -140), new Physics.Vector2D(300, 0), false);
+					yield return ShowUIText("Guide.M1.Dialog:UseRun", Protocol.Battle.Tutorials.UITextType.Popup, Protocol.Battle.Tutorials.UIAnchor.BottomLeft, new Physics.Vector2D(-260, -140), new Physics.Vector2D(300, 0), false);
 					ShowUI("Normal/InBattleWindow/CustomLayout/Run");
-					yield return ShowUIHint("Normal/InBattleWindow/CharacterBars/Characters/Character(Clone)", 2, Protocol.Battle.Tutorials.UIHintType.Square, new Physics.Vector2D(-46, -87), false, false, new Physics.Vector2D(0, 170), new Physics.Vector2D(0, -80));
-					yield return ShowUIHint("Normal/InBattleWindow/CustomLayout/Run/Root", 0, Protocol.Battle.Tutorials.UIHintType.Circle, Physics.Vector2D.Zero, true, false, null, null);
-					HideUIText(Protocol.Battle.Tutorials.UITextType.Dialog);
+					yield return ShowUIHint("Normal/InBattleWindow/CharacterBars/Characters/Character(Clone)", 2, Protocol.Battle.Tutorials.UIHintType.Highlight, new Physics.Vector2D(-46, -87), false, false, new Physics.Vector2D(0, 170), new Physics.Vector2D(0, -80));
+					yield return ShowUIHint("Normal/InBattleWindow/CustomLayout/Run/Root", 0, Protocol.Battle.Tutorials.UIHintType.Click, Physics.Vector2D.Zero, true, false, null, null);
+					HideUIText(Protocol.Battle.Tutorials.UITextType.Popup);
 					HideUIHint();
 				}
 				else
 				{
 					ShowTransformHint(nearestCat.Transform, "Guide.M.Drip:UseRun", new Physics.Vector2D(0, 135));
-					yield return ShowUIHint("Normal/InBattleWindow/CustomLayout/Run/Root", 0, Protocol.Battle.Tutorials.UIHintType.Circle, Physics.Vector2D.Zero, false, false, null, null);
+					yield return ShowUIHint("Normal/InBattleWindow/CustomLayout/Run/Root", 0, Protocol.Battle.Tutorials.UIHintType.Click, Physics.Vector2D.Zero, false, false, null, null);
 				}
 
 				// Ends on a roll, on death, or when the cat gets 4 or more away.
@@ -519,7 +519,7 @@ namespace Brivabex.Battle
 
 				if (m_useRollLoops > 0)
 				{
-					HideUIText(Protocol.Battle.Tutorials.UITextType.TargetText);
+					HideUIText(Protocol.Battle.Tutorials.UITextType.Tips);
 					HideUIHint();
 					HideTransformHint();
 				}
@@ -554,16 +554,16 @@ namespace Brivabex.Battle
 				if (m_useSkillLoops == 0)
 				{
 					StepLog(Protocol.Analytics.StepId.StepId040);
-					yield return ShowUIText("Guide.M1.Dialog:UseSmokeBombSkill", Protocol.Battle.Tutorials.UITextType.Dialog, Protocol.Battle.Tutorials.UIAnchor.BottomLeft, new Physics.Vector2D(-260, -140), new Physics.Vector2D(300, 0), false);
+					yield return ShowUIText("Guide.M1.Dialog:UseSmokeBombSkill", Protocol.Battle.Tutorials.UITextType.Popup, Protocol.Battle.Tutorials.UIAnchor.BottomLeft, new Physics.Vector2D(-260, -140), new Physics.Vector2D(300, 0), false);
 					ShowUI("Normal/InBattleWindow/CustomLayout/Skill");
-					yield return ShowUIHint("Normal/InBattleWindow/CustomLayout/Skill/Root", 0, Protocol.Battle.Tutorials.UIHintType.Circle, Physics.Vector2D.Zero, true, false, null, null);
-					HideUIText(Protocol.Battle.Tutorials.UITextType.Dialog);
+					yield return ShowUIHint("Normal/InBattleWindow/CustomLayout/Skill/Root", 0, Protocol.Battle.Tutorials.UIHintType.Click, Physics.Vector2D.Zero, true, false, null, null);
+					HideUIText(Protocol.Battle.Tutorials.UITextType.Popup);
 					HideUIHint();
 				}
 				else
 				{
 					ShowTransformHint(nearestCat.Transform, "Guide.M.Drip:UseSmokeBombSkill", new Physics.Vector2D(0, 135));
-					yield return ShowUIHint("Normal/InBattleWindow/CustomLayout/Skill/Root", 0, Protocol.Battle.Tutorials.UIHintType.Circle, Physics.Vector2D.Zero, false, false, null, null);
+					yield return ShowUIHint("Normal/InBattleWindow/CustomLayout/Skill/Root", 0, Protocol.Battle.Tutorials.UIHintType.Click, Physics.Vector2D.Zero, false, false, null, null);
 				}
 
 				// Ends when the skill is used, on death, or when the cat gets 4 or more away.
@@ -610,16 +610,16 @@ namespace Brivabex.Battle
 					if (m_useRunLoops == 0)
 					{
 						StepLog(Protocol.Analytics.StepId.StepId050);
-						yield return ShowUIText("Guide.M1.Dialog:KeepRun", Protocol.Battle.Tutorials.UITextType.Dialog, Protocol.Battle.Tutorials.UIAnchor.BottomLeft, new Physics.Vector2D(-260, -140), new Physics.Vector2D(300, 0), false);
+						yield return ShowUIText("Guide.M1.Dialog:KeepRun", Protocol.Battle.Tutorials.UITextType.Popup, Protocol.Battle.Tutorials.UIAnchor.BottomLeft, new Physics.Vector2D(-260, -140), new Physics.Vector2D(300, 0), false);
 						ShowUI("Normal/InBattleWindow/CustomLayout/Run");
-						yield return ShowUIHint("Normal/InBattleWindow/CustomLayout/Run/Root", 0, Protocol.Battle.Tutorials.UIHintType.Ray, Physics.Vector2D.Zero, true, false, null, null);
-						HideUIText(Protocol.Battle.Tutorials.UITextType.Dialog);
+						yield return ShowUIHint("Normal/InBattleWindow/CustomLayout/Run/Root", 0, Protocol.Battle.Tutorials.UIHintType.Press, Physics.Vector2D.Zero, true, false, null, null);
+						HideUIText(Protocol.Battle.Tutorials.UITextType.Popup);
 						HideUIHint();
 					}
 					else
 					{
 						ShowTransformHint(nearestCat.Transform, "Guide.M1.Drip:KeepRun", new Physics.Vector2D(0, 135));
-						yield return ShowUIHint("Normal/InBattleWindow/CustomLayout/Run/Root", 0, Protocol.Battle.Tutorials.UIHintType.Ray, Physics.Vector2D.Zero, false, false, null, null);
+						yield return ShowUIHint("Normal/InBattleWindow/CustomLayout/Run/Root", 0, Protocol.Battle.Tutorials.UIHintType.Press, Physics.Vector2D.Zero, false, false, null, null);
 					}
 				}
 				while (LocalCharacter.Life.IsAlive && !LocalCharacter.Runner.IsRunning && CalculateDistance(nearestCat.Entity, LocalCharacter) < 4)
@@ -658,22 +658,22 @@ namespace Brivabex.Battle
 				{
 					StepLog(Protocol.Analytics.StepId.StepId140);
 					yield return WaitForTime(1100);
-					yield return ShowUIText("Guide.M1.Dialog:IntroduceArrest", Protocol.Battle.Tutorials.UITextType.Dialog, Protocol.Battle.Tutorials.UIAnchor.BottomLeft, new Physics.Vector2D(-260, -140), new Physics.Vector2D(300, 0), true);
-					HideUIText(Protocol.Battle.Tutorials.UITextType.Dialog);
+					yield return ShowUIText("Guide.M1.Dialog:IntroduceArrest", Protocol.Battle.Tutorials.UITextType.Popup, Protocol.Battle.Tutorials.UIAnchor.BottomLeft, new Physics.Vector2D(-260, -140), new Physics.Vector2D(300, 0), true);
+					HideUIText(Protocol.Battle.Tutorials.UITextType.Popup);
 					HideUI("Normal/InBattleWindow/CustomLayout/Skill");
 				}
 				while (!LocalCharacter.Mouse.IsGhost)
 				{
 					yield return null;
 				}
-				HideUIText(Protocol.Battle.Tutorials.UITextType.TargetText);
+				HideUIText(Protocol.Battle.Tutorials.UITextType.Tips);
 				// The rebirth time intro plays on the second capture, after the first ghost
 				// tutorial has raised the counter to 1.
 				if (m_useHammerLoops == 1)
 				{
 					StepLog(Protocol.Analytics.StepId.StepId150);
-					yield return ShowUIText("Guide.M1.Dialog:IntroduceRebirthTime", Protocol.Battle.Tutorials.UITextType.Dialog, Protocol.Battle.Tutorials.UIAnchor.BottomLeft, new Physics.Vector2D(-260, -140), new Physics.Vector2D(300, 0), true);
-					HideUIText(Protocol.Battle.Tutorials.UITextType.Dialog);
+					yield return ShowUIText("Guide.M1.Dialog:IntroduceRebirthTime", Protocol.Battle.Tutorials.UITextType.Popup, Protocol.Battle.Tutorials.UIAnchor.BottomLeft, new Physics.Vector2D(-260, -140), new Physics.Vector2D(300, 0), true);
+					HideUIText(Protocol.Battle.Tutorials.UITextType.Popup);
 				}
 
 				var cat = GetNearestCat(0f, float.MaxValue, false);
@@ -690,7 +690,7 @@ namespace Brivabex.Battle
 
 				if (LocalCharacter.Life.IsDead)
 				{
-					yield return ShowUIText("Guide.M.Target:FollowCat", Protocol.Battle.Tutorials.UITextType.TargetText, Protocol.Battle.Tutorials.UIAnchor.BottomLeft, new Physics.Vector2D(-260, -150), new Physics.Vector2D(300, 0), false);
+					yield return ShowUIText("Guide.M.Target:FollowCat", Protocol.Battle.Tutorials.UITextType.Tips, Protocol.Battle.Tutorials.UIAnchor.BottomLeft, new Physics.Vector2D(-260, -150), new Physics.Vector2D(300, 0), false);
 				}
 
 				ChangeCatAI("Guide_Mouse1_Cat2");
@@ -700,10 +700,10 @@ namespace Brivabex.Battle
 					// is 3000 or less.
 					if (!m_rebornTips && LocalCharacter.Mouse.Tombstone.RemainingTime <= 3000)
 					{
-						HideUIText(Protocol.Battle.Tutorials.UITextType.TargetText);
+						HideUIText(Protocol.Battle.Tutorials.UITextType.Tips);
 						m_rebornTips = true;
-						yield return ShowUIText("Guide.M1.Dialog:Reborn", Protocol.Battle.Tutorials.UITextType.Dialog, Protocol.Battle.Tutorials.UIAnchor.BottomLeft, new Physics.Vector2D(-260, -140), new Physics.Vector2D(300, 0), true);
-						HideUIText(Protocol.Battle.Tutorials.UITextType.Dialog);
+						yield return ShowUIText("Guide.M1.Dialog:Reborn", Protocol.Battle.Tutorials.UITextType.Popup, Protocol.Battle.Tutorials.UIAnchor.BottomLeft, new Physics.Vector2D(-260, -140), new Physics.Vector2D(300, 0), true);
+						HideUIText(Protocol.Battle.Tutorials.UITextType.Popup);
 					}
 					yield return WaitForTime(1000);
 				}
@@ -715,7 +715,7 @@ namespace Brivabex.Battle
 					ChangeMouseAI("Guide_Mouse1_Mouse4");
 				}
 				StopNavPathCoroutine();
-				HideUIText(Protocol.Battle.Tutorials.UITextType.TargetText);
+				HideUIText(Protocol.Battle.Tutorials.UITextType.Tips);
 				yield return WaitForTime(1000);
 				CreateCoroutine(MainLineTutorial(), "Main");
 			}
@@ -736,12 +736,12 @@ namespace Brivabex.Battle
 				&& LocalCharacter.Mouse.CanUseGhostHammer()
 				&& CalculateDistance(cat.Character, LocalCharacter) < 1.5f)
 			{
-				yield return ShowUIHint("Normal/InBattleWindow/CharacterBars/Characters/Character(Clone)", 2, Protocol.Battle.Tutorials.UIHintType.Square, new Physics.Vector2D(-46, -87), false, false, new Physics.Vector2D(-40, 20), new Physics.Vector2D(80, 2));
-				yield return ShowUIText("Guide.M1.Dialog:IntroduceHP", Protocol.Battle.Tutorials.UITextType.Dialog, Protocol.Battle.Tutorials.UIAnchor.BottomLeft, new Physics.Vector2D(-260, -140), new Physics.Vector2D(300, 0), true);
+				yield return ShowUIHint("Normal/InBattleWindow/CharacterBars/Characters/Character(Clone)", 2, Protocol.Battle.Tutorials.UIHintType.Highlight, new Physics.Vector2D(-46, -87), false, false, new Physics.Vector2D(-40, 20), new Physics.Vector2D(80, 2));
+				yield return ShowUIText("Guide.M1.Dialog:IntroduceHP", Protocol.Battle.Tutorials.UITextType.Popup, Protocol.Battle.Tutorials.UIAnchor.BottomLeft, new Physics.Vector2D(-260, -140), new Physics.Vector2D(300, 0), true);
 				HideUIHint();
-				yield return ShowUIText("Guide.M1.Dialog:UseGhostHammer", Protocol.Battle.Tutorials.UITextType.Dialog, Protocol.Battle.Tutorials.UIAnchor.BottomLeft, new Physics.Vector2D(-260, -140), new Physics.Vector2D(300, 0), false);
+				yield return ShowUIText("Guide.M1.Dialog:UseGhostHammer", Protocol.Battle.Tutorials.UITextType.Popup, Protocol.Battle.Tutorials.UIAnchor.BottomLeft, new Physics.Vector2D(-260, -140), new Physics.Vector2D(300, 0), false);
 				ShowUI("Normal/InBattleWindow/CustomLayout/Skill");
-				yield return ShowUIHint("Normal/InBattleWindow/CustomLayout/Skill/Root", 0, Protocol.Battle.Tutorials.UIHintType.Circle, Physics.Vector2D.Zero, true, false, null, null);
+				yield return ShowUIHint("Normal/InBattleWindow/CustomLayout/Skill/Root", 0, Protocol.Battle.Tutorials.UIHintType.Click, Physics.Vector2D.Zero, true, false, null, null);
 				// The skill button is hidden again if the skill was never taught, so it does not
 				// appear early.
 				if (m_useSkillLoops == 0)
@@ -749,10 +749,10 @@ namespace Brivabex.Battle
 					HideUI("Normal/InBattleWindow/CustomLayout/Skill");
 				}
 				HideUIHint();
-				HideUIText(Protocol.Battle.Tutorials.UITextType.Dialog);
+				HideUIText(Protocol.Battle.Tutorials.UITextType.Popup);
 				yield return WaitForTime(1500);
-				yield return ShowUIText("Guide.M1.Dialog:IntroduceGhostHammer", Protocol.Battle.Tutorials.UITextType.Dialog, Protocol.Battle.Tutorials.UIAnchor.BottomLeft, new Physics.Vector2D(-260, -140), new Physics.Vector2D(300, 0), true);
-				HideUIText(Protocol.Battle.Tutorials.UITextType.Dialog);
+				yield return ShowUIText("Guide.M1.Dialog:IntroduceGhostHammer", Protocol.Battle.Tutorials.UITextType.Popup, Protocol.Battle.Tutorials.UIAnchor.BottomLeft, new Physics.Vector2D(-260, -140), new Physics.Vector2D(300, 0), true);
+				HideUIText(Protocol.Battle.Tutorials.UITextType.Popup);
 				m_useHammerLoops++;
 			}
 		}
@@ -760,7 +760,7 @@ namespace Brivabex.Battle
 		private System.Collections.IEnumerator NonFirstGhostTutorial(Protocol.Battle.Cat cat)
 		{
 			ShowUI("Normal/InBattleWindow/CustomLayout/Skill");
-			yield return ShowUIText("Guide.M.Target:HammerCat", Protocol.Battle.Tutorials.UITextType.TargetText, Protocol.Battle.Tutorials.UIAnchor.BottomLeft, new Physics.Vector2D(-260, -140), new Physics.Vector2D(300, 0), false);
+			yield return ShowUIText("Guide.M.Target:HammerCat", Protocol.Battle.Tutorials.UITextType.Tips, Protocol.Battle.Tutorials.UIAnchor.BottomLeft, new Physics.Vector2D(-260, -140), new Physics.Vector2D(300, 0), false);
 			bool showHint = false;
 			while (LocalCharacter.Mouse.IsGhost && LocalCharacter.Mouse.CanUseGhostHammer())
 			{
@@ -775,7 +775,7 @@ namespace Brivabex.Battle
 				{
 					if (CompareExchange(ref showHint, true))
 					{
-						yield return ShowUIHint("Normal/InBattleWindow/CustomLayout/Skill/Root", 0, Protocol.Battle.Tutorials.UIHintType.Circle, Physics.Vector2D.Zero, false, false, null, null);
+						yield return ShowUIHint("Normal/InBattleWindow/CustomLayout/Skill/Root", 0, Protocol.Battle.Tutorials.UIHintType.Click, Physics.Vector2D.Zero, false, false, null, null);
 					}
 				}
 				else if (CompareExchange(ref showHint, false))

@@ -29,7 +29,7 @@ namespace Brivabex.Battle
         {
             base.OnInitialize();
 
-            StepGroupId = StepGroupId.Yidongshaozhang;
+            StepGroupId = StepGroupId.MouseTutorial2;
         }
 
         protected override IEnumerator MainCoroutine()
@@ -168,7 +168,7 @@ namespace Brivabex.Battle
             // is nearest now. The wait below only watches the potion found first.
             CreateNavPathCoroutine(() => { var energyPotion2 = GetNearestEnergyPotion(); return energyPotion2 != null ? energyPotion2.Transform : null; });
 
-            yield return ShowUIText("Guide.M.Target:PickEnergyPotion", UITextType.Tips, UIAnchor.UIBottomCenter, new Vector2D(-260.0f, -150.0f), new Vector2D(300.0f, 100.0f));
+            yield return ShowUIText("Guide.M.Target:PickEnergyPotion", UITextType.Tips, UIAnchor.Bottom, new Vector2D(-260.0f, -150.0f), new Vector2D(300.0f, 100.0f), false);
 
             // If the first potion is destroyed, the tutorial ends and the caller picks a new
             // nearest potion. A null energyPotion here would throw.
@@ -197,7 +197,7 @@ namespace Brivabex.Battle
             // assumed to exist while the spawner is idle.
             CreateNavPathCoroutine(() => GetNearestCheeseLamp().Transform);
 
-            yield return ShowUIText("Guide.M.Target:TransportEnergyPotion", UITextType.Tips, UIAnchor.UIBottomCenter, new Vector2D(-260.0f, -150.0f), new Vector2D(300.0f, 100.0f));
+            yield return ShowUIText("Guide.M.Target:TransportEnergyPotion", UITextType.Tips, UIAnchor.Bottom, new Vector2D(-260.0f, -150.0f), new Vector2D(300.0f, 100.0f), false);
 
             while (LocalCharacter.EnergyPotionPicker.Energy > 0 && Scene.CheeseSpawner2.IsIdle)
             {
@@ -214,7 +214,7 @@ namespace Brivabex.Battle
         {
             CreateNavPathCoroutine(() => { var cheese2 = GetNearestCheese(); return cheese2 != null ? cheese2.Transform : null; });
 
-            yield return ShowUIText("Guide.M.Target:PickCheese", UITextType.Tips, UIAnchor.UIBottomCenter, new Vector2D(-260.0f, -150.0f), new Vector2D(300.0f, 100.0f));
+            yield return ShowUIText("Guide.M.Target:PickCheese", UITextType.Tips, UIAnchor.Bottom, new Vector2D(-260.0f, -150.0f), new Vector2D(300.0f, 100.0f), false);
 
             while (Scene.Cheeses.Count > 0 && LocalCharacter.CheeseTransporter.Cheese == null)
             {
@@ -230,7 +230,7 @@ namespace Brivabex.Battle
 
         IEnumerator TransportCheeseTutorial()
         {
-            yield return ShowUIText("Guide.M.Target:TransportCheese", UITextType.Tips, UIAnchor.UIBottomCenter, new Vector2D(-260.0f, -150.0f), new Vector2D(300.0f, 100.0f));
+            yield return ShowUIText("Guide.M.Target:TransportCheese", UITextType.Tips, UIAnchor.Bottom, new Vector2D(-260.0f, -150.0f), new Vector2D(300.0f, 100.0f), false);
 
             // The text is shown before the nav path starts. The loop then waits only on the
             // transport state, not on the cheese count.
@@ -316,13 +316,13 @@ namespace Brivabex.Battle
 
             HideUIText(UITextType.Tips);
 
-            yield return ShowUIText("Guide.M.Target:HammerCat", UITextType.Tips, UIAnchor.UIBottomCenter, new Vector2D(-260.0f, -150.0f), new Vector2D(300, 0));
-            CreateNavPathCoroutine(() => GetNearestCat().Transform);
+            yield return ShowUIText("Guide.M.Target:HammerCat", UITextType.Tips, UIAnchor.Bottom, new Vector2D(-260.0f, -150.0f), new Vector2D(300, 0), false);
+            CreateNavPathCoroutine(() => GetNearestCat(0f, float.MaxValue).Transform);
 
             bool showHint = false;
             while (LocalCharacter.Mouse.IsGhost && LocalCharacter.Mouse.CanUseGhostHammer())
             {
-                var cat = GetNearestCat();
+                var cat = GetNearestCat(0f, float.MaxValue);
                 float distance = CalculateDistance(cat.Character, LocalCharacter);
 
                 // The skill-button hint shows within 1.5 units of a cat. CompareExchange switches
@@ -331,7 +331,7 @@ namespace Brivabex.Battle
                 {
                     if (CompareExchange(ref showHint, true))
                     {
-                        yield return ShowUIHint("Normal/InBattleWindow/CustomLayout/Skill/Root", 0, UIHintType.Animated);
+                        yield return ShowUIHint("Normal/InBattleWindow/CustomLayout/Skill/Root", 0, UIHintType.Click, Vector2D.Zero, false);
                     }
                 }
                 else if (CompareExchange(ref showHint, false))
@@ -379,7 +379,7 @@ namespace Brivabex.Battle
 
             ShowTransformHint(nearestCat.Transform, "Guide.M.Drip:UseRun", new Vector2D(0, 135));
             ShowUI("Normal/InBattleWindow/CustomLayout/Run");
-            yield return ShowUIHint("Normal/InBattleWindow/CustomLayout/Run/Root", 0, UIHintType.Animated);
+            yield return ShowUIHint("Normal/InBattleWindow/CustomLayout/Run/Root", 0, UIHintType.Click, Vector2D.Zero, false);
 
             while (LocalCharacter.Life.IsAlive && !LocalCharacter.Runner.IsRunning && !LocalCharacter.Runner.IsRolling && CalculateDistance(nearestCat.Character, LocalCharacter) < 4.0f)
             {
@@ -416,7 +416,7 @@ namespace Brivabex.Battle
 
             ShowTransformHint(nearestCat.Transform, "Guide.M.Drip:UseSmokeBombSkill", new Vector2D(0, 135));
             ShowUI("Normal/InBattleWindow/CustomLayout/Skill");
-            yield return ShowUIHint("Normal/InBattleWindow/CustomLayout/Skill/Root", 0, UIHintType.Animated);
+            yield return ShowUIHint("Normal/InBattleWindow/CustomLayout/Skill/Root", 0, UIHintType.Click, Vector2D.Zero, false);
 
             while (LocalCharacter.Life.IsAlive && !LocalCharacter.CharacterSkill.IsBeingUsed && CalculateDistance(nearestCat.Character, LocalCharacter) < 4.0f)
             {
@@ -498,8 +498,8 @@ namespace Brivabex.Battle
             {
                 StopOtherTutorialCoroutines("Shield");
 
-                yield return ShowUIText("Guide.M2.Target:UseShield", UITextType.Tips, UIAnchor.UIBottomCenter, new Vector2D(-260.0f, -150.0f), new Vector2D(300.0f, 0.0f));
-                yield return ShowUIHint("Normal/InBattleWindow/CustomLayout/Item/Root", 0, UIHintType.Animated);
+                yield return ShowUIText("Guide.M2.Target:UseShield", UITextType.Tips, UIAnchor.Bottom, new Vector2D(-260.0f, -150.0f), new Vector2D(300.0f, 0.0f), false);
+                yield return ShowUIHint("Normal/InBattleWindow/CustomLayout/Item/Root", 0, UIHintType.Click, Vector2D.Zero, false);
                 while (CanStartBranchLineTutorial && CanUseShield() && CalculateDistance(cat.Character, LocalCharacter) < 4.0f)
                 {
                     yield return null;
@@ -568,7 +568,7 @@ namespace Brivabex.Battle
                         if (showOpenHint.HasValue || showCloseHint.HasValue)
                         {
                             HideTransformHint();
-                            HideUIText(UITextType.Dialog);
+                            HideUIText(UITextType.Popup);
                             HideUIText(UITextType.Tips);
                             HideUIHint();
                             showOpenHint = null;
@@ -581,9 +581,9 @@ namespace Brivabex.Battle
                         {
                             if (CompareExchange(ref showOpenHint, true))
                             {
-                                // North-facing doors use a larger screen offset (55, 250) so the
+                                // Vertical doors use a larger screen offset (55, 250) so the
                                 // hint is not covered by the door model.
-                                if (door.Template.Direction == Door.Direction.North)
+                                if (door.Template.Direction == Door.Direction.Vertical)
                                 {
                                     ShowTransformHint(door.Transform, "Guide.G.Drip:ClickButtonOpenDoor", new Vector2D(55.0f, 250.0f));
                                 }
@@ -592,7 +592,7 @@ namespace Brivabex.Battle
                                     ShowTransformHint(door.Transform, "Guide.G.Drip:ClickButtonOpenDoor", new Vector2D(0.0f, 90.0f));
                                 }
 
-                                yield return ShowUIHint("Normal/InBattleWindow/CustomLayout/Qte/Root", 0, UIHintType.Animated);
+                                yield return ShowUIHint("Normal/InBattleWindow/CustomLayout/Qte/Root", 0, UIHintType.Click, Vector2D.Zero, false);
                                 firstShowHint = false;
                             }
                         }
@@ -600,7 +600,7 @@ namespace Brivabex.Battle
                         {
                             if (firstShowHint)
                             {
-                                if (door.Template.Direction == Door.Direction.North)
+                                if (door.Template.Direction == Door.Direction.Vertical)
                                 {
                                     ShowTransformHint(door.Transform, "Guide.G.Drip.OpenDoor", new Vector2D(55.0f, 250.0f));
                                 }
@@ -624,7 +624,7 @@ namespace Brivabex.Battle
                         {
                             if (CompareExchange(ref showCloseHint, true))
                             {
-                                if (door.Template.Direction == Door.Direction.North)
+                                if (door.Template.Direction == Door.Direction.Vertical)
                                 {
                                     ShowTransformHint(door.Transform, "Guide.M2.Target:CloseDoor", new Vector2D(55.0f, 250.0f));
                                 }
@@ -633,7 +633,7 @@ namespace Brivabex.Battle
                                     ShowTransformHint(door.Transform, "Guide.M2.Target:CloseDoor", new Vector2D(0.0f, 115.0f));
                                 }
 
-                                yield return ShowUIHint("Normal/InBattleWindow/CustomLayout/Qte/Root", 0, UIHintType.Animated);
+                                yield return ShowUIHint("Normal/InBattleWindow/CustomLayout/Qte/Root", 0, UIHintType.Click, Vector2D.Zero, false);
                                 firstShowHint = false;
                             }
                         }
@@ -641,7 +641,7 @@ namespace Brivabex.Battle
                         {
                             if (firstShowHint)
                             {
-                                if (door.Template.Direction == Door.Direction.North)
+                                if (door.Template.Direction == Door.Direction.Vertical)
                                 {
                                     ShowTransformHint(door.Transform, "Guide.G.Drip.CloseDoor", new Vector2D(55.0f, 250.0f));
                                 }
@@ -655,7 +655,7 @@ namespace Brivabex.Battle
                                 HideTransformHint();
                             }
 
-                            HideUIText(UITextType.Dialog);
+                            HideUIText(UITextType.Popup);
                             HideUIHint();
                         }
                     }
@@ -669,7 +669,7 @@ namespace Brivabex.Battle
 
                 HideTransformHint();
                 HideUIText(UITextType.Tips);
-                HideUIText(UITextType.Dialog);
+                HideUIText(UITextType.Popup);
                 HideUIHint();
 
                 ShowTransformArrow(door.Transform);
@@ -714,8 +714,8 @@ namespace Brivabex.Battle
                 // starts driving.
                 if (LocalCharacter.VehicleDriver.IsDriving && !m_stopBroomIntroduce)
                 {
-                    yield return ShowUIText("Guide.M2.Dialog:IntroduceBroom", UITextType.Dialog, UIAnchor.UIBottomCenter, new Vector2D(-260.0f, -140.0f), new Vector2D(300.0f, 100.0f), true);
-                    HideUIText(UITextType.Dialog);
+                    yield return ShowUIText("Guide.M2.Dialog:IntroduceBroom", UITextType.Popup, UIAnchor.Bottom, new Vector2D(-260.0f, -140.0f), new Vector2D(300.0f, 100.0f), true);
+                    HideUIText(UITextType.Popup);
                     m_stopBroomIntroduce = true;
                 }
 
@@ -787,9 +787,9 @@ namespace Brivabex.Battle
             // TreasureOperator_OnTreasureOpened from recording them again.
             if (m_lastOpenTreasureItem as SkillPill != null && m_skillPillIntroduce == 0)
             {
-                yield return ShowUIHint("Normal/InBattleWindow/CharacterBars/LocalCharacter/Buffs/SkillPill/Icon", 0, UIHintType.Static, new Vector2D(10, 0), false, false, new Vector2D(10, 10), new Vector2D(0, 0));
-                yield return ShowUIText("Guide.G.Dialog:IntroduceSkillPill", UITextType.Dialog, UIAnchor.UIBottomCenter, new Vector2D(-260, -140), new Vector2D(300, 0), true);
-                HideUIText(UITextType.Dialog);
+                yield return ShowUIHint("Normal/InBattleWindow/CharacterBars/LocalCharacter/Buffs/SkillPill/Icon", 0, UIHintType.Highlight, new Vector2D(10, 0), false, false, new Vector2D(10, 10), new Vector2D(0, 0));
+                yield return ShowUIText("Guide.G.Dialog:IntroduceSkillPill", UITextType.Popup, UIAnchor.Bottom, new Vector2D(-260, -140), new Vector2D(300, 0), true);
+                HideUIText(UITextType.Popup);
                 HideUIHint();
                 m_skillPillIntroduce++;
             }
@@ -797,8 +797,8 @@ namespace Brivabex.Battle
             {
                 HideUIText(UITextType.Tips);
                 yield return WaitForTime(1000);
-                yield return ShowUIText("Guide.M2.Dialog:IntroduceShield", UITextType.Dialog, UIAnchor.UIBottomCenter, new Vector2D(-260.0f, -150.0f), new Vector2D(300.0f, 0.0f), true);
-                HideUIText(UITextType.Dialog);
+                yield return ShowUIText("Guide.M2.Dialog:IntroduceShield", UITextType.Popup, UIAnchor.Bottom, new Vector2D(-260.0f, -150.0f), new Vector2D(300.0f, 0.0f), true);
+                HideUIText(UITextType.Popup);
                 m_shieldintroduce++;
             }
 

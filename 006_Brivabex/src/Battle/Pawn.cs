@@ -1,4 +1,4 @@
-using GameObjectPool;
+using static Brivabex.Battle.GameObjectPool;
 using UnityEngine;
 
 namespace Brivabex.Battle

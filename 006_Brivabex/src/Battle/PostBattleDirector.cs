@@ -2,10 +2,8 @@ using Brivabex.App;
 using Brivabex.Audio;
 using Brivabex.Chat;
 using Brivabex.Protocol.Battle;
-using Brivabex.Protocol.DataConfig.User;
 using Brivabex.Protocol.Messages;
 using Brivabex.Protocol.Users;
-using Cm.Session;
 using Brivabex.UI;
 using Brivabex.Users;
 using Dvm;
@@ -246,17 +244,17 @@ namespace Brivabex.Battle
 
                 // Exp and treasure are shown only after a successful completion that reports
                 // treasure increases. Only the first treasure is displayed.
-                if (m_completedEvent != null && m_completedEvent.R == LobbyBattleCompletedEvent.Result.Success &&
+                if (m_completedEvent != null && m_completedEvent.R == LobbyBattleCompletedEvent.Result.Ok &&
                     m_completedEvent.LadderBattleCompleted != null && m_completedEvent.LadderBattleCompleted.ItemIncreased != null &&
                     m_completedEvent.LadderBattleCompleted.ItemIncreased.TreasuresIncreased != null)
                 {
                     // At max level the required exp is passed as 0.
-                    var canLevelUp = lastLevel < LevelUpExps.MaxLevel;
-                    var levelUpExp = canLevelUp ? LevelUpExps.GetRequiredExp(lastLevel) : 0;
+                    var canLevelUp = lastLevel < Protocol.DataConfig.User.LevelUpExps.MaxLevel;
+                    var levelUpExp = canLevelUp ? Protocol.DataConfig.User.LevelUpExps.GetRequiredExp(lastLevel) : 0;
                     m_window.SetOriginalExp(lastExp, levelUpExp, lastLevel);
 
                     var treasure = m_completedEvent.LadderBattleCompleted.ItemIncreased.TreasuresIncreased.FirstOrDefault();
-                    if (treasure != null && treasure.R == TreasureIncreasedEvent.Result.Success)
+                    if (treasure != null && treasure.R == TreasureIncreasedEvent.Result.Ok)
                     {
                         yield return ReceiveTreasureWindow.Create(treasure, m_window.TreasureIcon);
                     }
@@ -302,7 +300,7 @@ namespace Brivabex.Battle
                 yield return waitForRequest;
             }
 
-            if (e.R != LobbyBattleCompletedEvent.Result.Success)
+            if (e.R != LobbyBattleCompletedEvent.Result.Ok)
             {
                 // The failure text is looked up by the result name, so each result value needs an
                 // entry in the string table.
@@ -332,7 +330,7 @@ namespace Brivabex.Battle
             // The server request is sent only if the local update succeeds.
             var response = AppRuntime.User.Entity.Characters.UpdateDefaultCharacter(msg);
 
-            if (response.R == DefaultCharacterUpdatedEvent.Result.Success)
+            if (response.R == DefaultCharacterUpdatedEvent.Result.Ok)
             {
                 yield return AppRuntime.User.UpdateDefaultCharacter(msg);
             }
@@ -348,7 +346,7 @@ namespace Brivabex.Battle
 
             var e = (LobbyBattleCompletedEvent)request.ResponseMessage;
 
-            if (e.R != LobbyBattleCompletedEvent.Result.Success)
+            if (e.R != LobbyBattleCompletedEvent.Result.Ok)
             {
                 yield return MessageBox.Show(AppRuntime.StringTable[string.Format("LobbyBattleCompletedEvent.Result.{0}", e.R)]);
             }
@@ -367,7 +365,7 @@ namespace Brivabex.Battle
             // succeeds. A local failure shows no tip.
             var result = AppRuntime.User.Entity.Contacts.FollowContact(follow, null);
 
-            if (result.R == ContactFollowedEvent.Result.Success)
+            if (result.R == ContactFollowedEvent.Result.Ok)
             {
                 var request = AppRuntime.User.FollowContact(item.Info.Player.UserId);
                 yield return request;
@@ -375,7 +373,7 @@ namespace Brivabex.Battle
 
                 TipsBox.Show(AppRuntime.StringTable["ContactFollowedEvent.Result." + response.R]);
 
-                if (response.R == ContactFollowedEvent.Result.Success)
+                if (response.R == ContactFollowedEvent.Result.Ok)
                 {
                     // The cached user view is cleared so it is fetched again with the new follow
                     // state.
@@ -391,7 +389,7 @@ namespace Brivabex.Battle
             // cached view is cleared on success.
             var result = AppRuntime.User.Entity.Contacts.UnfollowContact(unfollow);
 
-            if (result.R == ContactUnfollowedEvent.Result.Success)
+            if (result.R == ContactUnfollowedEvent.Result.Ok)
             {
                 var request = AppRuntime.User.UnfollowContact(item.Info.Player.UserId);
                 yield return request;
@@ -399,7 +397,7 @@ namespace Brivabex.Battle
 
                 TipsBox.Show(AppRuntime.StringTable["ContactUnfollowedEvent.Result." + response.R]);
 
-                if (response.R == ContactUnfollowedEvent.Result.Success)
+                if (response.R == ContactUnfollowedEvent.Result.Ok)
                 {
                     AppRuntime.User.UserViewQuery.Clear(unfollow.UserId);
                 }
@@ -415,7 +413,7 @@ namespace Brivabex.Battle
             // result replaces it.
             var result = AppRuntime.User.Entity.Battle.LikeBattlePlayer(msg, null);
 
-            if (result.R == BattlePlayerLikedEvent.Result.Success)
+            if (result.R == BattlePlayerLikedEvent.Result.Ok)
             {
                 var request = AppRuntime.User.LikeBattlePlayer(msg);
                 yield return request;
@@ -424,7 +422,7 @@ namespace Brivabex.Battle
 
             TipsBox.Show(AppRuntime.StringTable["BattlePlayerLikedEvent.Result." + result.R]);
 
-            if (result.R == BattlePlayerLikedEvent.Result.Success)
+            if (result.R == BattlePlayerLikedEvent.Result.Ok)
             {
                 m_window.ClickedPraiseButton(userId);
             }

@@ -119,7 +119,7 @@ namespace Brivabex.Battle
           {
             yield return MessageBox.Show(AppRuntime.StringTable["LoginBattleUserAck.Result.ConnectionFailed"]);
           }
-          else if (User.LoginAck.R != LoginBattleUserAck.Result.Success)
+          else if (User.LoginAck.R != LoginBattleUserAck.Result.Ok)
           {
             // The message key is built from the result enum name, so every Result value needs a
             // matching string table entry.

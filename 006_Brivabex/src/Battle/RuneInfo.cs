@@ -68,7 +68,7 @@ namespace Brivabex.Battle
         m_name.text = AppRuntime.StringTable["Runes.Name:" + id];
         // Runes for both roles show no tag; the others show the role sprite, plus the Unable mark
         // if the current character cannot use them.
-        if (m_runeTemplate.Role == CharacterFlags.Both)
+        if (m_runeTemplate.Role == CharacterFlags.All)
         {
           m_availableTag.gameObject.SetActive(false);
         }

@@ -6,7 +6,6 @@ using DG.Tweening;
 using Dvm;
 using Brivabex.App;
 using Brivabex.Bundles;
-using Brivabex.Assets.Creature;
 using Brivabex.Protocol;
 using Brivabex.Protocol.Battle;
 using Brivabex.Protocol.Battle.Physics;
@@ -21,7 +20,7 @@ namespace Brivabex.Battle
 {
     public class ScenePawn : CmBehaviour
     {
-        private static readonly int CullingLayerMask = LayerMask.Create((int)LayerId.Character, (int)LayerId.SceneElement, (int)LayerId.Item);
+        private static readonly int CullingLayerMask = CollisionLayerUtils.GetCharacterMask() | CollisionLayerUtils.GetSceneElementMask() | CollisionLayerUtils.GetItemMask();
 
         public bool DrawStaticColliders;
         public bool CameraFreeMode;

@@ -5,6 +5,7 @@ using Brivabex.Protocol.Battle;
 using Brivabex.Protocol.Characters;
 using UnityEngine;
 using Transform = Brivabex.Protocol.Battle.Transform;
+using Character = Brivabex.Protocol.Battle.Character;
 
 namespace Brivabex.Battle
 {

@@ -3,11 +3,8 @@ using System.Collections.Generic;
 using UnityEngine;
 using Brivabex.Protocol;
 using Brivabex.Protocol.Battle;
-using Brivabex.Protocol.Maps.Server;
 using Brivabex.Physics;
-using Brivabex.Math;
 using Brivabex.Protocol.Battle.Tutorials;
-using Brivabex.Protocol.Battle.States;
 namespace Brivabex.Battle
 {
 
@@ -126,13 +123,13 @@ namespace Brivabex.Battle
 
                 ShowTransformHighlight(neareastFriendlyMouse.Transform, new Vector2D(0.0f, 50.0f), new Vector2D(1.1f, 1.1f));
                 yield return ShowUIText("GuideSym3V3.C.Dialog:ProtectFriendlyMouse",
-                    Brivabex.Protocol.Battle.Tutorials.UITextType.UITextType_Info,
-                    Brivabex.Protocol.Battle.Tutorials.UIAnchor.UIAnchor_Center,
+                    Brivabex.Protocol.Battle.Tutorials.UITextType.Popup,
+                    Brivabex.Protocol.Battle.Tutorials.UIAnchor.Center,
                     new Vector2D(-260.0f, -140.0f),
                     new Vector2D(300.0f, 0.0f),
                     true);
                 HideTransformHighlight();
-                HideUIText(Brivabex.Protocol.Battle.Tutorials.UITextType.UITextType_Info);
+                HideUIText(Brivabex.Protocol.Battle.Tutorials.UITextType.Popup);
 
                 // Counted only after the dialog's yield returns. If another branch stops this one
                 // first, the lesson can be shown again after the next restart.
@@ -202,18 +199,18 @@ namespace Brivabex.Battle
 
                 ShowTransformHighlight(enemyCat.Transform, new Vector2D(0.0f, 50.0f), new Vector2D(1.3f, 1.3f));
                 yield return ShowUIText("GuideSym3V3.C.Dialog:IntroAttackEnemyCat", 
-                    Brivabex.Protocol.Battle.Tutorials.UITextType.UITextType_Info, 
-                    Brivabex.Protocol.Battle.Tutorials.UIAnchor.UIAnchor_Center,
+                    Brivabex.Protocol.Battle.Tutorials.UITextType.Popup, 
+                    Brivabex.Protocol.Battle.Tutorials.UIAnchor.Center,
                     new Vector2D(-260.0f, -140.0f),
                     new Vector2D(300.0f, 0.0f),
                     false);
 
                 ShowUI("Normal/InBattleWindow/CustomLayout/Skill");
                 yield return ShowUIHint("Normal/InBattleWindow/CustomLayout/Skill/Root", 0,
-                    Brivabex.Protocol.Battle.Tutorials.UIHintType.UIHintType_Click, Vector2D.Zero, true);
+                    Brivabex.Protocol.Battle.Tutorials.UIHintType.Click, Vector2D.Zero, true);
 
                 HideTransformHighlight();
-                HideUIText(Brivabex.Protocol.Battle.Tutorials.UITextType.UITextType_Info);
+                HideUIText(Brivabex.Protocol.Battle.Tutorials.UITextType.Popup);
                 HideUIHint();
 
                 m_enemyCatLoops++;

@@ -5,6 +5,7 @@ namespace Brivabex.Battle
     using CmProtocol::Brivabex.Protocol.Battle;
     using System.Collections.Generic;
     using UnityEngine;
+    using Transform = UnityEngine.Transform;
 
     /// <summary>
     /// Shows a time bomb that rests in the scene or rides its carrier's skeleton, shrinks its fuse

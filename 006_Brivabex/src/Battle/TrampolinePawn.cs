@@ -82,7 +82,7 @@ namespace Brivabex.Battle
         {
             base.Initialize(entityPawn);
 
-            m_trampoline = Entity.Trampoline;
+            m_trampoline = ((SceneElement)Entity).Trampoline;
             // Links the simulation component back to this pawn; cleared again in OnRelease.
             m_trampoline.Context = this;
 

@@ -75,7 +75,7 @@ namespace Brivabex.Battle
             base.Initialize(entityPawn);
 
             // The entity's role must be a Treasure; the cast throws otherwise.
-            m_treasure = (Treasure)Entity.Role;
+            m_treasure = (Treasure)((Item)Entity).Role;
             m_treasure.Context = this;
 
             m_treasureConfig = ScenePawn.GetItemConfig(m_treasure.ItemTemplate.Id);

@@ -4,6 +4,7 @@ namespace Brivabex.Battle
     using DG.Tweening;
     using Dvm;
     using UnityEngine;
+    using Transform = UnityEngine.Transform;
 
     /// <summary>
     /// 代步工具逻辑对象
@@ -102,9 +103,9 @@ namespace Brivabex.Battle
 
             // m_vehicle is set only from Entity.Broom; if that is null, the subscriptions below
             // dereference a null vehicle.
-            if (Entity.Broom != null)
+            if (((SceneElement)Entity).Broom != null)
             {
-                m_vehicle = Entity.Broom;
+                m_vehicle = ((SceneElement)Entity).Broom;
                 GetComponent<BroomSkin>().Initialize((int)m_vehicle.Id.Value);
             }
 

@@ -2,6 +2,7 @@ using Brivabex.Protocol;
 using Brivabex.Protocol.Battle;
 using Brivabex.Protocol.Characters;
 using UnityEngine;
+using Transform = UnityEngine.Transform;
 
 namespace Brivabex.Battle
 {
@@ -42,9 +43,9 @@ namespace Brivabex.Battle
         public void Initialize(BattleGameplay gameplay, BattleRoomSize size)
         {
             m_animator = GetComponent<Animator>();
-            // The Small flag is only set for standard gameplay; other modes keep the controller's
+            // The Small flag is only set for the Cheese gameplay; other modes keep the controller's
             // default.
-            if (gameplay == BattleGameplay.Standard)
+            if (gameplay == BattleGameplay.Cheese)
             {
                 m_animator.SetBool("Small", size == BattleRoomSize.Small);
             }

@@ -10,6 +10,7 @@ namespace Brivabex.Battle
     using Protocol;
     using Protocol.Battle;
     using Protocol.Characters;
+    using Transform = UnityEngine.Transform;
 
     #region View
 

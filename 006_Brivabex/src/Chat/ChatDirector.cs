@@ -200,7 +200,7 @@ namespace Brivabex.Chat
             WaitForQuery q = null;
             if (userIds.Count > 0)
             {
-                q = AppRuntime.User.UserViewQuery.Query(this, userIds, queryDetailView: true);
+                q = AppRuntime.User.UserViewQuery.Query(this, userIds);
                 yield return q;
             }
 
@@ -271,7 +271,7 @@ namespace Brivabex.Chat
             if (chatRoomUid.Type == ChatRoomType.Contact)
             {
                 ulong userId = chatRoomUid.GetAnotherContactUserId(AppRuntime.User.Entity.UserId);
-                var q = AppRuntime.User.UserViewQuery.Query(this, userId, queryDetailView: true);
+                var q = AppRuntime.User.UserViewQuery.Query(this, userId);
                 yield return q;
                 player = q[userId];
                 if (player == null)
@@ -419,7 +419,7 @@ namespace Brivabex.Chat
             var likeIds = messages.Where(m => m.Content.LikeFromUserId != null)
                                   .Select(m => m.Content.LikeFromUserId.Value);
             var userIds = senders.Concat(teamLeaders).Concat(followers).Concat(likeIds).Distinct();
-            var q = AppRuntime.User.UserViewQuery.Query(this, userIds, queryDetailView: true);
+            var q = AppRuntime.User.UserViewQuery.Query(this, userIds);
             yield return q;
 
             chatRoom.AddMessages(messages.Select(m => chatRoom.CreateChatMessage(m, q)));
@@ -515,18 +515,18 @@ namespace Brivabex.Chat
                     invitation.MarkAsAccepted(accept);
                     if (accept)
                     {
-                        EndWith(() => TeamRoomProxyDirector.Create(goToTeamInvitations: true));
+                        EndWith(() => TeamRoomProxyDirector.Create(true));
                     }
                     break;
 
                 case LobbyTeamJoinedEvent.Result.TutorialNotCompleted:
                     // Each lobby type requires its own tutorial. When both conditions match, the
                     // second EndWith replaces the first, so the 3v3 guide wins.
-                    if (msg.LobbyTeamUid.Type == LobbyType.Cheese && !AppRuntime.User.Entity.Battle.TutorialProgress.IsCompleted(BattleGameplay.Pvp))
+                    if (msg.LobbyTeamUid.Type == LobbyType.Cheese && !AppRuntime.User.Entity.Battle.TutorialProgress.IsCompleted(BattleGameplay.Cheese))
                     {
                         EndWith(() => GuideRootDirector.CreateCheeseNormal(true, false, "LobbyTeamJoinedEvent.Result.TutorialNotCompleted.Cheese"));
                     }
-                    if (msg.LobbyTeamUid.Type == LobbyType.Competitive3v3 || (msg.LobbyTeamUid.Type == LobbyType.Cheese && !AppRuntime.User.Entity.Battle.TutorialProgress.IsCompleted(BattleGameplay.Pvp2)))
+                    if (msg.LobbyTeamUid.Type == LobbyType.Competitive3v3 || (msg.LobbyTeamUid.Type == LobbyType.Cheese && !AppRuntime.User.Entity.Battle.TutorialProgress.IsCompleted(BattleGameplay.Sym3v3)))
                     {
                         EndWith(() => GuideRootDirector.CreateSym3v3("LobbyTeamJoinedEvent.Result.TutorialNotCompleted.3v3", false));
                     }
@@ -544,7 +544,7 @@ namespace Brivabex.Chat
                         }
                         else
                         {
-                            EndWith(() => TeamRoomProxyDirector.Create(goToTeamInvitations: true));
+                            EndWith(() => TeamRoomProxyDirector.Create(true));
                         }
                     }
                     break;
@@ -646,13 +646,13 @@ namespace Brivabex.Chat
 
         private IEnumerator ShowPlayerInfo(ulong userId)
         {
-            var query = AppRuntime.User.UserViewQuery.Query(this, userId, queryDetailView: true);
+            var query = AppRuntime.User.UserViewQuery.Query(this, userId);
             yield return query;
 
             if (query.Result == QueryUserViewsAck.Result.Ok)
             {
                 var player = query[userId];
-                var director = PlayerInfoDirector.Create(player);
+                var director = PlayerInfoDirector.Create(player, PlayerInfoView.Style.ViewOnly, false);
                 yield return director;
                 // A player cannot open a private chat with themselves.
                 if (director.SendMessageClicked && AppRuntime.User.Entity.UserId != userId)
@@ -773,7 +773,7 @@ namespace Brivabex.Chat
 
             m_window.Rooms.OpenChatRoom(chatRoom);
             m_window.Messages.Reset(chatRoom);
-            m_window.Messages.AddChatMessags(chatRoom.Messages);
+            m_window.Messages.AddChatMessags(chatRoom.Messages, true);
         }
 
         private void CloseChatRoom(ChatRoomData chatRoom, bool force = false)
@@ -918,7 +918,7 @@ namespace Brivabex.Chat
                     Messages.RemoveRange(0, oldMessageCount);
                 }
 
-                m_director.m_window.Messages.AddChatMessags(messages);
+                m_director.m_window.Messages.AddChatMessags(messages, false);
             }
 
             public void ClearMessages()
@@ -1030,7 +1030,7 @@ namespace Brivabex.Chat
 
             public void MarkAsAccepted(bool accept)
             {
-                Widget.InvitationMessageHandled(accept ? TeamInvitationStatus.Accepted : TeamInvitationStatus.Ignored);
+                Widget.InvitationMessageHandled(accept ? TeamInvitationStatus.Accepted : TeamInvitationStatus.Refused);
             }
 
             public ChatRoomData Room { get; private set; }

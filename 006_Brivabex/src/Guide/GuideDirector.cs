@@ -173,12 +173,12 @@ namespace Brivabex.Guide
 					break;
 
 				case UIHintType.Click:
-				case UIHintType.ReleaseClick:
+				case UIHintType.Press:
 
 					m_window.ShowClickHint(uiPath, uiSiblingIndex, offset.AsUnity());
 					break;
 
-				case UIHintType.Drag:
+				case UIHintType.Slide:
 
 					m_window.ShowSliderHint(uiPath, uiSiblingIndex, offset.AsUnity());
 					break;
@@ -193,7 +193,7 @@ namespace Brivabex.Guide
 			if(buttonClick)
 			{
 				m_window.PauseGame(true);
-				if(hintType == UIHintType.Drag)
+				if(hintType == UIHintType.Slide)
 				{
 					m_window.SetSliderEvent(() => m_window.PauseGame(false));
 				}
@@ -208,7 +208,7 @@ namespace Brivabex.Guide
 							m_window.SetClickTargetEvent(uiPath, () => { m_window.PauseGame(false); m_window.CloseUIHighlight(); });
 							break;
 
-						case UIHintType.ReleaseClick:
+						case UIHintType.Press:
 
 							m_window.SetPressTargetEvent(uiPath, () => { m_window.PauseGame(false); m_window.CloseUIHighlight();});
 							break;

@@ -58,7 +58,7 @@ namespace Brivabex.Login {
         }
 
         IEnumerator CoMain(string uid, string token) {
-            yield return CreateCoroutine(new AskForPermission(AndroidHelper.Permission.ReadWriteExternalStorage));
+            yield return CreateCoroutine(new AskForPermission(AndroidHelper.Permission.ReadWriteExternalStorage, AppRuntime.StringTable["PermissionDenied.ReadWriteExternalStorage.Login"]));
 
             yield return CreateCoroutine(GameApp.Instance.AppDirector.WaitForVersionUpdate());
 
@@ -69,10 +69,10 @@ namespace Brivabex.Login {
             
             yield return CreateCoroutine(AppRuntime.User.ChatRooms.Initialize());
 
-            bool catGuideStarted = AppRuntime.User.Entity.Battle.TutorialProgress.IsStarted(CharacterRole.Cat, BattleGameplay.Classicmodel);
-            bool mouseGuideStarted = AppRuntime.User.Entity.Battle.TutorialProgress.IsStarted(CharacterRole.Mouse, BattleGameplay.Classicmodel);
-            bool catGuideCompleted = AppRuntime.User.Entity.Battle.TutorialProgress.IsCompleted(CharacterRole.Cat, BattleGameplay.Classicmodel);
-            bool mouseGuideCompleted = AppRuntime.User.Entity.Battle.TutorialProgress.IsCompleted(CharacterRole.Mouse, BattleGameplay.Classicmodel);
+            bool catGuideStarted = AppRuntime.User.Entity.Battle.TutorialProgress.IsStarted(CharacterRole.Cat, BattleGameplay.Cheese);
+            bool mouseGuideStarted = AppRuntime.User.Entity.Battle.TutorialProgress.IsStarted(CharacterRole.Mouse, BattleGameplay.Cheese);
+            bool catGuideCompleted = AppRuntime.User.Entity.Battle.TutorialProgress.IsCompleted(CharacterRole.Cat, BattleGameplay.Cheese);
+            bool mouseGuideCompleted = AppRuntime.User.Entity.Battle.TutorialProgress.IsCompleted(CharacterRole.Mouse, BattleGameplay.Cheese);
             
             if (AppRuntime.ClientConfig.EnableGuide) {
                 if(!catGuideStarted && !mouseGuideStarted) {
@@ -199,11 +199,11 @@ namespace Brivabex.Login {
                 NewName = inputName
             };
             var ack = AppRuntime.User.Entity.Player.ChangePlayerName(req, null);
-            if (ack.R == PlayerNameChangedEvent.Result.Succeed) {
+            if (ack.R == PlayerNameChangedEvent.Result.Ok) {
                 var request = AppRuntime.User.ChangePlayerName(req);
                 yield return request;
                 ack = (PlayerNameChangedEvent)request.ResponseMessage;
-                if (ack.R == PlayerNameChangedEvent.Result.Succeed) {
+                if (ack.R == PlayerNameChangedEvent.Result.Ok) {
                     yield break;
                 }
             }
@@ -215,7 +215,7 @@ namespace Brivabex.Login {
 
         IEnumerator UpdateTeamStatus() {
             // 到了这里房间应该已经可用了
-            yield return AppRuntime.User.UpdateLobbyTeamStatus(throwIfError:true);
+            yield return AppRuntime.User.UpdateLobbyTeamStatus();
             var currentTeam = AppRuntime.User.Entity.Battle.CurrentLobbyTeam;
             if(currentTeam != null) {
                 if(currentTeam.Members.Length > 1) {
@@ -241,7 +241,7 @@ namespace Brivabex.Login {
                         var request = AppRuntime.User.DismissLobbyTeam();
                         yield return request;
                         var response = (LobbyTeamDismissedEvent)request.ResponseMessage;
-                        if(response.R != LobbyTeamDismissedEvent.Result.Succeed) {
+                        if(response.R != LobbyTeamDismissedEvent.Result.Ok) {
                             string message = AppRuntime.StringTable["LobbyTeamDismissedEvent.Result." + response.R.ToString()];
                             yield return MessageBox.Show(
                                 message, 
@@ -267,7 +267,7 @@ namespace Brivabex.Login {
                             if(res.R == LobbyBattleStartedEvent.Result.BattleAbnormal ||
                                 res.R == LobbyBattleStartedEvent.Result.BattleOverdue) {
                                 yield return AppRuntime.User.AbortLobbyBattle(true);
-                            }else if(res.R != LobbyBattleStartedEvent.Result.Succeed) {
+                            }else if(res.R != LobbyBattleStartedEvent.Result.Ok) {
                                 // 有些错误不能立刻反应过来，暂停一下，避免死循环
                                 yield return new WaitForSeconds(1.0f);
                             }
@@ -305,7 +305,7 @@ namespace Brivabex.Login {
             if(m_serverAddresses == null || m_serverAddresses.Length == 0) {
                 throw new System.InvalidOperationException("No server address specified");
             }
-            int index = Random.Range(0, m_serverAddresses.Length);
+            int index = UnityEngine.Random.Range(0, m_serverAddresses.Length);
             return m_serverAddresses[index];
         }
         #endregion

@@ -72,11 +72,11 @@ namespace Brivabex.Main {
             yield return query;
             // Only a successful query is indexed. Any other result shows the localized message for
             // that result code.
-            if(query.Result == QueryUserViewsAck.Result.Succeed) {
+            if(query.Result == QueryUserViewsAck.Result.Ok) {
                 IPlayerDetail playerProps = query[userId];
                 // The viewing style depends on whether the looked-up player is the current player.
                 bool isSelf = playerProps.UserId == AppRuntime.User.Entity.Player.UserId;
-                yield return PlayerInfoDirector.Create(playerProps, isSelf ? PlayerInfoView.Style.self : PlayerInfoView.Style.viewer);
+                yield return PlayerInfoDirector.Create(playerProps, isSelf ? PlayerInfoView.Style.Editable : PlayerInfoView.Style.ViewOnly);
             } else {
                 string message = AppRuntime.StringTable[string.Format("QueryUserViewsAck.Result.{0}", query.Result)];
                 yield return MessageBox.Show(message, PopupBox.Button.Ok);

@@ -1,4 +1,5 @@
 using Brivabex.Bundles;
+using Brivabex.Protocol;
 using static Brivabex.Protocol.DataConfig;
 using Brivabex.Protocol.Users;
 using Brivabex.UI;

@@ -123,7 +123,7 @@ namespace Brivabex.Main
                 return;
             }
 
-            if (status == TeamRoomDirector.TeamStatus.Valid)
+            if (status == TeamRoomDirector.TeamStatus.CanStart)
             {
                 m_tips.gameObject.SetActive(false);
                 m_startButton.interactable = true;

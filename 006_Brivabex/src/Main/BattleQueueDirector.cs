@@ -167,7 +167,7 @@ namespace Brivabex.Main
                     if (m_isAbortable)
                     {
                         var key = string.Format("LobbyBattleStartedEvent.Result.{0}", e.R);
-                        yield return MessageBox.Show(AppRuntime.StringTable[key], PopupBox.Button.Ok, null, false);
+                        yield return MessageBox.Show(AppRuntime.StringTable[key], PopupBox.Button.Ok, null, null, false);
                     }
                     else
                     {
@@ -181,6 +181,7 @@ namespace Brivabex.Main
                     yield return MessageBox.Show(
                         AppRuntime.StringTable[id],
                         PopupBox.Button.Ok,
+                        null,
                         null,
                         false);
                     Result = QueueResult.Error;
@@ -211,6 +212,7 @@ namespace Brivabex.Main
                 yield return MessageBox.Show(
                     AppRuntime.StringTable[id],
                     PopupBox.Button.Ok,
+                    null,
                     null,
                     false);
             }

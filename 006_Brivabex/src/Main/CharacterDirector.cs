@@ -154,14 +154,14 @@ namespace Brivabex.Main
         {
             var buyCharacterSkin = new BuyCharacterSkin {CharacterTemplateId = m_character.TemplateId, SkinTemplateId = skinTemplateId};
             var response = AppRuntime.User.Entity.Characters.BuyCharacterSkin(buyCharacterSkin);
-            if (response.R == CharacterSkinBoughtEvent.Result.Succeeded)
+            if (response.R == CharacterSkinBoughtEvent.Result.Ok)
             {
                 var request = AppRuntime.User.BuyCharacterSkin(buyCharacterSkin);
                 yield return request;
                 // The response is replaced with the server's answer, so the error message below
                 // reflects whichever check failed last.
                 response = (CharacterSkinBoughtEvent)request.ResponseMessage;
-                if (response.R == CharacterSkinBoughtEvent.Result.Succeeded)
+                if (response.R == CharacterSkinBoughtEvent.Result.Ok)
                 {
                     m_window.UnlockSkinComplete(skinTemplateId);
                     var unlockWindow = CharacterUnlockWindow.Create();
@@ -175,7 +175,7 @@ namespace Brivabex.Main
 
             // Covers both the local and the server failure; the result name picks the localized
             // text.
-            if (response.R != CharacterSkinBoughtEvent.Result.Succeeded)
+            if (response.R != CharacterSkinBoughtEvent.Result.Ok)
             {
                 Brivabex.UI.MessageBox.Show(AppRuntime.StringTable[string.Format("CharacterSkinBoughtEvent.Result.{0}", response.R)], Brivabex.UI.PopupBox.Button.Ok);
             }
@@ -197,7 +197,7 @@ namespace Brivabex.Main
             var response = (CharacterSkinSavedEvent)request.ResponseMessage;
             // A failed save is only logged; the user sees no message and the window keeps the new
             // colors.
-            if (response.R != CharacterSkinSavedEvent.Result.Succeeded)
+            if (response.R != CharacterSkinSavedEvent.Result.Ok)
             {
                 LogError("SaveCharacterSkin failed: {0}", response.R);
             }
@@ -210,7 +210,7 @@ namespace Brivabex.Main
 
         private void OnClickUnlockCharacter()
         {
-            var cost = m_character.Template.UnlockGold.GetCostText(m_character.Template.UnlockDiamond);
+            var cost = StringHelpers.GetCostText(m_character.Template.UnlockGold, m_character.Template.UnlockDiamond);
             var tips = string.Format(AppRuntime.StringTable["CharacterWindow.UnlockTips"], cost, 
                     AppRuntime.StringTable[string.Format("Character.Name:{0}", m_character.TemplateId)]
                 );
@@ -234,7 +234,7 @@ namespace Brivabex.Main
             var response = (CharacterBoughtEvent)request.ResponseMessage;
             // Shortage of diamonds or gold gets a localized message; any other failure is logged
             // and shown as the raw result name.
-            if (response.R != CharacterBoughtEvent.Result.Succeeded)
+            if (response.R != CharacterBoughtEvent.Result.Ok)
             {
                 string assetPath = null;
                 switch (response.R)

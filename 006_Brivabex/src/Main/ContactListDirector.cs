@@ -90,7 +90,7 @@ namespace Brivabex.Main
             var rq = AppRuntime.User.UserViewQuery.Query(this, userId, true);
             yield return rq;
 
-            if (rq.Result == QueryUserViewsAck.Result.OK)
+            if (rq.Result == QueryUserViewsAck.Result.Ok)
             {
                 var clickedPlayer = rq[userId];
                 yield return PlayerInfoDirector.Create(clickedPlayer, PlayerInfoView.Style.ViewOnlyWithVisit, true);
@@ -103,8 +103,8 @@ namespace Brivabex.Main
 
             // Both counts are read after the profile screen closes, so they are always equal and
             // the list is never reloaded from here.
-            var count = AppRuntime.User.Entity.Player.FollowingCount;
-            var newCount = AppRuntime.User.Entity.Player.FollowingCount;
+            var count = AppRuntime.User.Entity.Contacts.FollowingCount;
+            var newCount = AppRuntime.User.Entity.Contacts.FollowingCount;
 
             if (newCount != count)
             {
@@ -129,14 +129,14 @@ namespace Brivabex.Main
             follow.UserId = userId;
             var result = AppRuntime.User.Entity.Contacts.FollowContact(follow);
 
-            if (result.R == ContactFollowedEvent.Result.OK)
+            if (result.R == ContactFollowedEvent.Result.Ok)
             {
                 var request = AppRuntime.User.FollowContact(userId);
                 yield return request;
 
                 var response = (ContactFollowedEvent)request.ResponseMessage;
 
-                if (response.R == ContactFollowedEvent.Result.OK)
+                if (response.R == ContactFollowedEvent.Result.Ok)
                 {
                     if (m_type == ContactListViewType.Following)
                     {
@@ -182,14 +182,14 @@ namespace Brivabex.Main
             unfollow.UserId = userId;
             var result = AppRuntime.User.Entity.Contacts.UnfollowContact(unfollow);
 
-            if (result.R == ContactUnfollowedEvent.Result.OK)
+            if (result.R == ContactUnfollowedEvent.Result.Ok)
             {
                 var request = AppRuntime.User.UnfollowContact(userId);
                 yield return request;
 
                 var response = (ContactUnfollowedEvent)request.ResponseMessage;
 
-                if (response.R == ContactUnfollowedEvent.Result.OK)
+                if (response.R == ContactUnfollowedEvent.Result.Ok)
                 {
                     if (m_type == ContactListViewType.Following)
                     {
@@ -229,7 +229,7 @@ namespace Brivabex.Main
                 var rq = AppRuntime.User.UserViewQuery.Query(this, followingUserIds, true);
                 yield return rq;
 
-                if (rq.Result == QueryUserViewsAck.Result.OK)
+                if (rq.Result == QueryUserViewsAck.Result.Ok)
                 {
                     // Players with no view data are skipped, so the row count can be lower than
                     // the number of IDs, while the server order is kept.
@@ -259,7 +259,7 @@ namespace Brivabex.Main
 
             var response = (QueryContactFollowersAck)rqFollower.ResponseMessage;
 
-            if (response.R == QueryContactFollowersAck.Result.OK)
+            if (response.R == QueryContactFollowersAck.Result.Ok)
             {
                 // A null or empty follower array clears the list; the add button stays hidden
                 // because ResetPlayers hides it.
@@ -272,7 +272,7 @@ namespace Brivabex.Main
                     var rq = AppRuntime.User.UserViewQuery.Query(this, response.FollowerUserIds, true);
                     yield return rq;
 
-                    if (rq.Result == QueryUserViewsAck.Result.OK)
+                    if (rq.Result == QueryUserViewsAck.Result.Ok)
                     {
                         var players = response.FollowerUserIds.Select(userId => new { userId, player = rq[userId] })
                                                               .Where(a => a.player != null)

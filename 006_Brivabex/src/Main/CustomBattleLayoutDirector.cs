@@ -52,7 +52,7 @@ namespace Brivabex.Main
             yield return request;
 
             var ack = (BattleLayoutSavedEvent)request.ResponseMessage;
-            if (ack.R == BattleLayoutSavedEvent.Result.Success)
+            if (ack.R == BattleLayoutSavedEvent.Result.Ok)
             {
                 End();
             }

@@ -76,7 +76,7 @@ namespace Brivabex.Main
             // The action is checked against the local entity state first, and the server is asked
             // only if that check passes. A local failure is shown without any request being sent.
             var response = AppRuntime.User.Entity.Missions.RefreshEveryDayMission(message, true);
-            if (response.R == EveryDayMissionRefreshedEvent.Result.Success)
+            if (response.R == EveryDayMissionRefreshedEvent.Result.Ok)
             {
                 var request = AppRuntime.User.RefreshEveryDayMission(message);
                 yield return request;
@@ -84,7 +84,7 @@ namespace Brivabex.Main
                 response = (EveryDayMissionRefreshedEvent)request.ResponseMessage;
             }
 
-            if (response.R == EveryDayMissionRefreshedEvent.Result.Success)
+            if (response.R == EveryDayMissionRefreshedEvent.Result.Ok)
             {
                 // The replacement is marked as refreshed, so the widget plays its swap animation
                 // before showing it.
@@ -108,10 +108,10 @@ namespace Brivabex.Main
             var message = new AcquireEveryDayMissionReward { Mission = mission };
             // The same local-then-server pattern as a refresh. The reply replaces both response
             // and result so the error text matches the server's answer.
-            var response = AppRuntime.User.Entity.Rewards.AcquireEveryDayMissionReward(message);
+            var response = AppRuntime.User.Entity.Missions.AcquireEveryDayMissionReward(message);
             EveryDayMissionRewardAcquiredEvent.Result result = response.R;
 
-            if (result == EveryDayMissionRewardAcquiredEvent.Result.Success)
+            if (result == EveryDayMissionRewardAcquiredEvent.Result.Ok)
             {
                 var request = AppRuntime.User.AcquireEveryDayMissionReward(message);
                 yield return request;
@@ -120,7 +120,7 @@ namespace Brivabex.Main
                 result = response.R;
             }
 
-            if (result == EveryDayMissionRewardAcquiredEvent.Result.Success)
+            if (result == EveryDayMissionRewardAcquiredEvent.Result.Ok)
             {
                 yield return RefreshWindow();
             }
@@ -142,7 +142,7 @@ namespace Brivabex.Main
             // The day's missions are reset locally first, and the server is told only if the local
             // reset succeeded.
             var response = AppRuntime.User.Entity.Missions.ResetEveryDayMission(null, true);
-            if (response.R == EveryDayMissionResetEvent.Result.Success)
+            if (response.R == EveryDayMissionResetEvent.Result.Ok)
             {
                 yield return AppRuntime.User.ResetEveryDayMission();
             }

@@ -10,7 +10,6 @@ using Brivabex.UI;
 using UnityEngine;
 using UnityEngine.UI;
 using DailyMission = Brivabex.Main.DailyMissionDirector.DailyMission;
-using RewardsItem = Brivabex.Main.RewardsWindow.Item;
 
 namespace Brivabex.Main
 {
@@ -57,7 +56,7 @@ namespace Brivabex.Main
             uint refreshCount)
         {
             CurrencyWidget.Create(
-                m_currencyWidgetPrefab, transform.Find("Top/Diamonds"), CurrencyType.Diamonds);
+                m_currencyWidgetPrefab, transform.Find("Top/Diamonds"), CurrencyType.Diamond);
 
             m_missionCompleted = transform.Find("Top/MissionCompleted/Bg/Text").GetComponent<Text>();
             m_missionCompletedProgressBar = transform.Find("Top/MissionCompleted/Bg/Progress").GetComponent<CmProgressBar>();
@@ -131,28 +130,12 @@ namespace Brivabex.Main
             // the using block ends.
             using (new UIHelpers.EffectToggle(b => EffectEnable = b))
             {
-                var window = UIManager.CreateWindow<RewardsWindow>();
-
-                foreach (var entry in mission.Config.Mission.Rewards.Entries)
+                var reward = mission.RewardConfig;
+                var window = RewardsWindow.Create(reward.Currencies, reward.Items);
+                while (window)
                 {
-                    // Entry kinds other than game money, diamonds and experience are skipped and
-                    // do not show.
-                    switch (entry.EntryCase)
-                    {
-                        case MissionSnapshot.Reward.Types.Entry.EntryOneofCase.GameMoney:
-                            window.AddItem(new RewardsItem(CurrencyType.GameMoney, entry.GameMoney));
-                            break;
-                        case MissionSnapshot.Reward.Types.Entry.EntryOneofCase.Diamonds:
-                            window.AddItem(new RewardsItem(CurrencyType.Diamonds, entry.Diamonds));
-                            break;
-                        case MissionSnapshot.Reward.Types.Entry.EntryOneofCase.Experience:
-                            window.AddItem(new RewardsItem(CurrencyType.Experience, entry.Experience));
-                            break;
-                    }
+                    yield return null;
                 }
-
-                window.Show();
-                yield return window;
             }
         }
 

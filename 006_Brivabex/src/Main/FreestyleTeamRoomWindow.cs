@@ -59,10 +59,10 @@ namespace Brivabex.Main
                 m_team1Id = BattleTeamId.Red;
                 m_team2Id = BattleTeamId.Green;
             }
-            else if (gameplay == BattleGameplay.BattleSym3V3)
+            else if (gameplay == BattleGameplay.Sym3v3)
             {
-                m_team1Id = BattleTeamId.RedSym;
-                m_team2Id = BattleTeamId.GreenSym;
+                m_team1Id = BattleTeamId.Red;
+                m_team2Id = BattleTeamId.Blue;
 
                 m_isSym3v3 = true;
 

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using Transform = UnityEngine.Transform;
 using UnityEngine.U2D;
 using UnityEngine.UI;
 using Brivabex.App;

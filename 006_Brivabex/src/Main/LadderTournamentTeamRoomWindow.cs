@@ -37,7 +37,7 @@ namespace Brivabex.Main
                 var data = new TeamRoomDirector.MemberSlotData(BattleTeamPref.None, BattleCharacterPref.None, index++);
                 var item = itemTransform.GetComponent<TeamRoomPlayerItem>();
                 item.gameObject.SetActive(true);
-                item.Initialize(null, null, data);
+                item.Initialize(null, null, data, false);
                 item.OnClickAdd += OnClickItem;
                 item.OnClickKick += playerItem =>
                 {
@@ -68,7 +68,7 @@ namespace Brivabex.Main
                 }
                 else
                 {
-                    m_teamItems[i].ResetNonPlayer();
+                    m_teamItems[i].ResetNonPlayer(IsLeader);
                 }
             }
         }

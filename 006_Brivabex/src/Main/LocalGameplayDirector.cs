@@ -3,6 +3,7 @@ using UnityEngine;
 using Brivabex.App;
 using Brivabex.Battle;
 using Brivabex.Protocol.Battle;
+using Brivabex.Protocol;
 using static Brivabex.Protocol.DataConfig;
 using Brivabex.UI;
 
@@ -68,7 +69,7 @@ namespace Brivabex.Main
 
         IEnumerator RefreshLocalNetworkQueueStatus()
         {
-            var gameplay = DataConfig.Battle.FindGameplay(BattleGameplay.CatMouse);
+            var gameplay = DataConfig.Battle.FindGameplay(BattleGameplay.Cheese);
             var room = gameplay.FindRoom(BattleRoomSize.Shared);
             var waitTime = DataConfig.User.Lobby.FreestyleMatchMaker.MaxWaitingSeconds;
             // One place of the local player's role is left out, so that role's figure never counts

@@ -277,12 +277,12 @@ namespace Brivabex.Main
             }
 
             // Add all module to the list.
-            m_unlockingDetails.Add(new UnlockingPreview.UnlockingDetails("LadderTournament", UnlockingPreview.DetailType.Module,
+            m_unlockingDetails.Add(new UnlockingPreview.UnlockingDetails("LadderTournament", UnlockingPreview.DetailType.LadderTournament,
                 DataConfig.User.LadderTournament.UnlockLevel, null));
             uint unlockFreestyleLevel = DataConfig.Battle.FindGameplay(BattleGameplay.Sym3v3).UnlockLevel;
-            m_unlockingDetails.Add(new UnlockingPreview.UnlockingDetails("Sym3v3", UnlockingPreview.DetailType.FreestyleModule,
+            m_unlockingDetails.Add(new UnlockingPreview.UnlockingDetails("Sym3v3", UnlockingPreview.DetailType.Sym3v3,
                 unlockFreestyleLevel, null));
-            m_unlockingDetails.Add(new UnlockingPreview.UnlockingDetails("Runes", UnlockingPreview.DetailType.RunesModule,
+            m_unlockingDetails.Add(new UnlockingPreview.UnlockingDetails("Runes", UnlockingPreview.DetailType.Runes,
                 DataConfig.User.Runes.UnlockLevel, null));
 
             // Sorting lets ShowUnlockingPreview pick the first entry above the player level as the
@@ -438,7 +438,7 @@ namespace Brivabex.Main
 
             // The final-version flag changes only on a successful result. Any other result keeps
             // the previous value, while the rest of the ack is still used below.
-            if (ack.R == QueryTopWorldRankingsAck.Result.Success)
+            if (ack.R == QueryTopWorldRankingsAck.Result.Ok)
             {
                 m_todayMvpFinalVersion = ack.IsFinalVersion == true;
             }
@@ -446,7 +446,7 @@ namespace Brivabex.Main
             var query = AppRuntime.User.UserViewQuery.Query(this, ack.PlayerRankings.Select(p => p.UserId));
             yield return query;
 
-            if (query.Result == QueryUserViewsAck.Result.Success)
+            if (query.Result == QueryUserViewsAck.Result.Ok)
             {
                 var topPlayers = ack.PlayerRankings.Select(r => query[r.UserId]);
                 // Trims the shown list to the number of reward ranks, the same count asked for in
@@ -468,7 +468,7 @@ namespace Brivabex.Main
             // server is asked only if that local check succeeds. The loop waits for any pending
             // user request first, which keeps requests from overlapping.
             var response = AppRuntime.User.Entity.Battle.LaunchLobbyTeam(request, null);
-            if (response.R == LobbyTeamLaunchedEvent.Result.Success)
+            if (response.R == LobbyTeamLaunchedEvent.Result.Ok)
             {
                 while (AppRuntime.User.Requesting)
                 {
@@ -480,7 +480,7 @@ namespace Brivabex.Main
                 response = (LobbyTeamLaunchedEvent)req.ResponseMessage;
             }
 
-            if (response.R == LobbyTeamLaunchedEvent.Result.Success)
+            if (response.R == LobbyTeamLaunchedEvent.Result.Ok)
             {
                 yield return TeamRoomProxyDirector.Create(true);
             }
@@ -768,7 +768,7 @@ namespace Brivabex.Main
                         Mission = slot
                     };
                     var ack = AppRuntime.User.Entity.Missions.AcquireEveryDayMissionReward(req, true);
-                    return ack.R == EveryDayMissionRewardAcquiredEvent.Result.Success;
+                    return ack.R == EveryDayMissionRewardAcquiredEvent.Result.Ok;
                 });
                 Set(DailyMission, needShowDailyMission);
 
@@ -857,7 +857,7 @@ namespace Brivabex.Main
                 if (isMvp)
                 {
                     var response = AppRuntime.User.Entity.Rankings.AcquireBestPlayerReward(new AcquireBestPlayerReward(), null);
-                    return response.R == BestPlayerRewardAcquiredEvent.Result.Success;
+                    return response.R == BestPlayerRewardAcquiredEvent.Result.Ok;
                 }
 
                 return false;

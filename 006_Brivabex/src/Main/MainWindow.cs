@@ -424,7 +424,7 @@ namespace Brivabex.Main
                 m_maxExp = maxExp;
                 m_levelText.text = level.ToString();
                 m_expText.text = maxExp == 0 ? AppRuntime.StringTable["PlayerInfoWindow.MaxLevel"] : string.Format("{0}/{1}", exp, maxExp);
-                CurrencyWidget.Create(m_currency, m_diamonds, CurrencyType.Diamonds);
+                CurrencyWidget.Create(m_currency, m_diamonds, CurrencyType.Diamond);
                 CurrencyWidget.Create(m_currency, m_gold, CurrencyType.Gold);
                 m_expProgress.Progress = maxExp > 0 ? (float)exp / maxExp : 1.0f;
             }

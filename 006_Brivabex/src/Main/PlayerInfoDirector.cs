@@ -99,7 +99,7 @@ namespace Brivabex.Main
             {
                 var query = AppRuntime.User.UserViewQuery.Query(this, playerId);
                 yield return query;
-                if (query.Result != QueryUserViewsAck.Result.Success)
+                if (query.Result != QueryUserViewsAck.Result.Ok)
                 {
                     string message = AppRuntime.StringTable[$"QueryUserViewsAck.Result.{query.Result}"];
                     yield return MessageBox.Show(message, PopupBox.Button.Ok);
@@ -122,7 +122,7 @@ namespace Brivabex.Main
             // Validates locally first; a change that would be rejected shows the local reason and
             // is never sent to the server.
             PlayerNameChangedEvent result = AppRuntime.User.Entity.Player.ChangePlayerName(newName, null);
-            if (result.R == PlayerNameChangedEvent.Result.Success)
+            if (result.R == PlayerNameChangedEvent.Result.Ok)
             {
                 var request = AppRuntime.User.ChangePlayerName(newName);
                 yield return request;
@@ -130,7 +130,7 @@ namespace Brivabex.Main
                 var response = (PlayerNameChangedEvent)request.ResponseMessage;
 
                 //开始修改名字, 已经修改成功了, 服务端也修改成功了
-                if (response.R == PlayerNameChangedEvent.Result.Success)
+                if (response.R == PlayerNameChangedEvent.Result.Ok)
                 {
                     // The view is updated only after the server accepts, so a rejected name leaves
                     // the input box open with the old name shown.
@@ -155,14 +155,14 @@ namespace Brivabex.Main
             ChangeSignature newSignature = new ChangeSignature { Signature = signature };
             // Same validate-locally-then-send order as the name change.
             SignatureChangedEvent result = AppRuntime.User.Entity.Player.ChangeSignature(newSignature, null);
-            if (result.R == SignatureChangedEvent.Result.Success)
+            if (result.R == SignatureChangedEvent.Result.Ok)
             {
                 var request = AppRuntime.User.ChangeSignature(newSignature);
                 yield return request;
 
                 var response = (SignatureChangedEvent)request.ResponseMessage;
                 //开始修改签名, 已经修改成功了, 服务端也修改成功了
-                if (response.R == SignatureChangedEvent.Result.Success)
+                if (response.R == SignatureChangedEvent.Result.Ok)
                 {
                     m_window.PlayerInfoView.CloseInputBox();
                     m_window.PlayerInfoView.Signature = signature;
@@ -186,13 +186,13 @@ namespace Brivabex.Main
              // Failures show a modal box rather than a tip; the view changes only after server
              // success.
              GenderChangedEvent result = AppRuntime.User.Entity.Player.ChangeGender(newGender);
-            if (result.R == GenderChangedEvent.Result.Success)
+            if (result.R == GenderChangedEvent.Result.Ok)
             {
                 var request = AppRuntime.User.ChangeGender(newGender);
                 yield return request;
 
                 var response = (GenderChangedEvent)request.ResponseMessage;
-                if (response.R != GenderChangedEvent.Result.Success)
+                if (response.R != GenderChangedEvent.Result.Ok)
                 {
                     MessageBox.Show(AppRuntime.StringTable["GenderChangedEvent.Result." + response.R], PopupBox.Button.Ok);
                 }
@@ -213,13 +213,13 @@ namespace Brivabex.Main
             // by their id.
             ChangeSystemIconId newIcon = new ChangeSystemIconId { SystemIconId = portrait.name };
             SystemIconIdChangedEvent result = AppRuntime.User.Entity.Player.ChangeSystemIconId(newIcon);
-            if (result.R == SystemIconIdChangedEvent.Result.Success)
+            if (result.R == SystemIconIdChangedEvent.Result.Ok)
             {
                 var request = AppRuntime.User.ChangeSystemIconId(newIcon);
                 yield return request;
 
                 var response = (SystemIconIdChangedEvent)request.ResponseMessage;
-                if (response.R != SystemIconIdChangedEvent.Result.Success)
+                if (response.R != SystemIconIdChangedEvent.Result.Ok)
                 {
                     MessageBox.Show(AppRuntime.StringTable["SystemIconIdChangedEvent.Result." + response.R], PopupBox.Button.Ok);
                 }
@@ -239,13 +239,13 @@ namespace Brivabex.Main
             FollowContact follow = new FollowContact { UserId = userId };
             // Checked against local contacts first so an invalid follow never reaches the server.
             ContactFollowedEvent result = AppRuntime.User.Entity.Contacts.FollowContact(follow);
-            if (result.R == ContactFollowedEvent.Result.Success)
+            if (result.R == ContactFollowedEvent.Result.Ok)
             {
                 var request = AppRuntime.User.FollowContact(userId);
                 yield return request;
 
                 var response = (ContactFollowedEvent)request.ResponseMessage;
-                if (response.R == ContactFollowedEvent.Result.Success)
+                if (response.R == ContactFollowedEvent.Result.Ok)
                 {
                     if (m_isSelf)
                     {
@@ -276,13 +276,13 @@ namespace Brivabex.Main
             UnfollowContact unfollow = new UnfollowContact { UserId = userId };
             // Mirrors FollowUser: local check, server request, then refresh or cache clear.
             ContactUnfollowedEvent result = AppRuntime.User.Entity.Contacts.UnfollowContact(unfollow);
-            if (result.R == ContactUnfollowedEvent.Result.Success)
+            if (result.R == ContactUnfollowedEvent.Result.Ok)
             {
                 var request = AppRuntime.User.UnfollowContact(userId);
                 yield return request;
 
                 var response = (ContactUnfollowedEvent)request.ResponseMessage;
-                if (response.R == ContactUnfollowedEvent.Result.Success)
+                if (response.R == ContactUnfollowedEvent.Result.Ok)
                 {
                     if (m_isSelf)
                     {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Brivabex.App;
 using Brivabex.Bundles;
+using Brivabex.Protocol;
 using Brivabex.Protocol.DataAdapters;
 using Brivabex.Protocol.Messages;
 using Brivabex.UI;
@@ -89,12 +90,12 @@ namespace Brivabex.Main
 
             // At MaxLevel no required-exp lookup is done; the text shows the max-level string and
             // the bar is filled to 1.
-            var hasNextLevel = player.Level < LevelUpExps.MaxLevel;
+            var hasNextLevel = player.Level < DataConfig.User.LevelUpExps.MaxLevel;
             transform.Find("Exp/Text").GetComponent<Text>().text = hasNextLevel
-                ? player.Exp + "/" + LevelUpExps.GetRequiredExp(player.Level)
+                ? player.Exp + "/" + DataConfig.User.LevelUpExps.GetRequiredExp(player.Level)
                 : AppRuntime.StringTable["PlayerInfoWindow.MaxLevel"];
             transform.Find("Exp").GetComponent<CmProgressBar>().Progress = hasNextLevel
-                ? (float)player.Exp / LevelUpExps.GetRequiredExp(player.Level)
+                ? (float)player.Exp / DataConfig.User.LevelUpExps.GetRequiredExp(player.Level)
                 : 1f;
 
             var signatureBackground = transform.Find("Signature").GetComponent<Image>();
@@ -281,7 +282,7 @@ namespace Brivabex.Main
             if (portraits.childCount == 1)
             {
                 var template = portraits.Find("PortraitItem").gameObject;
-                foreach (string iconId in SystemIconIds)
+                foreach (string iconId in DataConfig.User.SystemIconIds)
                 {
                     var path = string.Format(m_portraitPath, iconId);
                     var aref = AppRuntime.AssetDepot.Load<Sprite>(path);

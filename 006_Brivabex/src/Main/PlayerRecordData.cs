@@ -42,7 +42,7 @@ namespace Brivabex.Main
             {
                 IncreaseCounters(result);
 
-                if (result.LobbyUid.BattleEntry == Protocol.Battle.BattleEntry.Ladder)
+                if (result.LobbyUid.BattleEntry == Protocol.Battle.BattleEntry.LadderTournament)
                 {
                     var player = result.GameResult.GetPlayer(UserId);
                     // A ladder match counts as first when the player's score equals the top score,
@@ -52,7 +52,7 @@ namespace Brivabex.Main
                         LadderFirstCount++;
                     }
                 }
-                if (result.GameResult.GetTeam(result.GameResult.GetPlayer(UserId).TeamId).Result == Protocol.Battle.GameResultType.Victory)
+                if (result.GameResult.GetTeam(result.GameResult.GetPlayer(UserId).TeamId).Result == Protocol.Battle.GameResultType.Win)
                 {
                     if (lastIsFirst)
                     {
@@ -154,7 +154,7 @@ namespace Brivabex.Main
         private bool IsWin(MatchSnapshot.LobbyGameResult result)
         {
             return result.GameResult.GetTeam(result.GameResult.GetPlayer(UserId).TeamId).Result ==
-                Protocol.Battle.GameResultType.Victory;
+                Protocol.Battle.GameResultType.Win;
         }
 
         #region Counter

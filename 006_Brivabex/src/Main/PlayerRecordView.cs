@@ -83,36 +83,36 @@ namespace Brivabex.Main
 
             m_dataStatistics.Find("Left/Data/TotalWinRate/Text").GetComponent<Text>().text = data.GetWinRate().ToString("P0");
             m_dataStatistics.Find("Left/Data/HistoryHighestRank/Text").GetComponent<Text>().text = AppRuntime.StringTable["Tiers.Name:" + data.HistoryHighestRank];
-            m_dataStatistics.Find("Left/Data/CheeseWinRate/Text").GetComponent<Text>().text = data.GetWinRate(Protocol.Battle.BattleGameplay.Moba).ToString("P0");
+            m_dataStatistics.Find("Left/Data/CheeseWinRate/Text").GetComponent<Text>().text = data.GetWinRate(Protocol.Battle.BattleGameplay.Cheese).ToString("P0");
 
             m_dataStatistics.Find("Right/Data/LadderFirstCount/Text").GetComponent<Text>().text = data.LadderFirstCount.ToString();
             m_dataStatistics.Find("Right/Data/HistoryHighestWinStreakCount/Text").GetComponent<Text>().text = data.HistoryHighestWinStreakCount.ToString();
-            m_dataStatistics.Find("Right/Data/ThreeVersusThreeWinRate/Text").GetComponent<Text>().text = data.GetWinRate(Protocol.Battle.BattleGameplay.Booty).ToString("P0");
+            m_dataStatistics.Find("Right/Data/ThreeVersusThreeWinRate/Text").GetComponent<Text>().text = data.GetWinRate(Protocol.Battle.BattleGameplay.Sym3v3).ToString("P0");
 
-            m_detailDataPanel.Find("CheeseFree/WinRate/Count").GetComponent<Text>().text = data.GetWinRate(Protocol.Battle.BattleGameplay.Moba, Protocol.Battle.BattleEntry.Unquenched).ToString("P0");
+            m_detailDataPanel.Find("CheeseFree/WinRate/Count").GetComponent<Text>().text = data.GetWinRate(Protocol.Battle.BattleGameplay.Cheese, Protocol.Battle.BattleEntry.FreestyleMatch).ToString("P0");
             // Role keys use team ids Cat and Mouse, which must format the same as the role values
             // counted in PlayerRecordData or the rate reads 0.
-            m_detailDataPanel.Find("CheeseFree/Cat/Count").GetComponent<Text>().text = data.GetWinRate(Protocol.Battle.BattleGameplay.Moba, Protocol.Battle.BattleEntry.Unquenched, Protocol.Battle.BattleTeamId.Cat).ToString("P0");
-            m_detailDataPanel.Find("CheeseFree/Mouse/Count").GetComponent<Text>().text = data.GetWinRate(Protocol.Battle.BattleGameplay.Moba, Protocol.Battle.BattleEntry.Unquenched, Protocol.Battle.BattleTeamId.Mouse).ToString("P0");
+            m_detailDataPanel.Find("CheeseFree/Cat/Count").GetComponent<Text>().text = data.GetWinRate(Protocol.Battle.BattleGameplay.Cheese, Protocol.Battle.BattleEntry.FreestyleMatch, Protocol.Battle.BattleTeamId.Cat).ToString("P0");
+            m_detailDataPanel.Find("CheeseFree/Mouse/Count").GetComponent<Text>().text = data.GetWinRate(Protocol.Battle.BattleGameplay.Cheese, Protocol.Battle.BattleEntry.FreestyleMatch, Protocol.Battle.BattleTeamId.Mouse).ToString("P0");
 
-            m_detailDataPanel.Find("CheeseLadder/WinRate/Count").GetComponent<Text>().text = data.GetWinRate(Protocol.Battle.BattleGameplay.Moba, Protocol.Battle.BattleEntry.Ladder).ToString("P0");
-            m_detailDataPanel.Find("CheeseLadder/Cat/Count").GetComponent<Text>().text = data.GetWinRate(Protocol.Battle.BattleGameplay.Moba, Protocol.Battle.BattleEntry.Ladder, Protocol.Battle.BattleTeamId.Cat).ToString("P0");
-            m_detailDataPanel.Find("CheeseLadder/Mouse/Count").GetComponent<Text>().text = data.GetWinRate(Protocol.Battle.BattleGameplay.Moba, Protocol.Battle.BattleEntry.Ladder, Protocol.Battle.BattleTeamId.Mouse).ToString("P0");
+            m_detailDataPanel.Find("CheeseLadder/WinRate/Count").GetComponent<Text>().text = data.GetWinRate(Protocol.Battle.BattleGameplay.Cheese, Protocol.Battle.BattleEntry.LadderTournament).ToString("P0");
+            m_detailDataPanel.Find("CheeseLadder/Cat/Count").GetComponent<Text>().text = data.GetWinRate(Protocol.Battle.BattleGameplay.Cheese, Protocol.Battle.BattleEntry.LadderTournament, Protocol.Battle.BattleTeamId.Cat).ToString("P0");
+            m_detailDataPanel.Find("CheeseLadder/Mouse/Count").GetComponent<Text>().text = data.GetWinRate(Protocol.Battle.BattleGameplay.Cheese, Protocol.Battle.BattleEntry.LadderTournament, Protocol.Battle.BattleTeamId.Mouse).ToString("P0");
 
-            m_detailDataPanel.Find("3V3Free/WinRate/Count").GetComponent<Text>().text = data.GetWinRate(Protocol.Battle.BattleGameplay.Booty, Protocol.Battle.BattleEntry.Unquenched).ToString("P0");
-            m_detailDataPanel.Find("3V3Free/Cat/Count").GetComponent<Text>().text = data.GetWinRate(Protocol.Battle.BattleGameplay.Booty, Protocol.Battle.BattleEntry.Unquenched, Protocol.Battle.BattleTeamId.Cat).ToString("P0");
-            m_detailDataPanel.Find("3V3Free/Mouse/Count").GetComponent<Text>().text = data.GetWinRate(Protocol.Battle.BattleGameplay.Booty, Protocol.Battle.BattleEntry.Unquenched, Protocol.Battle.BattleTeamId.Mouse).ToString("P0");
+            m_detailDataPanel.Find("3V3Free/WinRate/Count").GetComponent<Text>().text = data.GetWinRate(Protocol.Battle.BattleGameplay.Sym3v3, Protocol.Battle.BattleEntry.FreestyleMatch).ToString("P0");
+            m_detailDataPanel.Find("3V3Free/Cat/Count").GetComponent<Text>().text = data.GetWinRate(Protocol.Battle.BattleGameplay.Sym3v3, Protocol.Battle.BattleEntry.FreestyleMatch, Protocol.Battle.BattleTeamId.Cat).ToString("P0");
+            m_detailDataPanel.Find("3V3Free/Mouse/Count").GetComponent<Text>().text = data.GetWinRate(Protocol.Battle.BattleGameplay.Sym3v3, Protocol.Battle.BattleEntry.FreestyleMatch, Protocol.Battle.BattleTeamId.Mouse).ToString("P0");
 
-            m_detailDataPanel.Find("3V3Ladder/WinRate/Count").GetComponent<Text>().text = data.GetWinRate(Protocol.Battle.BattleGameplay.Booty, Protocol.Battle.BattleEntry.Ladder).ToString("P0");
-            m_detailDataPanel.Find("3V3Ladder/Cat/Count").GetComponent<Text>().text = data.GetWinRate(Protocol.Battle.BattleGameplay.Booty, Protocol.Battle.BattleEntry.Ladder, Protocol.Battle.BattleTeamId.Cat).ToString("P0");
-            m_detailDataPanel.Find("3V3Ladder/Mouse/Count").GetComponent<Text>().text = data.GetWinRate(Protocol.Battle.BattleGameplay.Booty, Protocol.Battle.BattleEntry.Ladder, Protocol.Battle.BattleTeamId.Mouse).ToString("P0");
+            m_detailDataPanel.Find("3V3Ladder/WinRate/Count").GetComponent<Text>().text = data.GetWinRate(Protocol.Battle.BattleGameplay.Sym3v3, Protocol.Battle.BattleEntry.LadderTournament).ToString("P0");
+            m_detailDataPanel.Find("3V3Ladder/Cat/Count").GetComponent<Text>().text = data.GetWinRate(Protocol.Battle.BattleGameplay.Sym3v3, Protocol.Battle.BattleEntry.LadderTournament, Protocol.Battle.BattleTeamId.Cat).ToString("P0");
+            m_detailDataPanel.Find("3V3Ladder/Mouse/Count").GetComponent<Text>().text = data.GetWinRate(Protocol.Battle.BattleGameplay.Sym3v3, Protocol.Battle.BattleEntry.LadderTournament, Protocol.Battle.BattleTeamId.Mouse).ToString("P0");
         }
 
         private void InitializeRecord(PlayerRecordData data, MatchSnapshot.LobbyGameResult result, Transform record)
         {
             record.gameObject.SetActive(true);
 
-            var isCheese = result.GameResult.BattleGameplay == Protocol.Battle.BattleGameplay.Moba;
+            var isCheese = result.GameResult.BattleGameplay == Protocol.Battle.BattleGameplay.Cheese;
 
             record.GetComponent<Image>().color = isCheese ? m_cheeseBgColor : m_sym3V3BgColor;
 

@@ -89,7 +89,7 @@ namespace Brivabex.Main
                         var lr = AppRuntime.User.LeaveLobbyTeam();
                         yield return lr;
                         var lre = (LobbyTeamLeftEvent)lr.ResponseMessage;
-                        if (lre.R != LobbyTeamLeftEvent.Result.Succeed)
+                        if (lre.R != LobbyTeamLeftEvent.Result.Ok)
                             yield return MessageBox.Show(AppRuntime.StringTable[$"LobbyTeamLeftEvent.Result.{lre.R}"]);
 
                         // Re-read after the leave request, because a failed leave leaves the team
@@ -112,13 +112,13 @@ namespace Brivabex.Main
            
             var msg = new JoinLobbyTeam { InvitationType = TeamInvitationType.LobbyTeam, LobbyTeamUid = lobbyTeamUid };
             var e = AppRuntime.User.Entity.Battle.JoinLobbyTeam(msg);
-            if (e.R == LobbyTeamJoinedEvent.Result.Succeed)
+            if (e.R == LobbyTeamJoinedEvent.Result.Ok)
             {
                 var req = AppRuntime.User.JoinLobbyTeam(msg);
                 yield return req;
                 e = (LobbyTeamJoinedEvent)req.ResponseMessage;
             }
-            if (e.R == LobbyTeamJoinedEvent.Result.Succeed)
+            if (e.R == LobbyTeamJoinedEvent.Result.Ok)
             {
                 yield return TeamRoomProxyDirector.Create(true);
             }

@@ -33,7 +33,7 @@ namespace Brivabex.Main
                     Destroy(child.gameObject);
             }
 
-            scrollView.FillScrollView<RankingListItem, PlayerRankingData>(playerRankings,
+            UIHelpers.FillScrollView<RankingListItem, PlayerRankingData>(scrollView, playerRankings,
                 (player, t, index) =>
                 {
                     var item = t.GetComponent<RankingListItem>();

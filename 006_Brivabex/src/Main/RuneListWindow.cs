@@ -9,6 +9,7 @@ using Brivabex.Protocol.Utils;
 using Brivabex.UI;
 using DG.Tweening;
 using UnityEngine;
+using Transform = UnityEngine.Transform;
 using UnityEngine.UI;
 
 namespace Brivabex.Main

@@ -71,7 +71,7 @@ namespace Brivabex.Main
                 m_brief.transform.parent.gameObject.SetActive(true);
                 // Runes usable by any role show no tag; otherwise the tag picks the cat sprite for
                 // Cat and the mouse sprite for every other role.
-                if (rune.Template.Role == CharacterFlags.Any)
+                if (rune.Template.Role == CharacterFlags.All)
                 {
                     m_availableTag.gameObject.SetActive(false);
                 }

@@ -68,7 +68,7 @@ namespace Brivabex.Main
 			var request = AppRuntime.User.QueryContactFollowers();
 			yield return request;
 			var response = (QueryContactFollowersAck)request.ResponseMessage;
-			if (response.R == QueryContactFollowersAck.Result.Succeeded)
+			if (response.R == QueryContactFollowersAck.Result.Ok)
 			{
 				CreateCoroutine(UpdateView(grid, response.FollowerUserIds));
 			}

@@ -161,12 +161,12 @@ namespace Brivabex.Main
                     {
                         if (!Members.Any(m => m.IsInvited))
                         {
-                            if (LobbyConfig.BattleEntry == BattleEntry.TournamentRandomPair)
+                            if (LobbyConfig.BattleEntry == BattleEntry.LadderTournament)
                             {
                                 return TeamStatus.LadderTournamentMaxMember;
                             }
 
-                            if (LobbyConfig.BattleEntry == BattleEntry.TournamentFreestyle)
+                            if (LobbyConfig.BattleEntry == BattleEntry.FreestyleMatch)
                             {
                                 return TeamStatus.FreestyleMaxMember;
                             }
@@ -182,12 +182,12 @@ namespace Brivabex.Main
                     // empty here because the snapshot always holds at least the local user.
                     if (Members.Any(m => m.Slot.TeamPref != Members[0].Slot.TeamPref))
                     {
-                        if (LobbyConfig.BattleEntry == BattleEntry.TournamentRandomPair)
+                        if (LobbyConfig.BattleEntry == BattleEntry.LadderTournament)
                         {
                             return TeamStatus.DifferentTeam;
                         }
 
-                        if (LobbyConfig.BattleEntry == BattleEntry.TournamentFreestyle)
+                        if (LobbyConfig.BattleEntry == BattleEntry.FreestyleMatch)
                         {
                             // In freestyle tournaments a mixed-team line-up is allowed only when
                             // it fills the whole room, for example all players of a 5-player room;
@@ -344,11 +344,11 @@ namespace Brivabex.Main
                         switch (Team.LobbyTeamUid.Type)
                         {
                             case LobbyType.SpecialBattle:
-                                return Player.TutorialProgress.IsCompleted(Slot.CharacterPref, BattleGameplay.Freestyle);
+                                return Player.TutorialProgress.IsCompleted(Slot.CharacterPref, BattleGameplay.Cheese);
                             case LobbyType.TournamentFreestyle:
                                 return Player.TutorialProgress.IsCompleted(BattleGameplay.Tournament);
                             case LobbyType.TournamentRandomPair:
-                                return Player.TutorialProgress.IsCompleted(BattleGameplay.Freestyle) &&
+                                return Player.TutorialProgress.IsCompleted(BattleGameplay.Cheese) &&
                                        Player.TutorialProgress.IsCompleted(BattleGameplay.Tournament);
                             default:
                                 throw new ArgumentOutOfRangeException(Team.LobbyTeamUid.Type.ToString());
@@ -423,13 +423,13 @@ namespace Brivabex.Main
             switch (snapshot.LobbyTeamUid.Type)
             {
                 case LobbyType.SpecialBattle:
-                    prefabName = string.Format(prefabName, BattleGameplay.Freestyle);
+                    prefabName = string.Format(prefabName, BattleGameplay.Cheese);
                     break;
                 case LobbyType.TournamentFreestyle:
                     prefabName = string.Format(prefabName, BattleGameplay.Tournament);
                     break;
                 case LobbyType.TournamentRandomPair:
-                    prefabName = string.Format(prefabName, BattleEntry.TournamentRandomPair);
+                    prefabName = string.Format(prefabName, BattleEntry.LadderTournament);
                     break;
                 default:
                     throw new ArgumentException(snapshot.LobbyTeamUid.Type.ToString());
@@ -437,7 +437,7 @@ namespace Brivabex.Main
 
 
             var assetRef = AppRuntime.AssetDepot.Load<TeamRoomDirector>(prefabName);
-            var director = AppRuntime.GameDirector.CreateClone<TeamRoomDirector>(assetRef.Asset);
+            var director = GameDirector.CreateClone<TeamRoomDirector>(assetRef.Asset);
             director.ShowTips = showTips;
             // Freestyle tournament matchmaking sends a character preference; it starts as Cat
             // until the window reports a change.
@@ -728,7 +728,7 @@ namespace Brivabex.Main
             var newMembers = from m in m_team.Members where m.Player == null select m;
             if (newMembers.Any())
             {
-                var query = AppRuntime.User.UserViewQuery.Query(this, from m in newMembers select m.UserId, updateIfModifed: true);
+                var query = AppRuntime.User.UserViewQuery.Query(this, from m in newMembers select m.UserId);
                 yield return query;
 
                 foreach (var member in newMembers)
@@ -1051,7 +1051,7 @@ namespace Brivabex.Main
             }
 
             // Only random-pair tournaments queue without the ladder.
-            var queue = BattleQueueDirector.Create(isLeader: IsTeamLeader, queueLadder: m_team.LobbyTeamUid.Type != LobbyType.TournamentRandomPair);
+            var queue = BattleQueueDirector.Create(isAbortable: IsTeamLeader, showLackCount: m_team.LobbyTeamUid.Type != LobbyType.TournamentRandomPair);
             yield return queue;
 
             if (queue.Result == BattleQueueDirector.QueueResult.Ok)
@@ -1072,8 +1072,8 @@ namespace Brivabex.Main
 
         private bool IsGuideRequired(bool isCat, out bool guideCatChapters)
         {
-            var guideCatProcess = !AppRuntime.User.Entity.Battle.TutorialProgress.IsCompleted(CharacterRole.Cat, BattleGameplay.Freestyle);
-            var guideMouseProcess = !AppRuntime.User.Entity.Battle.TutorialProgress.IsCompleted(CharacterRole.Mouse, BattleGameplay.Freestyle);
+            var guideCatProcess = !AppRuntime.User.Entity.Battle.TutorialProgress.IsCompleted(CharacterRole.Cat, BattleGameplay.Cheese);
+            var guideMouseProcess = !AppRuntime.User.Entity.Battle.TutorialProgress.IsCompleted(CharacterRole.Mouse, BattleGameplay.Cheese);
 
             if (isCat)
             {
@@ -1091,7 +1091,7 @@ namespace Brivabex.Main
         {
             localBattleIsCat = false;
 
-            if (AppRuntime.ClientConfig.EnablePredefinedBattle && m_lobbyConfig.BattleEntry == BattleEntry.TournamentFreestyle)
+            if (AppRuntime.ClientConfig.EnablePredefinedBattle && m_lobbyConfig.BattleEntry == BattleEntry.FreestyleMatch)
             {
                 if (AppRuntime.User.Entity.FreestyleMatch.CanStartNewbieBattle(CharacterRole.Cat) && isCat)
                 {
@@ -1165,8 +1165,8 @@ namespace Brivabex.Main
         IEnumerator WorldInvite()
         {
             // World invites need both Freestyle tutorials completed; otherwise the guide is shown.
-            if (!AppRuntime.User.Entity.Battle.TutorialProgress.IsCompleted(CharacterRole.Cat, BattleGameplay.Freestyle)
-             || !AppRuntime.User.Entity.Battle.TutorialProgress.IsCompleted(CharacterRole.Mouse, BattleGameplay.Freestyle))
+            if (!AppRuntime.User.Entity.Battle.TutorialProgress.IsCompleted(CharacterRole.Cat, BattleGameplay.Cheese)
+             || !AppRuntime.User.Entity.Battle.TutorialProgress.IsCompleted(CharacterRole.Mouse, BattleGameplay.Cheese))
             {
                 yield return GuideRootDirector.CreateCheeseNormal(true, false, "LobbyTeamLaunchedEvent.ContinueGuide.TeamInvite");
                 yield break;

@@ -43,14 +43,14 @@ namespace Brivabex.Main
             // This first call is a local pre-check. The server request is sent only when it says
             // the reward can be claimed, and the server's reply then replaces the result.
             var req = AppRuntime.User.Entity.Rankings.AcquireBestPlayerReward(new AcquireBestPlayerReward(), null);
-            if (req.R == BestPlayerRewardAcquiredEvent.Result.Succeed)
+            if (req.R == BestPlayerRewardAcquiredEvent.Result.Ok)
             {
                 var request = AppRuntime.User.AcquireBestPlayerReward();
                 yield return request;
                 req = (BestPlayerRewardAcquiredEvent)request.ResponseMessage;
             }
 
-            if (req.R == BestPlayerRewardAcquiredEvent.Result.Succeed)
+            if (req.R == BestPlayerRewardAcquiredEvent.Result.Ok)
             {//领奖成功
                 m_window.GetRewardComplete();
                 yield return RewardsWindow.Create(req.CurrenciesIncreased, req.ItemsIncreased,

@@ -18,13 +18,47 @@ namespace Brivabex.Main
             CreateMainCoroutine(MainCoroutine());
         }
 
+        /// <summary>
+        /// Asks for a camp, runs the cheese guide when it is still due, then plays a local newbie
+        /// battle on the preferred side. Closing the window or leaving the guide unfinished ends
+        /// the director.
+        /// </summary>
+        private IEnumerator MainCoroutine()
+        {
+            var window = BattleStartupWindow.Create();
+            BattleStartupWindow.Camp? selected = null;
+            window.OnStart += camp => selected = camp;
+            while (window && selected == null)
+            {
+                yield return null;
+            }
+            if (window)
+            {
+                window.Dispose();
+            }
+            if (selected == null)
+            {
+                yield break;
+            }
+
+            yield return CreateCoroutine(CheckCheeseGuide(selected.Value));
+            if (m_guideIsComplete != true)
+            {
+                yield break;
+            }
+
+            var settings = App.AppRuntime.User.Entity.Battle.CreateNewbieSceneSettings(AsPreferCat(selected.Value));
+            SendStepLog(settings.SceneName);
+            yield return Battle.BattleRootDirector.CreateLocalNetwork(App.AppRuntime.User.Entity.UserId, settings);
+        }
+
         private IEnumerator CheckCheeseGuide(BattleStartupWindow.Camp camp)
         {
             var required = CheeseIsGuideRequired(camp, out var guideCatChapters);
             if (required)
             {
                 var msgId = guideCatChapters ? "GameplayDirector.ContinueCatGuide" : "GameplayDirector.ContinueMouseGuide";
-                yield return Guide.GuideRootDirector.CreateCheeseNormal(highlight : true, arrow : false, messageID : msgId);
+                yield return Guide.GuideRootDirector.CreateCheeseNormal(true, false, msgId);
             }
 
             // Re-evaluated after the guide coroutine returns, because playing the guide may have
@@ -34,12 +68,12 @@ namespace Brivabex.Main
 
         private IEnumerator Check3v3Guide()
         {
-            if (!App.AppRuntime.User.Entity.Battle.TutorialProgress.IsCompleted(Protocol.Battle.BattleGameplay.Gplytutorialmoba3Vs3))
+            if (!App.AppRuntime.User.Entity.Battle.TutorialProgress.IsCompleted(Protocol.Battle.BattleGameplay.Sym3v3))
             {
                 yield return Guide.GuideRootDirector.CreateSym3v3("LobbyTeamLaunchedEvent.ContinueGuide.Sym3v3", false);
             }
             // Read again after the guide so that progress made during it is reflected.
-            m_guideIsComplete = App.AppRuntime.User.Entity.Battle.TutorialProgress.IsCompleted(Protocol.Battle.BattleGameplay.Gplytutorialmoba3Vs3);
+            m_guideIsComplete = App.AppRuntime.User.Entity.Battle.TutorialProgress.IsCompleted(Protocol.Battle.BattleGameplay.Sym3v3);
         }
 
         /// <summary>
@@ -48,8 +82,8 @@ namespace Brivabex.Main
         /// </summary>
         private bool CheeseIsGuideRequired(BattleStartupWindow.Camp camp, out bool guideCatChapters)
         {
-            var catGuideRequired = !App.AppRuntime.User.Entity.Battle.TutorialProgress.IsCompleted(Protocol.Characters.CharacterRole.Cat, Protocol.Battle.BattleGameplay.Gplytutorialnormal);
-            var mouseGuideRequired = !App.AppRuntime.User.Entity.Battle.TutorialProgress.IsCompleted(Protocol.Characters.CharacterRole.Mouse, Protocol.Battle.BattleGameplay.Gplytutorialnormal);
+            var catGuideRequired = !App.AppRuntime.User.Entity.Battle.TutorialProgress.IsCompleted(Protocol.Characters.CharacterRole.Cat, Protocol.Battle.BattleGameplay.Cheese);
+            var mouseGuideRequired = !App.AppRuntime.User.Entity.Battle.TutorialProgress.IsCompleted(Protocol.Characters.CharacterRole.Mouse, Protocol.Battle.BattleGameplay.Cheese);
 
             guideCatChapters = false;
             switch (camp)

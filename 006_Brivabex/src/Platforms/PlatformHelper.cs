@@ -12,8 +12,9 @@ namespace Brivabex.Platforms
     public static class PlatformHelper
     {
         /// <summary>
-        /// Maps the running Unity platform to a PlatformId; any other platform, including the
-        /// editor, throws.
+        /// Maps the running Unity platform to a PlatformId. The editors and the Linux player have
+        /// no id of their own; like the Windows player they are desktop players and use its id; any
+        /// other platform throws.
         /// </summary>
         public static PlatformId Current
         {
@@ -26,6 +27,10 @@ namespace Brivabex.Platforms
                     case RuntimePlatform.IPhonePlayer:
                         return PlatformId.Apple;
                     case RuntimePlatform.WindowsPlayer:
+                    case RuntimePlatform.WindowsEditor:
+                    case RuntimePlatform.OSXEditor:
+                    case RuntimePlatform.LinuxPlayer:
+                    case RuntimePlatform.LinuxEditor:
                         return PlatformId.Windows;
                     case RuntimePlatform.OSXPlayer:
                         return PlatformId.MacOs;

@@ -65,7 +65,7 @@ namespace Brivabex.Storyboards
             /// Score cap of 1000 and no win on enemy death keep the scripted battle from ending on
             /// its own.
             /// </summary>
-            private static TeamSettings CreateTeamSettings(Team team)
+            private static TeamSettings CreateTeamSettings(GameplayTemplate.Team team)
             {
                 return new TeamSettings
                 {
@@ -159,7 +159,7 @@ namespace Brivabex.Storyboards
 
                 // The scene pawn is created only after fast-forwarding, so the skipped part is
                 // simulated without any view objects.
-                scriptsContext.CreateScenePawn(scene);
+                scriptsContext.CreateScenePawn(scene, new CommandManager(simulator));
                 var scenePawn = (ScenePawn) scene.Context;
                 // Orthographic size is half the visible height, so this fits the map's full height
                 // on screen.
@@ -241,6 +241,44 @@ namespace Brivabex.Storyboards
         private void Start()
         {
             CreateMainCoroutine(CoMain());
+        }
+
+        /// <summary>
+        /// Loads the opening battle and fast-forwards it, plays the storyboards found in the
+        /// loaded scene, then runs the battle and returns to the launcher scene.
+        /// </summary>
+        private IEnumerator CoMain()
+        {
+            if (m_enableBattle)
+            {
+                m_sceneBundleLoading = AppRuntime.AssetDepot.LockBundleByAssetPathAsync(
+                    string.Format("Maps/Scenes/{0}.unity", m_battle.SceneName));
+                m_charactersBundleLoading = AppRuntime.AssetDepot.LockBundleAsync("characters");
+                yield return CreateCoroutine(m_sceneBundleLoading.Load());
+                yield return CreateCoroutine(m_charactersBundleLoading.Load());
+                yield return SceneManager.LoadSceneAsync(m_battle.SceneName);
+
+                var task = new InitializeSimulatorTask(this, 1, AppRuntime.StringTable["Loading.SceneElements"]);
+                yield return CreateCoroutine(task.AsyncRun());
+            }
+
+            if (m_enableAnimation)
+            {
+                var controller = FindObjectOfType<StoryboardController>();
+                if (controller)
+                {
+                    yield return CreateCoroutine(controller.Play());
+                }
+            }
+
+            if (m_enableBattle)
+            {
+                yield return StoryboardBattleDirector.Create(m_battle, m_simulator);
+                // The battle director leaves the screen mask shown; it is hidden once the launcher
+                // scene is back.
+                yield return SceneManager.LoadSceneAsync("Launcher");
+                ScreenMask.Hide();
+            }
         }
 
         private IEnumerator Skip()

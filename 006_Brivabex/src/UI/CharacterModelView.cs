@@ -29,7 +29,7 @@ namespace Brivabex.UI
 
         public GameObject Character { get; private set; }
 
-        public void Initialize(RawImage ui, GameObject quad)
+        public void Initialize(RawImage ui, GameObject quad = null)
         {
             m_layer = LayerMask.NameToLayer(m_layerName);
 

@@ -1,5 +1,5 @@
 using Brivabex.App;
-using Brivabex.UI.Window;
+using static Brivabex.UI.Window;
 
 namespace Brivabex.UI
 {

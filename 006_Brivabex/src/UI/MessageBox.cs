@@ -38,6 +38,15 @@ namespace Brivabex.UI
 			return MessageBox.Create(message, localizedButtons, closeButtonIndex, onClose, title: title, topmost: topmost);
 		}
 
+		/// <summary>
+		/// The last button is the close button, as with Cancel and No in the Show forms, so Esc or
+		/// a background click reports its index.
+		/// </summary>
+		public static MessageBox Create(string message, string[] buttons, Action<int> onOp = null)
+		{
+			return MessageBox.Create(message, buttons, buttons.Length - 1, onOp);
+		}
+
 		public static MessageBox Create(string message, string[] buttons, int closeButtonIndex, Action<int> onClose,
 			bool modelBackgroundCloseBehaviour = true, string title = null, bool topmost = false)
 		{

@@ -12,10 +12,10 @@ using Dvm;
 using Brivabex.App;
 using Brivabex.Protocol;
 using Brivabex.Protocol.Battle;
-using Brivabex.Protocol.DataConfig.User;
 using Brivabex.Protocol.Messages;
 using Brivabex.Chat;
 using Brivabex.Main;
+using Transform = UnityEngine.Transform;
 
 namespace Brivabex.UI
 {
@@ -178,7 +178,7 @@ namespace Brivabex.UI
 		private uint GetLikeCount(LobbyBattleCompletedEvent e, ulong userId)
 		{
 			// 点赞数客户端自行管理。
-			if (e == null || e.R != LobbyBattleCompletedEvent.Result.Success || e.PlayerLikes == null) return 0;
+			if (e == null || e.R != LobbyBattleCompletedEvent.Result.Ok || e.PlayerLikes == null) return 0;
 			QueryBattleRoomStatusAck.PlayerLike p = e.PlayerLikes.FirstOrDefault(l => l.UserId == userId);
 			if (p == null) return 0;
 			return p.LikeCount;
@@ -191,13 +191,13 @@ namespace Brivabex.UI
 			Sprite resultSprite = null;
 			switch (result)
 			{
-				case GameResultType.CatWin:
+				case GameResultType.Win:
 					resultSprite = m_winSprite;
 					break;
-				case GameResultType.CatLose:
+				case GameResultType.Lose:
 					resultSprite = m_loseSprite;
 					break;
-				case GameResultType.Draw:
+				case GameResultType.Tie:
 					resultSprite = m_drawSprite;
 					break;
 				default:
@@ -215,7 +215,7 @@ namespace Brivabex.UI
 		{
 			if (showReward)
 			{
-				if (completedEvent != null && completedEvent.R == LobbyBattleCompletedEvent.Result.Success)
+				if (completedEvent != null && completedEvent.R == LobbyBattleCompletedEvent.Result.Ok)
 				{
 					Transform rewards = transform.Find("Rewards");
 					// Rank is the 1-based position of the local player in playerInfos, so the list
@@ -226,7 +226,7 @@ namespace Brivabex.UI
 					Transform rewardList = rewards.Find("RewardList");
 					rewardList.gameObject.SetActive(true);
 					Transform items = rewardList.Find("Items");
-					bool win = result == GameResultType.CatWin;
+					bool win = result == GameResultType.Win;
 					uint gold = (uint)(completedEvent.CurrencyIncreased == null ? 0 : completedEvent.CurrencyIncreased.ValueIncreased);
 					ItemWidget goldWidget = items.Find("Gold").GetComponent<ItemWidget>();
 					if (gold > 0)
@@ -237,9 +237,9 @@ namespace Brivabex.UI
 					{
 						goldWidget.gameObject.SetActive(false);
 					}
-					float winAdditionalPercent = LadderTournament.WinnerRewardParam * 100;
+					float winAdditionalPercent = DataConfig.User.LadderTournament.WinnerRewardParam * 100;
 					// Indexes RankRewardParams with rank - 1. Ranks beyond the table get no bonus.
-					float rankAdditionalPercent = rank <= LadderTournament.RankRewardParams.Length ? LadderTournament.RankRewardParams[rank - 1] * 100 : 0;
+					float rankAdditionalPercent = rank <= DataConfig.User.LadderTournament.RankRewardParams.Length ? DataConfig.User.LadderTournament.RankRewardParams[rank - 1] * 100 : 0;
 					Text addition = rewardList.Find("Addition").GetComponent<Text>();
 					StringBuilder sb = new StringBuilder();
 					if (win)
@@ -258,7 +258,7 @@ namespace Brivabex.UI
 					}
 					addition.text = sb.ToString();
 					TreasureIncreasedEvent treasure = GetTreasure(completedEvent);
-					if (treasure != null && treasure.R == TreasureIncreasedEvent.Result.Success)
+					if (treasure != null && treasure.R == TreasureIncreasedEvent.Result.Ok)
 					{
 						ItemWidget treasureWidget = items.Find("Treasure").GetComponent<ItemWidget>();
 						treasureWidget.Initialize(ItemWidget.ItemType.Treasure, treasure.TreasureTemplateId, 1);
@@ -286,7 +286,7 @@ namespace Brivabex.UI
 				treasure = completedEvent.LadderBattleCompleted.ItemIncreased.TreasuresIncreased.FirstOrDefault();
 				// Only the first treasure entry is checked. A failed first entry counts as no
 				// treasure.
-				if (treasure != null && treasure.R != TreasureIncreasedEvent.Result.Success)
+				if (treasure != null && treasure.R != TreasureIncreasedEvent.Result.Ok)
 				{
 					treasure = null;
 				}
@@ -302,12 +302,12 @@ namespace Brivabex.UI
 
 		public void ShowExpAnimation(bool showReward, uint lastLevel, uint lastExp, LobbyBattleCompletedEvent completedEvent)
 		{
-			if (showReward && completedEvent != null && completedEvent.R == LobbyBattleCompletedEvent.Result.Success)
+			if (showReward && completedEvent != null && completedEvent.R == LobbyBattleCompletedEvent.Result.Ok)
 			{
 				uint increaseExp = 0;
 				if (completedEvent.ExpIncreased != null)
 				{
-					increaseExp = LevelUpExps.CalculateDeltaExp(lastLevel, lastExp, completedEvent.ExpIncreased.LevelAfterIncreased, completedEvent.ExpIncreased.ExpAfterIncreased);
+					increaseExp = DataConfig.User.LevelUpExps.CalculateDeltaExp(lastLevel, lastExp, completedEvent.ExpIncreased.LevelAfterIncreased, completedEvent.ExpIncreased.ExpAfterIncreased);
 				}
 
 				if (increaseExp > 0)
@@ -326,11 +326,11 @@ namespace Brivabex.UI
 			GameObject closeButton = transform.Find("Rewards/Confirm").gameObject;
 			// 隐藏关闭按钮
 			closeButton.SetActive(false);
-			bool canLevelUp = lastLevel < LevelUpExps.MaxLevel;
+			bool canLevelUp = lastLevel < DataConfig.User.LevelUpExps.MaxLevel;
 			// At max level the bar starts from 0 of 0. SetOriginalExp then shows the max-level
 			// text and a full bar.
 			uint currentExp = canLevelUp ? lastExp : 0;
-			uint levelUpExp = canLevelUp ? LevelUpExps.GetRequiredExp(lastLevel) : 0;
+			uint levelUpExp = canLevelUp ? DataConfig.User.LevelUpExps.GetRequiredExp(lastLevel) : 0;
 			// 显示增加经验
 			m_increaseExp.text = "+" + increaseExp;
 			// 显示初始
@@ -359,12 +359,12 @@ namespace Brivabex.UI
 					// Carries the surplus into the next level. With a requirement of 100, lastExp
 					// 80 and animated progress 30, the carried value is 30 - 100 + 80 = 10.
 					hasIncreaseExp = hasIncreaseExp - levelUpExp + lastExp;
-					canLevelUp = lastLevel < LevelUpExps.MaxLevel;
+					canLevelUp = lastLevel < DataConfig.User.LevelUpExps.MaxLevel;
 					// At max level the remaining gain is zeroed and levelUpExp becomes 0. That
 					// makes the loop condition 0 > 0 false, so the animation ends instead of
 					// cycling through levels that do not exist.
 					increaseExp = canLevelUp ? increaseExp - levelUpExp + lastExp : 0;
-					levelUpExp = canLevelUp ? LevelUpExps.GetRequiredExp(lastLevel) : 0;
+					levelUpExp = canLevelUp ? DataConfig.User.LevelUpExps.GetRequiredExp(lastLevel) : 0;
 					// 显示初始
 					currentExp = lastExp = originalExp = 0;
 					SetIncreasedExp(0, levelUpExp, lastLevel);

@@ -1,4 +1,3 @@
-using Brivabex.Framework;
 using UnityEngine;
 
 namespace Brivabex.UI {

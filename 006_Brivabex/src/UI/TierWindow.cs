@@ -25,7 +25,7 @@ namespace Brivabex.UI
         /// </summary>
         public void Event_OnClickShareButton()
         {
-            Main.ShareWindow.ShareScreenshot(m_shareButton);
+            Main.ShareWindow.ShareScreenshot(m_shareButton, false);
         }
 
         #endregion

@@ -33,9 +33,9 @@ namespace Brivabex.UI
 
         protected override void Start()
         {
-            // With nothing else under the visible root there is no dimmed background; otherwise a
-            // light black one is used.
-            BackgroundType = VisibleRoot.childCount == 0 ? BackgroundType.None : BackgroundType.LightBlack;
+            // With nothing else under the visible root the background is fully transparent;
+            // otherwise the dimmed one is used.
+            BackgroundType = VisibleRoot.childCount == 0 ? BackgroundType.FullTransparent : BackgroundType.Transparent;
             base.Start();
         }
 

@@ -238,14 +238,14 @@ namespace Brivabex.Users
             DevItemsIncreasedEvent e = AppRuntime.User.Entity.Package.IncreaseDevItems(msg);
             // The change is first checked against the local package, and the server is asked only
             // if that succeeds; a local failure result is shown without a request.
-            if (e.R == DevItemsIncreasedEvent.Result.Success)
+            if (e.R == DevItemsIncreasedEvent.Result.Ok)
             {
                 IRequest request = AppRuntime.User.IncreaseDevItems(msg);
                 yield return request;
                 e = (DevItemsIncreasedEvent)request.ResponseMessage;
             }
 
-            if (e.R == DevItemsIncreasedEvent.Result.Success)
+            if (e.R == DevItemsIncreasedEvent.Result.Ok)
             {
                 yield return TipsBox.Show("IncreaseItems Ok.");
             }
@@ -274,7 +274,7 @@ namespace Brivabex.Users
             yield return request;
 
             LadderTierSetEvent e = (LadderTierSetEvent)request.ResponseMessage;
-            if (e.R == LadderTierSetEvent.Result.Success)
+            if (e.R == LadderTierSetEvent.Result.Ok)
             {
                 yield return TipsBox.Show("SetLadderTier Ok.");
             }
@@ -312,7 +312,7 @@ namespace Brivabex.Users
             yield return request;
 
             SignInDaySetEvent e = (SignInDaySetEvent)request.ResponseMessage;
-            if (e.R == SignInDaySetEvent.Result.Success)
+            if (e.R == SignInDaySetEvent.Result.Ok)
             {
                 yield return TipsBox.Show("Set SignInDate Ok.");
             }
@@ -341,14 +341,14 @@ namespace Brivabex.Users
             // server request.
             EveryDayMissionSetEvent e = AppRuntime.User.Entity.Missions.SetEveryDayMission(msg);
 
-            if (e.R == EveryDayMissionSetEvent.Result.Success)
+            if (e.R == EveryDayMissionSetEvent.Result.Ok)
             {
                 IRequest request = AppRuntime.User.SetEveryDayMission(msg);
                 yield return request;
                 e = (EveryDayMissionSetEvent)request.ResponseMessage;
             }
 
-            if (e.R == EveryDayMissionSetEvent.Result.Success)
+            if (e.R == EveryDayMissionSetEvent.Result.Ok)
             {
                 yield return TipsBox.Show("Set everyday mission Ok.");
             }

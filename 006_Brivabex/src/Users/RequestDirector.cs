@@ -56,7 +56,7 @@ namespace Brivabex.Users
                 {
                     if (m_window)
                     {
-                        m_window.BeginIndicator();
+                        m_window.BeginIndicator(0.5f);
                     }
                     Stopwatch stopwatch = Stopwatch.StartNew();
                     m_request.Send();
@@ -105,7 +105,7 @@ namespace Brivabex.Users
 
                 if (m_window)
                 {
-                    m_window.BeginIndicator();
+                    m_window.BeginIndicator(0.5f);
                 }
 
                 // A login or relogin cannot itself trigger a relogin, so it reconnects directly

@@ -81,7 +81,7 @@ namespace Brivabex.Users
                 // Every id was cached, so no request is sent and the result is Success at once.
                 if (newUserIds.Length == 0)
                 {
-                    m_result = QueryUserViewsAck.Result.Success;
+                    m_result = QueryUserViewsAck.Result.Ok;
                     yield break;
                 }
 
@@ -96,9 +96,9 @@ namespace Brivabex.Users
                 yield return req;
 
                 var res = req.ResponseMessage as QueryUserViewsAck;
-                if (res != null && res.R == QueryUserViewsAck.Result.Success)
+                if (res != null && res.R == QueryUserViewsAck.Result.Ok)
                 {
-                    m_result = QueryUserViewsAck.Result.Success;
+                    m_result = QueryUserViewsAck.Result.Ok;
                     if (res.UserViews != null)
                     {
                         foreach (var userView in res.UserViews)

@@ -80,10 +80,15 @@ namespace Brivabex.Server
             var message = ProtocolMessages.Serializers.Deserialize(request.Message);
             lock (Sync)
             {
-                Message response;
                 try
                 {
-                    response = Users.Handle(session, message);
+                    var response = Users.Handle(session, message);
+                    if (response == null)
+                    {
+                        Log("No answer to {0} from {1}", message.GetType().Name, session);
+                        return null;
+                    }
+                    return new ResponseMessage(request.Sequence, response);
                 }
                 catch (Exception e)
                 {
@@ -91,12 +96,6 @@ namespace Brivabex.Server
                     Log("{0} from {1} failed: {2}", message.GetType().Name, session, e);
                     return null;
                 }
-                if (response == null)
-                {
-                    Log("No answer to {0} from {1}", message.GetType().Name, session);
-                    return null;
-                }
-                return new ResponseMessage(request.Sequence, response);
             }
         }
 

@@ -70,8 +70,6 @@ namespace Brivabex.Server
             return m_users.TryGetValue(userId, out user) ? user : null;
         }
 
-        public IEnumerable<UserRecord> AllUsers => m_users.Values;
-
         /// <summary>A request decided by one user context: the event is numbered, applied and sent back.</summary>
         private void Command<TRequest>(Func<UserRecord, TRequest, Event> command) where TRequest : Message
         {

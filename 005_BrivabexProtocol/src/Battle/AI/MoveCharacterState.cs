@@ -100,8 +100,8 @@ namespace Brivabex.Protocol.Battle.AI
             var extent = new Vector2D(AgentTemplate.DetectDoorExtentX, AgentTemplate.DetectDoorExtentY) / 2;
             var circle = new AABB(detectPoint - extent, detectPoint + extent);
             List<ICollider> results = null;
-            // The door is closed only when the probe finds a terrain obstacle and no other living
-            // character. An empty overlap closes nothing.
+            // The door is closed only when the probe finds a cat (TerrainObstacle) and no other
+            // living mouse (Character). An empty overlap closes nothing.
             if (Character.Scene.Physics.OverlapAABBAll(ref results, circle, s_characterMask))
             {
                 var isBlocked = results.Where(c => c.LayerId == (int)CollisionLayer.TerrainObstacle).Any();

@@ -59,7 +59,7 @@ namespace Brivabex.Protocol.Battle.AI
                 oneWayPassage = null;
                 // Tests a circle of the collider's radius at its world centre, which is position
                 // plus centre offset.
-                if (!this.Character.Scene.Physics.OverlapCircle(out var collider, this.Character.Collider.Position + this.Character.Collider.Center, this.Character.Collider.Radius, LayerMask))
+                if (!this.Character.Scene.Physics.OverlapCircle(out ICollider collider, this.Character.Collider.Position + this.Character.Collider.Center, this.Character.Collider.Radius, LayerMask))
                 {
                     return false;
                 }

@@ -361,7 +361,7 @@ namespace Brivabex.Protocol.Battle.AI
             var position = Character.Collider.Position + Character.Collider.Center;
             // Returns null when nothing on the NonBlocker layer overlaps. Only box colliders whose
             // entity is a SceneElement with a HidableElement are kept.
-            if (!Character.Scene.Physics.OverlapCircleAll(out var hitResults, position, viewRadius, CollisionLayerUtils.GetMask(CollisionLayer.NonBlocker)))
+            if (!Character.Scene.Physics.OverlapCircleAll(out ICollider[] hitResults, position, viewRadius, CollisionLayerUtils.GetMask(CollisionLayer.NonBlocker)))
             {
                 return null;
             }
@@ -550,7 +550,7 @@ namespace Brivabex.Protocol.Battle.AI
         {
             var selfPos = Character.Transform.Position + Character.Collider.Center;
             var enemyPos = enemy.Transform.Position + enemy.Collider.Center;
-            if (Character.Scene.Physics.OverlapCircleAll(out var hitResults, selfPos, tunnelMinRadius, s_wallMask))
+            if (Character.Scene.Physics.OverlapCircleAll(out OverlapHitResult[] hitResults, selfPos, tunnelMinRadius, s_wallMask))
             {
                 var itemValue = hitResults
                    .Select(h => new {h, d1 = Vector2D.DistanceSquared(h.LocalPoint + h.Collider.Position, selfPos) })

@@ -32,5 +32,10 @@ public enum CollisionLayer
     QigongBomb = 24,
     EnergyPotion = 25,
     Treasure = 26,
+    // Other names the bot code uses for the layers above. The character mask holds only Cat and
+    // Mouse: a mouse bot shuts a door on a cat it finds behind it, unless another mouse is there.
+    TerrainObstacle = Cat,
+    Character = Mouse,
+    WallSide = Wall,
 }
 }

@@ -94,7 +94,7 @@ namespace Brivabex.Protocol.Battle.Tutorials
                     PlayerLevel,
                     CharacterTemplateId,
                     "Default",
-                    chooseNotEntitledChampion: false);
+                    isAI: false);
             }
 
             players.Add(localPlayerSettings);
@@ -112,7 +112,7 @@ namespace Brivabex.Protocol.Battle.Tutorials
                         localPlayerSettings.Level,
                         friend.CharacterTemplateId,
                         friend.AIAgentTemplateId,
-                        chooseNotEntitledChampion: true));
+                        isAI: true));
                 }
             }
 
@@ -130,7 +130,7 @@ namespace Brivabex.Protocol.Battle.Tutorials
                         localPlayerSettings.Level,
                         enemy.CharacterTemplateId,
                         enemy.AIAgentTemplateId,
-                        chooseNotEntitledChampion: true));
+                        isAI: true));
                 }
             }
 

@@ -22,10 +22,12 @@ public enum UIHintType {
     Click = (int) 1,
     Slide = (int) 2,
     Press = (int) 3,
+    Highlight = (int) 4,
 }
 
 public enum UITextType {
     Popup = (int) 0,
     Target = (int) 1,
+    Tips = (int) 2,
 }
 }

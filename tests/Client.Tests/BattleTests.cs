@@ -1,0 +1,183 @@
+using System;
+using System.IO;
+using System.Reflection;
+using Brivabex.App;
+using Brivabex.Battle;
+using Brivabex.Protocol;
+using Brivabex.Protocol.Battle;
+using Brivabex.Protocol.Utils;
+using ProtoSharp;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Client.Tests
+{
+    /// <summary>
+    /// Starts the client once per test run the way the engine would: the shipped assets, the
+    /// config tables and maps packed into bundles (as the editor's bundle build does), the
+    /// "Launcher" scene with the GameApp prefab, and frames until AppDirector has loaded.
+    /// </summary>
+    public sealed class BattleHost
+    {
+        static readonly object s_lock = new object();
+        static bool s_started;
+
+        public static void Start()
+        {
+            lock (s_lock)
+            {
+                if (s_started)
+                    return;
+                s_started = true;
+
+                // The shipped streaming assets are copied to a scratch folder, beside the bundles
+                // packed here, since the asset depot opens a persistent bundle only when it is a file.
+                var root = FindRepositoryRoot();
+                var assets = Path.Combine(root, "006_Brivabex", "Assets");
+                var scratch = Path.Combine(Path.GetTempPath(), "brivabex-client-tests-" + Environment.ProcessId);
+                CopyDirectory(Path.Combine(assets, "StreamingAssets"), Path.Combine(scratch, "StreamingAssets"));
+                Application.streamingAssetsPath = Path.Combine(scratch, "StreamingAssets");
+                Application.persistentDataPath = Path.Combine(scratch, "persistent");
+                EngineAssets.ResourcesFolder = Path.Combine(assets, "Resources");
+                var data = Path.Combine(root, "005_BrivabexProtocol", "data");
+                var bundles = Path.Combine(Application.streamingAssetsPath, "ab");
+                PackDataConfig(data, Path.Combine(bundles, "dataconfig", "Assets", "DataConfig", "Data"));
+                PackMaps(Path.Combine(data, "Maps"), Path.Combine(bundles, "maps", "Assets", "Maps", "Scenes"));
+
+                SceneManager.RegisterScene("Launcher", BuildLauncherScene);
+                SceneManager.LoadScene("Launcher");
+                Assert.True(PlayerLoop.RunUntil(() => GameApp.Instance != null && AppRuntime.AssetDepot != null && AppRuntime.StringTable != null && DataConfig.IsInitialized, 600));
+            }
+        }
+
+        static void BuildLauncherScene()
+        {
+            var appDirector = EngineAssets.CreatePrefab("AppDirector").AddComponent<AppDirector>();
+            appDirector.UpdateVersion = false;
+
+            var gameApp = EngineAssets.CreatePrefab("GameApp");
+            var camera = EngineAssets.CreatePrefab("DefaultCamera");
+            camera.AddComponent<Camera>();
+            camera.transform.SetParent(gameApp.transform, false);
+            var listener = EngineAssets.CreatePrefab("DefaultListener");
+            listener.AddComponent<AudioListener>();
+            listener.transform.SetParent(gameApp.transform, false);
+            var app = gameApp.AddComponent<GameApp>();
+            app.m_appDirectorPrefab = appDirector;
+            SetField(app, "m_entryDirectorType", "RootDirector");
+
+            var launcher = new GameObject("Launcher").AddComponent<Launcher>();
+            SetField(launcher, "m_gameAppPrefab", app);
+        }
+
+        static void PackDataConfig(string xmlDirectory, string bundleDirectory)
+        {
+            Directory.CreateDirectory(bundleDirectory);
+            var loader = new TablePacker(xmlDirectory);
+            DataConfig.Initialize(loader, loader, true, true);
+            foreach (var table in loader.Tables)
+                File.WriteAllBytes(Path.Combine(bundleDirectory, table.Key + ".proto.bytes"), table.Value);
+        }
+
+        /// <summary>Each map (SceneTemplate, XML) as the ProtoSharp bytes SceneTemplate's loader reads.</summary>
+        static void PackMaps(string xmlDirectory, string bundleDirectory)
+        {
+            Directory.CreateDirectory(bundleDirectory);
+            DataConfig.ILoader xml = new DataConfigXmlLoader(xmlDirectory);
+            foreach (var file in Directory.GetFiles(xmlDirectory, "*.xml"))
+            {
+                var name = Path.GetFileNameWithoutExtension(file);
+                var template = xml.Load<SceneTemplate>(name);
+                File.WriteAllBytes(Path.Combine(bundleDirectory, name + ".bytes"), ProtoSerializer<SceneTemplate>.Serialize(template));
+            }
+        }
+
+        sealed class TablePacker : DataConfig.ILoader, DataConfig.IKeywordsLoader
+        {
+            readonly DataConfig.ILoader m_xml;
+            readonly DataConfig.IKeywordsLoader m_keywords;
+            public readonly System.Collections.Generic.Dictionary<string, byte[]> Tables = new System.Collections.Generic.Dictionary<string, byte[]>();
+
+            public TablePacker(string directory)
+            {
+                m_xml = new DataConfigXmlLoader(directory);
+                m_keywords = new KeywordsTxtLoader(directory);
+            }
+
+            T DataConfig.ILoader.Load<T>(string path)
+            {
+                var table = m_xml.Load<T>(path);
+                Tables[path] = ProtoSerializer<T>.Serialize(table);
+                return table;
+            }
+
+            KeywordFilter DataConfig.IKeywordsLoader.Load(string path)
+            {
+                var filter = m_keywords.Load(path);
+                Tables[path] = filter.Serialize();
+                return filter;
+            }
+        }
+
+        static void CopyDirectory(string from, string to)
+        {
+            foreach (var file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
+            {
+                var target = Path.Combine(to, Path.GetRelativePath(from, file));
+                Directory.CreateDirectory(Path.GetDirectoryName(target));
+                File.Copy(file, target, true);
+            }
+        }
+
+        static void SetField(object target, string name, object value) =>
+            target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
+
+        static string FindRepositoryRoot()
+        {
+            for (var dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
+            {
+                if (Directory.Exists(Path.Combine(dir.FullName, "006_Brivabex", "Assets")))
+                    return dir.FullName;
+            }
+            return "/work/main";
+        }
+
+        /// <summary>A BattleUser in Standalone mode on the shipped map, its simulator started.</summary>
+        internal static BattleUser StartStandalone(BattleSceneSettings settings, ulong userId, BattleMode mode)
+        {
+            Start();
+            var user = new GameObject("BattleUser").AddComponent<BattleUser>();
+            user.InitializeStandalone(userId, 1, settings, mode);
+            user.StartSimulator();
+            return user;
+        }
+    }
+
+    [Collection("Client")]
+    public class BattleUserTests
+    {
+        [Fact]
+        public void StandaloneUserRunsTheSimulatorFrameByFrame()
+        {
+            BattleHost.Start();
+            var settings = new BattleSceneSettings
+            {
+                BattleEntry = BattleEntry.Development,
+                BattleGameplay = BattleGameplay.Cheese,
+                BattleRoomSize = BattleRoomSize.Small,
+                SceneName = "Small",
+                Players = new[]
+                {
+                    PlayerSettings.CreateWithAllCharacters(BattleTeamId.Cat, 1, "Me", 1, true),
+                    PlayerSettings.CreateWithAllCharacters(BattleTeamId.Mouse, 2, "Bot", 1, false, isAI: true),
+                },
+            };
+            var user = BattleHost.StartStandalone(settings, 1, BattleMode.Standalone);
+
+            var start = user.Simulator.Time;
+            PlayerLoop.Run(30);
+            Assert.True(user.Simulator.Time > start);
+        }
+    }
+}
