@@ -1,22 +1,16 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brivabex.Physics;
 using Brivabex.Protocol.Battle;
+using Brivabex.Protocol.Battle.AI;
 using Xunit;
-using Xunit.Abstractions;
-using Character = Brivabex.Protocol.Battle.Character;
 
 namespace Brivabex.Protocol.Tests
 {
     public class BotBattleTests
     {
-        private readonly ITestOutputHelper m_output;
-        public BotBattleTests(ITestOutputHelper output) { m_output = output; }
-
-        static string Act(Character c) { var env = typeof(Brivabex.Protocol.Battle.AI.StatedCharacterAI).GetField("m_env", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(c.AI); if (env == null) return "-"; var a = env.GetType().GetProperty("Action", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance).GetValue(env); return a?.ToString() ?? "null"; }
         [Fact]
-        public void AllAIBattle_BotsPlayToGameOver()
+        public void AllAIBattle_BotsPlayTheShippedMapToGameOver()
         {
             TestConfig.EnsureLoaded();
             var settings = BattleRun.CreateSettings();
@@ -25,23 +19,52 @@ namespace Brivabex.Protocol.Tests
             settings.EnableCharacterAI = true;
 
             var simulator = new StandaloneSimulator(new BattleTestContext(), 7, 0);
-            var events = new Dictionary<string, int>();
-            simulator.OnEventApplied += e => { var n = e.Args?.GetType().Name ?? "null"; events[n] = events.TryGetValue(n, out var c) ? c + 1 : 1; };
+            var events = new List<string>();
+            simulator.OnEventApplied += e => events.Add(e.Args?.GetType().Name);
             var scene = simulator.Start<BattleScene>(settings);
-            int chasing = 0, picking = 0;
-            for (int i = 0; i < 20000 && !(scene.GameManager?.ProcessController.IsGameOver ?? false); i++)
+            var navMesh = ((NavMeshWrapper)scene.NavMesh).NavMesh;
+
+            bool chased = false, offNavMesh = false;
+            var cheeseDistance = new Dictionary<Cheese, (float first, float closest)>();
+            for (int i = 0; i < 10000 && !scene.GameManager.ProcessController.IsGameOver; i++)
             {
                 simulator.Simulate(BattleRun.Step);
                 var cat = scene.Cats.FirstOrDefault()?.Character;
                 var mouse = scene.Mice.FirstOrDefault()?.Character;
-                if (cat?.AI.GetChasingMouse() != null) chasing++;
-                if (mouse?.AI.GetPickingCheese() != null) picking++;
-                if (mouse != null) { var q = (mouse.AI.GetPickingEnergyPotion() != null ? "potion " : "") + (mouse.AI.GetTransportingCheeseLamp() != null ? "lamp " : "") + (mouse.AI.GetPickingTreasure() != null ? "treasure " : "") + (mouse.AI.GetTransportingCheeseStorageSpot() != null ? "spot " : ""); if (q != "") events["Q " + q] = events.TryGetValue("Q " + q, out var c2) ? c2 + 1 : 1; }
-                if (i % 40 == 0 && cat != null && mouse != null)
-                    m_output.WriteLine($"{simulator.Time}: cat {cat.Transform.Position.X:F1},{cat.Transform.Position.Y:F1} ai={cat.AI.IsAIEnabled} mouse {mouse.Transform.Position.X:F1},{mouse.Transform.Position.Y:F1} score {scene.Players.First().Team.Score} potions={scene.EnergyPotions.Count()} idle={scene.CheeseSpawner2?.IsIdle} full={mouse.EnergyPotionPicker?.IsFullEnergyPotion} act={Act(mouse)} catact={Act(cat)}");
+                if (cat == null || mouse == null)
+                    continue;
+                offNavMesh |= !navMesh.IsInnerPoint(cat.Transform.Position) || !navMesh.IsInnerPoint(mouse.Transform.Position);
+                chased |= cat.AI.GetChasingMouse() == mouse.Mouse;
+                var cheese = mouse.AI.GetPickingCheese();
+                if (cheese != null)
+                {
+                    var distance = Vector2D.Distance(cheese.Transform.Position, mouse.Transform.Position);
+                    cheeseDistance[cheese] = cheeseDistance.TryGetValue(cheese, out var d) ? (d.first, System.Math.Min(d.closest, distance)) : (distance, distance);
+                }
             }
-            m_output.WriteLine($"over={scene.GameManager.ProcessController.IsGameOver} time={simulator.Time} chasing={chasing} picking={picking}");
-            foreach (var kv in events.OrderBy(k => k.Key)) m_output.WriteLine(kv.Key + " " + kv.Value);
+
+            // The bots connected, chose their characters and got ready by their own commands.
+            Assert.Equal(2, events.Count(e => e == nameof(PlayerConnectedEvent)));
+            Assert.Equal(2, events.Count(e => e == nameof(PlayerReadyEvent)));
+            Assert.All(scene.Players, p => Assert.True(p.CharacterManager.CurrentCharacter.AI.IsAIEnabled));
+            // Their move commands walked them along navmesh paths towards their targets.
+            Assert.True(events.Count(e => e == nameof(MoveInputChangedEvent)) > 100);
+            Assert.False(offNavMesh);
+            Assert.Contains(cheeseDistance.Values, d => d.closest < d.first - 1);
+            Assert.Contains(nameof(CheeseTransportStartedEvent), events);
+            Assert.True(chased);
+            Assert.True(scene.GameManager.ProcessController.IsGameOver);
+        }
+
+        [Fact]
+        public void CharacterAIQueries_BeforeTheAIStarts_AnswerNothing()
+        {
+            var run = new BattleRun(server: false);
+            run.StartGame();
+
+            Assert.False(run.Cat.AI.IsAIEnabled);
+            Assert.Null(run.Cat.AI.GetChasingMouse());
+            Assert.Null(run.Mouse.AI.GetPickingCheese());
         }
     }
 }

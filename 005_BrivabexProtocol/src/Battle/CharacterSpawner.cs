@@ -6,8 +6,7 @@ using Brivabex.Physics;
 using Brivabex.Protocol.Battle.Physics;
 using Brivabex.Protocol.Characters;
 
-namespace Brivabex.Protocol.Battle
-{
+namespace Brivabex.Protocol.Battle;
 
 public class CharacterSpawner : SceneElementComponent
 {
@@ -21,11 +20,11 @@ public class CharacterSpawner : SceneElementComponent
     /// <summary>
     /// Filled only on the client, by the collision handlers attached in OnStart.
     /// </summary>
-    private HashSet<InstanceId> m_clientStayCharacters = new HashSet<InstanceId>();
+    private HashSet<InstanceId> m_clientStayCharacters = new();
 
     public delegate void CharacterEventHandler(CharacterSpawner sender, Character character);
-    public CharacterEventHandler OnCharacterEntered;
-    public CharacterEventHandler OnCharacterLeft;
+    public CharacterEventHandler? OnCharacterEntered;
+    public CharacterEventHandler? OnCharacterLeft;
 
     public bool ClientHasStayCharacters => m_clientStayCharacters.Count > 0;
 
@@ -181,5 +180,4 @@ public class CharacterSpawner : SceneElementComponent
 
         return bestSpawner!;
     }
-}
 }

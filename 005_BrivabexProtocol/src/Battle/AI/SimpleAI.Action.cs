@@ -7,6 +7,8 @@ using ProtoSharp;
 
 namespace Brivabex.Protocol.Battle.AI
 {
+	#nullable enable
+	
 	/// <summary>
 	/// 简易AIAgent模板
 	/// </summary>
@@ -249,7 +251,7 @@ namespace Brivabex.Protocol.Battle.AI
 			/// 距离分数阶梯
 			/// </summary>
 			[ProtoField(2), FbField(2), XmlElement("Step")]
-			public Step[] Steps;
+			public Step[]? Steps;
 
 			/// <summary>
 			/// 距离插值计算公式：(距离1下的分数 - 距离2下的分数) / (距离1 - 距离2)，表示每增加0.01米，分数变化值<br></br>
@@ -267,7 +269,7 @@ namespace Brivabex.Protocol.Battle.AI
 				// The score falls from `score` at distance 0 to 0 at `distance`. This method must
 				// stay internal rather than protected, because UseSkillAction and UseItemAction
 				// call it on DistanceStepScore instances they don't derive from.
-				Steps = new[] { new Step { Distance = 0, Score = score }, new Step { Distance = distance, Score = 0 } };
+				Steps = [new Step { Distance = 0, Score = score }, new Step { Distance = distance, Score = 0 }];
 			}
 
 			/// <inheritdoc />
@@ -275,7 +277,7 @@ namespace Brivabex.Protocol.Battle.AI
 			{
 				// Null or empty Steps are allowed. CalculateScore then returns BaseScore plus the
 				// small distance term.
-				if (Steps != null && Steps.Length > 0)
+				if (Steps is { Length: > 0 })
 				{
 					Steps.ValidateNotEmpty("阶梯");
 					// This is the only place the steps are sorted, and it sorts in place. Steps
@@ -297,7 +299,7 @@ namespace Brivabex.Protocol.Battle.AI
 				// are no steps, so actions with equal configured scores lean toward the nearer
 				// target.
 				score += MathUtils.Lerp(10, 0, 0, 1000, distance);
-				if (Steps == null || Steps.Length == 0) return score;
+				if (Steps is not { Length: > 0 }) return score;
 				
 				// The loop picks the first step whose Distance is at or beyond the query, so Steps
 				// must be in ascending order. Validate sorts them, and the built-in defaults are
@@ -319,7 +321,7 @@ namespace Brivabex.Protocol.Battle.AI
 				}
 
 				// Past the last step, the last step's score is kept.
-				return score + Steps[Steps.Length - 1].Score;
+				return score + Steps[^1].Score;
 			}
 			
 			/// <summary>
@@ -365,7 +367,7 @@ namespace Brivabex.Protocol.Battle.AI
 			/// 时间分数阶梯
 			/// </summary>
 			[ProtoField(2), FbField(2), XmlElement("Step")]
-			public Step[] Steps;
+			public Step[]? Steps;
 			
 			/// <summary>
 			/// 开启后最大距离的计算方式是<b>最后一个点</b>直接+空间分数，最小距离的计算方式是<b>第一个点</b>直接+空间分数
@@ -380,13 +382,13 @@ namespace Brivabex.Protocol.Battle.AI
 			{
 				// Unlike the distance version, this curve rises: 0 at time 0 up to `score` at
 				// `time`.
-				Steps = new[] { new Step { Time = 0, Score = 0 }, new Step { Time = time, Score = score } };
+				Steps = [new Step { Time = 0, Score = 0 }, new Step { Time = time, Score = score }];
 			}
 
 			/// <inheritdoc />
 			public virtual void Validate()
 			{
-				if (Steps != null && Steps.Length > 0)
+				if (Steps is { Length: > 0 })
 				{
 					Steps.ValidateNotEmpty("阶梯");
 					// This is the same in-place sort as for distances, and the lookup relies on
@@ -404,7 +406,7 @@ namespace Brivabex.Protocol.Battle.AI
 				// term. With the AvoidCharacterOverlap defaults (base 2200, steps 0→0 and
 				// 3000→3000), time 1500 gives 3700 and time 3000 or more gives 5200.
 				var score = (float)this.BaseScore;
-				if (Steps == null || Steps.Length == 0) return score;
+				if (Steps is not { Length: > 0 }) return score;
 				
 				for (var i = 0; i < Steps.Length; i++)
 				{
@@ -415,7 +417,7 @@ namespace Brivabex.Protocol.Battle.AI
 					return score + MathUtils.Lerp(previousStep.Score, step.Score, previousStep.Time, step.Time, time);
 				}
 
-				return score + Steps[Steps.Length - 1].Score;
+				return score + Steps[^1].Score;
 			}
 			
 			/// <summary>
@@ -461,13 +463,13 @@ namespace Brivabex.Protocol.Battle.AI
 			/// 天敌距离分数配置
 			/// </summary>
 			[ProtoField(2, Rule = ProtoFieldRule.Optional), FbField(2, Rule = FbFieldRule.Optional)]
-			public DistanceStepScore NatualEnemy;
+			public DistanceStepScore? NatualEnemy;
 			
 			/// <summary>
 			/// 搬运玩家距离分数配置
 			/// </summary>
 			[ProtoField(3, Rule = ProtoFieldRule.Optional), FbField(3, Rule = FbFieldRule.Optional)]
-			public DistanceStepScore CheeseTransporter;
+			public DistanceStepScore? CheeseTransporter;
 
 			/// <summary>
 			/// 主目标分数，<br></br>
@@ -500,7 +502,7 @@ namespace Brivabex.Protocol.Battle.AI
 				{
 					if (NatualEnemy != null && source.Role.IsNatualEnemy(target)) 
 						score += NatualEnemy.CalculateScore(distance);
-					if (CheeseTransporter != null && target.CheeseTransporter?.IsTransportingCheese is true)
+					if (CheeseTransporter is not null && target.CheeseTransporter?.IsTransportingCheese is true)
 						score += CheeseTransporter.CalculateScore(distance);
 				}
 
@@ -735,13 +737,13 @@ namespace Brivabex.Protocol.Battle.AI
 			/// 自身能力得分
 			/// </summary>
 			[ProtoField(7, Rule = ProtoFieldRule.Optional), FbField(7, Rule = FbFieldRule.Optional)]
-			public CharacterPowerScore SelfPowerScore;
+			public CharacterPowerScore? SelfPowerScore;
 			
 			/// <summary>
 			/// 敌人能力得分
 			/// </summary>
 			[ProtoField(8, Rule = ProtoFieldRule.Optional), FbField(8, Rule = FbFieldRule.Optional)]
-			public CharacterPowerScore EnemyPowerScore;
+			public CharacterPowerScore? EnemyPowerScore;
 
 			/// <summary>
 			/// 是否正在翻滚的时候分数加成
@@ -864,13 +866,13 @@ namespace Brivabex.Protocol.Battle.AI
 			/// 援助道具ID顺序
 			/// </summary>
 			[ProtoField(1), FbField(1), XmlAttribute]
-			public string[] RescueItems = { "Slingshot", "Shield", "ForceStaff", "BananaPeel", "Mucus" };
+			public string[] RescueItems = ["Slingshot", "Shield", "ForceStaff", "BananaPeel", "Mucus"];
 
 			/// <summary>
 			/// 援助技能ID顺序
 			/// </summary>
 			[ProtoField(2), FbField(2), XmlAttribute]
-			public string[] RescueSkills = { "Inspiration", "SmokeBomb" };
+			public string[] RescueSkills = ["Inspiration", "SmokeBomb"];
 			
 			/// <summary>
 			/// 距离猫的危险距离
@@ -942,10 +944,10 @@ namespace Brivabex.Protocol.Battle.AI
 				BaseScore = 2000;
 				// Unlike the other distance configs, this score rises with distance: 0 at distance
 				// 3 or closer, 1000 at distance 10 or farther, and 500 at distance 6.5.
-				Steps = new[] {
+				Steps = [
 					new Step() { Distance = 3, Score = 0 }, 
 					new Step() { Distance = 10, Score = 1000 }
-				};
+				];
 			}
 
 			/// <summary>
@@ -1041,7 +1043,7 @@ namespace Brivabex.Protocol.Battle.AI
 			/// 对敌人使用的技能有：猫火花、震波
 			/// </summary>
 			[ProtoField(3), FbField(3)]
-			public EnemyScore EnemyScore;
+			public EnemyScore? EnemyScore;
 			
 			/// <summary>
 			/// 基础分数，主要用于使用【补给技能】的分数，【攻击技能】的分数主要参考【敌人得分配置】
@@ -1246,7 +1248,7 @@ namespace Brivabex.Protocol.Battle.AI
 			/// 奶酪位置附近使用的道具有：石油（也可以主动配置使用在场景的其他位置）
 			/// </summary>
 			[ProtoField(3), FbField(3)]
-			public EnemyScore EnemyScore;
+			public EnemyScore? EnemyScore;
 			
 			/// <summary>
 			/// 基础分数，主要用于使用【补给道具】的分数，【攻击道具】的分数主要参考【敌人得分配置】

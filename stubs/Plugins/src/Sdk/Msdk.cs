@@ -121,8 +121,9 @@ namespace Msdk
         public void WGSetPermission(int permission) => m_permission = permission;
 
         /// <summary>
-        /// Answers through MsdkEvent.LoginEvent before it returns. None (log in again with what the device
-        /// has) and Guest sign in the local guest account; QQ and WeChat fail because their apps are missing.
+        /// Answers through MsdkEvent.LoginEvent half a second of game time later, as the SDK answers from
+        /// its own login flow frames after the call. None (log in again with what the device has) and
+        /// Guest sign in the local guest account; QQ and WeChat fail because their apps are missing.
         /// </summary>
         public void WGLogin(ePlatform platform)
         {
@@ -151,8 +152,19 @@ namespace Msdk
             }
             if (s_pcDebug)
                 Debug.Log("[Msdk] " + ret);
-            MsdkEvent.Instance.RaiseLogin(ret);
+            var due = Time.time + LoginAnswerDelaySeconds;
+            Action answer = null;
+            answer = () =>
+            {
+                if (Time.time < due)
+                    return;
+                PlayerLoop.Updating -= answer;
+                MsdkEvent.Instance.RaiseLogin(ret);
+            };
+            PlayerLoop.Updating += answer;
         }
+
+        const float LoginAnswerDelaySeconds = 0.5f;
 
         static string GuestOpenId()
         {
