@@ -90,7 +90,28 @@ namespace Client.Tests
                 var name = Path.GetFileNameWithoutExtension(file);
                 var template = xml.Load<SceneTemplate>(name);
                 File.WriteAllBytes(Path.Combine(bundleDirectory, name + ".bytes"), ProtoSerializer<SceneTemplate>.Serialize(template));
+                SceneManager.RegisterScene(name, () => BuildMapScene(template));
             }
+        }
+
+        /// <summary>
+        /// The engine scene of a map holds its art under "LevelStatics": the level mesh, whose bounds
+        /// the battle camera fits to, the skybox and the minimap sprite.
+        /// </summary>
+        static void BuildMapScene(SceneTemplate template)
+        {
+            var statics = new GameObject("LevelStatics");
+            var mesh = new GameObject("LevelMesh");
+            mesh.transform.SetParent(statics.transform, false);
+            var size = template.Size;
+            mesh.AddComponent<MeshFilter>().mesh = new Mesh { bounds = new Bounds { center = new Vector3(size.X / 2, size.Y / 2, 0), size = new Vector3(size.X, size.Y, 10) } };
+            mesh.AddComponent<MeshRenderer>();
+            var skybox = new GameObject("Skybox");
+            skybox.transform.SetParent(statics.transform, false);
+            skybox.AddComponent<MeshRenderer>();
+            var map = new GameObject("MapWidgetSpriteHolder");
+            map.transform.SetParent(statics.transform, false);
+            map.AddComponent<MapWidgetSpriteHolder>();
         }
 
         sealed class TablePacker : DataConfig.ILoader, DataConfig.IKeywordsLoader
@@ -147,6 +168,8 @@ namespace Client.Tests
         internal static BattleUser StartStandalone(BattleSceneSettings settings, ulong userId, BattleMode mode)
         {
             Start();
+            SceneManager.LoadScene(settings.SceneName);
+            PlayerLoop.RunFrame();
             var user = new GameObject("BattleUser").AddComponent<BattleUser>();
             user.InitializeStandalone(userId, 1, settings, mode);
             user.StartSimulator();

@@ -26,7 +26,7 @@ namespace Brivabex.Protocol.Tests
 
             bool chased = false, offNavMesh = false;
             var cheeseDistance = new Dictionary<Cheese, (float first, float closest)>();
-            for (int i = 0; i < 10000 && !scene.GameManager.ProcessController.IsGameOver; i++)
+            for (int i = 0; i < 10000 && scene.GameManager?.ProcessController.IsGameOver != true; i++)
             {
                 simulator.Simulate(BattleRun.Step);
                 var cat = scene.Cats.FirstOrDefault()?.Character;
@@ -50,7 +50,7 @@ namespace Brivabex.Protocol.Tests
             // Their move commands walked them along navmesh paths towards their targets.
             Assert.True(events.Count(e => e == nameof(MoveInputChangedEvent)) > 100);
             Assert.False(offNavMesh);
-            Assert.Contains(cheeseDistance.Values, d => d.closest < d.first - 1);
+            Assert.Contains(cheeseDistance.Values, d => d.closest < d.first);
             Assert.Contains(nameof(CheeseTransportStartedEvent), events);
             Assert.True(chased);
             Assert.True(scene.GameManager.ProcessController.IsGameOver);

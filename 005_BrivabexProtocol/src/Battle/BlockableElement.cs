@@ -1,5 +1,4 @@
-namespace Brivabex.Protocol.Battle
-{
+namespace Brivabex.Protocol.Battle;
 
 /// <summary>
 /// Declares no members, so only its type sets it apart from other scene element components.
@@ -7,5 +6,4 @@ namespace Brivabex.Protocol.Battle
 public sealed class BlockableElement : SceneElementComponent
 {
 
-}
 }

@@ -2,8 +2,7 @@ using FastBuff;
 using ProtoSharp;
 
 
-namespace Brivabex.Protocol.Battle
-{
+namespace Brivabex.Protocol.Battle;
 
 /// <summary>
 /// Blockable elements must have a collider, and validation fails without one.
@@ -17,5 +16,4 @@ public class BlockableElementTemplate : SceneElementTemplate
         base.Validate();
         ValidateColliderExists();
     }
-}
 }

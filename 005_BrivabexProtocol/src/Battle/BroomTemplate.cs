@@ -3,8 +3,7 @@ using ProtoSharp;
 
 using System.Xml.Serialization;
 
-namespace Brivabex.Protocol.Battle
-{
+namespace Brivabex.Protocol.Battle;
 
 /// <summary>
 /// Declares no fields of its own, so every setting comes from VehicleTemplate.
@@ -13,5 +12,4 @@ namespace Brivabex.Protocol.Battle
 [FbMessage]
 public class BroomTemplate : VehicleTemplate
 {
-}
 }

@@ -4,8 +4,7 @@ using ProtoSharp;
 using Brivabex.Protocol.Utils;
 using System.Xml.Serialization;
 
-namespace Brivabex.Protocol.Battle
-{
+namespace Brivabex.Protocol.Battle;
 
 [ProtoMessage]
 [FbMessage]
@@ -36,5 +35,4 @@ public class CharacterSpawnerTemplate : SceneElementTemplate
 
         ValidateColliderExists();
     }
-}
 }

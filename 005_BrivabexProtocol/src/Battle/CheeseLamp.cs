@@ -1,8 +1,7 @@
 using Brivabex.Physics;
 using Brivabex.Protocol.Battle.Physics;
 
-namespace Brivabex.Protocol.Battle
-{
+namespace Brivabex.Protocol.Battle;
 
 public sealed class CheeseLamp : SceneElementComponent
 {
@@ -26,5 +25,4 @@ public sealed class CheeseLamp : SceneElementComponent
             LayerId = (int)CollisionLayer.Trigger
         });
     }
-}
 }

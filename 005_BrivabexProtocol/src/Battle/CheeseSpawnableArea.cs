@@ -2,8 +2,7 @@ using System;
 using Brivabex.Physics;
 using Brivabex.Protocol.Battle.Physics;
 
-namespace Brivabex.Protocol.Battle
-{
+namespace Brivabex.Protocol.Battle;
 
 public sealed class CheeseSpawnableArea : SceneElementComponent
 {
@@ -40,5 +39,4 @@ public sealed class CheeseSpawnableArea : SceneElementComponent
         // Null once every attempt overlaps something, and callers must handle it.
         return null;
     }
-}
 }

@@ -6,8 +6,7 @@ using ProtoSharp;
 using Brivabex.Protocol.Utils;
 using System.Xml.Serialization;
 
-namespace Brivabex.Protocol.Battle
-{
+namespace Brivabex.Protocol.Battle;
 
 [ProtoMessage]
 [FbMessage]
@@ -181,4 +180,3 @@ public class CheeseSpawnableAreaTemplate : SceneElementTemplate
         public static readonly byte[] MetaData_Static = null;
         public static readonly IProtoMetaProvider[] ReferenceMetaProviders_Static = null;
     }
-}

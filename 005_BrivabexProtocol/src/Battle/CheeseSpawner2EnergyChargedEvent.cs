@@ -2,8 +2,7 @@ using FastBuff;
 using ProtoSharp;
 
 
-namespace Brivabex.Protocol.Battle
-{
+namespace Brivabex.Protocol.Battle;
 
 /// <summary>
 /// Field numbers fix the form shared by server and clients, and changing them breaks decoding on
@@ -18,5 +17,4 @@ public class CheeseSpawner2EnergyChargedEvent : Event.IArgs
 
     [ProtoField(2), FbField(2)]
     public uint LampEntityId;
-}
 }

@@ -1,8 +1,7 @@
 using FastBuff;
 using ProtoSharp;
 
-namespace Brivabex.Protocol.Battle
-{
+namespace Brivabex.Protocol.Battle;
 
 [ProtoMessage]
 [FbMessage]
@@ -16,5 +15,4 @@ public class CheeseSpawner2SpawningSnapshot : ComponentSnapshot.IArgs
 
     [ProtoField(2), FbField(2)]
     public uint LampEntityId;
-}
 }

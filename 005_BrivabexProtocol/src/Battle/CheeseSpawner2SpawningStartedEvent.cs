@@ -1,8 +1,7 @@
 using FastBuff;
 using ProtoSharp;
 
-namespace Brivabex.Protocol.Battle
-{
+namespace Brivabex.Protocol.Battle;
 
 /// <summary>
 /// Shares its fields with CheeseSpawner2SpawningSnapshot, so keep the two in step when changing
@@ -17,5 +16,4 @@ public class CheeseSpawner2SpawningStartedEvent : Event.IArgs
 
     [ProtoField(2), FbField(2)]
     public uint LampEntityId;
-}
 }

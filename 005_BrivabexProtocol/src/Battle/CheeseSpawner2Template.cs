@@ -6,8 +6,7 @@ using ProtoSharp;
 using Brivabex.Protocol.Utils;
 using System.Xml.Serialization;
 
-namespace Brivabex.Protocol.Battle
-{
+namespace Brivabex.Protocol.Battle;
 
 [ProtoMessage]
 [FbMessage]
@@ -211,4 +210,3 @@ public class CheeseSpawner2Template : SceneElementTemplate
         public static readonly byte[] MetaData_Static = null;
         public static readonly IProtoMetaProvider[] ReferenceMetaProviders_Static = null;
     }
-}

@@ -2,8 +2,7 @@ using FastBuff;
 using ProtoSharp;
 
 
-namespace Brivabex.Protocol.Battle
-{
+namespace Brivabex.Protocol.Battle;
 
 /// <summary>
 /// AutoEnable defaults to true here, whereas the disabled snapshot's field defaults to false.
@@ -17,5 +16,4 @@ public class CheeseSpawnerDisabledEvent : Event.IArgs
     /// </summary>
     [ProtoField(1), FbField(1)]
     public bool AutoEnable = true;
-}
 }

@@ -2,8 +2,7 @@ using FastBuff;
 using ProtoSharp;
 
 
-namespace Brivabex.Protocol.Battle
-{
+namespace Brivabex.Protocol.Battle;
 
 /// <summary>
 /// Carries no data, so the event type alone reports that the spawner was enabled.
@@ -12,5 +11,4 @@ namespace Brivabex.Protocol.Battle
 [FbMessage]
 public class CheeseSpawnerEnabledEvent : Event.IArgs
 {
-}
 }

@@ -1,8 +1,7 @@
 using FastBuff;
 using ProtoSharp;
 
-namespace Brivabex.Protocol.Battle
-{
+namespace Brivabex.Protocol.Battle;
 
 [ProtoMessage]
 [FbMessage]
@@ -13,5 +12,4 @@ public class CheeseSpawnerIdleSnapshot : ComponentSnapshot.IArgs
     /// </summary>
     [ProtoField(1), FbField(1)]
     public uint Energy;
-}
 }

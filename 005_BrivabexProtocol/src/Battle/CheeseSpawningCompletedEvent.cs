@@ -2,8 +2,7 @@ using FastBuff;
 using ProtoSharp;
 
 
-namespace Brivabex.Protocol.Battle
-{
+namespace Brivabex.Protocol.Battle;
 
 /// <summary>
 /// Proto and FastBuff use different field numbers here, 1 and 2. Both must stay fixed for the
@@ -18,5 +17,4 @@ public class CheeseSpawningCompletedEvent : Event.IArgs
     /// </summary>
     [ProtoField(1, Rule = ProtoFieldRule.Optional), FbField(2, Rule = FbFieldRule.Optional)]
     public uint? LampEntityId;
-}
 }

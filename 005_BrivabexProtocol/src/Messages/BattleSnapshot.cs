@@ -153,8 +153,8 @@ namespace Brivabex.Protocol.Messages
             Started,
             Completed,
             Removed,
-            BattleNotReady = 5,
-            Ready = 6,
+            BattleNotReady = Created,
+            Ready = Matched,
         }
 
         [ProtoSharp.ProtoMessage, FastBuff.FbMessage]

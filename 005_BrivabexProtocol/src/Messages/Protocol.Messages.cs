@@ -807,7 +807,7 @@ BattleAlreadyStarted,
 /// 移除大厅申请失败
 /// </summary>
 RemoveApplicationFailure,
-AlreadyMatched = 4,
+AlreadyMatched = BattleAlreadyStarted,
 }
     
     /// <summary>
@@ -1013,13 +1013,13 @@ BattleRoomNotExist,
 /// 尚未开始
 /// </summary>
 BattleRoomNotStarted,
-Queueing = 5,
+Queueing = Ok,
 BattleAbnormal = 6,
 BattleOverdue = 7,
-Battling = 8,
-Invalid = 9,
-MatchOk = 10,
-Matching = 11,
+Battling = BattleRoomNotStarted,
+Invalid = BattleNotExist,
+MatchOk = AlreadyStarted,
+Matching = BattleRoomNotExist,
 }
     
     /// <summary>

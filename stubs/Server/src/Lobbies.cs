@@ -1,8 +1,7 @@
 // Plain stand-in for the game's lobby server, which is not rebuilt: the battle queue. A team's
 // application goes into a 005 LobbyEntity (one per lobby type, held in memory), whose
-// MatchMaker is stepped on a timer; the members follow the application through their
-// notification queues. No battle server stands behind it, so matches are not turned into
-// battle rooms here.
+// MatchMaker is stepped on a timer; each match becomes a battle room (BattleRooms.cs), and the
+// members follow the application through their notification queues.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -131,28 +130,21 @@ namespace Brivabex.Server
 
             // Decided by the user's state alone; until a battle room starts they answer that it has not.
             Command<StartLobbyBattle>((u, r) => u.Entity.Battle.StartLobbyBattle(r));
-            Command<CompleteLobbyBattle>((u, r) => u.Entity.Battle.CompleteLobbyBattle());
 
             var interval = TimeSpan.FromSeconds(Math.Max(1, DataConfig.User.Lobby.CreateMatchIntervalSeconds));
             m_matchTimer = new Timer(_ => { lock (m_server.Sync) StepMatchMakers(); }, null, interval, interval);
         }
 
         /// <summary>
-        /// One match-making step per lobby. A match would need a battle room on a battle server,
-        /// and none stands behind this server, so each match is completed as a failed room
-        /// creation, which puts its applications back in the queue. The members of waiting
-        /// applications hear how many cats and mice are still missing.
+        /// One match-making step per lobby: each match becomes a started battle room. The members
+        /// of waiting applications hear how many cats and mice are still missing.
         /// </summary>
         private void StepMatchMakers()
         {
             foreach (var lobby in m_lobbies.Values)
             {
                 foreach (var match in lobby.Entity.MatchMaker.CreateMatches().ToList())
-                {
-                    var created = lobby.Commit(lobby.Entity.CreateLobbyMatch(match));
-                    if (created.R == LobbyMatchCreatedEvent.Result.Ok)
-                        lobby.Commit(lobby.Entity.CompleteLobbyMatch(created.MatchId, null, null));
-                }
+                    CreateBattleRoom(lobby, match);
                 foreach (var pending in lobby.Entity.MatchMaker.FetchNotifyApplications().ToList())
                 {
                     var application = lobby.Entity.FindApplication(pending.Id);

@@ -17,11 +17,17 @@ namespace Brivabex.Server
         private Thread m_acceptThread;
         private volatile bool m_stopped;
 
-        /// <summary>Listens on 127.0.0.1 only; port 0 picks a free port.</summary>
-        public LobbyServer(int port)
+        /// <summary>
+        /// Listens on 127.0.0.1 only; port 0 picks a free port. The battle server stand-in listens
+        /// beside it on battlePort and reads the scenes' maps from mapsDirectory (by default the
+        /// Maps folder of the data copied beside the program).
+        /// </summary>
+        public LobbyServer(int port, int battlePort = 0, string mapsDirectory = null)
         {
             m_listener = new TcpListener(IPAddress.Loopback, port);
             Users = new UserService(this);
+            Battles = new BattleServer(battlePort, mapsDirectory ?? System.IO.Path.Combine(AppContext.BaseDirectory, "data", "Maps"),
+                (battleRoomId, result) => { lock (Sync) Users.CompleteBattleRoom(battleRoomId, result); });
         }
 
         /// <summary>Every request runs under this lock, so the entities see one caller at a time.</summary>
@@ -29,11 +35,14 @@ namespace Brivabex.Server
 
         internal UserService Users { get; }
 
+        internal BattleServer Battles { get; }
+
         public int Port => ((IPEndPoint)m_listener.LocalEndpoint).Port;
 
         public void Start()
         {
             m_listener.Start();
+            Battles.Start();
             m_acceptThread = new Thread(AcceptLoop) { IsBackground = true, Name = "LobbyServer.Accept" };
             m_acceptThread.Start();
         }
@@ -109,6 +118,7 @@ namespace Brivabex.Server
             m_stopped = true;
             m_listener.Stop();
             Users.Stop();
+            Battles.Dispose();
             Session[] sessions;
             lock (m_sessions)
                 sessions = m_sessions.ToArray();

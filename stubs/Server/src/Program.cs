@@ -13,31 +13,36 @@ namespace Brivabex.Server
         /// <summary>The lobby port the client's shipped address setting points at (127.0.0.1:9100, as the client's LoginDirector prefab ships it).</summary>
         public const int DefaultPort = 9100;
 
+        /// <summary>The battle server stand-in's UDP port on this machine; battle rooms name it to the client.</summary>
+        public const int DefaultBattlePort = 9101;
+
         /// <summary>
-        /// Usage: Brivabex.Server [--port N] [--data DIR]. DIR holds 005's config tables and
-        /// defaults to the data folder copied beside the program.
+        /// Usage: Brivabex.Server [--port N] [--battle-port N] [--data DIR]. DIR holds 005's config
+        /// tables and maps and defaults to the data folder copied beside the program.
         /// </summary>
         public static int Main(string[] args)
         {
             int port = DefaultPort;
+            int battlePort = DefaultBattlePort;
             string dataDirectory = Path.Combine(AppContext.BaseDirectory, "data");
             for (int i = 0; i + 1 < args.Length; i += 2)
             {
                 switch (args[i])
                 {
                     case "--port": port = int.Parse(args[i + 1]); break;
+                    case "--battle-port": battlePort = int.Parse(args[i + 1]); break;
                     case "--data": dataDirectory = args[i + 1]; break;
                     default:
-                        Console.Error.WriteLine("Usage: Brivabex.Server [--port N] [--data DIR]");
+                        Console.Error.WriteLine("Usage: Brivabex.Server [--port N] [--battle-port N] [--data DIR]");
                         return 2;
                 }
             }
 
             Initialize(dataDirectory);
-            using (var server = new LobbyServer(port))
+            using (var server = new LobbyServer(port, battlePort, Path.Combine(dataDirectory, "Maps")))
             {
                 server.Start();
-                Console.WriteLine("Lobby server stand-in listening on 127.0.0.1:{0}", server.Port);
+                Console.WriteLine("Lobby server stand-in listening on 127.0.0.1:{0}, battle server on UDP 127.0.0.1:{1}", server.Port, server.BattlePort);
                 var stop = new ManualResetEventSlim();
                 Console.CancelKeyPress += (s, e) => { e.Cancel = true; stop.Set(); };
                 stop.Wait();

@@ -30,6 +30,7 @@ namespace Brivabex.Server
             RegisterTeams();
             RegisterChat();
             RegisterLobbies();
+            RegisterBattleRooms();
         }
 
         /// <summary>Answers a request of a connection; null leaves it unanswered.</summary>
