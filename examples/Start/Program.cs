@@ -10,10 +10,12 @@
 // Usage: dotnet run --project examples/Start [-- frames]   (frames: stop after that many frames)
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.IO;
 using System.Reflection;
 using Brivabex.App;
 using Brivabex.Protocol;
+using Brivabex.Protocol.Messages;
 using Brivabex.Protocol.Utils;
 using ProtoSharp;
 using UnityEngine;
@@ -34,6 +36,7 @@ static class Program
 
         SceneManager.RegisterScene("Launcher", BuildLauncherScene);
         SceneManager.LoadScene("Launcher");
+        TraceRun();
 
         PlayerLoop.RealTime = true;
         if (args.Length > 0)
@@ -62,45 +65,83 @@ static class Program
 
         var launcher = new GameObject("Launcher").AddComponent<Launcher>();
         SetField(launcher, "m_gameAppPrefab", app);
+        Debug.Log("[start] scene Launcher: Launcher holding the GameApp prefab (AppDirector prefab, entry director RootDirector)");
     }
 
     /// <summary>
-    /// The editor's bundle build for the config tables: each table is read from its XML file (as
-    /// DataConfig names it) and written as the ProtoSharp bytes the client's loader reads.
+    /// What an engine's hierarchy view would show, written to the log once a frame: each object
+    /// that joins the app (directors, the user) or the UI (windows, with their texts), and when the
+    /// client has registered its serializers and loaded its config tables.
+    /// </summary>
+    static void TraceRun()
+    {
+        var seen = new HashSet<GameObject>();
+        bool app = false, serializers = false, tables = false;
+        PlayerLoop.LateUpdating += () =>
+        {
+            if (!app && GameApp.Instance)
+            {
+                app = true;
+                Debug.Log("[start] GameApp");
+            }
+            if (!serializers && ProtocolMessages.Initialized)
+            {
+                serializers = true;
+                Debug.Log("[start] serializers registered");
+            }
+            if (!tables && DataConfig.IsInitialized)
+            {
+                tables = true;
+                Debug.Log("[start] config tables loaded");
+            }
+            if (GameApp.Instance)
+                Trace(GameApp.Instance.transform, "GameApp", seen);
+            var ui = GameObject.Find("UIRoot");
+            if (ui)
+            {
+                Trace(ui.transform.Find("Normal"), "UI", seen);
+                Trace(ui.transform.Find("Topmost"), "UI", seen);
+            }
+        };
+    }
+
+    static void Trace(Transform parent, string where, HashSet<GameObject> seen)
+    {
+        if (parent == null)
+            return;
+        foreach (Transform child in parent)
+        {
+            if (!seen.Add(child.gameObject))
+                continue;
+            var texts = child.GetComponentsInChildren<UnityEngine.UI.Text>().Select(t => t.text).Where(t => !string.IsNullOrEmpty(t));
+            Debug.Log($"[start] {where}/{child.name} {string.Join(" | ", texts)}".TrimEnd());
+        }
+    }
+
+    /// <summary>
+    /// The build's packing of the config tables: each table that DataConfig names is read from its
+    /// XML file and written as the ProtoSharp bytes the client's loader reads (the type of each
+    /// table is that of the DataConfig property of the same name).
     /// </summary>
     static void PackDataConfig(string xmlDirectory, string bundleDirectory)
     {
         Directory.CreateDirectory(bundleDirectory);
-        var packer = new TablePacker(xmlDirectory);
-        DataConfig.Initialize(packer, packer, true, true);
-        foreach (var table in packer.Tables)
-            File.WriteAllBytes(Path.Combine(bundleDirectory, table.Key + ".proto.bytes"), table.Value);
-    }
-
-    sealed class TablePacker : DataConfig.ILoader, DataConfig.IKeywordsLoader
-    {
-        readonly DataConfig.ILoader m_xml;
-        readonly DataConfig.IKeywordsLoader m_keywords;
-        public readonly Dictionary<string, byte[]> Tables = new Dictionary<string, byte[]>();
-
-        public TablePacker(string directory)
+        DataConfig.ILoader xml = new DataConfigXmlLoader(xmlDirectory);
+        DataConfig.IKeywordsLoader keywords = new KeywordsTxtLoader(xmlDirectory);
+        var load = typeof(DataConfig.ILoader).GetMethod(nameof(DataConfig.ILoader.Load));
+        foreach (var name in DataConfig.GetFiles(true, true))
         {
-            m_xml = new DataConfigXmlLoader(directory);
-            m_keywords = new KeywordsTxtLoader(directory);
-        }
-
-        T DataConfig.ILoader.Load<T>(string path)
-        {
-            var table = m_xml.Load<T>(path);
-            Tables[path] = ProtoSerializer<T>.Serialize(table);
-            return table;
-        }
-
-        KeywordFilter DataConfig.IKeywordsLoader.Load(string path)
-        {
-            var filter = m_keywords.Load(path);
-            Tables[path] = filter.Serialize();
-            return filter;
+            var type = typeof(DataConfig).GetProperty(name, BindingFlags.Public | BindingFlags.Static).PropertyType;
+            byte[] bytes;
+            if (type == typeof(KeywordFilter))
+                bytes = keywords.Load(name).Serialize();
+            else
+            {
+                var table = load.MakeGenericMethod(type).Invoke(xml, new object[] { name });
+                var serializer = typeof(ProtoSerializer<>).MakeGenericType(type).GetMethod("Serialize", new[] { type });
+                bytes = (byte[])serializer.Invoke(null, new[] { table });
+            }
+            File.WriteAllBytes(Path.Combine(bundleDirectory, name + ".proto.bytes"), bytes);
         }
     }
 

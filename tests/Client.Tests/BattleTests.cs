@@ -47,7 +47,8 @@ namespace Client.Tests
 
                 SceneManager.RegisterScene("Launcher", BuildLauncherScene);
                 SceneManager.LoadScene("Launcher");
-                Assert.True(PlayerLoop.RunUntil(() => GameApp.Instance != null && AppRuntime.AssetDepot != null && AppRuntime.StringTable != null && DataConfig.IsInitialized, 600));
+                // AppDirector creates the entry director once it has loaded everything.
+                Assert.True(PlayerLoop.RunUntil(() => UnityEngine.Object.FindObjectOfType<RootDirector>() != null, 600));
             }
         }
 

@@ -20,7 +20,9 @@ namespace Brivabex.Battle
 {
     public class ScenePawn : CmBehaviour
     {
-        private static readonly int CullingLayerMask = CollisionLayerUtils.GetCharacterMask() | CollisionLayerUtils.GetSceneElementMask() | CollisionLayerUtils.GetItemMask();
+        // Only character colliders (the Cat and Mouse layers) make an entity camera-culled: every
+        // character has a pawn, while items and scene elements on the other layers may have none.
+        private static readonly int CullingLayerMask = CollisionLayerMask.ToMasks((int)CollisionLayer.Cat, (int)CollisionLayer.Mouse);
 
         public bool DrawStaticColliders;
         public bool CameraFreeMode;
@@ -267,7 +269,7 @@ namespace Brivabex.Battle
                 PreloadCharacterResources(character);
             }
 
-            // Only colliders on the character, scene-element or item layers make an entity
+            // Only colliders on the culling layers (the characters') make an entity
             // camera-culled; an entity with none of them gets its pawn spawned at once and is
             // never released for leaving the view.
             Collider[] observables = entity.FindComponents<Collider>().Where(c => ((1 << (int)c.LayerId) & CullingLayerMask) != 0).ToArray();

@@ -42,7 +42,7 @@ namespace Brivabex.Server
         private readonly Dictionary<ulong, BattleRoom> m_battleRooms = new Dictionary<ulong, BattleRoom>();
         private ulong m_nextBattleRoomId = 1;
         private ulong m_nextAIUserId = FirstAIUserId;
-        private readonly Random m_random = new Random();
+        private readonly System.Random m_random = new System.Random();
 
         private void RegisterBattleRooms()
         {

@@ -107,7 +107,7 @@ namespace Brivabex.Server
         {
             try
             {
-                battle.Simulator = new ServerSimulator(new SimulatorHost(m_mapsDirectory), new Random().Next());
+                battle.Simulator = new ServerSimulator(new SimulatorHost(m_mapsDirectory), new System.Random().Next());
                 battle.Scene = battle.Simulator.Start<BattleScene>(battle.Settings);
                 battle.StartTime = m_clock.ElapsedMilliseconds;
                 m_battles.Add(battle.Token, battle);

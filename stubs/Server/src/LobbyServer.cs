@@ -39,6 +39,9 @@ namespace Brivabex.Server
 
         public int Port => ((IPEndPoint)m_listener.LocalEndpoint).Port;
 
+        /// <summary>The battle server's UDP port, which started battle rooms name to their players.</summary>
+        public int BattlePort => Battles.Port;
+
         public void Start()
         {
             m_listener.Start();
