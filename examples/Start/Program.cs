@@ -77,7 +77,7 @@ static class Program
     {
         var seen = new HashSet<GameObject>();
         bool app = false, serializers = false, tables = false;
-        PlayerLoop.LateUpdating += () =>
+        PlayerLoop.Updating += () =>
         {
             if (!app && GameApp.Instance)
             {

@@ -31,24 +31,33 @@ namespace Client.Tests
                     return;
                 s_started = true;
 
+                var root = FindRepositoryRoot();
+                var data = Path.Combine(root, "005_BrivabexProtocol", "data");
+                if (GameApp.Instance != null)
+                {
+                    // Another test has started the client from its copy of the streaming assets;
+                    // only the maps are added to it (the asset depot opens a bundle on first use).
+                    PackMaps(Path.Combine(data, "Maps"), Path.Combine(Application.streamingAssetsPath, "ab", "maps", "Assets", "Maps", "Scenes"));
+                    return;
+                }
+
                 // The shipped streaming assets are copied to a scratch folder, beside the bundles
                 // packed here, since the asset depot opens a persistent bundle only when it is a file.
-                var root = FindRepositoryRoot();
                 var assets = Path.Combine(root, "006_Brivabex", "Assets");
                 var scratch = Path.Combine(Path.GetTempPath(), "brivabex-client-tests-" + Environment.ProcessId);
                 CopyDirectory(Path.Combine(assets, "StreamingAssets"), Path.Combine(scratch, "StreamingAssets"));
                 Application.streamingAssetsPath = Path.Combine(scratch, "StreamingAssets");
                 Application.persistentDataPath = Path.Combine(scratch, "persistent");
                 EngineAssets.ResourcesFolder = Path.Combine(assets, "Resources");
-                var data = Path.Combine(root, "005_BrivabexProtocol", "data");
                 var bundles = Path.Combine(Application.streamingAssetsPath, "ab");
                 PackDataConfig(data, Path.Combine(bundles, "dataconfig", "Assets", "DataConfig", "Data"));
                 PackMaps(Path.Combine(data, "Maps"), Path.Combine(bundles, "maps", "Assets", "Maps", "Scenes"));
 
                 SceneManager.RegisterScene("Launcher", BuildLauncherScene);
                 SceneManager.LoadScene("Launcher");
-                // AppDirector creates the entry director once it has loaded everything.
-                Assert.True(PlayerLoop.RunUntil(() => UnityEngine.Object.FindObjectOfType<RootDirector>() != null, 600));
+                // AppDirector creates the entry director once it has loaded everything; its loading
+                // thread runs on the wall clock, so frames are spaced out while it works.
+                Assert.True(PlayerLoop.RunUntil(() => UnityEngine.Object.FindObjectOfType<RootDirector>() != null || !Pause(), 30000));
             }
         }
 
@@ -142,6 +151,12 @@ namespace Client.Tests
             }
         }
 
+        static bool Pause()
+        {
+            System.Threading.Thread.Sleep(1);
+            return true;
+        }
+
         static void CopyDirectory(string from, string to)
         {
             foreach (var file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
@@ -165,7 +180,43 @@ namespace Client.Tests
             return "/work/main";
         }
 
-        /// <summary>A BattleUser in Standalone mode on the shipped map, its simulator started.</summary>
+        /// <summary>
+        /// Ends a battle as InBattleDirector does when it is disposed: the simulator paused and the
+        /// audio listener, which the local character's pawn borrows, handed back to GameApp.
+        /// </summary>
+        internal static void End(BattleUser user)
+        {
+            user.PauseSimulator(true);
+            GameApp.Instance.ReturnAudioListener();
+            UnityEngine.Object.Destroy(user.gameObject);
+            PlayerLoop.RunFrame();
+        }
+
+        /// <summary>The shipped Cheese room: the local player (user 1) a cat, a bot the mouse.</summary>
+        internal static BattleSceneSettings CheeseSettings(uint chooseCharacterDuration)
+        {
+            return new BattleSceneSettings
+            {
+                BattleEntry = BattleEntry.Development,
+                BattleGameplay = BattleGameplay.Cheese,
+                BattleRoomSize = BattleRoomSize.Small,
+                SceneName = "Small",
+                ChooseCharacterDuration = chooseCharacterDuration,
+                Players = new[]
+                {
+                    PlayerSettings.CreateWithAllCharacters(BattleTeamId.Cat, 1, "Me", 1, true),
+                    PlayerSettings.CreateWithAllCharacters(BattleTeamId.Mouse, 2, "Bot", 1, false, isAI: true),
+                },
+            };
+        }
+
+        internal static Character LocalCharacter(BattleUser user)
+        {
+            var player = System.Linq.Enumerable.FirstOrDefault(user.Scene.Players, p => p.UserId == user.Simulator.LocalUserId);
+            return player != null ? player.CharacterManager.CurrentCharacter : null;
+        }
+
+        /// <summary>A BattleUser on the shipped map, its simulator started, as PreBattleDirector does it after loading the map's scene.</summary>
         internal static BattleUser StartStandalone(BattleSceneSettings settings, ulong userId, BattleMode mode)
         {
             Start();
@@ -182,26 +233,31 @@ namespace Client.Tests
     public class BattleUserTests
     {
         [Fact]
-        public void StandaloneUserRunsTheSimulatorFrameByFrame()
+        public void StandaloneUserRunsItsSimulatorOnTheShippedMapFrameByFrame()
         {
             BattleHost.Start();
-            var settings = new BattleSceneSettings
-            {
-                BattleEntry = BattleEntry.Development,
-                BattleGameplay = BattleGameplay.Cheese,
-                BattleRoomSize = BattleRoomSize.Small,
-                SceneName = "Small",
-                Players = new[]
-                {
-                    PlayerSettings.CreateWithAllCharacters(BattleTeamId.Cat, 1, "Me", 1, true),
-                    PlayerSettings.CreateWithAllCharacters(BattleTeamId.Mouse, 2, "Bot", 1, false, isAI: true),
-                },
-            };
+            var settings = BattleHost.CheeseSettings(chooseCharacterDuration: 0);
+            var errors = PlayerLoop.ExceptionCount;
             var user = BattleHost.StartStandalone(settings, 1, BattleMode.Standalone);
+            try
+            {
+                Assert.IsType<StandaloneSimulator>(user.Simulator);
+            Assert.Equal(new Brivabex.Physics.Vector2D(20, 20), user.Scene.Template.Size);
 
-            var start = user.Simulator.Time;
-            PlayerLoop.Run(30);
-            Assert.True(user.Simulator.Time > start);
+                // Each frame's Update steps the simulation by the frame's time.
+                var time = user.Simulator.Time;
+                PlayerLoop.RunFrame();
+                Assert.True(user.Simulator.Time > time);
+
+                // The local character is spawned and gets its pawn, with its skin's avatar.
+                Assert.True(PlayerLoop.RunUntil(() => BattleHost.LocalCharacter(user) != null && BattleHost.LocalCharacter(user).Context is CharacterPawn, 300));
+                Assert.NotNull(((CharacterPawn)BattleHost.LocalCharacter(user).Context).AvatarPawn);
+                Assert.Equal(errors, PlayerLoop.ExceptionCount);
+            }
+            finally
+            {
+                BattleHost.End(user);
+            }
         }
     }
 }

@@ -5,6 +5,7 @@ using Xunit;
 
 namespace Client.Tests
 {
+    [Collection("Client")]
     public class DirectorStackTests
     {
         /// <summary>A director whose Tick hands out the queued results, then stays.</summary>

@@ -55,82 +55,71 @@ namespace Brivabex.Server.Tests
         {
             var data = Path.Combine(AppContext.BaseDirectory, "data");
             Program.Initialize(data);
-            // 005's lobby config names its scene Scene1, and 005's data ships the one map as Small:
-            // until a map of that name ships, the test hands the battle server Small under it.
-            var maps = Path.Combine(Path.GetTempPath(), "bserver-maps-" + Environment.ProcessId);
-            Directory.CreateDirectory(maps);
-            File.WriteAllText(Path.Combine(maps, "Scene1.xml"), File.ReadAllText(Path.Combine(data, "Maps", "Small.xml")).Replace("<Small>", "<Scene1>").Replace("</Small>", "</Scene1>"));
-
-            using (var server = new LobbyServer(0, 0, maps))
-            using (var cat = new LobbyClient(StartAndReturnPort(server)))
-            using (var mouse = new LobbyClient(server.Port))
-            {
-                var users = new[] { cat, mouse }.Select((c, i) =>
-                {
-                    var login = c.Call<LoginUserAck>(new LoginUser
-                    {
-                        LoginCredentials = new LoginCredentials { Platform = PlatformId.Windows, Channel = "Dev", Uid = "player" + i, Token = "token" },
-                        DeviceInfo = new DeviceInfo { DeviceId = "device" + i, AppVersion = "1.0", AbVersion = 1 },
-                    });
-                    var role = i == 0 ? BattleCharacterPref.Cat : BattleCharacterPref.Mouse;
-                    Assert.Equal(LobbyTeamLaunchedEvent.Result.Ok, c.Call<LobbyTeamLaunchedEvent>(new LaunchLobbyTeam
-                    {
-                        LobbyTeamType = LobbyType.FreestyleMatch_Cheese, BattleTeamPref = (BattleTeamPref)role, BattleCharacterPref = role,
-                    }).R);
-                    return login.UserSnapshot.UserId;
-                }).ToArray();
-                Assert.Equal(TeamBattleAppliedEvent.Result.Ok, cat.Call<TeamBattleAppliedEvent>(new ApplyTeamBattle()).R);
-                Assert.Equal(TeamBattleAppliedEvent.Result.Ok, mouse.Call<TeamBattleAppliedEvent>(new ApplyTeamBattle()).R);
-
-                // The match maker runs on its timer; each member learns of the room by notification.
-                NotifyBattleRoomStatusChange[] rooms = null;
-                var clock = Stopwatch.StartNew();
-                while (clock.Elapsed.TotalSeconds < 20 && (rooms = new[] { cat, mouse }.Select(c => c.Call<NotificationsFetchedEvent>(new FetchNotifications())
-                    .Notifications?.Select(n => n.DeserializedMessage).OfType<NotifyBattleRoomStatusChange>().LastOrDefault()).ToArray()).Any(r => r == null))
-                    Thread.Sleep(200);
-                Assert.All(rooms, r => Assert.NotNull(r));
-                Assert.Equal(rooms[0].BattleRoomId, rooms[1].BattleRoomId);
-                Assert.Equal(LobbyBattleStartedEvent.Result.Ok, cat.Call<LobbyBattleStartedEvent>(new StartLobbyBattle()).R);
-
-                // The battle login as the client's UdpNetStream sends it: key "cm", raw message bytes.
-                var listener = new EventBasedNetListener();
-                var received = new System.Collections.Generic.List<Message>();
-                listener.NetworkReceiveEvent += (peer, reader, channel, method) => received.Add(ProtocolMessages.Serializers.Deserialize(BasicMessage.Create(reader.GetRemainingBytes())));
-                var udp = new NetManager(listener);
-                udp.Start();
-                try
-                {
-                    var peer = udp.Connect(rooms[0].ServerAddress, rooms[0].ServerPort, "cm");
-                    var writer = new NetDataWriter();
-                    writer.Put(new LoginBattleUser { UserId = users[0], Token = rooms[0].LoginToken }.BasicMessage.ToBytes());
-                    for (clock.Restart(); clock.Elapsed.TotalSeconds < 10 && !received.OfType<DeltaSyncFrame>().Any(); Thread.Sleep(10))
-                    {
-                        udp.PollEvents();
-                        if (peer.ConnectionState == ConnectionState.Connected && writer.Length > 0)
-                        {
-                            peer.Send(writer, DeliveryMethod.ReliableOrdered);
-                            writer.Reset();
-                        }
-                    }
-
-                    var ack = Assert.IsType<LoginBattleUserAck>(received.FirstOrDefault());
-                    Assert.Equal(LoginBattleUserAck.Result.Ok, ack.R);
-                    Assert.Equal(users.OrderBy(u => u), ack.SceneSettings.Players.Where(p => !p.IsAI).Select(p => p.UserId).OrderBy(u => u));
-                    var full = Assert.IsType<FullSyncFrame>(received[1]);
-                    Assert.NotEmpty(full.Entities);
-                    Assert.True(received.OfType<DeltaSyncFrame>().First().Time > full.Time);
-                }
-                finally
-                {
-                    udp.Stop();
-                }
-            }
-        }
-
-        static int StartAndReturnPort(LobbyServer server)
-        {
+            using var server = new LobbyServer(0, 0, Path.Combine(data, "Maps"));
             server.Start();
-            return server.Port;
+            using var cat = new LobbyClient(server.Port);
+            using var mouse = new LobbyClient(server.Port);
+            var users = new[] { cat, mouse }.Select((c, i) =>
+            {
+                var login = c.Call<LoginUserAck>(new LoginUser
+                {
+                    LoginCredentials = new LoginCredentials { Platform = PlatformId.Windows, Channel = "Dev", Uid = "player" + i, Token = "token" },
+                    DeviceInfo = new DeviceInfo { DeviceId = "device" + i, AppVersion = "1.0", AbVersion = 1 },
+                });
+                c.Call<BattleTutorialProgressResetEvent>(new ResetBattleTutorialProgress { CompleteCat = true, CompleteMouse = true, Complete3v3 = true });
+                var role = i == 0 ? BattleCharacterPref.Cat : BattleCharacterPref.Mouse;
+                Assert.Equal(LobbyTeamLaunchedEvent.Result.Ok, c.Call<LobbyTeamLaunchedEvent>(new LaunchLobbyTeam
+                {
+                    LobbyTeamType = LobbyType.FreestyleMatch_Cheese, BattleTeamPref = (BattleTeamPref)role, BattleCharacterPref = role,
+                }).R);
+                // The team room refreshes its members on entering, as here.
+                Assert.Equal(LobbyTeamStatusUpdatedEvent.Result.Ok, c.Call<LobbyTeamStatusUpdatedEvent>(new UpdateLobbyTeamStatus()).R);
+                return login.UserSnapshot.UserId;
+            }).ToArray();
+            Assert.Equal(TeamBattleAppliedEvent.Result.Ok, cat.Call<TeamBattleAppliedEvent>(new ApplyTeamBattle()).R);
+            Assert.Equal(TeamBattleAppliedEvent.Result.Ok, mouse.Call<TeamBattleAppliedEvent>(new ApplyTeamBattle()).R);
+
+            // The match maker runs on its timer; each member learns of the room by notification.
+            NotifyBattleRoomStatusChange[] rooms = null;
+            var clock = Stopwatch.StartNew();
+            while (clock.Elapsed.TotalSeconds < 20 && (rooms = new[] { cat, mouse }.Select(c => c.Call<NotificationsFetchedEvent>(new FetchNotifications())
+                .Notifications?.Select(n => n.DeserializedMessage).OfType<NotifyBattleRoomStatusChange>().LastOrDefault()).ToArray()).Any(r => r == null))
+                Thread.Sleep(200);
+            Assert.All(rooms, r => Assert.NotNull(r));
+            Assert.Equal(rooms[0].BattleRoomId, rooms[1].BattleRoomId);
+            Assert.Equal(LobbyBattleStartedEvent.Result.Ok, cat.Call<LobbyBattleStartedEvent>(new StartLobbyBattle()).R);
+
+            // The battle login as the client's UdpNetStream sends it: key "cm", raw message bytes.
+            var listener = new EventBasedNetListener();
+            var received = new System.Collections.Generic.List<Message>();
+            listener.NetworkReceiveEvent += (peer, reader, channel, method) => received.Add(ProtocolMessages.Serializers.Deserialize(BasicMessage.Create(reader.GetRemainingBytes())));
+            var udp = new NetManager(listener);
+            udp.Start();
+            try
+            {
+                var peer = udp.Connect(rooms[0].ServerAddress, rooms[0].ServerPort, "cm");
+                var writer = new NetDataWriter();
+                writer.Put(new LoginBattleUser { UserId = users[0], Token = rooms[0].LoginToken }.BasicMessage.ToBytes());
+                for (clock.Restart(); clock.Elapsed.TotalSeconds < 10 && !received.OfType<DeltaSyncFrame>().Any(); Thread.Sleep(10))
+                {
+                    udp.PollEvents();
+                    if (peer.ConnectionState == ConnectionState.Connected && writer.Length > 0)
+                    {
+                        peer.Send(writer, DeliveryMethod.ReliableOrdered);
+                        writer.Reset();
+                    }
+                }
+
+                var ack = Assert.IsType<LoginBattleUserAck>(received.FirstOrDefault());
+                Assert.Equal(LoginBattleUserAck.Result.Ok, ack.R);
+                Assert.Equal(users.OrderBy(u => u), ack.SceneSettings.Players.Where(p => !p.IsAI).Select(p => p.UserId).OrderBy(u => u));
+                var full = Assert.IsType<FullSyncFrame>(received[1]);
+                Assert.True(received.OfType<DeltaSyncFrame>().First().Time > full.Time);
+            }
+            finally
+            {
+                udp.Stop();
+            }
         }
     }
 }

@@ -141,7 +141,7 @@ public enum LobbyType
     FreestyleMatch_Cheese = 1,
     FreestyleMatch_Sym3v3 = 2,
     LadderMatch = 12,
-    FreestyleMatch = 13,
+    FreestyleMatch = FreestyleMatch_Cheese,
     TournamentFreestyle = 14,
     TournamentRandomPair = 15,
     Cheese = 16,

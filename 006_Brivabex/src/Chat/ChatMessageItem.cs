@@ -62,7 +62,7 @@ namespace Brivabex.Chat
         void SetSelfMessage()
         {
             // A null sender (a system message) is laid out as someone else's message.
-            var self = Data.Sender != null && Data.Sender.IsSelf();
+            var self = Data.Sender is not null && Data.Sender.IsSelf();
             if (self)
             {
                 var layout = GetComponent<HorizontalLayoutGroup>();

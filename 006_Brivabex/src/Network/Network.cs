@@ -358,7 +358,9 @@ namespace Brivabex.Network
 
 		private static bool IsKnownIoError(SocketError error)
 		{
-			return (error == SocketError.ConnectionReset) || (error == SocketError.ConnectionAborted) || (error == SocketError.TimedOut);
+			// OperationAborted is what closing the socket gives the I/O still pending on it.
+			return (error == SocketError.ConnectionReset) || (error == SocketError.ConnectionAborted) || (error == SocketError.TimedOut)
+				|| (error == SocketError.OperationAborted);
 		}
 
 		public bool Connected {

@@ -121,7 +121,16 @@ namespace Brivabex.Server
         private void Step(Battle battle, uint step)
         {
             var simulator = battle.Simulator;
-            // Connections are the server's own commands; they run in this step with the players'.
+            // Connections are the server's own commands, given once the player's entity exists;
+            // they run in this step with the players'.
+            foreach (var change in battle.Connections.ToList())
+            {
+                var player = battle.Scene.Players.FirstOrDefault(p => p.UserId == change.Key);
+                if (player == null)
+                    continue;
+                simulator.InputCommand(player.ConnectionManager, change.Value ? new PlayerConnectCommand() : (Command.IArgs)new PlayerDisconnectCommand());
+                battle.Connections.Remove(change.Key);
+            }
             var own = simulator.CreateCommandFrame();
             if (own != null)
                 simulator.OnCommandReceived(0, own);
@@ -138,6 +147,8 @@ namespace Brivabex.Server
                 m_onGameOver(battle.RoomId, process.CreateGameResult());
             }
 
+            if (battle.Peers.Count == 0)
+                return;
             var data = frame.BasicMessage.ToBytes();
             foreach (var peer in battle.Peers.Values)
                 peer.Send(data, DeliveryMethod.ReliableOrdered);
@@ -145,18 +156,20 @@ namespace Brivabex.Server
 
         private void Receive(NetPeer peer, byte[] data)
         {
-            Message message;
             try
             {
-                message = ProtocolMessages.Serializers.Deserialize(BasicMessage.Create(data));
+                Answer(peer, ProtocolMessages.Serializers.Deserialize(BasicMessage.Create(data)));
             }
             catch (Exception e)
             {
-                LobbyServer.Log("Battle peer {0} sent an unreadable message: {1}", peer, e.Message);
+                // The stream can no longer be trusted to line up with the client's requests.
+                LobbyServer.Log("Battle peer {0} dropped: {1}", peer, e);
                 peer.Disconnect();
-                return;
             }
+        }
 
+        private void Answer(NetPeer peer, Message message)
+        {
             var member = peer.Tag as Member;
             switch (message)
             {
@@ -217,8 +230,7 @@ namespace Brivabex.Server
         {
             if (battle == null)
                 return invalidToken;
-            var player = battle.Scene.Players.FirstOrDefault(p => p.UserId == userId && !p.IsAI);
-            if (player == null)
+            if (!battle.Settings.Players.Any(p => p.UserId == userId && !p.IsAI))
                 return invalidUserId;
 
             Unbind(peer);
@@ -230,7 +242,7 @@ namespace Brivabex.Server
             }
             battle.Peers[userId] = peer;
             peer.Tag = new Member { Battle = battle, UserId = userId };
-            battle.Simulator.InputCommand(player.ConnectionManager, new PlayerConnectCommand());
+            battle.Connections[userId] = true;
             return ok;
         }
 
@@ -241,9 +253,7 @@ namespace Brivabex.Server
                 return;
             peer.Tag = null;
             member.Battle.Peers.Remove(member.UserId);
-            var player = member.Battle.Scene.Players.FirstOrDefault(p => p.UserId == member.UserId);
-            if (player != null && !member.Battle.IsOver)
-                member.Battle.Simulator.InputCommand(player.ConnectionManager, new PlayerDisconnectCommand());
+            member.Battle.Connections[member.UserId] = false;
         }
 
         private static void Send(NetPeer peer, Message message)
@@ -270,6 +280,8 @@ namespace Brivabex.Server
             /// <summary>Every delta frame of the battle, for players who log in again.</summary>
             public readonly List<DeltaSyncFrame> Frames = new List<DeltaSyncFrame>();
             public readonly Dictionary<ulong, NetPeer> Peers = new Dictionary<ulong, NetPeer>();
+            /// <summary>Players who connected (true) or left (false) since the last step.</summary>
+            public readonly Dictionary<ulong, bool> Connections = new Dictionary<ulong, bool>();
         }
 
         private sealed class Member

@@ -105,8 +105,8 @@ namespace Brivabex.Server
                     Content = new ChatContent { Type = ChatContentType.Text, Text = e.MessageContent },
                 }));
                 e = u.Commit(u.Entity.Chat.SendChatMessage(r, created));
-                if (e.R == ChatMessageSentEvent.Result.Ok && room.Uid.Type != ChatRoomType.World)
-                    NotifyChatMessage(room, created.Message, u.UserId);
+                if (e.R == ChatMessageSentEvent.Result.Ok)
+                    NotifyChatMessage(room, created.Message);
                 return e;
             });
 
@@ -138,12 +138,15 @@ namespace Brivabex.Server
             return user.Commit(user.Entity.Chat.JoinWorldChatRoom(room.Uid, room.Id, room.AddUser(user.UserId)));
         }
 
-        /// <summary>Tells the room's other users through their notification queues.</summary>
-        private void NotifyChatMessage(ChatRoom room, ChatMessage message, ulong senderId)
+        /// <summary>
+        /// Tells the room's users, the sender too, through their notification queues: the clients
+        /// fetch a room's messages on its notifications (a user's own text does not remind it).
+        /// </summary>
+        private void NotifyChatMessage(ChatRoom room, ChatMessage message)
         {
             foreach (var member in room.Entity.Users)
             {
-                var user = member.UserId == senderId ? null : FindUser(member.UserId);
+                var user = FindUser(member.UserId);
                 if (user == null)
                     continue;
                 user.Notify(new NotifyNewChatMessage

@@ -278,7 +278,7 @@ namespace Brivabex.Server
         {
             var created = room.Commit(room.Entity.CreateChatMessage(new CreateChatMessage { Sender = ChatSender.CreateUser(senderId), Content = content }));
             if (created.R == ChatMessageCreatedEvent.Result.Ok && room.Uid.Type != ChatRoomType.World)
-                NotifyChatMessage(room, created.Message, senderId);
+                NotifyChatMessage(room, created.Message);
         }
     }
 }

@@ -1,0 +1,122 @@
+using System;
+using System.Collections;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Brivabex.App;
+using Brivabex.Chat;
+using Brivabex.Login;
+using Brivabex.Protocol.Chat;
+using Brivabex.Server;
+using Brivabex.Users;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Client.Tests
+{
+    [Collection("Client")]
+    public class ChatTests
+    {
+        /// <summary>The entry of the test's stack: logs in to the test's server, then runs the given steps.</summary>
+        internal class HostDirector : CoroutineDirector
+        {
+            public int Port;
+            public Func<IEnumerator> Steps;
+
+            void Start() => CreateMainCoroutine(CoMain());
+
+            IEnumerator CoMain()
+            {
+                yield return CreateCoroutine(LoginDirector.LoginServer("127.0.0.1:" + Port, "chat-" + Guid.NewGuid().ToString("N"), "token"));
+                yield return CreateCoroutine(AppRuntime.User.ChatRooms.Initialize());
+                yield return CreateCoroutine(Steps());
+                while (true)
+                    yield return null;
+            }
+
+            /// <summary>
+            /// Stands in the place of the entry director (on the loaded AppDirector, with those
+            /// above it ended); GameApp.Reset puts the app's own entry back.
+            /// </summary>
+            public static HostDirector Run(int port, Func<IEnumerator> steps)
+            {
+                var directors = (System.Collections.Generic.List<GameDirector>)typeof(DirectorStack)
+                    .GetField("m_directors", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(GameApp.Instance.DirectorStack);
+                directors.RemoveRange(1, directors.Count - 1);
+                foreach (var other in GameApp.Instance.GetComponentsInChildren<GameDirector>(true).Where(d => !(d is AppDirector)))
+                    UnityEngine.Object.DestroyImmediate(other.gameObject);
+                var director = new GameObject("HostDirector").AddComponent<HostDirector>();
+                director.transform.SetParent(GameApp.Instance.transform, false);
+                director.Port = port;
+                director.Steps = steps;
+                directors.Add(director);
+                return director;
+            }
+        }
+
+        [Fact]
+        public void MessageSentFromTheChatWindowComesBackIntoTheRoomAndTheCache()
+        {
+            var dbg = new StreamWriter("/tmp/chat-test.log") { AutoFlush = true }; Console.SetOut(dbg); Console.SetError(dbg);
+            BattleHost.Start();
+            Program.Initialize(Path.Combine(AppContext.BaseDirectory, "data"));
+            using var server = new LobbyServer(0);
+            server.Start();
+            // The lobby opens the chat screen this way (MainDirector, the chat button).
+            HostDirector.Run(server.Port, () => Push(ChatProxyDirector.Create(null, null)));
+            try
+            {
+
+            ChatWindow window = null;
+            var ok0 = Wait(() => (window = UnityEngine.Object.FindObjectOfType<ChatWindow>()) != null
+                && window.Rooms.GetComponentsInChildren<ChatRoomWidget>().Any());
+            foreach (var uu in GameApp.Instance.GetComponentsInChildren<User>(true)) Console.WriteLine($"DBGU {uu.name} active={uu.isActiveAndEnabled} stream={uu.NetStream} conn={uu.NetStream?.Connected} parent={uu.transform.parent?.name}");
+            Console.WriteLine($"DBG0 quit={PlayerLoop.QuitRequested} top={GameApp.Instance.DirectorStack?.Top} user={AppRuntime.User} frame={Time.frameCount}");
+            Assert.True(ok0);
+            var input = window.transform.Find("Root/Messages/InputBox/InputField").GetComponent<InputField>();
+            input.text = "hello world";
+            EventSystem.Click(window.transform.Find("Root/Messages/InputBox/ButtonSend").gameObject);
+
+            var content = window.transform.Find("Root/Messages/ScrollView/Viewport/Content");
+            var ok = Wait(() => content.GetComponentsInChildren<ChatMessageItem>().Any());
+            { var u = AppRuntime.User; var r = u.ChatRooms.Find(u.Entity.Chat.WorldChatRoom.Uid); Console.WriteLine($"DBG last={u.Entity.Chat.LastWorldChatMessageTime} unread={r.UnreadMessageSeq} fetched={r.FetchedMessageSeq} top={GameApp.Instance.DirectorStack.Top} items={content.childCount} btn={window.transform.Find("Root/Messages/InputBox/ButtonSend").GetComponent<Button>().interactable} input='{input.text}' t={Time.time}"); }
+            Assert.True(ok);
+            Assert.Equal("hello world", content.GetComponentInChildren<ChatMessageItem>().transform.Find("Message/Bg/Text").GetComponent<Text>().text);
+            Assert.True(string.IsNullOrEmpty(input.text));
+
+            // The room's marks and the message are in the local cache.
+            var user = AppRuntime.User;
+            var room = user.ChatRooms.Find(user.Entity.Chat.WorldChatRoom.Uid);
+            Assert.Equal((1ul, 1ul, "hello world"), (room.FetchedMessageSeq, room.ReadMessageSeq, room.LastMessageText));
+            var cached = user.ChatMessages.Find(room.Id, 10);
+            Assert.True(PlayerLoop.RunUntil(() => !cached.keepWaiting, 10));
+            Assert.Equal(new[] { "hello world" }, cached.Value.Select(m => m.Content.Text));
+            }
+            finally
+            {
+                GameApp.Instance.Reset();
+            }
+        }
+
+        /// <summary>Runs frames until the condition holds, for at most 20 seconds (the server answers in real time).</summary>
+        internal static bool Wait(Func<bool> condition)
+        {
+            var clock = System.Diagnostics.Stopwatch.StartNew();
+            while (!condition())
+            {
+                if (clock.Elapsed.TotalSeconds > 20 || PlayerLoop.QuitRequested)
+                    return false;
+                PlayerLoop.RunFrame();
+                System.Threading.Thread.Sleep(1);
+            }
+            return true;
+        }
+
+        static IEnumerator Push(GameDirector director)
+        {
+            yield return director;
+        }
+    }
+}
