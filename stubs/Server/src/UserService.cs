@@ -110,6 +110,7 @@ namespace Brivabex.Server
                 SessionToken = sessionToken,
                 DeviceInfo = request.DeviceInfo,
                 LoginCredentials = credentials,
+                Gender = Gender.Unknown, // no sign-in service tells the player's gender
             }));
             if (logined.R != ChannelLoginedEvent.Result.Ok)
                 return new LoginUserAck { R = LoginUserAck.Result.ChannelLoginFailure };
