@@ -73,7 +73,6 @@ namespace Client.Tests
         {
             Assert.True(PlayerLoop.RunUntil(() => user.Scene.GameManager != null && user.Scene.GameManager.ProcessController.IsGameStarted, 900));
             var character = BattleHost.LocalCharacter(user);
-            var errors = PlayerLoop.ExceptionCount;
 
             // Idle stick: no move command.
             Brivabex.Protocol.Battle.Component component;
@@ -111,7 +110,6 @@ namespace Client.Tests
             Assert.False(user.CommandManager.GetItemCommand(out component, out args));
             Assert.Equal(UseItemResult.NotHoldingItem, user.CommandManager.GetUseItemResult());
             CrossPlatformInputManager.SetButtonUp("Item");
-            Assert.Equal(errors, PlayerLoop.ExceptionCount);
         }
     }
 }

@@ -51,14 +51,16 @@ namespace Client.Tests
             var user = BattleHost.StartStandalone(chapter.CreateBattleSceneSettings(1, "Me"), 1, BattleMode.Tutorial);
             try
             {
-                // GameManager made the chapter's controller from its ControllerTypeName.
+                // GameManager makes the chapter's controller from its ControllerTypeName.
+                Assert.True(PlayerLoop.RunUntil(() => user.Scene.GameManager != null, 30));
                 var controller = Assert.IsType<Cat1TutorialController>(user.Scene.GameManager.TutorialController);
                 var process = user.Scene.GameManager.ProcessController;
                 var context = new GuideContext();
                 controller.Context = context;
 
-                // The intro page stays up and the match waits for the countdown while it does.
-                PlayerLoop.Run(300);
+                // The intro page stays up, and the match, past its wait for ready players (10 s),
+                // waits for the countdown while it does.
+                PlayerLoop.Run(450);
                 Assert.Contains("Page-CatIntro", context.Pages);
                 Assert.True(context.IsUIPageVisible);
                 Assert.True(process.IsWaitingCountdown);

@@ -19,7 +19,7 @@ namespace Client.Tests
     [Collection("Client")]
     public class ChatTests
     {
-        /// <summary>The entry of the test's stack: logs in to the test's server, then runs the given steps.</summary>
+        /// <summary>The entry of the test's stack: logs in to the test's server (unless the port is 0), then runs the given steps.</summary>
         internal class HostDirector : CoroutineDirector
         {
             public int Port;
@@ -29,11 +29,21 @@ namespace Client.Tests
 
             IEnumerator CoMain()
             {
-                yield return CreateCoroutine(LoginDirector.LoginServer("127.0.0.1:" + Port, "chat-" + Guid.NewGuid().ToString("N"), "token"));
-                yield return CreateCoroutine(AppRuntime.User.ChatRooms.Initialize());
+                if (Port != 0)
+                {
+                    yield return CreateCoroutine(LoginDirector.LoginServer("127.0.0.1:" + Port, "chat-" + Guid.NewGuid().ToString("N"), "token"));
+                    yield return CreateCoroutine(AppRuntime.User.ChatRooms.Initialize());
+                }
                 yield return CreateCoroutine(Steps());
                 while (true)
                     yield return null;
+            }
+
+            /// <summary>Puts the app's own entry director back and waits until the app has loaded again.</summary>
+            public static void Restore()
+            {
+                GameApp.Instance.Reset();
+                Assert.True(Wait(() => GameApp.Instance.DirectorStack != null && !(GameApp.Instance.DirectorStack.Top is AppDirector)));
             }
 
             /// <summary>
@@ -42,11 +52,14 @@ namespace Client.Tests
             /// </summary>
             public static HostDirector Run(int port, Func<IEnumerator> steps)
             {
+                // After a reset, the app's loading ends when AppDirector pushes the entry director.
+                Assert.True(Wait(() => GameApp.Instance.DirectorStack != null && !(GameApp.Instance.DirectorStack.Top is AppDirector)));
                 var directors = (System.Collections.Generic.List<GameDirector>)typeof(DirectorStack)
                     .GetField("m_directors", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(GameApp.Instance.DirectorStack);
                 directors.RemoveRange(1, directors.Count - 1);
                 foreach (var other in GameApp.Instance.GetComponentsInChildren<GameDirector>(true).Where(d => !(d is AppDirector)))
                     UnityEngine.Object.DestroyImmediate(other.gameObject);
+                AppRuntime.User = null;
                 var director = new GameObject("HostDirector").AddComponent<HostDirector>();
                 director.transform.SetParent(GameApp.Instance.transform, false);
                 director.Port = port;
@@ -59,7 +72,6 @@ namespace Client.Tests
         [Fact]
         public void MessageSentFromTheChatWindowComesBackIntoTheRoomAndTheCache()
         {
-            var dbg = new StreamWriter("/tmp/chat-test.log") { AutoFlush = true }; Console.SetOut(dbg); Console.SetError(dbg);
             BattleHost.Start();
             Program.Initialize(Path.Combine(AppContext.BaseDirectory, "data"));
             using var server = new LobbyServer(0);
@@ -68,35 +80,29 @@ namespace Client.Tests
             HostDirector.Run(server.Port, () => Push(ChatProxyDirector.Create(null, null)));
             try
             {
+                ChatWindow window = null;
+                Assert.True(Wait(() => (window = UnityEngine.Object.FindObjectOfType<ChatWindow>()) != null
+                    && window.Rooms.GetComponentsInChildren<ChatRoomWidget>().Any()));
+                var input = window.transform.Find("Root/Messages/InputBox/InputField").GetComponent<InputField>();
+                input.text = "hello world";
+                EventSystem.Click(window.transform.Find("Root/Messages/InputBox/ButtonSend").gameObject);
 
-            ChatWindow window = null;
-            var ok0 = Wait(() => (window = UnityEngine.Object.FindObjectOfType<ChatWindow>()) != null
-                && window.Rooms.GetComponentsInChildren<ChatRoomWidget>().Any());
-            foreach (var uu in GameApp.Instance.GetComponentsInChildren<User>(true)) Console.WriteLine($"DBGU {uu.name} active={uu.isActiveAndEnabled} stream={uu.NetStream} conn={uu.NetStream?.Connected} parent={uu.transform.parent?.name}");
-            Console.WriteLine($"DBG0 quit={PlayerLoop.QuitRequested} top={GameApp.Instance.DirectorStack?.Top} user={AppRuntime.User} frame={Time.frameCount}");
-            Assert.True(ok0);
-            var input = window.transform.Find("Root/Messages/InputBox/InputField").GetComponent<InputField>();
-            input.text = "hello world";
-            EventSystem.Click(window.transform.Find("Root/Messages/InputBox/ButtonSend").gameObject);
+                var content = window.transform.Find("Root/Messages/ScrollView/Viewport/Content");
+                Assert.True(Wait(() => content.GetComponentsInChildren<ChatMessageItem>().Any()));
+                Assert.Equal("hello world", content.GetComponentInChildren<ChatMessageItem>().transform.Find("Message/Bg/Text").GetComponent<Text>().text);
+                Assert.True(string.IsNullOrEmpty(input.text));
 
-            var content = window.transform.Find("Root/Messages/ScrollView/Viewport/Content");
-            var ok = Wait(() => content.GetComponentsInChildren<ChatMessageItem>().Any());
-            { var u = AppRuntime.User; var r = u.ChatRooms.Find(u.Entity.Chat.WorldChatRoom.Uid); Console.WriteLine($"DBG last={u.Entity.Chat.LastWorldChatMessageTime} unread={r.UnreadMessageSeq} fetched={r.FetchedMessageSeq} top={GameApp.Instance.DirectorStack.Top} items={content.childCount} btn={window.transform.Find("Root/Messages/InputBox/ButtonSend").GetComponent<Button>().interactable} input='{input.text}' t={Time.time}"); }
-            Assert.True(ok);
-            Assert.Equal("hello world", content.GetComponentInChildren<ChatMessageItem>().transform.Find("Message/Bg/Text").GetComponent<Text>().text);
-            Assert.True(string.IsNullOrEmpty(input.text));
-
-            // The room's marks and the message are in the local cache.
-            var user = AppRuntime.User;
-            var room = user.ChatRooms.Find(user.Entity.Chat.WorldChatRoom.Uid);
-            Assert.Equal((1ul, 1ul, "hello world"), (room.FetchedMessageSeq, room.ReadMessageSeq, room.LastMessageText));
-            var cached = user.ChatMessages.Find(room.Id, 10);
-            Assert.True(PlayerLoop.RunUntil(() => !cached.keepWaiting, 10));
-            Assert.Equal(new[] { "hello world" }, cached.Value.Select(m => m.Content.Text));
+                // The room's marks and the message are in the local cache.
+                var user = AppRuntime.User;
+                var room = user.ChatRooms.Find(user.Entity.Chat.WorldChatRoom.Uid);
+                Assert.Equal((1ul, 1ul, "hello world"), (room.FetchedMessageSeq, room.ReadMessageSeq, room.LastMessageText));
+                var cached = user.ChatMessages.Find(room.Id, 10);
+                Assert.True(PlayerLoop.RunUntil(() => !cached.keepWaiting, 10));
+                Assert.Equal(new[] { "hello world" }, cached.Value.Select(m => m.Content.Text));
             }
             finally
             {
-                GameApp.Instance.Reset();
+                ChatTests.HostDirector.Restore();
             }
         }
 

@@ -41,7 +41,6 @@ namespace Client.Tests
                 // The sign-in calendar opens on the first login of the day; signing in pays today's reward.
                 var signIn = WaitFor<SignInWindow>();
                 Assert.Equal(DateTime.DaysInMonth(DateTime.UtcNow.Year, DateTime.UtcNow.Month), signIn.transform.Find("Days").childCount - 1);
-                var gold = Brivabex.App.AppRuntime.User.Entity.Player.Gold.Value;
                 Click(signIn.transform.Find("SignInButton"));
                 var rewards = WaitFor<RewardsWindow>();
                 Assert.True(Brivabex.App.AppRuntime.User.Entity.Player.IsSignIn(Brivabex.Protocol.Utils.ServerTimeHelper.ToServerResetTime(Brivabex.Protocol.Utils.ServerTimeHelper.UtcNow).Date));
@@ -59,6 +58,119 @@ namespace Client.Tests
                 Assert.Equal(Brivabex.App.AppRuntime.User.Entity.Missions.EveryDayProcessMissions.Count(m => m != null), slots.Count);
                 Assert.NotEmpty(slots);
                 Close(missions);
+
+                // Player info: the card shows the player; a new signature goes to the server.
+                Click(main.transform.Find("Pages/Home/Pane_PlayerInfo"));
+                var info = WaitFor<PlayerInfoWindow>();
+                Assert.Equal("Tester", info.transform.Find("PlayerInfoView/Name/Text").GetComponent<UnityEngine.UI.Text>().text);
+                Click(info.transform.Find("PlayerInfoView/Signature"));
+                var signatureBox = WaitFor<Brivabex.UI.InputBox>();
+                signatureBox.transform.Find("InputField").GetComponent<UnityEngine.UI.InputField>().text = "Hello";
+                Click(signatureBox.transform.Find("ButtonGroup2/Button0"));
+                Assert.True(PlayerLoop.RunUntil(() => signatureBox == null, 300), "the signature box did not close");
+                Assert.Equal("Hello", Brivabex.App.AppRuntime.User.Entity.Player.Signature);
+                Assert.Equal("Hello", info.transform.Find("PlayerInfoView/Signature/Text").GetComponent<UnityEngine.UI.Text>().text);
+                Close(info);
+
+                // Contacts: nobody followed yet; the list offers to follow a player by id.
+                Click(main.transform.Find("Pages/Home/Pane_PlayerInfo/Following"));
+                var contacts = WaitFor<ContactListWindow>();
+                Assert.True(PlayerLoop.RunUntil(() => contacts.transform.Find("ContactListView(Clone)/ScrollView/Viewport/Content/AddButton")?.gameObject.activeSelf == true, 300), "no add button");
+                Close(contacts);
+
+                // The sign-in calendar again: today is signed.
+                Click(main.transform.Find("Pages/Home/Pane_SignIn"));
+                signIn = WaitFor<SignInWindow>();
+                Assert.True(signIn.transform.Find("HasSignInButton").gameObject.activeSelf);
+                Close(signIn);
+
+                // Treasure chests: one widget per slot the package may hold, all empty for a new player.
+                Click(main.transform.Find("Pages/Home/Pane_TreasureChest"));
+                var chests = WaitFor<TreasureChestWindow>();
+                var chestSlots = chests.transform.Find("Content").GetComponentsInChildren<Brivabex.UI.TreasureChestSlotWidget>();
+                Assert.Equal((int)Brivabex.App.AppRuntime.User.Entity.Package.MaxTreasureSlotCount, chestSlots.Length);
+                Assert.All(chestSlots, slot => Assert.False(slot.transform.Find("Item").gameObject.activeSelf));
+                Close(chests);
+
+                // Feedback: the text and a contact go to the server, which acknowledges them.
+                Click(main.transform.Find("Pages/Home/Pane_Feedback"));
+                var feedback = WaitFor<FeedbackWindow>();
+                feedback.transform.Find("ContactInformation/QQ/InputField").GetComponent<UnityEngine.UI.InputField>().text = "12345";
+                feedback.transform.Find("Detail").GetComponent<UnityEngine.UI.InputField>().text = "Works.";
+                Click(feedback.transform.Find("CommitButton"));
+                var done = WaitFor<Brivabex.UI.MessageBox>();
+                Click(done.transform.Find("ButtonGroup1/Button0"));
+                Assert.True(PlayerLoop.RunUntil(() => feedback == null, 100));
+
+                // Battle page: the world rankings (empty, no battle has been scored).
+                Click(main.transform.Find("EntryBar/Battle"));
+                Click(main.transform.Find("Pages/Battle/Pane_RankingList"));
+                var rankings = WaitFor<RankingListWindow>();
+                Assert.True(PlayerLoop.RunUntil(() => rankings.transform.Find("RankingListViewHolder").childCount > 0, 300), "no ranking list");
+                Assert.Equal("RankingListWindow.NoRanking", rankings.GetComponentInChildren<RankingListView>().transform.Find("SelfRank/Intro").GetComponent<UnityEngine.UI.Text>().text);
+                Close(rankings);
+
+                // Status bar: settings (the music switch flips the stored preference).
+                Click(main.transform.Find("Status/Settings"));
+                var settings = WaitFor<SettingsWindow>();
+                var music = Brivabex.App.AppRuntime.AudioControl.PreferenceMusicEnabled;
+                Click(settings.transform.Find("SwitchMusic/Hit"));
+                Assert.Equal(!music, (bool)Brivabex.App.AppRuntime.AudioControl.PreferenceMusicEnabled);
+                Assert.Equal(!music, settings.transform.Find("SwitchMusic").GetComponent<Brivabex.UI.CmToggle>().isOn);
+                Close(settings);
+
+                // Sharing: the menu offers the QR code, which shows the app's address as a picture.
+                Click(main.transform.Find("Status/Share"));
+                var share = WaitFor<ShareWindow>();
+                Click(share.transform.Find("QRCode"));
+                var qr = WaitFor<QRCodeWindow>();
+                Assert.True(PlayerLoop.RunUntil(() => qr.transform.Find("Code").gameObject.activeSelf, 100), "no QR code");
+                Assert.True(qr.transform.Find("Code").GetComponent<UnityEngine.UI.RawImage>().texture.width > 0);
+                Close(qr);
+
+                // Scanning: the camera window opens and closes.
+                Click(main.transform.Find("Status/Scan"));
+                var scan = WaitFor<QRScanWindow>();
+                Assert.True(PlayerLoop.RunUntil(() => scan.transform.Find("ButtonClose").gameObject.activeSelf, 300), "the camera did not start");
+                Click(scan.transform.Find("ButtonClose"));
+                Assert.True(PlayerLoop.RunUntil(() => scan == null, 100));
+
+                // Cyclopedia page: items and maps, one row each, the first selected.
+                Click(main.transform.Find("EntryBar/Cyclopedia"));
+                Click(main.transform.Find("Pages/Cyclopedia/Pane_Items"));
+                var items = WaitFor<ItemListWindow>();
+                var itemRows = items.transform.Find("ItemList/Viewport/Content").Cast<Transform>().Where(t => t.gameObject.activeSelf).ToList();
+                Assert.Equal(Brivabex.Protocol.DataConfig.Items.PickableItems.Select(i => i.Id), itemRows.Select(t => t.name));
+                Assert.Equal("Item.Name:" + itemRows[0].name, items.transform.Find("SelectedItemName/Text").GetComponent<UnityEngine.UI.Text>().text);
+                Close(items);
+
+                Click(main.transform.Find("Pages/Cyclopedia/Pane_Characters"));
+                var characters = WaitFor<CharacterListWindow>();
+                var characterWidgets = characters.transform.Find("ScrollView/Viewport/Content").GetComponentsInChildren<Brivabex.UI.CharacterWidgetLockable>(true);
+                Assert.Equal(Brivabex.Protocol.DataConfig.Characters.Characters.Select(c => c.Id).OrderBy(id => id), characterWidgets.Select(w => w.name).OrderBy(id => id));
+                Close(characters);
+
+                Click(main.transform.Find("Pages/Cyclopedia/Pane_Runes"));
+                var runes = WaitFor<RuneConfigWindow>();
+                Assert.Equal(Brivabex.App.AppRuntime.User.Entity.Rune.RunePagesCount, runes.transform.Find("PageList").Cast<Transform>().Count(t => t.gameObject.activeSelf && t.name != "NewPage"));
+                Assert.Equal(0, runes.PageIndex);
+                Close(runes);
+
+                Click(main.transform.Find("Pages/Cyclopedia/Pane_Maps"));
+                var maps = WaitFor<MapListWindow>();
+                var mapRows = maps.transform.Find("MapsList/Viewport/Content").Cast<Transform>().Where(t => t.gameObject.activeSelf).ToList();
+                Assert.Equal(Brivabex.Protocol.DataConfig.User.SceneUnlock.Select(m => m.Name), mapRows.Select(t => t.name));
+                Assert.NotNull(maps.transform.Find("MapImage").GetComponent<UnityEngine.UI.Image>().sprite);
+                Close(maps);
+
+                // The developer screen, as the entry switch opens it: it logs in again and adds resources.
+                var gold = Brivabex.App.AppRuntime.User.Entity.Player.Gold.Value;
+                GameApp.Instance.Reset("ModifyUserDirector");
+                var developer = WaitFor<Brivabex.Users.ModifyUserWindow>();
+                Assert.True(PlayerLoop.RunUntil(() => Brivabex.App.AppRuntime.User != null && developer.MissionCount.options.Count > 0, 600), "the developer screen did not log in");
+                Assert.Equal("1000", developer.Gold.text);
+                Click(developer.transform.Find("IncreaseResources"));
+                Assert.True(PlayerLoop.RunUntil(() => Brivabex.App.AppRuntime.User.Entity.Player.Gold.Value == gold + 1000, 300), "no gold added");
             }
             finally
             {

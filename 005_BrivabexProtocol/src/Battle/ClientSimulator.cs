@@ -164,7 +164,7 @@ namespace Brivabex.Protocol.Battle
                     var frame = m_deltaSyncFrames.Dequeue();
                     m_maxProcessedSyncFrameTime = frame.Time;
 
-                    foreach (var e in frame.Events)
+                    foreach (var e in frame.Events ?? new Event[0])
                         DispatchEvent(e);
 
                     // A frame with no entry for this user yields 0, which never passes the check

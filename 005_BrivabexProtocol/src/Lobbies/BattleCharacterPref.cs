@@ -13,7 +13,7 @@ public enum BattleCharacterPref {
     None = 3,
     Role0Character = 4,
     Freestyle = 5,
-    ProtossGroupChaos = 6,
+    ProtossGroupChaos = Mouse,
     ProtossSingleChaos = 7,
 }
 }

@@ -16,7 +16,7 @@ public enum BattleTeamPref {
     Single = 5,
     Group = 6,
     None = 7,
-    ProtossGroup = 8,
+    ProtossGroup = Mouse,
     SinglePup = 9,
 }
 }

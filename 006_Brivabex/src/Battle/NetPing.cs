@@ -48,7 +48,6 @@ namespace Brivabex.Battle
         protected override void DisposeManaged()
         {
             m_endRequest.Set();
-            m_thread.Abort();
             m_thread.Join();
             base.DisposeManaged();
         }

@@ -933,7 +933,7 @@ namespace Brivabex.Chat
             public ChatRoomWidget Widget { get; set; }
             public List<ChatMessageData> Messages { get; private set; }
 
-            public bool IsSticky { get { return ChatRoom.Uid.Type == ChatRoomType.Public || ChatRoom.Uid.Type == ChatRoomType.Team; } }
+            public bool IsSticky { get { return ChatRoom.Uid.Type == ChatRoomType.Public || ChatRoom.Uid.Type == ChatRoomType.LobbyTeam; } }
             public bool IsClosable { get { return ChatRoom.Uid.Type == ChatRoomType.Contact; } }
             public bool IsReadonly { get { return ChatRoom.Uid.Type == ChatRoomType.Notification; } }
             public bool IsSelected

@@ -76,9 +76,9 @@ namespace Brivabex.Chat
 
 			WithLevel = false;
 			// Gender and tier show only for private rooms; level is always hidden.
-			WithGender = WithTier = chatRoomType == ChatRoomType.Private;
+			WithGender = WithTier = chatRoomType == ChatRoomType.Contact;
 
-			if (chatRoomType != ChatRoomType.Private)
+			if (chatRoomType != ChatRoomType.Contact)
 			{
 				Sprite icon;
 				Color color;
@@ -122,7 +122,7 @@ namespace Brivabex.Chat
 					color = m_worldNameColor;
 					break;
 
-				case ChatRoomType.Team:
+				case ChatRoomType.LobbyTeam:
 
 					icon = m_teamIcon;
 					color = m_teamNameColor;

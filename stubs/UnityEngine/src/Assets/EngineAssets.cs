@@ -12,6 +12,7 @@
 //   .png .jpg .jpeg .psd .tga         a blank Sprite or Texture2D (the size is read from a PNG header)
 //   .wav .mp3 .ogg                    a blank AudioClip
 //   .mat                              a blank Material
+//   .spriteatlas                      a blank SpriteAtlas
 //   anything else                     a TextAsset holding the file's bytes (.bytes, .txt, .json, .csv ...)
 // Loading a component type from a .prefab gives that component of the prefab's root object.
 // A loaded prefab is an asset: it is in no scene and nothing in it runs; Instantiate makes live clones.
@@ -126,6 +127,7 @@ namespace UnityEngine
             }
             else if (s_sounds.Contains(ext)) asset = new AudioClip();
             else if (ext == ".mat") asset = new Material();
+            else if (ext == ".spriteatlas") asset = new U2D.SpriteAtlas();
             else asset = new TextAsset(File.ReadAllBytes(path));
             asset.name = name;
             return asset;
