@@ -6,6 +6,7 @@
 // serialized fields the scene would hold) and one scene per map, and loads "Launcher".
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using Brivabex.App;
 using Brivabex.Protocol;
@@ -140,7 +141,8 @@ public static class ClientStart
 
     static string FindRepositoryRoot()
     {
-        foreach (var start in new[] { Environment.CurrentDirectory, AppContext.BaseDirectory })
+        var built = typeof(ClientStart).Assembly.GetCustomAttributes<AssemblyMetadataAttribute>().First(a => a.Key == "RepositoryRoot").Value;
+        foreach (var start in new[] { Environment.CurrentDirectory, AppContext.BaseDirectory, built })
         {
             for (var dir = new DirectoryInfo(start); dir != null; dir = dir.Parent)
             {

@@ -1,13 +1,12 @@
 using System;
 using System.Collections;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using Brivabex.App;
 using Brivabex.Chat;
 using Brivabex.Login;
+using Brivabex.Main;
 using Brivabex.Protocol.Chat;
-using Brivabex.Server;
 using Brivabex.Users;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -48,7 +47,7 @@ namespace Client.Tests
 
             /// <summary>
             /// Stands in the place of the entry director (on the loaded AppDirector, with those
-            /// above it ended); GameApp.Reset puts the app's own entry back.
+            /// above it ended); Restore puts the app's own entry back.
             /// </summary>
             public static HostDirector Run(int port, Func<IEnumerator> steps)
             {
@@ -70,40 +69,59 @@ namespace Client.Tests
         }
 
         [Fact]
-        public void MessageSentFromTheChatWindowComesBackIntoTheRoomAndTheCache()
+        public void TeamRoomJoinsItsVoiceRoomAndAMessageSentInItsChatComesBackIntoTheRoomAndTheCache()
         {
-            BattleHost.Start();
-            Program.Initialize(Path.Combine(AppContext.BaseDirectory, "data"));
-            using var server = new LobbyServer(0);
-            server.Start();
-            // The lobby opens the chat screen this way (MainDirector, the chat button).
-            HostDirector.Run(server.Port, () => Push(ChatProxyDirector.Create(null, null)));
+            ClientHost.Start();
+            var joined = new System.Collections.Generic.List<string>();
+            gcloud_voice.IGCloudVoice.JoinRoomCompleteHandler onJoined = (code, name, member) => joined.Add(name);
+            gcloud_voice.GCloudVoice.GetEngine().OnJoinRoomComplete += onJoined;
+            // The lobby enters a new team's room this way (MainDirector.CreateLobbyTeam).
+            HostDirector.Run(ClientHost.Server.Port, () => LaunchTeam());
             try
             {
+                BaseTeamRoomWindow room = null;
+                Assert.True(Wait(() => (room = UnityEngine.Object.FindObjectOfType<BaseTeamRoomWindow>()) != null
+                    && GameApp.Instance.DirectorStack.Top is TeamRoomDirector && !AppRuntime.User.Requesting));
+                var teamChat = ChatRoomUid.CreateLobbyTeam(AppRuntime.User.Entity.Battle.CurrentLobbyTeam.LobbyTeamUid);
+                Assert.Equal(new[] { teamChat.ToString() }, joined);
+
+                EventSystem.Click(room.ChatButton.gameObject);
                 ChatWindow window = null;
                 Assert.True(Wait(() => (window = UnityEngine.Object.FindObjectOfType<ChatWindow>()) != null
-                    && window.Rooms.GetComponentsInChildren<ChatRoomWidget>().Any()));
+                    && window.Rooms.GetComponentsInChildren<ChatRoomWidget>().Any(w => w.IsSelected && w.name == teamChat.ToString())));
                 var input = window.transform.Find("Root/Messages/InputBox/InputField").GetComponent<InputField>();
-                input.text = "hello world";
+                input.text = "hello team";
                 EventSystem.Click(window.transform.Find("Root/Messages/InputBox/ButtonSend").gameObject);
 
                 var content = window.transform.Find("Root/Messages/ScrollView/Viewport/Content");
                 Assert.True(Wait(() => content.GetComponentsInChildren<ChatMessageItem>().Any()));
-                Assert.Equal("hello world", content.GetComponentInChildren<ChatMessageItem>().transform.Find("Message/Bg/Text").GetComponent<Text>().text);
+                Assert.Equal("hello team", content.GetComponentInChildren<ChatMessageItem>().transform.Find("Message/Bg/Text").GetComponent<Text>().text);
                 Assert.True(string.IsNullOrEmpty(input.text));
 
                 // The room's marks and the message are in the local cache.
-                var user = AppRuntime.User;
-                var room = user.ChatRooms.Find(user.Entity.Chat.WorldChatRoom.Uid);
-                Assert.Equal((1ul, 1ul, "hello world"), (room.FetchedMessageSeq, room.ReadMessageSeq, room.LastMessageText));
-                var cached = user.ChatMessages.Find(room.Id, 10);
+                var cache = AppRuntime.User.ChatRooms.Find(teamChat);
+                Assert.Equal((1ul, 1ul, "hello team"), (cache.FetchedMessageSeq, cache.ReadMessageSeq, cache.LastMessageText));
+                var cached = AppRuntime.User.ChatMessages.Find(cache.Id, 10);
                 Assert.True(PlayerLoop.RunUntil(() => !cached.keepWaiting, 10));
-                Assert.Equal(new[] { "hello world" }, cached.Value.Select(m => m.Content.Text));
+                Assert.Equal(new[] { "hello team" }, cached.Value.Select(m => m.Content.Text));
             }
             finally
             {
-                ChatTests.HostDirector.Restore();
+                gcloud_voice.GCloudVoice.GetEngine().OnJoinRoomComplete -= onJoined;
+                HostDirector.Restore();
             }
+        }
+
+        static IEnumerator LaunchTeam()
+        {
+            var launch = new Brivabex.Protocol.Messages.LaunchLobbyTeam
+            {
+                LobbyTeamType = Brivabex.Protocol.Lobbies.LobbyType.CheeseNormal,
+                BattleTeamPref = Brivabex.Protocol.Lobbies.BattleTeamPref.ProtossGroup,
+                BattleCharacterPref = Brivabex.Protocol.Lobbies.BattleCharacterPref.ProtossGroupChaos,
+            };
+            yield return AppRuntime.User.LaunchLobbyTeam(launch);
+            yield return TeamRoomProxyDirector.Create(true);
         }
 
         /// <summary>Runs frames until the condition holds, for at most 20 seconds (the server answers in real time).</summary>
@@ -120,9 +138,5 @@ namespace Client.Tests
             return true;
         }
 
-        static IEnumerator Push(GameDirector director)
-        {
-            yield return director;
-        }
     }
 }

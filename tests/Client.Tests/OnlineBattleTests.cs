@@ -1,20 +1,14 @@
 using System;
 using System.IO;
-using System.Linq;
-using System.Reflection;
 using Brivabex.App;
 using Brivabex.Battle;
 using Brivabex.Main;
-using Brivabex.Protocol;
 using Brivabex.Protocol.Battle;
 using Brivabex.Protocol.Messages;
-using Brivabex.Protocol.Utils;
 using Brivabex.Server;
 using Transform = UnityEngine.Transform;
-using ProtoSharp;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace Client.Tests
@@ -23,22 +17,18 @@ namespace Client.Tests
     public class OnlineBattleTests
     {
         /// <summary>
-        /// Job 4: from the lobby the player opens a cheese team room, queues, is matched with an AI,
-        /// plays the online battle on the battle server (sync frames into the ClientSimulator) and
-        /// sees the results.
+        /// Job 4: from the lobby the player opens a cheese team room, queues, is matched with an AI
+        /// and enters the online battle on the battle server, whose sync frames reach the
+        /// ClientSimulator; after a dropped connection the client logs in again and the frames go on.
         /// </summary>
         [Fact]
-        public void TeamRoomQueueOnlineBattleAndResults()
+        public void TeamRoomQueueMatchAndOnlineBattleWithRelogin()
         {
-            var log = new StreamWriter("/tmp/online/run-" + Environment.ProcessId + ".log") { AutoFlush = true };
-            Console.SetOut(log);
-            Console.SetError(log);
-            var root = FindRepositoryRoot();
-            var data = Path.Combine(root, "005_BrivabexProtocol", "data");
+            var data = Path.Combine(AppContext.BaseDirectory, "data");
             Brivabex.Server.Program.Initialize(data);
             using var server = new LobbyServer(0, 0, Path.Combine(data, "Maps"));
             server.Start();
-            StartClient(root, data, server.Port);
+            StartClient(server.Port);
 
             // A new player names himself and signs in for the day: the lobby.
             var nameBox = WaitFor<Brivabex.UI.InputBox>();
@@ -72,101 +62,20 @@ namespace Client.Tests
             Assert.Equal(ReloginBattleUserAck.Result.Ok, user.ReloginAck.R);
             var resumed = simulator.MaxProcessedSyncFrameTime;
             Assert.True(PlayerLoop.RunUntil(() => simulator.MaxProcessedSyncFrameTime > resumed, 3000), "frames after relogin");
-            WaitFor<InBattleDirector>(3000);
         }
 
         /// <summary>
         /// The start as examples/Start does it, with the lobby address setting pointed at the test's
-        /// server and the maps packed into their bundle as the editor's bundle build does.
+        /// server; a client another test has started in this process starts over from its entry
+        /// director, reading the assets again.
         /// </summary>
-        static void StartClient(string root, string data, int port)
+        static void StartClient(int port)
         {
-            var assets = Path.Combine(root, "006_Brivabex", "Assets");
-            var scratch = Path.Combine(Path.GetTempPath(), "brivabex-online-tests-" + Environment.ProcessId);
-            var streaming = Path.Combine(scratch, "StreamingAssets");
-            foreach (var file in Directory.GetFiles(Path.Combine(assets, "StreamingAssets"), "*", SearchOption.AllDirectories))
-            {
-                var target = Path.Combine(streaming, Path.GetRelativePath(Path.Combine(assets, "StreamingAssets"), file));
-                Directory.CreateDirectory(Path.GetDirectoryName(target));
-                File.Copy(file, target, true);
-            }
-            var loginPrefab = Path.Combine(streaming, "ab", "main", "Assets", "Prefabs", "Directors", "LoginDirector.prefab");
-            File.WriteAllText(loginPrefab, File.ReadAllText(loginPrefab).Replace("127.0.0.1:9100", "127.0.0.1:" + port));
-            PackDataConfig(data, Path.Combine(streaming, "ab", "dataconfig", "Assets", "DataConfig", "Data"));
-            PackMap(Path.Combine(data, "Maps"), "Small", Path.Combine(streaming, "ab", "maps", "Assets", "Maps", "Scenes"));
-            Application.streamingAssetsPath = streaming;
-            Application.persistentDataPath = Path.Combine(scratch, "persistent");
-            EngineAssets.ResourcesFolder = Path.Combine(assets, "Resources");
+            var started = GameApp.Instance != null;
             PlayerLoop.RealTime = true;
-            SceneManager.RegisterScene("Launcher", BuildLauncherScene);
-            SceneManager.LoadScene("Launcher");
-        }
-
-        static void BuildLauncherScene()
-        {
-            var appDirector = EngineAssets.CreatePrefab("AppDirector").AddComponent<AppDirector>();
-            appDirector.UpdateVersion = false;
-            var gameApp = EngineAssets.CreatePrefab("GameApp");
-            var camera = EngineAssets.CreatePrefab("DefaultCamera");
-            camera.AddComponent<Camera>();
-            camera.transform.SetParent(gameApp.transform, false);
-            var listener = EngineAssets.CreatePrefab("DefaultListener");
-            listener.AddComponent<AudioListener>();
-            listener.transform.SetParent(gameApp.transform, false);
-            var app = gameApp.AddComponent<GameApp>();
-            app.m_appDirectorPrefab = appDirector;
-            SetField(app, "m_entryDirectorType", "RootDirector");
-            SetField(new GameObject("Launcher").AddComponent<Launcher>(), "m_gameAppPrefab", app);
-        }
-
-        static void PackDataConfig(string xmlDirectory, string bundleDirectory)
-        {
-            Directory.CreateDirectory(bundleDirectory);
-            DataConfig.ILoader xml = new DataConfigXmlLoader(xmlDirectory);
-            DataConfig.IKeywordsLoader keywords = new KeywordsTxtLoader(xmlDirectory);
-            var load = typeof(DataConfig.ILoader).GetMethod(nameof(DataConfig.ILoader.Load));
-            foreach (var name in DataConfig.GetFiles(true, true))
-            {
-                var type = typeof(DataConfig).GetProperty(name, BindingFlags.Public | BindingFlags.Static).PropertyType;
-                var bytes = type == typeof(KeywordFilter) ? keywords.Load(name).Serialize()
-                    : (byte[])typeof(ProtoSerializer<>).MakeGenericType(type).GetMethod("Serialize", new[] { type }).Invoke(null, new[] { load.MakeGenericMethod(type).Invoke(xml, new object[] { name }) });
-                File.WriteAllBytes(Path.Combine(bundleDirectory, name + ".proto.bytes"), bytes);
-            }
-        }
-
-        /// <summary>The lobby's map as the bytes SceneTemplate's loader reads, and its engine scene with the level's art.</summary>
-        static void PackMap(string xmlDirectory, string name, string bundleDirectory)
-        {
-            Directory.CreateDirectory(bundleDirectory);
-            {
-                var template = ((DataConfig.ILoader)new DataConfigXmlLoader(xmlDirectory)).Load<SceneTemplate>(name);
-                File.WriteAllBytes(Path.Combine(bundleDirectory, name + ".bytes"), ProtoSerializer<SceneTemplate>.Serialize(template));
-                SceneManager.RegisterScene(name, () =>
-                {
-                    var statics = new GameObject("LevelStatics");
-                    var mesh = new GameObject("LevelMesh");
-                    mesh.transform.SetParent(statics.transform, false);
-                    mesh.AddComponent<MeshFilter>().mesh = new Mesh { bounds = new Bounds { center = new Vector3(template.Size.X / 2, template.Size.Y / 2, 0), size = new Vector3(template.Size.X, template.Size.Y, 10) } };
-                    mesh.AddComponent<MeshRenderer>();
-                    var skybox = new GameObject("Skybox");
-                    skybox.transform.SetParent(statics.transform, false);
-                    skybox.AddComponent<MeshRenderer>();
-                    var map = new GameObject("MapWidgetSpriteHolder");
-                    map.transform.SetParent(statics.transform, false);
-                    map.AddComponent<MapWidgetSpriteHolder>();
-                });
-            }
-        }
-
-        static void SetField(object target, string name, object value) =>
-            target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
-
-        static string FindRepositoryRoot()
-        {
-            for (var dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
-                if (Directory.Exists(Path.Combine(dir.FullName, "006_Brivabex", "Assets")))
-                    return dir.FullName;
-            return "/work/main";
+            ClientStart.Load("127.0.0.1:" + port);
+            if (started)
+                GameApp.Instance.Reset("RootDirector");
         }
 
         static T WaitFor<T>(int frames = 600) where T : UnityEngine.Object

@@ -23,11 +23,12 @@ namespace Brivabex.Protocol.Messages
             LevelNotEnough,
             GoldNotEnough,
             DiamondNotEnough,
-            NotUnlockable = 6,
-            AlreadyOwned = 7,
+            // The client's names for the results above (BuyCharacter decides with those).
+            NotUnlockable = LevelNotEnough,
+            AlreadyOwned = AlreadyBoughtCharacter,
             InsufficientFunds = 8,
-            NotEnoughDiamond = 9,
-            NotEnoughGold = 10,
+            NotEnoughDiamond = DiamondNotEnough,
+            NotEnoughGold = GoldNotEnough,
         }
 
         [ProtoField(1)]

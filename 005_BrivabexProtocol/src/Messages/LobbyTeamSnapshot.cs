@@ -67,8 +67,8 @@ namespace Brivabex.Protocol.Messages
         {
             Created,
             Removed,
-            Exist = 2,
-            NotExist = 3,
+            Exist = Created,
+            NotExist = Removed,
         }
 
         public static MetaInfo s_metaInfo = null;

@@ -156,6 +156,9 @@ namespace Brivabex.Protocol.Users
             this.Snapshot.Player.Gender = Gender.None;
             this.Snapshot.Player.PlayerIcon.IconType = IconType.System;
             this.Snapshot.Player.PlayerIcon.SystemIconId = DataConfig.User.SystemIconIds[random.Next(DataConfig.User.SystemIconIds.Length)];
+            // Each currency starts at the value its config gives.
+            this.Snapshot.Player.Gold.Value = DataConfig.User.Currencies.FindElement(CurrencyType.Gold).InitialValue;
+            this.Snapshot.Player.Diamonds.Value = DataConfig.User.Currencies.FindElement(CurrencyType.Diamond).InitialValue;
 
             // Each default template yields one character that owns only its first skin.
             this.Snapshot.Characters.Characters = DataConfig.Characters.DefaultCharacters.Select(c => CreateInitialCharacter(c)).ToArray();

@@ -60,9 +60,9 @@ namespace Brivabex.App
                     // Destroyed Unity objects fail these checks and end at NotSupportedException.
                     if (yielded is GameDirector director && director)
                     {
-                        // Input is blocked and one frame passes, because the PushDirector setter
-                        // throws unless this director is on top.
-                        if (GameApp.Instance.DirectorStack.Top != this)
+                        // Input is blocked and frames pass until this director is on top, because
+                        // the PushDirector setter throws unless it is.
+                        while (GameApp.Instance.DirectorStack.Top != this)
                         {
                             UIRoot.GetInstance().GraphicRaycaster.EnableRaycast = false;
                             yield return null;

@@ -1,0 +1,186 @@
+using System.Linq;
+using Brivabex.App;
+using Brivabex.Battle;
+using Brivabex.Guide;
+using Brivabex.Main;
+using Brivabex.UI;
+using Brivabex.Protocol.Battle;
+using Brivabex.Protocol.Characters;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityStandardAssets.CrossPlatformInput;
+using Xunit;
+using Transform = UnityEngine.Transform;
+
+namespace Client.Tests
+{
+    [Collection("Client")]
+    public class GuideTests
+    {
+        /// <summary>
+        /// Job 6: a player whose cat chapters are not done picks them in the lobby's guide; the
+        /// first chapter runs through GuideDirector, its hints (page, texts, joystick, buttons)
+        /// advance as the player does what they ask, and at its end the chapter is recorded.
+        /// </summary>
+        [Fact]
+        public void TutorialChapterAdvancesWithThePlayerAndRecordsProgress()
+        {
+            ClientHost.Start();
+            var realTime = PlayerLoop.RealTime;
+            try
+            {
+                var main = ToMainWindow();
+                // One request at a time: the lobby's own come first.
+                Brivabex.Users.IRequest reset = null;
+                Assert.True(PlayerLoop.RunUntil(() => TryRequest(() => reset = AppRuntime.User.ResetBattleTutorialProgress(false, null, null)) || !Pause(), 3000));
+                reset.Send();
+                Assert.True(PlayerLoop.RunUntil(() => reset.IsCompleted || !Pause(), 3000));
+                Assert.Equal(0u, Progress.GetChapterId(CharacterRole.Cat, BattleGameplay.Cheese));
+
+                Click(main.transform.Find("Status/Guide"));
+                Click(WaitFor<GuideModeSelectWindow>().transform.Find("Cat"));
+                var guide = WaitFor<GuideDirector>(3000);
+                PlayerLoop.RealTime = false;
+                var window = WaitFor<GuideWindow>(3000);
+                var user = WaitFor<BattleUser>(3000);
+                Assert.True(PlayerLoop.RunUntil(() => user.Scene != null || !Pause(), 3000), "the chapter's battle did not start");
+                Assert.Equal(BattleMode.Tutorial, user.Mode);
+                Assert.Equal(1u, user.SceneSettings.TutorialChapterId);
+                Assert.IsType<Cat1TutorialController>(user.Scene.GameManager.TutorialController);
+
+                // The player does what each hint asks until the chapter ends: taps through boxes,
+                // pages and full-screen texts, moves the stick when it is pointed at, presses the
+                // button the hint marks, and otherwise runs after the nearest mouse.
+                var process = user.Scene.GameManager.ProcessController;
+                var sawPage = false;
+                var sawSlider = false;
+                Assert.True(PlayerLoop.RunUntil(() =>
+                {
+                    var box = Object.FindObjectOfType<Brivabex.UI.MessageBox>();
+                    var tap = Object.FindObjectOfType<Brivabex.UI.TapToContinueWindow>();
+                    var page = Object.FindObjectOfType<GuidePageWindow>();
+                    if (box != null && process.IsGameOver == false)
+                        Click(box.transform.Find("ButtonGroup1/Button0"));
+                    else if (tap != null)
+                        ClickBackground(tap);
+                    else if (page != null && page.gameObject.activeInHierarchy)
+                    {
+                        sawPage = true;
+                        Click(page.transform.Find("Common/CloseButton"));
+                    }
+                    else if (window.transform.Find("FullScreenButton").gameObject.activeInHierarchy)
+                        Click(window.transform.Find("FullScreenButton"));
+                    else if (window.transform.Find("SliderHint").gameObject.activeInHierarchy)
+                    {
+                        sawSlider = true;
+                        Steer(user, new Vector2(1, 0));
+                    }
+                    else if (window.transform.Find("ClickHint").gameObject.activeInHierarchy)
+                        Click(HintedButton(window.transform.Find("ClickHint")));
+                    else
+                        Steer(user, null);
+                    return process.IsGameOver;
+                }, 20000), "the chapter did not end");
+
+                // The chapter is won and recorded on the server stand-in.
+                Assert.True(sawPage && sawSlider);
+                Assert.True(user.Scene.GameManager.TutorialController.IsCompleted);
+                Assert.True(PlayerLoop.RunUntil(() => Progress.GetChapterId(CharacterRole.Cat, BattleGameplay.Cheese) == 1 || !Pause(), 3000));
+            }
+            finally
+            {
+                PlayerLoop.RealTime = realTime;
+            }
+        }
+
+        static Brivabex.Protocol.Messages.BattleTutorialProgress Progress => AppRuntime.User.Entity.Battle.TutorialProgress;
+
+        /// <summary>The lobby: a new player names himself and signs in for the day on the first visit.</summary>
+        static MainWindow ToMainWindow()
+        {
+            MainWindow main = null;
+            Brivabex.UI.InputBox nameBox = null;
+            Assert.True(PlayerLoop.RunUntil(() => (main = Object.FindObjectOfType<MainWindow>()) != null
+                || (nameBox = Object.FindObjectOfType<Brivabex.UI.InputBox>()) != null || !Pause(), 3000));
+            if (main != null)
+                return main;
+            nameBox.transform.Find("InputField").GetComponent<UnityEngine.UI.InputField>().text = "Guide";
+            Click(nameBox.transform.Find("ButtonGroup1/Button0"));
+            Click(WaitFor<SignInWindow>().transform.Find("SignInButton"));
+            Click(WaitFor<RewardsWindow>().transform.Find("ConfirmButton"));
+            return WaitFor<MainWindow>();
+        }
+
+        /// <summary>Moves the stick toward the direction given, or toward the nearest live mouse.</summary>
+        static void Steer(BattleUser user, Vector2? direction)
+        {
+            if (direction == null)
+            {
+                var me = user.Scene.Players.First(p => p.UserId == user.Scene.Simulator.LocalUserId).CharacterManager.CurrentCharacter;
+                var mouse = user.Scene.Mice.Where(m => m.Life.IsAlive).OrderBy(m => Brivabex.Physics.Vector2D.Distance(m.Transform.Position, me.Transform.Position)).FirstOrDefault();
+                if (mouse == null)
+                    return;
+                var d = mouse.Transform.Position - me.Transform.Position;
+                direction = new Vector2(d.X, d.Y).normalized;
+            }
+            // The stick's axes, as a drag on the HUD's joystick sets them.
+            var stick = Object.FindObjectOfType<Brivabex.UI.VirtualJoystick>();
+            if (stick == null)
+                return;
+            Axis(stick, "m_horizontalVirtualAxis").Update(direction.Value.x);
+            Axis(stick, "m_verticalVirtualAxis").Update(direction.Value.y);
+        }
+
+        static CrossPlatformInputManager.VirtualAxis Axis(Brivabex.UI.VirtualJoystick stick, string field)
+        {
+            return (CrossPlatformInputManager.VirtualAxis)typeof(Brivabex.UI.VirtualJoystick)
+                .GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(stick);
+        }
+
+        /// <summary>The button the click hint stands on.</summary>
+        static Transform HintedButton(Transform hint)
+        {
+            return UIRoot.GetInstance().GetComponentsInChildren<UnityEngine.UI.Button>()
+                .Where(b => (b.transform.position - hint.position).sqrMagnitude < 0.01f && b.transform != hint)
+                .Select(b => b.transform).FirstOrDefault() ?? hint;
+        }
+
+        static void ClickBackground(UnityEngine.Component popup)
+        {
+            var widgets = popup.transform.parent?.GetComponent<Brivabex.UI.PopupWidgets>();
+            if (widgets == null)
+                return;
+            var background = widgets.transform.Find("ModelBackground");
+            var image = background.Find("Image");
+            Click(image.gameObject.activeInHierarchy ? image : background.Find("Text"));
+        }
+
+        static bool TryRequest(System.Action request)
+        {
+            try { request(); return true; }
+            catch (System.InvalidOperationException) { return false; }
+        }
+
+        static bool Pause()
+        {
+            System.Threading.Thread.Sleep(1);
+            return true;
+        }
+
+        static T WaitFor<T>(int frames = 600) where T : Object
+        {
+            T found = null;
+            PlayerLoop.RunUntil(() => (found = Object.FindObjectOfType<T>()) != null || !Pause(), frames);
+            Assert.True(found != null, typeof(T).Name + " did not show");
+            PlayerLoop.Run(3);
+            return found;
+        }
+
+        static void Click(Transform control)
+        {
+            Assert.NotNull(control);
+            EventSystem.Click(control.gameObject);
+            PlayerLoop.Run(2);
+        }
+    }
+}

@@ -1,0 +1,110 @@
+using System;
+using Brivabex.App;
+using Brivabex.Battle;
+using Brivabex.Main;
+using Brivabex.Protocol.Battle;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
+using Transform = UnityEngine.Transform;
+
+namespace Client.Tests
+{
+    [Collection("Client")]
+    public class OfflineMatchTests
+    {
+        /// <summary>
+        /// Job 5 and the selection of job 7: a newbie's solo start in the cheese team room goes to
+        /// the predefined offline match against bots (LocalGameplayDirector: the simulated queue,
+        /// then a local battle on the standalone simulator); the player picks a character in the
+        /// selection window and it spawns. (The HUD, the results and the replay are not reached yet.)
+        /// </summary>
+        [Fact]
+        public void OfflineMatchAgainstBotsFromTheTeamRoom()
+        {
+            ClientHost.Start();
+            var realTime = PlayerLoop.RealTime;
+            try
+            {
+                var main = ToMainWindow();
+                AppRuntime.ClientConfig.EnablePredefinedBattle = true;
+                Click(main.transform.Find("EntryBar/Battle"));
+                Click(main.transform.Find("Pages/Battle/Pane_CheeseGrabbing"));
+                Click(WaitFor<BattleGameplaySelectionWindow>().transform.Find("Cheese"));
+                var room = WaitFor<BaseTeamRoomWindow>();
+                // The room shows its one member, the player, once the team's status has come in.
+                Assert.True(PlayerLoop.RunUntil(() => room.transform.Find("Players/Player0").gameObject.activeSelf || !Pause(), 3000));
+                PlayerLoop.Run(3);
+                PlayerLoop.RealTime = false;
+                Click(room.transform.Find("StartButton"));
+                WaitFor<BattleQueueWindow>();
+                var user = WaitFor<BattleUser>(3000);
+                Assert.Equal(BattleMode.LocalNetwork, user.Mode);
+                Assert.True(PlayerLoop.RunUntil(() => user.Simulator != null, 600), "simulator");
+                Assert.IsType<StandaloneSimulator>(user.Simulator);
+
+                // Character selection: every available character listed; the last one picked, then Start.
+                var selection = WaitFor<CharacterSelectionWindow>(1200);
+                var characters = selection.transform.Find("CharacterList/Characters/Viewport/Content");
+                Assert.Equal(System.Linq.Enumerable.Count(user.LocalPlayer.AvailableCharacters), characters.childCount - 1);
+                Click(characters.GetChild(characters.childCount - 1).Find("CharacterSelectionWidget(Clone)/Portrait"));
+                var chosen = selection.LastSelectedCharacterWidget.CharacterId;
+                Click(selection.transform.Find("PlayerList/Start"));
+                Assert.True(PlayerLoop.RunUntil(() => user.LocalCharacter != null, 300), "character spawned");
+                Assert.Equal(chosen, user.LocalCharacter.Template.Id);
+
+                // The versus intro: its animation's events, which the engine would fire, end it.
+                var vs = WaitFor<VsShowAnimatorController>(600);
+                Invoke(vs, "AnimationStartLoop");
+                // The selection stage ends once the match goes on past the choosing of characters.
+                Assert.True(PlayerLoop.RunUntil(() => UnityEngine.Object.FindObjectOfType<CharacterSelectionDirector>() == null, 3000), "selection ended");
+            }
+            finally
+            {
+                PlayerLoop.RealTime = realTime;
+            }
+        }
+
+        /// <summary>The lobby: a new player names himself and signs in for the day on the first visit.</summary>
+        static MainWindow ToMainWindow()
+        {
+            MainWindow main = null;
+            Brivabex.UI.InputBox nameBox = null;
+            Assert.True(PlayerLoop.RunUntil(() => (main = UnityEngine.Object.FindObjectOfType<MainWindow>()) != null
+                || (nameBox = UnityEngine.Object.FindObjectOfType<Brivabex.UI.InputBox>()) != null || !Pause(), 3000));
+            if (main != null)
+                return main;
+            nameBox.transform.Find("InputField").GetComponent<UnityEngine.UI.InputField>().text = "Offline";
+            Click(nameBox.transform.Find("ButtonGroup1/Button0"));
+            Click(WaitFor<SignInWindow>().transform.Find("SignInButton"));
+            Click(WaitFor<RewardsWindow>().transform.Find("ConfirmButton"));
+            return WaitFor<MainWindow>();
+        }
+
+        /// <summary>Calls a method by name as an animation event does.</summary>
+        static void Invoke(object target, string method) =>
+            target.GetType().GetMethod(method, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).Invoke(target, null);
+
+        static bool Pause()
+        {
+            System.Threading.Thread.Sleep(1);
+            return true;
+        }
+
+        static T WaitFor<T>(int frames = 600) where T : UnityEngine.Object
+        {
+            T found = null;
+            PlayerLoop.RunUntil(() => (found = UnityEngine.Object.FindObjectOfType<T>()) != null || !Pause(), frames);
+            Assert.True(found != null, typeof(T).Name + " did not show");
+            PlayerLoop.Run(3);
+            return found;
+        }
+
+        static void Click(Transform control)
+        {
+            Assert.NotNull(control);
+            EventSystem.Click(control.gameObject);
+            PlayerLoop.Run(2);
+        }
+    }
+}
