@@ -38,20 +38,13 @@ namespace Client.Tests
                     yield return null;
             }
 
-            /// <summary>Puts the app's own entry director back and waits until the app has loaded again.</summary>
-            public static void Restore()
-            {
-                GameApp.Instance.Reset();
-                Assert.True(Wait(() => GameApp.Instance.DirectorStack != null && !(GameApp.Instance.DirectorStack.Top is AppDirector)));
-            }
-
             /// <summary>
             /// Stands in the place of the entry director (on the loaded AppDirector, with those
-            /// above it ended); Restore puts the app's own entry back.
+            /// above it ended).
             /// </summary>
             public static HostDirector Run(int port, Func<IEnumerator> steps)
             {
-                // After a reset, the app's loading ends when AppDirector pushes the entry director.
+                // The app's loading ends when AppDirector pushes the entry director.
                 Assert.True(Wait(() => GameApp.Instance.DirectorStack != null && !(GameApp.Instance.DirectorStack.Top is AppDirector)));
                 var directors = (System.Collections.Generic.List<GameDirector>)typeof(DirectorStack)
                     .GetField("m_directors", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(GameApp.Instance.DirectorStack);
@@ -108,7 +101,6 @@ namespace Client.Tests
             finally
             {
                 gcloud_voice.GCloudVoice.GetEngine().OnJoinRoomComplete -= onJoined;
-                HostDirector.Restore();
             }
         }
 

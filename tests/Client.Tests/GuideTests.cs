@@ -46,6 +46,7 @@ namespace Client.Tests
                 Assert.True(PlayerLoop.RunUntil(() => user.Scene != null || !Pause(), 3000), "the chapter's battle did not start");
                 Assert.Equal(BattleMode.Tutorial, user.Mode);
                 Assert.Equal(1u, user.SceneSettings.TutorialChapterId);
+                Assert.True(PlayerLoop.RunUntil(() => user.Scene.GameManager?.TutorialController != null, 300));
                 Assert.IsType<Cat1TutorialController>(user.Scene.GameManager.TutorialController);
 
                 // The player does what each hint asks until the chapter ends: taps through boxes,
@@ -56,6 +57,8 @@ namespace Client.Tests
                 var sawSlider = false;
                 Assert.True(PlayerLoop.RunUntil(() =>
                 {
+                    Assert.True(window != null, "the chapter's guide closed before its end");
+                    if (Time.frameCount % 200 == 0) System.Console.WriteLine($"DBG f={Time.frameCount} t={user.Scene.Simulator.Time} ts={Time.timeScale} rem={process.RemainingTime} ca={user.Scene.Players.First(p => !p.IsAI).CharacterManager.CurrentCharacter.Life.CanAttack()} cba={user.Scene.Mice.First().Life.CanBeAttacked()} st={process.IsWaitingPlayerReady}{process.IsWaitingCountdown}{process.IsCountdown}{process.IsGameStarted} stick={Object.FindObjectOfType<Brivabex.UI.VirtualJoystick>() != null} h={(CrossPlatformInputManager.AxisExists("Horizontal") ? CrossPlatformInputManager.GetAxis("Horizontal") : -9)} me={user.Scene.Players.First(p => !p.IsAI).CharacterManager.CurrentCharacter.Transform.Position.X},{user.Scene.Players.First(p => !p.IsAI).CharacterManager.CurrentCharacter.Transform.Position.Y} mouse={user.Scene.Mice.First().Transform.Position.X},{user.Scene.Mice.First().Transform.Position.Y} box={Object.FindObjectOfType<Brivabex.UI.MessageBox>() != null} page={Object.FindObjectOfType<GuidePageWindow>()?.gameObject.activeInHierarchy} ctx={user.Scene.GameManager.TutorialController.Context != null} act=" + string.Join(",", window.transform.Cast<Transform>().Where(t => t.gameObject.activeSelf).Select(t => t.name)) + $" kills={user.Scene.Players.First(p => !p.IsAI).ScoreManager.KillCount} top={GameApp.Instance.DirectorStack.Top}");
                     var box = Object.FindObjectOfType<Brivabex.UI.MessageBox>();
                     var tap = Object.FindObjectOfType<Brivabex.UI.TapToContinueWindow>();
                     var page = Object.FindObjectOfType<GuidePageWindow>();
@@ -80,7 +83,7 @@ namespace Client.Tests
                     else
                         Steer(user, null);
                     return process.IsGameOver;
-                }, 20000), "the chapter did not end");
+                }, 6000), "the chapter did not end");
 
                 // The chapter is won and recorded on the server stand-in.
                 Assert.True(sawPage && sawSlider);
@@ -93,6 +96,27 @@ namespace Client.Tests
             }
         }
 
+        /// <summary>
+        /// Job 6, training: the lobby's training camp asks for a camp; with that camp's tutorial
+        /// done it starts a local newbie battle on the chosen side.
+        /// </summary>
+        [Fact]
+        public void TrainingCampStartsALocalBattleOnTheChosenSide()
+        {
+            ClientHost.Start();
+            var main = ToMainWindow();
+            Assert.True(Progress.IsCompleted(CharacterRole.Mouse, BattleGameplay.Cheese));
+            Click(main.transform.Find("EntryBar/Battle"));
+            Click(main.transform.Find("Pages/Battle/Pane_Training"));
+            var startup = WaitFor<BattleStartupWindow>();
+            Click(startup.transform.Find("Camps/Mice"));
+            Click(startup.transform.Find("StartButton"));
+            var user = WaitFor<BattleUser>(3000);
+            Assert.True(PlayerLoop.RunUntil(() => user.Scene != null || !Pause(), 3000), "the training battle did not start");
+            Assert.Equal(BattleMode.LocalNetwork, user.Mode);
+            Assert.Equal(BattleTeamId.Mouse, user.SceneSettings.Players.First(p => !p.IsAI).TeamId);
+        }
+
         static Brivabex.Protocol.Messages.BattleTutorialProgress Progress => AppRuntime.User.Entity.Battle.TutorialProgress;
 
         /// <summary>The lobby: a new player names himself and signs in for the day on the first visit.</summary>
@@ -103,7 +127,11 @@ namespace Client.Tests
             Assert.True(PlayerLoop.RunUntil(() => (main = Object.FindObjectOfType<MainWindow>()) != null
                 || (nameBox = Object.FindObjectOfType<Brivabex.UI.InputBox>()) != null || !Pause(), 3000));
             if (main != null)
+            {
+                // The lobby's own requests (announcements) finish first.
+                Assert.True(PlayerLoop.RunUntil(() => GameApp.Instance.DirectorStack.Top is MainDirector || !Pause(), 3000));
                 return main;
+            }
             nameBox.transform.Find("InputField").GetComponent<UnityEngine.UI.InputField>().text = "Guide";
             Click(nameBox.transform.Find("ButtonGroup1/Button0"));
             Click(WaitFor<SignInWindow>().transform.Find("SignInButton"));
@@ -120,7 +148,11 @@ namespace Client.Tests
                 var mouse = user.Scene.Mice.Where(m => m.Life.IsAlive).OrderBy(m => Brivabex.Physics.Vector2D.Distance(m.Transform.Position, me.Transform.Position)).FirstOrDefault();
                 if (mouse == null)
                     return;
-                var d = mouse.Transform.Position - me.Transform.Position;
+                // Along the map's paths, toward the next corner on the way.
+                var target = mouse.Transform.Position;
+                if (user.Scene.NavMesh.FindPath(me.Transform.Position, target, out var path) == Brivabex.PathFinding.FindPathResult.Success && path.Count > 1)
+                    target = path[1];
+                var d = target - me.Transform.Position;
                 direction = new Vector2(d.X, d.Y).normalized;
             }
             // The stick's axes, as a drag on the HUD's joystick sets them.

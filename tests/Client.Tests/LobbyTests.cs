@@ -20,12 +20,8 @@ namespace Client.Tests
         [Fact]
         public void LoginReachesMainWindowAndOpensLobbyScreens()
         {
-            // The start, logged in to the server stand-in as a new player: the guest account that the
-            // sign-in stand-in keeps on this device is forgotten and the app starts over from its entry.
-            Environment.CurrentDirectory = RepositoryRoot(); // the start is run from the repository
+            // The start against a new server stand-in: the login makes a new player.
             ClientHost.Start();
-            PlayerPrefs.SetString("Msdk.GuestOpenId", string.Empty);
-            GameApp.Instance.Reset();
 
             // A new player names himself first.
             var nameBox = WaitFor<Brivabex.UI.InputBox>();
@@ -45,6 +41,8 @@ namespace Client.Tests
             Click(rewards.transform.Find("ConfirmButton"));
 
             var main = WaitFor<MainWindow>();
+            // The lobby's own first requests (announcement, today's MVPs) end before a screen is opened.
+            Assert.True(Until(() => GameApp.Instance.DirectorStack.Top is MainDirector));
             Assert.Equal("1", main.transform.Find("Status/Level").GetComponent<UnityEngine.UI.Text>().text);
 
             // Home page: daily missions listed, each with its name.
@@ -55,6 +53,7 @@ namespace Client.Tests
             var slots = missions.transform.Find("Content").Cast<Transform>().Where(t => t.name.StartsWith("Slot") && t.gameObject.activeSelf).ToList();
             Assert.Equal(AppRuntime.User.Entity.Missions.EveryDayProcessMissions.Count(m => m != null), slots.Count);
             Assert.NotEmpty(slots);
+            Assert.All(slots, slot => Assert.NotEqual("", slot.Find("Name").GetComponent<UnityEngine.UI.Text>().text));
             Close(missions);
 
             // Player info: the card shows the player; a new signature goes to the server.
@@ -120,6 +119,12 @@ namespace Client.Tests
             Click(settings.transform.Find("SwitchMusic/Hit"));
             Assert.Equal(!music, (bool)AppRuntime.AudioControl.PreferenceMusicEnabled);
             Assert.Equal(!music, settings.transform.Find("SwitchMusic").GetComponent<Brivabex.UI.CmToggle>().isOn);
+            // The battle layout: saving it stores it with the player.
+            Click(settings.transform.Find("Buttons/CustomLayout"));
+            var layout = WaitFor<CustomBattleLayoutWindow>();
+            Click(layout.transform.Find("Controls/Save"));
+            Assert.True(Until(() => layout == null), "the layout window did not close");
+            Assert.Contains("Joystick", AppRuntime.User.Entity.Battle.BattleLayout);
             Close(settings);
 
             // Sharing: the menu offers the QR code, which shows the app's address as a picture.
@@ -185,20 +190,14 @@ namespace Client.Tests
             Close(maps);
 
             // The developer screen, as the entry switch opens it: it logs in again and adds resources.
-            var gold = AppRuntime.User.Entity.Player.Gold.Value;
             GameApp.Instance.Reset("ModifyUserDirector");
             var developer = WaitFor<Brivabex.Users.ModifyUserWindow>();
             Assert.True(Until(() => AppRuntime.User != null && developer.MissionCount.options.Count > 0), "the developer screen did not log in");
+            var gold = AppRuntime.User.Entity.Player.Gold.Value;
             Assert.Equal("1000", developer.Gold.text);
             Click(developer.transform.Find("IncreaseResources"));
-            Assert.True(Until(() => AppRuntime.User.Entity.Player.Gold.Value == gold + 1000), "no gold added: " + gold + " then " + AppRuntime.User.Entity.Player.Gold.Value);
-
-            // The app's own entry director again, for the tests that follow.
-            GameApp.Instance.Reset();
+            Assert.True(Until(() => AppRuntime.User.Entity.Player.Gold.Value == gold + 1000), "no gold added");
         }
-
-        static string RepositoryRoot([System.Runtime.CompilerServices.CallerFilePath] string source = "") =>
-            System.IO.Path.GetFullPath(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(source), "..", ".."));
 
         /// <summary>Runs frames until the condition holds, for at most 20 seconds: the server answers on the wall clock.</summary>
         static bool Until(Func<bool> condition)

@@ -58,6 +58,43 @@ namespace Client.Tests
                 Invoke(vs, "AnimationStartLoop");
                 // The selection stage ends once the match goes on past the choosing of characters.
                 Assert.True(PlayerLoop.RunUntil(() => UnityEngine.Object.FindObjectOfType<CharacterSelectionDirector>() == null, 3000), "selection ended");
+
+                // The HUD: once the match runs, the stick walks the character and the skill button uses its skill.
+                var hud = WaitFor<InBattleWindow>(600);
+                var process = user.Scene.GameManager.ProcessController;
+                Assert.True(PlayerLoop.RunUntil(() => process.IsGameStarted, 1200), "game started");
+                var character = user.LocalCharacter;
+                var stick = hud.transform.Find("CustomLayout/Joystick/Root/VirtualJoyStick").gameObject;
+                var start = character.Transform.Position;
+                EventSystem.PointerDown(stick, new Vector2(0, 0));
+                EventSystem.Drag(stick, new Vector2(0, 0), new Vector2(300, 0));
+                PlayerLoop.Run(15);
+                EventSystem.PointerUp(stick);
+                Assert.True(character.Transform.Position.X - start.X > 1f, "moved " + (character.Transform.Position.X - start.X));
+                var skill = hud.transform.Find("CustomLayout/Skill/Root").gameObject;
+                Assert.True(character.CharacterSkill.CanUseSkill());
+                EventSystem.PointerDown(skill, new Vector2(0, 0));
+                PlayerLoop.Run(2);
+                EventSystem.PointerUp(skill);
+                PlayerLoop.Run(2);
+                Assert.True(character.CharacterSkill.IsBeingUsed);
+
+                // The timer counts down to the end of the match.
+                var timer = hud.transform.Find("GameStatusHolder/GameStatusWidget/Bg/TimeAndSpacingLine/Time").GetComponent<UnityEngine.UI.Text>();
+                var shown = timer.text;
+                PlayerLoop.Run(60);
+                Assert.NotEqual(shown, timer.text);
+                Assert.True(PlayerLoop.RunUntil(() => process.IsGameOver, 20000), "game over");
+
+                // The game-over message and the result banner each wait for a tap, then the results show.
+                Brivabex.UI.PostBattleWindow results = null;
+                Assert.True(PlayerLoop.RunUntil(() =>
+                {
+                    var tap = UnityEngine.Object.FindObjectOfType<Brivabex.UI.TapToContinueWindow>();
+                    if (tap != null)
+                        ClickBackground(tap);
+                    return (results = UnityEngine.Object.FindObjectOfType<Brivabex.UI.PostBattleWindow>()) != null;
+                }, 600), "results");
             }
             finally
             {
@@ -98,6 +135,17 @@ namespace Client.Tests
             Assert.True(found != null, typeof(T).Name + " did not show");
             PlayerLoop.Run(3);
             return found;
+        }
+
+        /// <summary>A tap on a popup's background.</summary>
+        static void ClickBackground(UnityEngine.Component popup)
+        {
+            var widgets = popup.transform.parent?.GetComponent<Brivabex.UI.PopupWidgets>();
+            if (widgets == null)
+                return;
+            var background = widgets.transform.Find("ModelBackground");
+            var image = background.Find("Image");
+            Click(image.gameObject.activeInHierarchy ? image : background.Find("Text"));
         }
 
         static void Click(Transform control)

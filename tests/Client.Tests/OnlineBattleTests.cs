@@ -1,11 +1,8 @@
-using System;
-using System.IO;
 using Brivabex.App;
 using Brivabex.Battle;
 using Brivabex.Main;
 using Brivabex.Protocol.Battle;
 using Brivabex.Protocol.Messages;
-using Brivabex.Server;
 using Transform = UnityEngine.Transform;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -24,11 +21,10 @@ namespace Client.Tests
         [Fact]
         public void TeamRoomQueueMatchAndOnlineBattleWithRelogin()
         {
-            var data = Path.Combine(AppContext.BaseDirectory, "data");
-            Brivabex.Server.Program.Initialize(data);
-            using var server = new LobbyServer(0, 0, Path.Combine(data, "Maps"));
-            server.Start();
-            StartClient(server.Port);
+            var log = new System.IO.StreamWriter("/tmp/online/dbg.log") { AutoFlush = true }; System.Console.SetOut(log); System.Console.SetError(log);
+            ClientHost.Start();
+            // The servers run on the wall clock, so frames keep to it too.
+            PlayerLoop.RealTime = true;
 
             // A new player names himself and signs in for the day: the lobby.
             var nameBox = WaitFor<Brivabex.UI.InputBox>();
@@ -62,20 +58,13 @@ namespace Client.Tests
             Assert.Equal(ReloginBattleUserAck.Result.Ok, user.ReloginAck.R);
             var resumed = simulator.MaxProcessedSyncFrameTime;
             Assert.True(PlayerLoop.RunUntil(() => simulator.MaxProcessedSyncFrameTime > resumed, 3000), "frames after relogin");
-        }
-
-        /// <summary>
-        /// The start as examples/Start does it, with the lobby address setting pointed at the test's
-        /// server; a client another test has started in this process starts over from its entry
-        /// director, reading the assets again.
-        /// </summary>
-        static void StartClient(int port)
-        {
-            var started = GameApp.Instance != null;
-            PlayerLoop.RealTime = true;
-            ClientStart.Load("127.0.0.1:" + port);
-            if (started)
-                GameApp.Instance.Reset("RootDirector");
+            var sel = WaitFor<CharacterSelectionWindow>(3000);
+            System.Console.WriteLine("DBG selection shown");
+            WaitFor<InBattleDirector>(3000);
+            System.Console.WriteLine("DBG in battle");
+            Assert.True(PlayerLoop.RunUntil(() => user.Scene.GameManager.ProcessController.IsGameOver, 30 * 400), "game over");
+            System.Console.WriteLine("DBG game over");
+            WaitFor<PostBattleDirector>(3000);
         }
 
         static T WaitFor<T>(int frames = 600) where T : UnityEngine.Object

@@ -32,7 +32,6 @@ namespace Client.Tests
             finally
             {
                 PlayerLoop.Updating -= Watch;
-                ChatTests.HostDirector.Restore();
             }
         }
 

@@ -82,7 +82,11 @@ namespace Brivabex.Server
                 var e = u.Entity.Chat.AttachChatRoom(r);
                 if (e.R != ChatRoomAttachedEvent.Result.Ok)
                     return u.Commit(e);
-                var room = m_chatRooms.Find(r.ChatRoomUid);
+                // A contact room is opened on first use by one of its two users.
+                var uid = r.ChatRoomUid;
+                var room = uid.Type == ChatRoomType.Contact && (uid.UserId1 == u.UserId || uid.UserId2 == u.UserId) && FindUser(uid.GetAnotherContactUserId(u.UserId)) != null
+                    ? m_chatRooms.FindOrCreate(uid)
+                    : m_chatRooms.Find(uid);
                 var query = room == null
                     ? new QueryChatRoomAck { R = QueryChatRoomAck.Result.ChatRoomNotExist, ChatRoomUid = r.ChatRoomUid }
                     : new QueryChatRoomAck { R = QueryChatRoomAck.Result.Ok, ChatRoomUid = room.Uid, ChatRoomId = room.Id };
