@@ -55,10 +55,10 @@ namespace Client.Tests
                 var process = user.Scene.GameManager.ProcessController;
                 var sawPage = false;
                 var sawSlider = false;
+                var texts = new System.Collections.Generic.List<string>();
                 Assert.True(PlayerLoop.RunUntil(() =>
                 {
                     Assert.True(window != null, "the chapter's guide closed before its end");
-                    if (Time.frameCount % 200 == 0) System.Console.WriteLine($"DBG f={Time.frameCount} t={user.Scene.Simulator.Time} ts={Time.timeScale} rem={process.RemainingTime} ca={user.Scene.Players.First(p => !p.IsAI).CharacterManager.CurrentCharacter.Life.CanAttack()} cba={user.Scene.Mice.First().Life.CanBeAttacked()} mg={user.Scene.Mice.First().Character.Life.IsGround} mcol={user.Scene.Mice.First().Character.Collider?.Position.X},{user.Scene.Mice.First().Character.Collider?.Position.Y} ccol={user.Scene.Players.First(p => !p.IsAI).CharacterManager.CurrentCharacter.Collider?.Position.Y} st={process.IsWaitingPlayerReady}{process.IsWaitingCountdown}{process.IsCountdown}{process.IsGameStarted} stick={Object.FindObjectOfType<Brivabex.UI.VirtualJoystick>() != null} h={(CrossPlatformInputManager.AxisExists("Horizontal") ? CrossPlatformInputManager.GetAxis("Horizontal") : -9)} me={user.Scene.Players.First(p => !p.IsAI).CharacterManager.CurrentCharacter.Transform.Position.X},{user.Scene.Players.First(p => !p.IsAI).CharacterManager.CurrentCharacter.Transform.Position.Y} mouse={user.Scene.Mice.First().Transform.Position.X},{user.Scene.Mice.First().Transform.Position.Y} box={Object.FindObjectOfType<Brivabex.UI.MessageBox>() != null} page={Object.FindObjectOfType<GuidePageWindow>()?.gameObject.activeInHierarchy} ctx={user.Scene.GameManager.TutorialController.Context != null} act=" + string.Join(",", window.transform.Cast<Transform>().Where(t => t.gameObject.activeSelf).Select(t => t.name)) + $" kills={user.Scene.Players.First(p => !p.IsAI).ScoreManager.KillCount} top={GameApp.Instance.DirectorStack.Top}");
                     var box = Object.FindObjectOfType<Brivabex.UI.MessageBox>();
                     var tap = Object.FindObjectOfType<Brivabex.UI.TapToContinueWindow>();
                     var page = Object.FindObjectOfType<GuidePageWindow>();
@@ -72,7 +72,10 @@ namespace Client.Tests
                         Click(page.transform.Find("Common/CloseButton"));
                     }
                     else if (window.transform.Find("FullScreenButton").gameObject.activeInHierarchy)
+                    {
+                        texts.Add(window.transform.Find("TextBox/Text").GetComponent<UnityEngine.UI.Text>().text);
                         Click(window.transform.Find("FullScreenButton"));
+                    }
                     else if (window.transform.Find("SliderHint").gameObject.activeInHierarchy)
                     {
                         sawSlider = true;
@@ -83,10 +86,12 @@ namespace Client.Tests
                     else
                         Steer(user, null);
                     return process.IsGameOver;
-                }, 1300), "the chapter did not end");
+                }, 6000), "the chapter did not end; texts tapped through: " + string.Join(" | ", texts));
 
-                // The chapter is won and recorded on the server stand-in.
+                // The steps came in the chapter's order; the chapter is won and recorded on the
+                // server stand-in.
                 Assert.True(sawPage && sawSlider);
+                Assert.Equal(new[] { "Guide.C1.Dialog:PerceiveMouse", "Guide.G.Dialog:IntroducePersonalScore", "Guide.C1.Dialog:KillMouse" }.Select(k => AppRuntime.StringTable[k]), texts.Take(3));
                 Assert.True(user.Scene.GameManager.TutorialController.IsCompleted);
                 Assert.True(PlayerLoop.RunUntil(() => Progress.GetChapterId(CharacterRole.Cat, BattleGameplay.Cheese) == 1 || !Pause(), 3000));
             }

@@ -91,6 +91,7 @@ namespace Client.Tests
                 Assert.True(PlayerLoop.RunUntil(() =>
                 {
                     var tap = UnityEngine.Object.FindObjectOfType<Brivabex.UI.TapToContinueWindow>();
+                    Console.Error.WriteLine("DBG " + Time.frameCount + " " + GameApp.Instance.DirectorStack.Top + " tap=" + (tap != null) + " box=" + (UnityEngine.Object.FindObjectOfType<Brivabex.UI.MessageBox>() != null) + " hint=" + (UnityEngine.Object.FindObjectOfType<Brivabex.UI.CommonHintWindow>() != null));
                     if (tap != null)
                         ClickBackground(tap);
                     return (results = UnityEngine.Object.FindObjectOfType<Brivabex.UI.PostBattleWindow>()) != null;

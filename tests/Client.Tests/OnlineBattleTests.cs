@@ -60,7 +60,14 @@ namespace Client.Tests
             Assert.True(PlayerLoop.RunUntil(() => simulator.MaxProcessedSyncFrameTime > resumed, 3000), "frames after relogin");
             var sel = WaitFor<CharacterSelectionWindow>(3000);
             System.Console.WriteLine("DBG selection shown");
-            WaitFor<InBattleDirector>(3000);
+            Click(sel.transform.Find("PlayerList/Start"));
+            for (int i = 0; i < 12 && UnityEngine.Object.FindObjectOfType<InBattleDirector>() == null; i++)
+            {
+                PlayerLoop.Run(150);
+                var pc = user.Scene.GameManager.ProcessController;
+                System.Console.WriteLine($"DBG top={GameApp.Instance.DirectorStack.Top} local={user.LocalCharacter} started={pc.IsGameStarted} choosingCd={pc.IsChoosingCharactersCountdown} cd={pc.IsCountdown} waitReady={pc.IsWaitingPlayerReady} vs={UnityEngine.Object.FindObjectOfType<VsShowWindow>()}");
+            }
+            WaitFor<InBattleDirector>(300);
             System.Console.WriteLine("DBG in battle");
             Assert.True(PlayerLoop.RunUntil(() => user.Scene.GameManager.ProcessController.IsGameOver, 30 * 400), "game over");
             System.Console.WriteLine("DBG game over");
