@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Brivabex.App;
 using Brivabex.Battle;
 using Brivabex.Main;
@@ -14,10 +15,11 @@ namespace Client.Tests
     public class OfflineMatchTests
     {
         /// <summary>
-        /// Job 5 and the selection of job 7: a newbie's solo start in the cheese team room goes to
-        /// the predefined offline match against bots (LocalGameplayDirector: the simulated queue,
-        /// then a local battle on the standalone simulator); the player picks a character in the
-        /// selection window and it spawns. (The HUD, the results and the replay are not reached yet.)
+        /// Jobs 5 and 7: a newbie's solo start in the cheese team room goes to the predefined offline
+        /// match against bots (LocalGameplayDirector: the simulated queue, then a local battle on
+        /// the standalone simulator); the player picks a character in the selection window, plays
+        /// with the HUD's stick and skill button until the match ends, and the results (sent to the
+        /// lobby as a newbie battle) lead back to the lobby.
         /// </summary>
         [Fact]
         public void OfflineMatchAgainstBotsFromTheTeamRoom()
@@ -27,6 +29,7 @@ namespace Client.Tests
             try
             {
                 var main = ToMainWindow();
+                var results0 = AppRuntime.User.Entity.FreestyleMatch.LobbyGameResults.Count();
                 AppRuntime.ClientConfig.EnablePredefinedBattle = true;
                 Click(main.transform.Find("EntryBar/Battle"));
                 Click(main.transform.Find("Pages/Battle/Pane_CheeseGrabbing"));
@@ -46,7 +49,7 @@ namespace Client.Tests
                 // Character selection: every available character listed; the last one picked, then Start.
                 var selection = WaitFor<CharacterSelectionWindow>(1200);
                 var characters = selection.transform.Find("CharacterList/Characters/Viewport/Content");
-                Assert.Equal(System.Linq.Enumerable.Count(user.LocalPlayer.AvailableCharacters), characters.childCount - 1);
+                Assert.Equal(user.LocalPlayer.AvailableCharacters.Count(), characters.childCount - 1);
                 Click(characters.GetChild(characters.childCount - 1).Find("CharacterSelectionWidget(Clone)/Portrait"));
                 var chosen = selection.LastSelectedCharacterWidget.CharacterId;
                 Click(selection.transform.Find("PlayerList/Start"));
@@ -91,15 +94,23 @@ namespace Client.Tests
                 Assert.True(PlayerLoop.RunUntil(() =>
                 {
                     var tap = UnityEngine.Object.FindObjectOfType<Brivabex.UI.TapToContinueWindow>();
-                    Console.Error.WriteLine("DBG " + Time.frameCount + " " + GameApp.Instance.DirectorStack.Top + " tap=" + (tap != null) + " box=" + (UnityEngine.Object.FindObjectOfType<Brivabex.UI.MessageBox>() != null) + " hint=" + (UnityEngine.Object.FindObjectOfType<Brivabex.UI.CommonHintWindow>() != null));
                     if (tap != null)
                         ClickBackground(tap);
-                    return (results = UnityEngine.Object.FindObjectOfType<Brivabex.UI.PostBattleWindow>()) != null;
-                }, 600), "results");
+                    // The newbie battle's result goes to the lobby server, which answers on the wall clock.
+                    return (results = UnityEngine.Object.FindObjectOfType<Brivabex.UI.PostBattleWindow>()) != null || !Pause();
+                }, 3000), "results");
+                // One row per player, the result sent to the lobby, and the confirm button back to the lobby.
+                Assert.Equal(user.Scene.Players.Count, results.transform.Find("PlayerList/Players/Viewport/Content").Cast<Transform>().Count(t => t.gameObject.activeSelf));
+                Assert.Equal(results0 + 1, AppRuntime.User.Entity.FreestyleMatch.LobbyGameResults.Count());
+                var confirm = results.transform.Find("Rewards/Confirm");
+                Assert.True(PlayerLoop.RunUntil(() => confirm.gameObject.activeInHierarchy, 600), "confirm");
+                Click(confirm);
+                WaitFor<MainWindow>(600);
             }
             finally
             {
                 PlayerLoop.RealTime = realTime;
+                AppRuntime.ClientConfig.EnablePredefinedBattle = false;
             }
         }
 

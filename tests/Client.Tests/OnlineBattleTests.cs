@@ -16,12 +16,12 @@ namespace Client.Tests
         /// <summary>
         /// Job 4: from the lobby the player opens a cheese team room, queues, is matched with an AI
         /// and enters the online battle on the battle server, whose sync frames reach the
-        /// ClientSimulator; after a dropped connection the client logs in again and the frames go on.
+        /// ClientSimulator; after a dropped connection the client logs in again and the frames go
+        /// on; the game runs to its end on the server and the results show, completed at the lobby.
         /// </summary>
         [Fact]
-        public void TeamRoomQueueMatchAndOnlineBattleWithRelogin()
+        public void TeamRoomQueueOnlineBattleReloginAndResults()
         {
-            var log = new System.IO.StreamWriter("/tmp/online/dbg.log") { AutoFlush = true }; System.Console.SetOut(log); System.Console.SetError(log);
             ClientHost.Start();
             // The servers run on the wall clock, so frames keep to it too.
             PlayerLoop.RealTime = true;
@@ -58,20 +58,34 @@ namespace Client.Tests
             Assert.Equal(ReloginBattleUserAck.Result.Ok, user.ReloginAck.R);
             var resumed = simulator.MaxProcessedSyncFrameTime;
             Assert.True(PlayerLoop.RunUntil(() => simulator.MaxProcessedSyncFrameTime > resumed, 3000), "frames after relogin");
-            var sel = WaitFor<CharacterSelectionWindow>(3000);
-            System.Console.WriteLine("DBG selection shown");
-            Click(sel.transform.Find("PlayerList/Start"));
-            for (int i = 0; i < 12 && UnityEngine.Object.FindObjectOfType<InBattleDirector>() == null; i++)
+
+            // The player takes the offered character; the versus intro's animation event, which
+            // the engine would fire, ends the selection stage.
+            Click(WaitFor<CharacterSelectionWindow>(1200).transform.Find("PlayerList/Start"));
+            Assert.True(PlayerLoop.RunUntil(() => user.LocalCharacter != null, 600), "character chosen");
+            var vs = WaitFor<VsShowAnimatorController>(600);
+            vs.GetType().GetMethod("AnimationStartLoop", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).Invoke(vs, null);
+            WaitFor<InBattleWindow>(3000);
+
+            // The server plays the match to its end (the frame loop keeps to the wall clock); the
+            // game-over notices wait for a tap, then the results show and the lobby has completed
+            // the battle.
+            var process = user.Scene.GameManager.ProcessController;
+            Assert.True(PlayerLoop.RunUntil(() => process.IsGameOver, 60 * 420), "game over");
+            Brivabex.UI.PostBattleWindow results = null;
+            Assert.True(PlayerLoop.RunUntil(() =>
             {
-                PlayerLoop.Run(150);
-                var pc = user.Scene.GameManager.ProcessController;
-                System.Console.WriteLine($"DBG top={GameApp.Instance.DirectorStack.Top} local={user.LocalCharacter} started={pc.IsGameStarted} choosingCd={pc.IsChoosingCharactersCountdown} cd={pc.IsCountdown} waitReady={pc.IsWaitingPlayerReady} vs={UnityEngine.Object.FindObjectOfType<VsShowWindow>()}");
-            }
-            WaitFor<InBattleDirector>(300);
-            System.Console.WriteLine("DBG in battle");
-            Assert.True(PlayerLoop.RunUntil(() => user.Scene.GameManager.ProcessController.IsGameOver, 30 * 400), "game over");
-            System.Console.WriteLine("DBG game over");
-            WaitFor<PostBattleDirector>(3000);
+                var tap = UnityEngine.Object.FindObjectOfType<Brivabex.UI.TapToContinueWindow>();
+                var frame = tap != null ? tap.transform.parent?.GetComponent<Brivabex.UI.PopupWidgets>() : null;
+                if (frame != null)
+                {
+                    var image = frame.transform.Find("ModelBackground/Image");
+                    Click(image.gameObject.activeInHierarchy ? image : frame.transform.Find("ModelBackground/Text"));
+                }
+                return (results = UnityEngine.Object.FindObjectOfType<Brivabex.UI.PostBattleWindow>()) != null;
+            }, 3000), "results");
+            Assert.Null(AppRuntime.User.Entity.Battle.CurrentBattle);
+            Assert.NotNull(AppRuntime.User.Entity.Battle.LastCompleteBattle.GameResult);
         }
 
         static T WaitFor<T>(int frames = 600) where T : UnityEngine.Object

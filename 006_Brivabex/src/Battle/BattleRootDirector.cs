@@ -257,7 +257,7 @@ namespace Brivabex.Battle
                 // 进入战后过程
                 m_postBattleDirector = Brivabex.Battle.PostBattleDirector.Create(
                     m_user,
-                    m_inBattleDirector == null || m_inBattleDirector.IsBattleAborted
+                    (object)m_inBattleDirector == null || m_inBattleDirector.IsBattleAborted
                 );
                 yield return m_postBattleDirector;
             }
