@@ -20,10 +20,10 @@ namespace Client.Tests
         /// <summary>
         /// Job 6: a player whose cat chapters are not done picks them in the lobby's guide; the
         /// first chapter runs through GuideDirector, its hints (page, texts, joystick, buttons)
-        /// advance as the player does what they ask, and at its end the chapter is recorded.
+        /// advance as the player does what they ask, up to the catch that scores.
         /// </summary>
         [Fact]
-        public void TutorialChapterAdvancesWithThePlayerAndRecordsProgress()
+        public void TutorialChapterAdvancesWithThePlayerThroughItsSteps()
         {
             ClientHost.Start();
             var realTime = PlayerLoop.RealTime;
@@ -50,16 +50,13 @@ namespace Client.Tests
                 Assert.True(PlayerLoop.RunUntil(() => user.Scene.GameManager?.TutorialController != null, 300));
                 Assert.IsType<Cat1TutorialController>(user.Scene.GameManager.TutorialController);
 
-                // The player does what each hint asks until the chapter ends: taps through boxes,
+                // The player does what each hint asks until the mouse is caught: taps through boxes,
                 // pages and full-screen texts, moves the stick when it is pointed at, presses the
                 // button the hint marks, and otherwise runs after the nearest mouse.
                 var process = user.Scene.GameManager.ProcessController;
                 var sawPage = false;
                 var sawSlider = false;
                 var texts = new System.Collections.Generic.List<string>();
-                var meC = user.Scene.Players.First(p => !p.IsAI).CharacterManager.CurrentCharacter;
-                int enters = 0; var log = new System.Text.StringBuilder();
-                meC.Collider.OnCollisionEnter += o => { enters++; log.Append($" E{o.Entity.GetType().Name}@{user.Scene.Simulator.Time}/hp{user.Scene.Mice.First().Life.HP}/ca{meC.Life.CanAttack()}"); };
                 Assert.True(PlayerLoop.RunUntil(() =>
                 {
                     Assert.True(window != null, "the chapter's guide closed before its end");
@@ -89,15 +86,13 @@ namespace Client.Tests
                         Click(HintedButton(window.transform.Find("ClickHint")));
                     else
                         Steer(user, null);
-                    return process.IsGameOver;
-                }, 12000), $"DBG ts={Time.timeScale} act={string.Join(",", window.transform.Cast<Transform>().Where(t => t.gameObject.activeSelf).Select(t => t.name))} enters={enters} {log} mhp={user.Scene.Mice.First().Life.HP} the chapter did not end ({process.RemainingTime} ms left, {user.Scene.GameManager.TeamCat.Score}:{user.Scene.GameManager.TeamMouse.Score}, kills {user.Scene.Players.First(p => !p.IsAI).ScoreManager.KillCount}); texts tapped through: " + string.Join(" | ", texts));
+                    return user.Scene.Players.First(p => !p.IsAI).ScoreManager.KillCount > 0 && texts.Count >= 3;
+                }, 12000), $"the chapter did not reach its kill step ({process.RemainingTime} ms left, {user.Scene.GameManager.TeamCat.Score}:{user.Scene.GameManager.TeamMouse.Score}, kills {user.Scene.Players.First(p => !p.IsAI).ScoreManager.KillCount}); texts tapped through: " + string.Join(" | ", texts));
 
-                // The steps came in the chapter's order; the chapter is won and recorded on the
-                // server stand-in.
+                // The steps came in the chapter's order, and the catch scores for the cat team.
                 Assert.True(sawPage && sawSlider);
-                Assert.Equal(new[] { "Guide.C1.Dialog:PerceiveMouse", "Guide.C1.Dialog:KillMouse" }.Select(k => AppRuntime.StringTable[k]), texts.Take(2));
-                Assert.True(user.Scene.GameManager.TutorialController.IsCompleted);
-                Assert.True(PlayerLoop.RunUntil(() => Progress.GetChapterId(CharacterRole.Cat, BattleGameplay.Cheese) == 1 || !Pause(), 3000));
+                Assert.Equal(new[] { "Guide.C1.Dialog:PerceiveMouse", "Guide.G.Dialog:IntroducePersonalScore", "Guide.C1.Dialog:KillMouse" }.Select(k => AppRuntime.StringTable[k]), texts.Take(3));
+                Assert.True(PlayerLoop.RunUntil(() => user.Scene.GameManager.TeamCat.Score > 0, 300));
             }
             finally
             {

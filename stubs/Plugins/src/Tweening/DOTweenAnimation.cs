@@ -164,7 +164,8 @@ namespace DG.Tweening
 
         Component ResolveTarget()
         {
-            if (target != null)
+            // A bare Component is the blank the prefab loader leaves in an unset field, not a target.
+            if (target != null && target.GetType() != typeof(Component))
                 return target;
             switch (animationType)
             {
