@@ -1,8 +1,11 @@
 using System;
 using System.IO;
 using Brivabex.App;
+using Brivabex.Main;
+using Brivabex.UI;
 using Brivabex.Server;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using Xunit;
 
 namespace Client.Tests
@@ -13,7 +16,7 @@ namespace Client.Tests
     /// until AppDirector has loaded and handed on to RootDirector. The engine stand-in is one
     /// global state, so what an earlier test left in it is cleared first.
     /// </summary>
-    public static class ClientHost
+    internal static class ClientHost
     {
         static readonly object s_lock = new object();
         static bool s_initialized;
@@ -39,10 +42,47 @@ namespace Client.Tests
             }
         }
 
-        static bool Pause()
+        /// <summary>Spaces frames out on the wall clock, on which the server stand-in answers.</summary>
+        public static bool Pause()
         {
             System.Threading.Thread.Sleep(1);
             return true;
+        }
+
+        public static T WaitFor<T>(int frames = 600) where T : UnityEngine.Object
+        {
+            T found = null;
+            PlayerLoop.RunUntil(() => (found = UnityEngine.Object.FindObjectOfType<T>()) != null || !Pause(), frames);
+            Assert.True(found != null, typeof(T).Name + " did not show");
+            PlayerLoop.Run(3);
+            return found;
+        }
+
+        public static void Click(UnityEngine.Transform control)
+        {
+            Assert.NotNull(control);
+            EventSystem.Click(control.gameObject);
+            PlayerLoop.Run(2);
+        }
+
+        /// <summary>The lobby: a new player names himself and signs in for the day on the first visit.</summary>
+        public static MainWindow ToMainWindow(string name)
+        {
+            MainWindow main = null;
+            InputBox nameBox = null;
+            Assert.True(PlayerLoop.RunUntil(() => (main = UnityEngine.Object.FindObjectOfType<MainWindow>()) != null
+                || (nameBox = UnityEngine.Object.FindObjectOfType<InputBox>()) != null || !Pause(), 3000));
+            if (main == null)
+            {
+                nameBox.transform.Find("InputField").GetComponent<UnityEngine.UI.InputField>().text = name;
+                Click(nameBox.transform.Find("ButtonGroup1/Button0"));
+                Click(WaitFor<SignInWindow>().transform.Find("SignInButton"));
+                Click(WaitFor<RewardsWindow>().transform.Find("ConfirmButton"));
+                main = WaitFor<MainWindow>();
+            }
+            // The lobby's own requests (announcements) finish first.
+            Assert.True(PlayerLoop.RunUntil(() => GameApp.Instance.DirectorStack.Top is MainDirector || !Pause(), 3000));
+            return main;
         }
     }
 }

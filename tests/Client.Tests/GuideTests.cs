@@ -10,6 +10,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityStandardAssets.CrossPlatformInput;
 using Xunit;
+using static Client.Tests.ClientHost;
 using Transform = UnityEngine.Transform;
 
 namespace Client.Tests
@@ -29,7 +30,7 @@ namespace Client.Tests
             var realTime = PlayerLoop.RealTime;
             try
             {
-                var main = ToMainWindow();
+                var main = ToMainWindow("Guide");
                 // One request at a time: the lobby's own come first.
                 Brivabex.Users.IRequest reset = null;
                 Assert.True(PlayerLoop.RunUntil(() => TryRequest(() => reset = AppRuntime.User.ResetBattleTutorialProgress(false, null, null)) || !Pause(), 3000));
@@ -108,7 +109,7 @@ namespace Client.Tests
         public void TrainingCampStartsALocalBattleOnTheChosenSide()
         {
             ClientHost.Start();
-            var main = ToMainWindow();
+            var main = ToMainWindow("Guide");
             Assert.True(Progress.IsCompleted(CharacterRole.Mouse, BattleGameplay.Cheese));
             Click(main.transform.Find("EntryBar/Battle"));
             Assert.True(PlayerLoop.RunUntil(() => GameApp.Instance.DirectorStack.Top is MainDirector || !Pause(), 3000));
@@ -123,26 +124,6 @@ namespace Client.Tests
         }
 
         static Brivabex.Protocol.Messages.BattleTutorialProgress Progress => AppRuntime.User.Entity.Battle.TutorialProgress;
-
-        /// <summary>The lobby: a new player names himself and signs in for the day on the first visit.</summary>
-        static MainWindow ToMainWindow()
-        {
-            MainWindow main = null;
-            Brivabex.UI.InputBox nameBox = null;
-            Assert.True(PlayerLoop.RunUntil(() => (main = Object.FindObjectOfType<MainWindow>()) != null
-                || (nameBox = Object.FindObjectOfType<Brivabex.UI.InputBox>()) != null || !Pause(), 3000));
-            if (main != null)
-            {
-                // The lobby's own requests (announcements) finish first.
-                Assert.True(PlayerLoop.RunUntil(() => GameApp.Instance.DirectorStack.Top is MainDirector || !Pause(), 3000));
-                return main;
-            }
-            nameBox.transform.Find("InputField").GetComponent<UnityEngine.UI.InputField>().text = "Guide";
-            Click(nameBox.transform.Find("ButtonGroup1/Button0"));
-            Click(WaitFor<SignInWindow>().transform.Find("SignInButton"));
-            Click(WaitFor<RewardsWindow>().transform.Find("ConfirmButton"));
-            return WaitFor<MainWindow>();
-        }
 
         /// <summary>Moves the stick toward the direction given, or toward the nearest live mouse.</summary>
         static void Steer(BattleUser user, Vector2? direction)
@@ -199,28 +180,6 @@ namespace Client.Tests
         {
             try { request(); return true; }
             catch (System.InvalidOperationException) { return false; }
-        }
-
-        static bool Pause()
-        {
-            System.Threading.Thread.Sleep(1);
-            return true;
-        }
-
-        static T WaitFor<T>(int frames = 600) where T : Object
-        {
-            T found = null;
-            PlayerLoop.RunUntil(() => (found = Object.FindObjectOfType<T>()) != null || !Pause(), frames);
-            Assert.True(found != null, typeof(T).Name + " did not show");
-            PlayerLoop.Run(3);
-            return found;
-        }
-
-        static void Click(Transform control)
-        {
-            Assert.NotNull(control);
-            EventSystem.Click(control.gameObject);
-            PlayerLoop.Run(2);
         }
     }
 }

@@ -7,6 +7,7 @@ using Brivabex.Protocol.Battle;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
+using static Client.Tests.ClientHost;
 using Transform = UnityEngine.Transform;
 
 namespace Client.Tests
@@ -28,7 +29,7 @@ namespace Client.Tests
             var realTime = PlayerLoop.RealTime;
             try
             {
-                var main = ToMainWindow();
+                var main = ToMainWindow("Offline");
                 var results0 = AppRuntime.User.Entity.FreestyleMatch.LobbyGameResults.Count();
                 AppRuntime.ClientConfig.EnablePredefinedBattle = true;
                 Click(main.transform.Find("EntryBar/Battle"));
@@ -114,40 +115,9 @@ namespace Client.Tests
             }
         }
 
-        /// <summary>The lobby: a new player names himself and signs in for the day on the first visit.</summary>
-        static MainWindow ToMainWindow()
-        {
-            MainWindow main = null;
-            Brivabex.UI.InputBox nameBox = null;
-            Assert.True(PlayerLoop.RunUntil(() => (main = UnityEngine.Object.FindObjectOfType<MainWindow>()) != null
-                || (nameBox = UnityEngine.Object.FindObjectOfType<Brivabex.UI.InputBox>()) != null || !Pause(), 3000));
-            if (main != null)
-                return main;
-            nameBox.transform.Find("InputField").GetComponent<UnityEngine.UI.InputField>().text = "Offline";
-            Click(nameBox.transform.Find("ButtonGroup1/Button0"));
-            Click(WaitFor<SignInWindow>().transform.Find("SignInButton"));
-            Click(WaitFor<RewardsWindow>().transform.Find("ConfirmButton"));
-            return WaitFor<MainWindow>();
-        }
-
         /// <summary>Calls a method by name as an animation event does.</summary>
         static void Invoke(object target, string method) =>
             target.GetType().GetMethod(method, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).Invoke(target, null);
-
-        static bool Pause()
-        {
-            System.Threading.Thread.Sleep(1);
-            return true;
-        }
-
-        static T WaitFor<T>(int frames = 600) where T : UnityEngine.Object
-        {
-            T found = null;
-            PlayerLoop.RunUntil(() => (found = UnityEngine.Object.FindObjectOfType<T>()) != null || !Pause(), frames);
-            Assert.True(found != null, typeof(T).Name + " did not show");
-            PlayerLoop.Run(3);
-            return found;
-        }
 
         /// <summary>A tap on a popup's background.</summary>
         static void ClickBackground(UnityEngine.Component popup)
@@ -158,13 +128,6 @@ namespace Client.Tests
             var background = widgets.transform.Find("ModelBackground");
             var image = background.Find("Image");
             Click(image.gameObject.activeInHierarchy ? image : background.Find("Text"));
-        }
-
-        static void Click(Transform control)
-        {
-            Assert.NotNull(control);
-            EventSystem.Click(control.gameObject);
-            PlayerLoop.Run(2);
         }
     }
 }

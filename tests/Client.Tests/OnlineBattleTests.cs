@@ -7,6 +7,7 @@ using Transform = UnityEngine.Transform;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
+using static Client.Tests.ClientHost;
 
 namespace Client.Tests
 {
@@ -66,22 +67,6 @@ namespace Client.Tests
             var vs = WaitFor<VsShowAnimatorController>(600);
             vs.GetType().GetMethod("AnimationStartLoop", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).Invoke(vs, null);
             WaitFor<InBattleWindow>(3000);
-        }
-
-        static T WaitFor<T>(int frames = 600) where T : UnityEngine.Object
-        {
-            T found = null;
-            PlayerLoop.RunUntil(() => (found = UnityEngine.Object.FindObjectOfType<T>()) != null, frames);
-            Assert.True(found != null, typeof(T).Name + " did not show");
-            PlayerLoop.Run(3);
-            return found;
-        }
-
-        static void Click(Transform control)
-        {
-            Assert.NotNull(control);
-            EventSystem.Click(control.gameObject);
-            PlayerLoop.Run(2);
         }
     }
 }
