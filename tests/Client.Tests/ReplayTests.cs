@@ -3,39 +3,18 @@ using System.IO;
 using System.Linq;
 using Brivabex.App;
 using Brivabex.Battle;
-using Brivabex.Physics;
 using Brivabex.Protocol;
 using Brivabex.Protocol.Battle;
-using Brivabex.Protocol.Battle.Physics;
 using ProtoSharp;
 using UnityEngine;
+using Brivabex.Protocol.Tests;
 using Xunit;
-using Character = Brivabex.Protocol.Battle.Character;
 
 namespace Client.Tests
 {
     [Collection("Client")]
     public class ReplayTests
     {
-        /// <summary>What a battle server's simulator runs on: no logs or drawing, maps read from data/Maps.</summary>
-        sealed class ServerContext : PhysicsWrapper, Simulator.IContext, SceneTemplate.ILoader
-        {
-            void Simulator.IContext.LogDebug(SimulatorObject sender, string msg, params object[] args) { }
-            void Simulator.IContext.LogInfo(SimulatorObject sender, string msg, params object[] args) { }
-            void Simulator.IContext.LogWarning(SimulatorObject sender, string msg, params object[] args) { }
-            void Simulator.IContext.LogError(SimulatorObject sender, string msg, params object[] args) { }
-            void Simulator.IContext.DrawCircle(SimulatorObject sender, Vector2D center, float raduis) { }
-            void Simulator.IContext.DrawAABB(SimulatorObject sender, AABB aabb) { }
-            void Simulator.IContext.DrawLine(SimulatorObject sender, Vector2D from, Vector2D to) { }
-
-            SceneTemplate SceneTemplate.ILoader.Load(string path, bool flipX, bool flipY)
-            {
-                var template = ((DataConfig.ILoader)new DataConfigXmlLoader(Path.Combine(AppContext.BaseDirectory, "data", "Maps"))).Load<SceneTemplate>(path);
-                template.Validate();
-                return template;
-            }
-        }
-
         /// <summary>
         /// The replay job: a battle recorded on a server simulator (user 1's cat chases user 2's
         /// mouse until the cat team reaches its score) is held by BattleRootDirector's m_replay
@@ -46,57 +25,13 @@ namespace Client.Tests
         public void RecordedServerBattlePlaysBackInTheClientToTheSameEnd()
         {
             ClientHost.Start();
-            var settings = new BattleSceneSettings
-            {
-                SceneName = "Small",
-                Players = new[]
-                {
-                    PlayerSettings.CreateWithAllCharacters(BattleTeamId.Cat, 1, "cat", 1, "Cat1"),
-                    PlayerSettings.CreateWithAllCharacters(BattleTeamId.Mouse, 2, "mouse", 1, "Mouse1"),
-                },
-                Teams = new[] { new TeamSettings { TeamId = BattleTeamId.Cat, MaxScore = 3 }, new TeamSettings { TeamId = BattleTeamId.Mouse, MaxScore = 3 } },
-                EnableCharacterAI = false,
-            };
-            var server = new ServerSimulator(new ServerContext(), 7);
-            var replay = new ServerReplay { FileName = "test", SceneSettings = settings, RandomSeed = 7 };
-            var recorded = server.Start<BattleScene>(settings);
-            void Tick(int count = 1)
-            {
-                for (int i = 0; i < count; i++)
-                {
-                    server.Simulate(50);
-                    var frame = replay.EnsureFrame(server.Time);
-                    frame.DeltaSyncFrame = server.CreateDeltaSyncFrame();
-                    if (replay.Frames.Count == 1)
-                        frame.FullSyncFrame = ProtoSerializer<FullSyncFrame>.Deserialize(ProtoSerializer<FullSyncFrame>.Serialize(server.CreateFullSyncFrame()));
-                }
-            }
-            void Send(Brivabex.Protocol.Battle.Component receiver, Command.IArgs args, ulong userId)
-            {
-                server.InputCommand(receiver, args);
-                server.OnCommandReceived(userId, server.CreateCommandFrame());
-            }
-            Player Of(ulong userId) => recorded.Players.First(p => p.UserId == userId);
-            Tick();
-            Send(Of(1).ConnectionManager, new PlayerConnectCommand(), 1);
-            Send(Of(2).ConnectionManager, new PlayerConnectCommand(), 2);
-            Tick();
-            Send(Of(1).CharacterManager, new ChooseCharacterCommand { CharacterTemplateId = "Cat1", SkinTemplateId = "Cat1Default", IsSubmit = true }, 1);
-            Send(Of(2).CharacterManager, new ChooseCharacterCommand { CharacterTemplateId = "Mouse1", SkinTemplateId = "Mouse1Default", IsSubmit = true }, 2);
-            Tick(100);
-            Send(Of(1).CharacterManager, new PlayerReadyCommand(), 1);
-            Send(Of(2).CharacterManager, new PlayerReadyCommand(), 2);
-            Tick(100);
-            var process = recorded.GameManager.ProcessController;
-            for (int i = 0; i < 4000 && !process.IsGameOver; i++)
-            {
-                Character cat = recorded.Cats.First().Character, mouse = recorded.Mice.First().Character;
-                var direction = mouse.Transform.Position - cat.Transform.Position;
-                direction.Normalize();
-                Send(cat.Motion, new SyncTransformCommand { Position = cat.Transform.Position + direction * 0.2f, Velocity = direction * 4 }, 1);
-                Tick();
-            }
-            Assert.True(process.IsGameOver);
+            // Recorded as the Protocol tests record a server battle (BattleRun).
+            var run = new BattleRun(server: true);
+            run.StartGame();
+            run.ChaseMouseUntilGameOver();
+            var recorded = run.Scene;
+            var replay = run.Replay;
+            Assert.True(run.IsGameOver);
 
             // The recording as a file beside the director's prefab, which names it in m_replay.
             var folder = Directory.CreateTempSubdirectory("replay").FullName;
