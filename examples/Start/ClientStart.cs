@@ -8,6 +8,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using Brivabex.App;
 using Brivabex.Protocol;
 using Brivabex.Protocol.Battle;
@@ -23,9 +24,10 @@ public static class ClientStart
 
     /// <summary>
     /// Lays out the player's folders and loads the scene "Launcher"; the frame loop then runs the
-    /// client. lobbyAddress ("IPv4:port"), when given, replaces the shipped lobby address setting.
+    /// client. lobbyAddress ("IPv4:port"), when given, replaces the shipped lobby address setting;
+    /// updateUrl, when given, sets the AppDirector's UpdateVersion and the UpdateUrl setting.
     /// </summary>
-    public static void Load(string lobbyAddress = null)
+    public static void Load(string lobbyAddress = null, string updateUrl = null)
     {
         var root = FindRepositoryRoot();
         var assets = Path.Combine(root, "006_Brivabex", "Assets");
@@ -41,19 +43,24 @@ public static class ClientStart
             var login = Path.Combine(bundles, "main", "Assets", "Prefabs", "Directors", "LoginDirector.prefab");
             File.WriteAllText(login, File.ReadAllText(login).Replace("127.0.0.1:9100", lobbyAddress));
         }
+        if (updateUrl != null)
+        {
+            var config = Path.Combine(bundles, "main", "Assets", "DataConfig", "ClientConfig.asset");
+            File.WriteAllText(config, Regex.Replace(File.ReadAllText(config), "(?m)^  UpdateUrl =.*$", "  UpdateUrl = " + updateUrl));
+        }
         Application.streamingAssetsPath = streaming;
         Application.persistentDataPath = Path.Combine(player, "persistent");
         EngineAssets.ResourcesFolder = Path.Combine(assets, "Resources");
 
-        SceneManager.RegisterScene("Launcher", BuildLauncherScene);
+        SceneManager.RegisterScene("Launcher", () => BuildLauncherScene(updateUrl != null));
         SceneManager.LoadScene("Launcher");
     }
 
     /// <summary>The scene "Launcher": one object with the Launcher behaviour, which holds the GameApp prefab.</summary>
-    static void BuildLauncherScene()
+    static void BuildLauncherScene(bool updateVersion)
     {
         var appDirector = EngineAssets.CreatePrefab("AppDirector").AddComponent<AppDirector>();
-        appDirector.UpdateVersion = false;
+        appDirector.UpdateVersion = updateVersion;
 
         var gameApp = EngineAssets.CreatePrefab("GameApp");
         var camera = EngineAssets.CreatePrefab("DefaultCamera");

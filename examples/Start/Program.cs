@@ -2,7 +2,8 @@
 // engine's part of a run and no more:
 //   - lays out the player's folders and loads the scene "Launcher" (ClientStart.cs);
 //   - runs the frame loop until the client quits, writing each step to the log.
-// Usage: dotnet run --project examples/Start [-- frames]   (frames: stop after that many frames)
+// Usage: dotnet run --project examples/Start [-- frames] [--update URL]
+//   frames: stop after that many frames; URL: check for a new version at that update server
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -15,11 +16,12 @@ static class Program
 {
     static int Main(string[] args)
     {
-        ClientStart.Load();
+        var update = Array.IndexOf(args, "--update");
+        ClientStart.Load(updateUrl: update >= 0 ? args[update + 1] : null);
         TraceRun();
 
         PlayerLoop.RealTime = true;
-        if (args.Length > 0)
+        if (args.Length > 0 && args[0] != "--update")
             PlayerLoop.Run(int.Parse(args[0]));
         else
             PlayerLoop.Run();

@@ -23,7 +23,7 @@ namespace Client.Tests
 
         public static LobbyServer Server { get; private set; }
 
-        public static void Start()
+        public static void Start(string updateUrl = null)
         {
             lock (s_lock)
             {
@@ -36,7 +36,7 @@ namespace Client.Tests
                 PlayerLoop.RealTime = false;
                 Server = new LobbyServer(0, 0, Path.Combine(data, "Maps"));
                 Server.Start();
-                ClientStart.Load("127.0.0.1:" + Server.Port);
+                ClientStart.Load("127.0.0.1:" + Server.Port, updateUrl);
                 // AppDirector's loading thread runs on the wall clock, so frames are spaced out while it works.
                 Assert.True(PlayerLoop.RunUntil(() => UnityEngine.Object.FindObjectOfType<RootDirector>() != null || !Pause(), 30000));
             }

@@ -3,7 +3,9 @@
 // the file formats. Async loads finish at the start of the next frame.
 using System;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
+using System.Security.Cryptography;
 
 namespace UnityEngine
 {
@@ -19,23 +21,36 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>An asset bundle: a folder of asset files.</summary>
+    /// <summary>An asset bundle: a folder of asset files, or one file, a zip archive of such a folder (as downloaded).</summary>
     public class AssetBundle : Object
     {
         AssetFolder m_folder;
 
-        /// <summary>Opens the folder at path as a bundle; null (with an error logged) when there is none.</summary>
+        /// <summary>Opens the folder or archive at path as a bundle; null (with an error logged) when there is none.</summary>
         public static AssetBundle LoadFromFile(string path)
         {
-            if (!Directory.Exists(path))
+            if (!Directory.Exists(path) && !File.Exists(path))
             {
                 Debug.LogError($"Unable to open archive file: {path}");
                 return null;
             }
-            var folder = new AssetFolder(path);
+            var folder = new AssetFolder(File.Exists(path) ? Unpack(path) : path);
             var bundle = new AssetBundle { m_folder = folder, name = Path.GetFileName(path) };
             EngineAssets.OpenFolders.Add(folder);
             return bundle;
+        }
+
+        /// <summary>The archive's files, unpacked once into a temporary folder named after the archive's MD5.</summary>
+        static string Unpack(string path)
+        {
+            var bytes = File.ReadAllBytes(path);
+            var folder = Path.Combine(Path.GetTempPath(), "UnityBundles", Convert.ToHexString(MD5.HashData(bytes)));
+            if (!Directory.Exists(folder))
+            {
+                using (var archive = new ZipArchive(new MemoryStream(bytes)))
+                    archive.ExtractToDirectory(folder, true);
+            }
+            return folder;
         }
 
         public static AssetBundleCreateRequest LoadFromFileAsync(string path)

@@ -1,6 +1,7 @@
 // Plain stand-in for the Unity engine API: how assets are loaded from folders.
 //
-// Folders. An asset bundle is a folder: AssetBundle.LoadFromFile(path) opens the folder at path,
+// Folders. An asset bundle is a folder: AssetBundle.LoadFromFile(path) opens the folder at path
+// (or, where path is a file, the folder packed in that zip archive, as bundles are downloaded),
 // and its assets are the files under it, named by their path relative to the folder with '/'
 // ("Assets/Prefabs/Directors/AppDirector.prefab"); LoadAsset also finds a file by its name
 // without folders and/or extension ("AssetsMap" finds "AssetsMap.asset"), and case does not
