@@ -90,9 +90,6 @@ namespace Brivabex.Protocol.Characters
 		Cat,
 		Mouse,
 		
-		Melee = 2,
-		CharacterRoleCat = 3,
-		CharacterRoleMouse = 4,
 		Horns = 5,
 		Hulk = 6,
 		Lead = 7,

@@ -11,8 +11,6 @@ public enum ChatRoomType {
     LobbyTeam = (int) 2,
     System = (int) 3,
     World = (int) 4,
-    Private = 5,
-    Team = 6,
     Faction = 7,
     Notification = 8,
     Public = 9,
