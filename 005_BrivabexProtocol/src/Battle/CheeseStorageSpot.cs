@@ -93,151 +93,151 @@ namespace Brivabex.Protocol.Battle
 	}
 
 
-    public class CheeseStorageSpotTemplate_Serializer : IProtoSerializer<CheeseStorageSpotTemplate>, IProtoSerializer, IProtoMetaProvider
-    {
-        public Guid MetaId => MetaId_Static;
+	public class CheeseStorageSpotTemplate_Serializer : IProtoSerializer<CheeseStorageSpotTemplate>, IProtoSerializer, IProtoMetaProvider
+	{
+		public Guid MetaId => MetaId_Static;
 
-        public byte[] MetaData => MetaData_Static;
+		public byte[] MetaData => MetaData_Static;
 
-        public IProtoMetaProvider[] ReferenceMetaProviders => ReferenceMetaProviders_Static;
+		public IProtoMetaProvider[] ReferenceMetaProviders => ReferenceMetaProviders_Static;
 
-        public static byte[] Serialize_Static(CheeseStorageSpotTemplate message)
-        {
-            if (message == null)
-                throw new ArgumentNullException("message");
-            ProtoWriter writer_ = new ProtoWriter();
-            byte[] subBuffer;
-            subBuffer = SceneElementTemplate_Serializer.Serialize_Static(message);
-            writer_.WriteBytes(127, subBuffer);
-            writer_.WriteFloat(1, message.TriggerSize);
-            // The enum travels as its int value in four fixed bytes, so renumbering BattleTeamId
-            // members changes what peers decode.
-            writer_.WriteInt32(2, (int)message.OwnerTeamId, ProtoFieldEncoding.FixedInt);
-            return writer_.ToBytesBuffer();
-        }
+		public static byte[] Serialize_Static(CheeseStorageSpotTemplate message)
+		{
+			if (message == null)
+				throw new ArgumentNullException("message");
+			ProtoWriter writer_ = new ProtoWriter();
+			byte[] subBuffer;
+			subBuffer = SceneElementTemplate_Serializer.Serialize_Static(message);
+			writer_.WriteBytes(127, subBuffer);
+			writer_.WriteFloat(1, message.TriggerSize);
+			// The enum travels as its int value in four fixed bytes, so renumbering BattleTeamId
+			// members changes what peers decode.
+			writer_.WriteInt32(2, (int)message.OwnerTeamId, ProtoFieldEncoding.FixedInt);
+			return writer_.ToBytesBuffer();
+		}
 
-        public static byte[] SerializeObject_Static(object message)
-        {
-            return Serialize_Static((CheeseStorageSpotTemplate)message);
-        }
+		public static byte[] SerializeObject_Static(object message)
+		{
+			return Serialize_Static((CheeseStorageSpotTemplate)message);
+		}
 
-        public byte[] Serialize(CheeseStorageSpotTemplate message)
-        {
-            return CheeseStorageSpotTemplate_Serializer.Serialize_Static(message);
-        }
+		public byte[] Serialize(CheeseStorageSpotTemplate message)
+		{
+			return CheeseStorageSpotTemplate_Serializer.Serialize_Static(message);
+		}
 
-        byte[] IProtoSerializer.Serialize(object message)
-        {
-            return CheeseStorageSpotTemplate_Serializer.Serialize_Static((CheeseStorageSpotTemplate)message);
-        }
+		byte[] IProtoSerializer.Serialize(object message)
+		{
+			return CheeseStorageSpotTemplate_Serializer.Serialize_Static((CheeseStorageSpotTemplate)message);
+		}
 
-        /// <summary>
-        /// Repeated tags overwrite earlier values and unknown tags are ignored. Tag 127 fills the
-        /// base fields of this same object.
-        /// </summary>
-        public static void DeserializeFields_Static(CheeseStorageSpotTemplate message, ProtoReader reader)
-        {
-            bool TriggerSize_found = false;
-            bool OwnerTeamId_found = false;
-            foreach (ProtoFieldReader fld in reader)
-            {
-                switch (fld.Tag)
-                {
-                    case 1:
-                        {
-                            message.TriggerSize = fld.ToFloat();
-                            TriggerSize_found = true;
-                        }
-                        break;
-                    case 2:
-                        {
-                            // The int is cast back without checking that it names a defined
-                            // BattleTeamId, so an unlisted number is kept as is.
-                            message.OwnerTeamId = (BattleTeamId)fld.ToInt32(ProtoFieldEncoding.FixedInt);
-                            OwnerTeamId_found = true;
-                        }
-                        break;
-                    case 127:
-                        ProtoBufferRef buffer_;
-                        ProtoReader subReader_;
+		/// <summary>
+		/// Repeated tags overwrite earlier values and unknown tags are ignored. Tag 127 fills the
+		/// base fields of this same object.
+		/// </summary>
+		public static void DeserializeFields_Static(CheeseStorageSpotTemplate message, ProtoReader reader)
+		{
+			bool TriggerSize_found = false;
+			bool OwnerTeamId_found = false;
+			foreach (ProtoFieldReader fld in reader)
+			{
+				switch (fld.Tag)
+				{
+					case 1:
+						{
+							message.TriggerSize = fld.ToFloat();
+							TriggerSize_found = true;
+						}
+						break;
+					case 2:
+						{
+							// The int is cast back without checking that it names a defined
+							// BattleTeamId, so an unlisted number is kept as is.
+							message.OwnerTeamId = (BattleTeamId)fld.ToInt32(ProtoFieldEncoding.FixedInt);
+							OwnerTeamId_found = true;
+						}
+						break;
+					case 127:
+						ProtoBufferRef buffer_;
+						ProtoReader subReader_;
 
-                        buffer_ = fld.ToBytesRef();
-                        // A zero-length base blob leaves the base fields at their defaults.
-                        if (buffer_.Length > 0)
-                        {
-                            subReader_ = new ProtoReader(buffer_.Buffer, buffer_.Start, buffer_.Length);
-                            SceneElementTemplate_Serializer.DeserializeFields_Static(message, subReader_);
-                        }
+						buffer_ = fld.ToBytesRef();
+						// A zero-length base blob leaves the base fields at their defaults.
+						if (buffer_.Length > 0)
+						{
+							subReader_ = new ProtoReader(buffer_.Buffer, buffer_.Start, buffer_.Length);
+							SceneElementTemplate_Serializer.DeserializeFields_Static(message, subReader_);
+						}
 
-                        break;
-                    default:
-                        break;
-                }
-            }
+						break;
+					default:
+						break;
+				}
+			}
 
-            // Both checks run only after the whole buffer has been read.
-            if (!TriggerSize_found)
-                throw new ProtoMissingRequiredFieldException(typeof(CheeseStorageSpotTemplate), 1, "TriggerSize");
-            if (!OwnerTeamId_found)
-                throw new ProtoMissingRequiredFieldException(typeof(CheeseStorageSpotTemplate), 2, "OwnerTeamId");
-        }
+			// Both checks run only after the whole buffer has been read.
+			if (!TriggerSize_found)
+				throw new ProtoMissingRequiredFieldException(typeof(CheeseStorageSpotTemplate), 1, "TriggerSize");
+			if (!OwnerTeamId_found)
+				throw new ProtoMissingRequiredFieldException(typeof(CheeseStorageSpotTemplate), 2, "OwnerTeamId");
+		}
 
-        public static CheeseStorageSpotTemplate Deserialize_Static(byte[] buffer, int start, int length)
-        {
-            // No bytes means no TriggerSize, so that is the error raised.
-            if (buffer == null || buffer.Length == 0 || length == 0)
-                throw new ProtoMissingRequiredFieldException(typeof(CheeseStorageSpotTemplate), 1, "TriggerSize");
-            // With length already known to be nonzero, start must fall inside the array.
-            if (start < 0 || start >= buffer.Length)
-                throw new ArgumentOutOfRangeException("start");
-            if (length < 0 || start + length > buffer.Length)
-                throw new ArgumentOutOfRangeException("length");
+		public static CheeseStorageSpotTemplate Deserialize_Static(byte[] buffer, int start, int length)
+		{
+			// No bytes means no TriggerSize, so that is the error raised.
+			if (buffer == null || buffer.Length == 0 || length == 0)
+				throw new ProtoMissingRequiredFieldException(typeof(CheeseStorageSpotTemplate), 1, "TriggerSize");
+			// With length already known to be nonzero, start must fall inside the array.
+			if (start < 0 || start >= buffer.Length)
+				throw new ArgumentOutOfRangeException("start");
+			if (length < 0 || start + length > buffer.Length)
+				throw new ArgumentOutOfRangeException("length");
 
-            CheeseStorageSpotTemplate message = new CheeseStorageSpotTemplate();
-            ProtoReader reader = new ProtoReader(buffer, start, length);
-            CheeseStorageSpotTemplate_Serializer.DeserializeFields_Static(message, reader);
-            return message;
-        }
+			CheeseStorageSpotTemplate message = new CheeseStorageSpotTemplate();
+			ProtoReader reader = new ProtoReader(buffer, start, length);
+			CheeseStorageSpotTemplate_Serializer.DeserializeFields_Static(message, reader);
+			return message;
+		}
 
-        public static object DeserializeObject_Static(byte[] buffer, int start, int length)
-        {
-            return CheeseStorageSpotTemplate_Serializer.Deserialize_Static(buffer, start, length);
-        }
+		public static object DeserializeObject_Static(byte[] buffer, int start, int length)
+		{
+			return CheeseStorageSpotTemplate_Serializer.Deserialize_Static(buffer, start, length);
+		}
 
-        public CheeseStorageSpotTemplate Deserialize(byte[] buffer, int start, int length)
-        {
-            return CheeseStorageSpotTemplate_Serializer.Deserialize_Static(buffer, start, length);
-        }
+		public CheeseStorageSpotTemplate Deserialize(byte[] buffer, int start, int length)
+		{
+			return CheeseStorageSpotTemplate_Serializer.Deserialize_Static(buffer, start, length);
+		}
 
-        public CheeseStorageSpotTemplate Deserialize(byte[] buffer)
-        {
-            // Null is not rejected here; it reaches Deserialize_Static and raises the
-            // missing-field exception.
-            if (buffer == null)
-                return Deserialize_Static(null, 0, 0);
-            else
-                return Deserialize_Static(buffer, 0, buffer.Length);
-        }
+		public CheeseStorageSpotTemplate Deserialize(byte[] buffer)
+		{
+			// Null is not rejected here; it reaches Deserialize_Static and raises the
+			// missing-field exception.
+			if (buffer == null)
+				return Deserialize_Static(null, 0, 0);
+			else
+				return Deserialize_Static(buffer, 0, buffer.Length);
+		}
 
-        object IProtoSerializer.Deserialize(byte[] buffer, int start, int length)
-        {
-            return CheeseStorageSpotTemplate_Serializer.Deserialize_Static(buffer, start, length);
-        }
+		object IProtoSerializer.Deserialize(byte[] buffer, int start, int length)
+		{
+			return CheeseStorageSpotTemplate_Serializer.Deserialize_Static(buffer, start, length);
+		}
 
-        object IProtoSerializer.Deserialize(byte[] buffer)
-        {
-            if (buffer == null)
-                return CheeseStorageSpotTemplate_Serializer.Deserialize_Static(null, 0, 0);
-            else
-                return CheeseStorageSpotTemplate_Serializer.Deserialize_Static(buffer, 0, buffer.Length);
-        }
+		object IProtoSerializer.Deserialize(byte[] buffer)
+		{
+			if (buffer == null)
+				return CheeseStorageSpotTemplate_Serializer.Deserialize_Static(null, 0, 0);
+			else
+				return CheeseStorageSpotTemplate_Serializer.Deserialize_Static(buffer, 0, buffer.Length);
+		}
 
-        /// <summary>
-        /// Shared stateless instance. The metadata and reference providers are null.
-        /// </summary>
-        public static readonly CheeseStorageSpotTemplate_Serializer Instance = new CheeseStorageSpotTemplate_Serializer();
-        public static readonly Guid MetaId_Static = new Guid("9a22c5c4-075f-3930-b46d-1b4b2d2f2113");
-        public static readonly byte[] MetaData_Static = null;
-        public static readonly IProtoMetaProvider[] ReferenceMetaProviders_Static = null;
-    }
+		/// <summary>
+		/// Shared stateless instance. The metadata and reference providers are null.
+		/// </summary>
+		public static readonly CheeseStorageSpotTemplate_Serializer Instance = new CheeseStorageSpotTemplate_Serializer();
+		public static readonly Guid MetaId_Static = new Guid("9a22c5c4-075f-3930-b46d-1b4b2d2f2113");
+		public static readonly byte[] MetaData_Static = null;
+		public static readonly IProtoMetaProvider[] ReferenceMetaProviders_Static = null;
+	}
 }
