@@ -80,9 +80,15 @@ namespace Client.Tests
                 Click(WaitFor<RewardsWindow>().transform.Find("ConfirmButton"));
                 main = WaitFor<MainWindow>();
             }
-            // The lobby's own requests (announcements) finish first.
-            Assert.True(PlayerLoop.RunUntil(() => GameApp.Instance.DirectorStack.Top is MainDirector || !Pause(), 3000));
+            CloseAnnouncement();
             return main;
+        }
+
+        /// <summary>The lobby's own first requests: the server's announcement shows and is closed, and the lobby is on top again.</summary>
+        public static void CloseAnnouncement()
+        {
+            Click(WaitFor<AnnouncementWindow>().transform.Find("ConfirmButton"));
+            Assert.True(PlayerLoop.RunUntil(() => GameApp.Instance.DirectorStack.Top is MainDirector || !Pause(), 3000));
         }
     }
 }

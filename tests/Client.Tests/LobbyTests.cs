@@ -41,7 +41,10 @@ namespace Client.Tests
             Click(rewards.transform.Find("ConfirmButton"));
 
             var main = WaitFor<MainWindow>();
-            // The lobby's own first requests (announcement, today's MVPs) end before a screen is opened.
+            // The lobby's own first requests end before a screen is opened: the server's announcement shows, today's MVPs are fetched.
+            var announcement = WaitFor<AnnouncementWindow>();
+            Assert.Equal(System.IO.File.ReadAllText(System.IO.Path.Combine(AppContext.BaseDirectory, "data", "Announcement.txt")).Trim(), announcement.transform.Find("Announcement/Viewport/Content/Text").GetComponent<UnityEngine.UI.Text>().text);
+            Click(announcement.transform.Find("ConfirmButton"));
             Assert.True(Until(() => GameApp.Instance.DirectorStack.Top is MainDirector));
             Assert.Equal("1", main.transform.Find("Status/Level").GetComponent<UnityEngine.UI.Text>().text);
 

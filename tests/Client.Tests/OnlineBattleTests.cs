@@ -34,6 +34,7 @@ namespace Client.Tests
             Click(WaitFor<SignInWindow>().transform.Find("SignInButton"));
             Click(WaitFor<RewardsWindow>().transform.Find("ConfirmButton"));
             var main = WaitFor<MainWindow>();
+            CloseAnnouncement();
 
             // The battle page's cheese pane: the mode picker, then the team room with the player as leader.
             Click(main.transform.Find("EntryBar/Battle"));

@@ -426,7 +426,7 @@ namespace Brivabex.Main
                 }
                 yield break;
             }
-            var request = AppRuntime.User.QueryTopWorldRankings(Protocol.Rankings.WorldRankingType.PaperPlayerScore, Protocol.Rankings.WorldRankingTime.Today, topCount);
+            var request = AppRuntime.User.QueryTopWorldRankings(Protocol.Rankings.WorldRankingType.PaperPlayerScore, Protocol.Rankings.WorldRankingTime.Today, topCount, blocking: false);
             yield return request;
 
             var ack = request.ResponseMessage as QueryTopWorldRankingsAck;

@@ -20,13 +20,16 @@ namespace Brivabex.Server
         /// <summary>
         /// Listens on 127.0.0.1 only; port 0 picks a free port. The battle server stand-in listens
         /// beside it on battlePort and reads the scenes' maps from mapsDirectory (by default the
-        /// Maps folder of the data copied beside the program).
+        /// Maps folder of the data copied beside the program). The announcement is the file
+        /// Announcement.txt in the data folder that holds mapsDirectory.
         /// </summary>
         public LobbyServer(int port, int battlePort = 0, string mapsDirectory = null)
         {
             m_listener = new TcpListener(IPAddress.Loopback, port);
+            mapsDirectory = mapsDirectory ?? System.IO.Path.Combine(AppContext.BaseDirectory, "data", "Maps");
+            AnnouncementFile = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(mapsDirectory), "Announcement.txt");
             Users = new UserService(this);
-            Battles = new BattleServer(battlePort, mapsDirectory ?? System.IO.Path.Combine(AppContext.BaseDirectory, "data", "Maps"),
+            Battles = new BattleServer(battlePort, mapsDirectory,
                 (battleRoomId, result) => { lock (Sync) Users.CompleteBattleRoom(battleRoomId, result); });
         }
 
@@ -34,6 +37,9 @@ namespace Brivabex.Server
         internal object Sync { get; } = new object();
 
         internal UserService Users { get; }
+
+        /// <summary>The announcement an operator sets, read on each query; none when the file is missing or empty.</summary>
+        internal string AnnouncementFile { get; }
 
         internal BattleServer Battles { get; }
 

@@ -241,8 +241,12 @@ namespace Brivabex.Server
                 return ack;
             });
 
-            // No announcement and no feedback desk stand behind this server.
-            Route<QueryAnnouncement>((s, u, r) => new QueryAnnouncementAck { R = QueryAnnouncementAck.Result.Ok });
+            // The announcement is the operator's file; no feedback desk stands behind this server.
+            Route<QueryAnnouncement>((s, u, r) =>
+            {
+                var text = System.IO.File.Exists(m_server.AnnouncementFile) ? System.IO.File.ReadAllText(m_server.AnnouncementFile).Trim() : "";
+                return new QueryAnnouncementAck { R = QueryAnnouncementAck.Result.Ok, Announcement = text.Length > 0 ? text : null };
+            });
             Route<CreateUserFeedback>((s, u, r) => new CreateUserFeedbackAck { R = CreateUserFeedbackAck.Result.Ok });
             Route<AddStepLogs>((s, u, r) => new AddStepLogsAck { R = AddStepLogsAck.Result.Ok });
         }
