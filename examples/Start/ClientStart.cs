@@ -42,7 +42,8 @@ public static class ClientStart
             File.WriteAllText(login, File.ReadAllText(login).Replace("127.0.0.1:9100", lobbyAddress));
         }
         Application.streamingAssetsPath = streaming;
-        Application.persistentDataPath = Path.Combine(player, "persistent");
+        // A start keeps the player's data between runs, as a device does; each test run keeps its own.
+        Application.persistentDataPath = lobbyAddress == null ? Path.Combine(Path.GetTempPath(), "Brivabex", "persistent") : Path.Combine(player, "persistent");
         EngineAssets.ResourcesFolder = Path.Combine(assets, "Resources");
 
         SceneManager.RegisterScene("Launcher", BuildLauncherScene);

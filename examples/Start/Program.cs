@@ -2,7 +2,9 @@
 // engine's part of a run and no more:
 //   - lays out the player's folders and loads the scene "Launcher" (ClientStart.cs);
 //   - runs the frame loop until the client quits, writing each step to the log.
-// Usage: dotnet run --project examples/Start [-- frames]   (frames: stop after that many frames)
+// Usage: dotnet run --project examples/Start [-- [frames] [--wakeup MESSAGE [--wakeup-account OPEN_ID]] [--camera PICTURE.jpg]]
+//   frames: stop after that many frames; --wakeup: the message the QQ app hands the game as it starts it,
+//   from the QQ account OPEN_ID (default: the one signed in here); --camera: the picture the camera plays.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -15,12 +17,25 @@ static class Program
 {
     static int Main(string[] args)
     {
+        int frames = 0;
+        string wakeup = null, wakeupAccount = null;
+        for (int i = 0; i < args.Length; i++)
+        {
+            switch (args[i])
+            {
+                case "--wakeup": wakeup = args[++i]; break;
+                case "--wakeup-account": wakeupAccount = args[++i]; break;
+                case "--camera": DeviceCameraController.PictureFile = args[++i]; break;
+                default: frames = int.Parse(args[i]); break;
+            }
+        }
+        Msdk.WGPlatform.SetWakeup(wakeup, wakeupAccount);
         ClientStart.Load();
         TraceRun();
 
         PlayerLoop.RealTime = true;
-        if (args.Length > 0)
-            PlayerLoop.Run(int.Parse(args[0]));
+        if (frames > 0)
+            PlayerLoop.Run(frames);
         else
             PlayerLoop.Run();
         return 0;

@@ -23,10 +23,13 @@ namespace Client.Tests
 
         public static LobbyServer Server { get; private set; }
 
-        public static void Start()
+        /// <summary>firstStart: no login is kept from before, so the channel's choices show and QQ is pressed.</summary>
+        public static void Start(bool firstStart = true)
         {
             lock (s_lock)
             {
+                if (firstStart)
+                    Msdk.WGPlatform.Instance.WGLogout();
                 var data = Path.Combine(AppContext.BaseDirectory, "data");
                 if (!s_initialized)
                     Program.Initialize(data);
@@ -39,6 +42,8 @@ namespace Client.Tests
                 ClientStart.Load("127.0.0.1:" + Server.Port);
                 // AppDirector's loading thread runs on the wall clock, so frames are spaced out while it works.
                 Assert.True(PlayerLoop.RunUntil(() => UnityEngine.Object.FindObjectOfType<RootDirector>() != null || !Pause(), 30000));
+                if (firstStart)
+                    Click(WaitFor<Brivabex.Login.ChannelLoginWindow>().transform.Find("Tencent/QQ"));
             }
         }
 

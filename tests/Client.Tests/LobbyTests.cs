@@ -20,8 +20,10 @@ namespace Client.Tests
         [Fact]
         public void LoginReachesMainWindowAndOpensLobbyScreens()
         {
-            // The start against a new server stand-in: the login makes a new player.
+            // The start against a new server stand-in: a first start offers the channel's sign-in, where QQ is
+            // pressed (ClientHost), and the login makes a new player.
             ClientHost.Start();
+            Assert.Equal((int)Msdk.ePlatform.ePlatform_QQ, Msdk.WGPlatform.Instance.WGGetLoginRecord().platform);
 
             // A new player names himself first.
             var nameBox = WaitFor<Brivabex.UI.InputBox>();
@@ -57,6 +59,10 @@ namespace Client.Tests
             Assert.Equal(AppRuntime.User.Entity.Missions.EveryDayProcessMissions.Count(m => m != null), slots.Count);
             Assert.NotEmpty(slots);
             Assert.All(slots, slot => Assert.NotEqual("", slot.Find("Name").GetComponent<UnityEngine.UI.Text>().text));
+            // A mission is swapped for a new one (the day's free swap).
+            var swapped = AppRuntime.User.Entity.Missions.EveryDayProcessMissions.First(m => m != null).GroupId;
+            Click(slots[0].Find("Close"));
+            Assert.True(Until(() => AppRuntime.User.Entity.Missions.EveryDayProcessMissions.All(m => m?.GroupId != swapped)), "no new mission");
             Close(missions);
 
             // Player info: the card shows the player; a new signature goes to the server.
@@ -70,6 +76,16 @@ namespace Client.Tests
             Assert.True(Until(() => signatureBox == null), "the signature box did not close");
             Assert.Equal("Hello", AppRuntime.User.Entity.Player.Signature);
             Assert.Equal("Hello", info.transform.Find("PlayerInfoView/Signature/Text").GetComponent<UnityEngine.UI.Text>().text);
+            // The avatar: the card's portrait opens the panel, where another one is picked and confirmed.
+            var card = info.GetComponentInChildren<Brivabex.UI.PlayerInfoWidget>();
+            Click(card.transform.Find("Portrait/Image"));
+            var picked = info.transform.Find("PlayerInfoView/ModifyPortrait/Portraits/Viewport/Content").Cast<Transform>().Skip(1)
+                .Select(t => t.Find("Item/Mask/Image")).First(i => i.GetComponent<UnityEngine.UI.Image>().sprite.name != AppRuntime.User.Entity.Player.PlayerIcon.SystemIconId);
+            Click(picked);
+            Click(info.transform.Find("PlayerInfoView/ModifyPortrait/ConfirmButton"));
+            var icon = picked.GetComponent<UnityEngine.UI.Image>().sprite;
+            Assert.True(Until(() => AppRuntime.User.Entity.Player.PlayerIcon.SystemIconId == icon.name), "the avatar was not changed");
+            Assert.True(Until(() => card.Portrait.sprite?.name == icon.name), "the card does not show the avatar");
             Close(info);
 
             // Contacts: nobody followed yet; the list offers to follow a player by id.
@@ -90,6 +106,30 @@ namespace Client.Tests
             var chestSlots = chests.transform.Find("Content").GetComponentsInChildren<Brivabex.UI.TreasureChestSlotWidget>();
             Assert.Equal((int)AppRuntime.User.Entity.Package.MaxTreasureSlotCount, chestSlots.Length);
             Assert.All(chestSlots, slot => Assert.False(slot.transform.Find("Item").gameObject.activeSelf));
+            Close(chests);
+            // A chest (from the developer's requests, with diamonds to open it at once) is opened and its reward credited.
+            foreach (var request in new Func<Brivabex.Users.IRequest>[] { () => AppRuntime.User.IncreaseDevItems(new Brivabex.Protocol.Messages.IncreaseDevItems { ItemId = "WoodenChest", Count = 1 }), () => AppRuntime.User.IncreaseResources(null, 100, null) })
+            {
+                var sent = request();
+                sent.Send();
+                Assert.True(Until(() => sent.IsCompleted));
+            }
+            Click(main.transform.Find("Pages/Home/Pane_TreasureChest"));
+            chests = WaitFor<TreasureChestWindow>();
+            chestSlots = chests.transform.Find("Content").GetComponentsInChildren<Brivabex.UI.TreasureChestSlotWidget>();
+            Click(chests.transform.Find("Content/Slot0"));
+            var confirm = WaitFor<Brivabex.UI.MessageBox>();
+            Click(confirm.transform.Find("ButtonGroup2/Button0"));
+            Assert.True(Until(() => confirm == null && chestSlots[0].State == Brivabex.UI.TreasureChestSlotWidget.SlotState.Opening), "the chest did not start opening");
+            Click(chests.transform.Find("Content/Slot0"));
+            Click(WaitFor<Brivabex.UI.MessageBox>().transform.Find("ButtonGroup2/Button0"));
+            var opened = WaitFor<TreasureChestOpenWindow>();
+            Assert.Equal(0u, AppRuntime.User.Entity.Package.TreasureSlotCount);
+            Assert.True(AppRuntime.User.Entity.Package.FindItemAmount("SkinFragment") > 0, "no reward");
+            Click(opened.transform.Find("Skip"));
+            var tap = WaitFor<Brivabex.UI.TapToContinueWindow>().transform.parent.Find("ModelBackground");
+            Click(tap.Find("Image").gameObject.activeInHierarchy ? tap.Find("Image") : tap.Find("Text"));
+            Assert.True(Until(() => opened == null), "the open chest did not close");
             Close(chests);
 
             // Feedback: the text and a contact go to the server, which acknowledges them.
@@ -200,6 +240,10 @@ namespace Client.Tests
             Assert.Equal("1000", developer.Gold.text);
             Click(developer.transform.Find("IncreaseResources"));
             Assert.True(Until(() => AppRuntime.User.Entity.Player.Gold.Value == gold + 1000), "no gold added");
+
+            // The next start logs in again with the kept QQ login, without the channel's sign-in: a new server's name box.
+            ClientHost.Start(firstStart: false);
+            WaitFor<Brivabex.UI.InputBox>();
         }
 
         /// <summary>Runs frames until the condition holds, for at most 20 seconds: the server answers on the wall clock.</summary>

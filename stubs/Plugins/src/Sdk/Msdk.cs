@@ -1,8 +1,11 @@
 // Msdk: a plain stand-in for the mobile sign-in and sharing SDK, written from the client's calls. No sign-in
-// service is reached: this machine has one local guest account, which every login request signs in (its id is
-// kept in PlayerPrefs so it stays the same between runs). The QQ and WeChat apps are not installed here, so
-// logins through them fail with a "not installed" flag and the share calls are never reached; the web view
-// is not available and reports itself closed at once. Nothing here bills or checks a licence.
+// service is reached: this machine has one local account per channel (QQ, WeChat, guest), each kept in PlayerPrefs
+// so it stays the same between runs. A successful login is kept too, so that a later start logs in again with it
+// (ePlatform_None); with none kept, that login fails and the client offers its channel choices. A wake-up (the QQ
+// app handing the game a message, e.g. a shared team code) is set by the host (SetWakeup) and raised once the SDK
+// is initialized; one for another account than the kept login asks the client to choose the account. Nothing is
+// shared to the outside: the share calls log what they would send. The web view is not available and reports
+// itself closed at once. Nothing here bills or checks a licence.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -45,8 +48,7 @@ namespace Msdk
     {
         public const int Succ = 0;
         public const int NotLoggedIn = -1;
-        public const int QQ_NotInstall = 1001;
-        public const int WX_NotInstall = 2000;
+        public const int NeedSelectAccount = 3003;
         public const int Webview_Closed = 6001;
     }
 
@@ -106,24 +108,51 @@ namespace Msdk
 
     public class WGPlatform
     {
-        const string GuestIdKey = "Msdk.GuestOpenId";
+        const string LoginKey = "Msdk.Login";
 
         public static readonly WGPlatform Instance = new WGPlatform();
 
         static bool s_pcDebug;
+        static WakeupRet s_wakeup;
+        static string s_wakeupOpenId;
         LoginRet m_record = new LoginRet();
         int m_permission;
 
         public static void SetPCDebug(bool enabled) => s_pcDebug = enabled;
 
-        public void Init() { }
+        /// <summary>
+        /// Host: the message the QQ app hands the game when it starts it, raised once the SDK is initialized;
+        /// openId names the QQ account it comes from (null: the account of this machine).
+        /// </summary>
+        public static void SetWakeup(string message, string openId = null)
+        {
+            s_wakeupOpenId = openId;
+            s_wakeup = message == null ? null : new WakeupRet
+            {
+                platform = (int)ePlatform.ePlatform_QQ,
+                messageExt = message,
+                extInfo = { new KVPair { key = "gamedata", value = Uri.EscapeDataString(message) } },
+            };
+        }
+
+        public void Init()
+        {
+            if (s_wakeup == null)
+                return;
+            var ret = s_wakeup;
+            s_wakeup = null;
+            var kept = KeptLogin();
+            if (s_wakeupOpenId != null && kept != null && kept.open_id != s_wakeupOpenId)
+                ret.flag = eFlag.NeedSelectAccount;
+            Answer(() => MsdkEvent.Instance.RaiseWakeup(ret));
+        }
 
         public void WGSetPermission(int permission) => m_permission = permission;
 
         /// <summary>
         /// Answers through MsdkEvent.LoginEvent half a second of game time later, as the SDK answers from
-        /// its own login flow frames after the call. None (log in again with what the device has) and
-        /// Guest sign in the local guest account; QQ and WeChat fail because their apps are missing.
+        /// its own login flow frames after the call. None logs in again with the kept login and fails when
+        /// there is none; QQ, WeChat and Guest sign in that channel's local account, which is kept.
         /// </summary>
         public void WGLogin(ePlatform platform)
         {
@@ -131,27 +160,35 @@ namespace Msdk
             switch (platform)
             {
                 case ePlatform.ePlatform_None:
-                case ePlatform.ePlatform_Guest:
-                    ret = new LoginRet
-                    {
-                        flag = eFlag.Succ,
-                        platform = (int)ePlatform.ePlatform_Guest,
-                        open_id = GuestOpenId(),
-                        accessToken = Guid.NewGuid().ToString("N"),
-                    };
-                    m_record = ret;
+                    ret = KeptLogin() ?? new LoginRet { desc = "no login is kept on this machine" };
                     break;
                 case ePlatform.ePlatform_QQ:
-                    ret = new LoginRet { flag = eFlag.QQ_NotInstall, desc = "QQ is not installed", platform = (int)platform };
-                    break;
                 case ePlatform.ePlatform_Weixin:
-                    ret = new LoginRet { flag = eFlag.WX_NotInstall, desc = "WeChat is not installed", platform = (int)platform };
+                case ePlatform.ePlatform_Guest:
+                    ret = new LoginRet { flag = eFlag.Succ, platform = (int)platform, open_id = LocalOpenId(platform) };
                     break;
                 default:
                     throw new ArgumentOutOfRangeException(nameof(platform), platform, null);
             }
+            SignIn(ret);
+        }
+
+        void SignIn(LoginRet ret)
+        {
+            if (ret.flag == eFlag.Succ)
+            {
+                ret.accessToken = Guid.NewGuid().ToString("N");
+                m_record = ret;
+                PlayerPrefs.SetString(LoginKey, ret.platform + ":" + ret.open_id);
+                PlayerPrefs.Save();
+            }
             if (s_pcDebug)
                 Debug.Log("[Msdk] " + ret);
+            Answer(() => MsdkEvent.Instance.RaiseLogin(ret));
+        }
+
+        static void Answer(Action raise)
+        {
             var due = Time.time + LoginAnswerDelaySeconds;
             Action answer = null;
             answer = () =>
@@ -159,38 +196,59 @@ namespace Msdk
                 if (Time.time < due)
                     return;
                 PlayerLoop.Updating -= answer;
-                MsdkEvent.Instance.RaiseLogin(ret);
+                raise();
             };
             PlayerLoop.Updating += answer;
         }
 
         const float LoginAnswerDelaySeconds = 0.5f;
 
-        static string GuestOpenId()
+        /// <summary>The local account of a channel, made on first use and kept.</summary>
+        static string LocalOpenId(ePlatform platform)
         {
-            var id = PlayerPrefs.GetString(GuestIdKey, string.Empty);
+            var key = "Msdk.OpenId." + platform;
+            var id = PlayerPrefs.GetString(key, string.Empty);
             if (string.IsNullOrEmpty(id))
             {
-                id = "G_" + Guid.NewGuid().ToString("N").ToUpperInvariant();
-                PlayerPrefs.SetString(GuestIdKey, id);
+                id = Guid.NewGuid().ToString("N").ToUpperInvariant();
+                PlayerPrefs.SetString(key, id);
                 PlayerPrefs.Save();
             }
             return id;
         }
 
+        static LoginRet KeptLogin()
+        {
+            var kept = PlayerPrefs.GetString(LoginKey, string.Empty).Split(':');
+            return kept.Length == 2 ? new LoginRet { flag = eFlag.Succ, platform = int.Parse(kept[0]), open_id = kept[1] } : null;
+        }
+
         /// <summary>The last successful login, or a record with a non-zero flag when logged out.</summary>
         public LoginRet WGGetLoginRecord() => m_record;
 
-        public void WGLogout() => m_record = new LoginRet();
+        public void WGLogout()
+        {
+            m_record = new LoginRet();
+            PlayerPrefs.SetString(LoginKey, string.Empty);
+            PlayerPrefs.Save();
+        }
 
         /// <summary>
-        /// Switching to the account that woke the app: no other app hands an account to this machine, so
-        /// switching to a new account fails and keeping the current one succeeds.
+        /// After a wake-up for another account: signs in that account (useNewAccount) or the kept one, answering
+        /// through MsdkEvent.LoginEvent; false when there is no such account.
         /// </summary>
-        public bool WGSwitchUser(bool useNewAccount) => !useNewAccount && m_record.flag == eFlag.Succ;
+        public bool WGSwitchUser(bool useNewAccount)
+        {
+            var ret = useNewAccount
+                ? (s_wakeupOpenId == null ? null : new LoginRet { flag = eFlag.Succ, platform = (int)ePlatform.ePlatform_QQ, open_id = s_wakeupOpenId })
+                : KeptLogin();
+            if (ret == null)
+                return false;
+            SignIn(ret);
+            return true;
+        }
 
-        public bool WGIsPlatformInstalled(ePlatform platform) =>
-            platform == ePlatform.ePlatform_Guest;
+        public bool WGIsPlatformInstalled(ePlatform platform) => true;
 
         public void WGOpenUrl(string url, eMSDK_SCREENDIR screenDir)
         {
@@ -199,18 +257,18 @@ namespace Msdk
         }
 
         public void WGSendToWeixin(string title, string desc, string mediaTagName, byte[] thumbImgData, int thumbImgDataLen, string messageExt)
-            => NotInstalled(ePlatform.ePlatform_Weixin);
+            => Shared(ePlatform.ePlatform_Weixin, title + ": " + desc + " (" + messageExt + ")");
 
         public void WGSendToWeixinWithPhotoPath(eWechatScene scene, string mediaTagName, string imgPath, string messageExt, string mediaAction)
-            => NotInstalled(ePlatform.ePlatform_Weixin);
+            => Shared(ePlatform.ePlatform_Weixin, "the picture " + imgPath + " (" + messageExt + ")");
 
         public void WGSendToQQ(eQQScene scene, string title, string desc, string url, string imgUrl, int imgUrlLen)
-            => NotInstalled(ePlatform.ePlatform_QQ);
+            => Shared(ePlatform.ePlatform_QQ, title + ": " + desc + " (" + url + ")");
 
         public void WGSendToQQWithPhoto(eQQScene scene, string imgFilePath)
-            => NotInstalled(ePlatform.ePlatform_QQ);
+            => Shared(ePlatform.ePlatform_QQ, "the picture " + imgFilePath);
 
-        static void NotInstalled(ePlatform platform) =>
-            Debug.LogWarning("[Msdk] nothing is shared: " + platform + " is not installed on this machine");
+        static void Shared(ePlatform platform, string what) =>
+            Debug.Log("[Msdk] shared to " + platform + " on this machine only: " + what);
     }
 }

@@ -29,6 +29,7 @@ namespace UnityEngine.Events
             public string m_MethodName;
             public Object m_Argument; // the object argument the prefab passes ("m_Argument": "./Pane"); a GameObject gives the parameter's component
             public int m_IntArgument; // passed instead when m_Mode is 3 (an int argument), as the engine's listener modes number it
+            public bool m_BoolArgument; // passed instead when m_Mode is 6 (a bool argument)
             public int m_Mode;
         }
 
@@ -37,7 +38,7 @@ namespace UnityEngine.Events
             var eventArgs = args;
             foreach (var call in m_PersistentCalls.ToArray())
             {
-                args = call.m_Mode == 3 ? new object[] { call.m_IntArgument } : call.m_Argument != null ? new object[] { call.m_Argument } : eventArgs;
+                args = call.m_Mode == 3 ? new object[] { call.m_IntArgument } : call.m_Mode == 6 ? new object[] { call.m_BoolArgument } : call.m_Argument != null ? new object[] { call.m_Argument } : eventArgs;
                 var targets = call.m_Target is GameObject go ? go.GetComponents<Component>().Cast<object>() : new object[] { call.m_Target };
                 foreach (var target in targets.Where(t => t != null))
                 {
