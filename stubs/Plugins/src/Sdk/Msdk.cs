@@ -144,7 +144,8 @@ namespace Msdk
             var kept = KeptLogin();
             if (s_wakeupOpenId != null && kept != null && kept.open_id != s_wakeupOpenId)
                 ret.flag = eFlag.NeedSelectAccount;
-            Answer(() => MsdkEvent.Instance.RaiseWakeup(ret));
+            // Raised on the next frame, once the client has subscribed and before it logs in.
+            Answer(() => MsdkEvent.Instance.RaiseWakeup(ret), 0f);
         }
 
         public void WGSetPermission(int permission) => m_permission = permission;
@@ -187,9 +188,9 @@ namespace Msdk
             Answer(() => MsdkEvent.Instance.RaiseLogin(ret));
         }
 
-        static void Answer(Action raise)
+        static void Answer(Action raise, float delay = LoginAnswerDelaySeconds)
         {
-            var due = Time.time + LoginAnswerDelaySeconds;
+            var due = Time.time + delay;
             Action answer = null;
             answer = () =>
             {
