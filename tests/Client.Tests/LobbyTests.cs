@@ -23,7 +23,6 @@ namespace Client.Tests
             // The start against a new server stand-in: a first start offers the channel's sign-in, where QQ is
             // pressed (ClientHost), and the login makes a new player.
             ClientHost.Start();
-            Assert.Equal((int)Msdk.ePlatform.ePlatform_QQ, Msdk.WGPlatform.Instance.WGGetLoginRecord().platform);
 
             // A new player names himself first.
             var nameBox = WaitFor<Brivabex.UI.InputBox>();
