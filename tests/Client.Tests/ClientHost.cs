@@ -23,10 +23,13 @@ namespace Client.Tests
 
         public static LobbyServer Server { get; private set; }
 
-        public static void Start(string updateUrl = null)
+        /// <summary>firstStart: no login is kept from before, so the channel's choices show and QQ is pressed.</summary>
+        public static void Start(bool firstStart = true, string updateUrl = null)
         {
             lock (s_lock)
             {
+                if (firstStart)
+                    Msdk.WGPlatform.Instance.WGLogout();
                 var data = Path.Combine(AppContext.BaseDirectory, "data");
                 if (!s_initialized)
                     Program.Initialize(data);
@@ -39,6 +42,8 @@ namespace Client.Tests
                 ClientStart.Load("127.0.0.1:" + Server.Port, updateUrl);
                 // AppDirector's loading thread runs on the wall clock, so frames are spaced out while it works.
                 Assert.True(PlayerLoop.RunUntil(() => UnityEngine.Object.FindObjectOfType<RootDirector>() != null || !Pause(), 30000));
+                if (firstStart)
+                    Click(WaitFor<Brivabex.Login.ChannelLoginWindow>().transform.Find("Tencent/QQ"));
             }
         }
 
@@ -80,9 +85,15 @@ namespace Client.Tests
                 Click(WaitFor<RewardsWindow>().transform.Find("ConfirmButton"));
                 main = WaitFor<MainWindow>();
             }
-            // The lobby's own requests (announcements) finish first.
-            Assert.True(PlayerLoop.RunUntil(() => GameApp.Instance.DirectorStack.Top is MainDirector || !Pause(), 3000));
+            CloseAnnouncement();
             return main;
+        }
+
+        /// <summary>The lobby's own first requests: the server's announcement shows and is closed, and the lobby is on top again.</summary>
+        public static void CloseAnnouncement()
+        {
+            Click(WaitFor<AnnouncementWindow>().transform.Find("ConfirmButton"));
+            Assert.True(PlayerLoop.RunUntil(() => GameApp.Instance.DirectorStack.Top is MainDirector || !Pause(), 3000));
         }
     }
 }

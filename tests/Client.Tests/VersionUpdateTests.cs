@@ -45,7 +45,7 @@ namespace Client.Tests
                 {
                     for (var i = 0; i < 100 && !Answers(port); i++)
                         System.Threading.Thread.Sleep(50);
-                    ClientHost.Start("http://127.0.0.1:" + port);
+                    ClientHost.Start(updateUrl: "http://127.0.0.1:" + port);
                     var hint = ClientHost.WaitFor<MessageBox>(3000);
                     Assert.Equal(AppRuntime.StringTable["VersionHint.UpdateAb"], hint.transform.Find("Text").GetComponent<UnityEngine.UI.Text>().text);
                     ClientHost.Click(hint.transform.Find("ButtonGroup1/Button0"));
