@@ -103,6 +103,11 @@ namespace Brivabex.Main
 
         protected override void OnDispose()
         {
+            // The object is destroyed only at the end of the frame, so invokes still due in it are
+            // cancelled here, as AppDirector does.
+            CancelInvoke("UpdateRedPoint");
+            CancelInvoke("ShowUnlockingPreview");
+
             // The loader may still be loading when this director is disposed. The locker is
             // disposed only if it was actually obtained. The object cast compares against a true
             // null, bypassing any overloaded equality.

@@ -50,8 +50,10 @@ namespace Brivabex.Users
 
         protected override void OnDispose()
         {
-            IChannel channel = AppRuntime.Platform.Channel;
-            channel.OnLogin -= OnLogin;
+            // Skipped when the platform is already gone, as when the app object is torn down with
+            // the AppDirector before this director.
+            if (AppRuntime.Platform != null)
+                AppRuntime.Platform.Channel.OnLogin -= OnLogin;
 
             base.OnDispose();
         }
