@@ -231,6 +231,18 @@ namespace Client.Tests
             Assert.NotNull(maps.transform.Find("MapImage").GetComponent<UnityEngine.UI.Image>().sprite);
             Close(maps);
 
+            // The ladder, for a player of its level who has done the tutorials: its team room opens.
+            foreach (var request in new Func<Brivabex.Users.IRequest>[] { () => AppRuntime.User.IncreaseResources(null, null, 100000), () => AppRuntime.User.ResetBattleTutorialProgress(true, true, true) })
+            {
+                var sent = request();
+                sent.Send();
+                Assert.True(Until(() => sent.IsCompleted));
+            }
+            Click(main.transform.Find("EntryBar/Battle"));
+            Click(main.transform.Find("Pages/Battle/Pane_LadderTournament"));
+            WaitFor<BaseTeamRoomWindow>();
+            Assert.Equal(Brivabex.Protocol.Lobbies.LobbyType.LadderTournament, AppRuntime.User.Entity.Battle.CurrentLobbyTeam.LobbyTeamUid.Type);
+
             // The developer screen, as the entry switch opens it: it logs in again and adds resources.
             GameApp.Instance.Reset("ModifyUserDirector");
             var developer = WaitFor<Brivabex.Users.ModifyUserWindow>();
