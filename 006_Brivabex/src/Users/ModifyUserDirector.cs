@@ -50,10 +50,8 @@ namespace Brivabex.Users
 
         protected override void OnDispose()
         {
-            // Skipped when the platform is already gone, as when the app object is torn down with
-            // the AppDirector before this director.
-            if (AppRuntime.Platform != null)
-                AppRuntime.Platform.Channel.OnLogin -= OnLogin;
+            IChannel channel = AppRuntime.Platform.Channel;
+            channel.OnLogin -= OnLogin;
 
             base.OnDispose();
         }
