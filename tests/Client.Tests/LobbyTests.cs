@@ -231,7 +231,7 @@ namespace Client.Tests
             Assert.NotNull(maps.transform.Find("MapImage").GetComponent<UnityEngine.UI.Image>().sprite);
             Close(maps);
 
-            // The ladder, for a player of its level who has done the tutorials: its team room opens.
+            // The ladder, for a player of its level who has done the tutorials: its team room opens, and Start enters the queue.
             foreach (var request in new Func<Brivabex.Users.IRequest>[] { () => AppRuntime.User.IncreaseResources(null, null, 100000), () => AppRuntime.User.ResetBattleTutorialProgress(true, true, true) })
             {
                 var sent = request();
@@ -240,8 +240,10 @@ namespace Client.Tests
             }
             Click(main.transform.Find("EntryBar/Battle"));
             Click(main.transform.Find("Pages/Battle/Pane_LadderTournament"));
-            WaitFor<BaseTeamRoomWindow>();
+            var ladderRoom = WaitFor<BaseTeamRoomWindow>();
             Assert.Equal(Brivabex.Protocol.Lobbies.LobbyType.LadderTournament, AppRuntime.User.Entity.Battle.CurrentLobbyTeam.LobbyTeamUid.Type);
+            Click(ladderRoom.transform.Find("StartButton"));
+            WaitFor<BattleQueueWindow>();
 
             // The developer screen, as the entry switch opens it: it logs in again and adds resources.
             GameApp.Instance.Reset("ModifyUserDirector");

@@ -10,7 +10,7 @@ public enum BattleCharacterPref {
     Random = (int) 0,
     Cat = (int) 1,
     Mouse = (int) 2,
-    None = 3,
+    None = Random,
     Role0Character = 4,
     Freestyle = 5,
     ProtossGroupChaos = Mouse,
