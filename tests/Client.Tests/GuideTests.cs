@@ -20,8 +20,9 @@ namespace Client.Tests
     {
         /// <summary>
         /// Job 6: a player whose cat chapters are not done picks them in the lobby's guide; the
-        /// first chapter runs through GuideDirector, its hints (page, texts, joystick, buttons)
-        /// advance as the player does what they ask, up to the catch that scores.
+        /// first chapter runs through GuideDirector, its hints (page, texts, joystick, buttons and
+        /// press controls) advance as the player does what they ask, up to the catch that scores
+        /// and on to the chapter's end, whose progress the server saves.
         /// </summary>
         [Fact]
         public void TutorialChapterAdvancesWithThePlayerThroughItsSteps()
@@ -58,16 +59,17 @@ namespace Client.Tests
                 var sawPage = false;
                 var sawSlider = false;
                 var texts = new System.Collections.Generic.List<string>();
-                Assert.True(PlayerLoop.RunUntil(() =>
+                void Act()
                 {
-                    Assert.True(window != null, "the chapter's guide closed before its end");
                     var box = Object.FindObjectOfType<Brivabex.UI.MessageBox>();
                     var tap = Object.FindObjectOfType<Brivabex.UI.TapToContinueWindow>();
                     var page = Object.FindObjectOfType<GuidePageWindow>();
-                    if (box != null && process.IsGameOver == false)
+                    if (box != null)
                         Click(box.transform.Find("ButtonGroup1/Button0"));
                     else if (tap != null)
                         ClickBackground(tap);
+                    else if (window == null || process.IsGameOver)
+                        return;
                     else if (page != null && page.gameObject.activeInHierarchy)
                     {
                         sawPage = true;
@@ -87,6 +89,11 @@ namespace Client.Tests
                         Click(HintedButton(window.transform.Find("ClickHint")));
                     else
                         Steer(user, null);
+                }
+                Assert.True(PlayerLoop.RunUntil(() =>
+                {
+                    Assert.True(window != null, "the chapter's guide closed before its end");
+                    Act();
                     return user.Scene.Players.First(p => !p.IsAI).ScoreManager.KillCount > 0 && texts.Count >= 3;
                 }, 12000), $"the chapter did not reach its kill step ({process.RemainingTime} ms left, {user.Scene.GameManager.TeamCat.Score}:{user.Scene.GameManager.TeamMouse.Score}, kills {user.Scene.Players.First(p => !p.IsAI).ScoreManager.KillCount}); texts tapped through: " + string.Join(" | ", texts));
 
@@ -94,6 +101,11 @@ namespace Client.Tests
                 Assert.True(sawPage && sawSlider);
                 Assert.Equal(new[] { "Guide.C1.Dialog:PerceiveMouse", "Guide.G.Dialog:IntroducePersonalScore", "Guide.C1.Dialog:KillMouse" }.Select(k => AppRuntime.StringTable[k]), texts.Take(3));
                 Assert.True(PlayerLoop.RunUntil(() => user.Scene.GameManager.TeamCat.Score > 0, 300));
+
+                // The player goes on as asked to the chapter's end, won; its results are tapped
+                // through back to the lobby, and the server holds the chapter as done.
+                Assert.True(PlayerLoop.RunUntil(() => { Act(); return guide == null; }, 40000), $"the chapter did not end ({process.RemainingTime} ms left)");
+                Assert.Equal(1u, Server.Users.FindUser(AppRuntime.User.Entity.UserId).Entity.Battle.TutorialProgress.GetChapterId(CharacterRole.Cat, BattleGameplay.Cheese));
             }
             finally
             {
@@ -158,12 +170,14 @@ namespace Client.Tests
                 .GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(stick);
         }
 
-        /// <summary>The button the click hint stands on.</summary>
+        /// <summary>The button or press control (Run, Skill) the click hint stands on.</summary>
         static Transform HintedButton(Transform hint)
         {
-            return UIRoot.GetInstance().GetComponentsInChildren<UnityEngine.UI.Button>()
-                .Where(b => (b.transform.position - hint.position).sqrMagnitude < 0.01f && b.transform != hint)
-                .Select(b => b.transform).FirstOrDefault() ?? hint;
+            var root = UIRoot.GetInstance();
+            return root.GetComponentsInChildren<ButtonHandler>().Select(b => b.transform)
+                .Concat(root.GetComponentsInChildren<UnityEngine.UI.Button>().Select(b => b.transform))
+                .Where(b => (b.position - hint.position).sqrMagnitude < 0.01f && b != hint)
+                .FirstOrDefault() ?? hint;
         }
 
         static void ClickBackground(UnityEngine.Component popup)

@@ -39,6 +39,8 @@ namespace Brivabex.Guide
 
         Action m_onClickFullScreen;
         Action m_onSlide;
+        string m_pressButton;
+        Action m_onPress;
 
         protected override void Start()
         {
@@ -72,6 +74,12 @@ namespace Brivabex.Guide
                 var onSlide = m_onSlide;
                 m_onSlide = null;
                 onSlide();
+            }
+            if (m_onPress != null && CrossPlatformInputManager.ButtonExists(m_pressButton) && CrossPlatformInputManager.GetButtonDown(m_pressButton))
+            {
+                var onPress = m_onPress;
+                m_onPress = null;
+                onPress();
             }
             if (m_navFrom != null)
             {
@@ -169,7 +177,8 @@ namespace Brivabex.Guide
         }
 
         /// <summary>
-        /// The callback runs once, on the next click of the element's button.
+        /// The callback runs once, on the next click of the element's button, or on the next press
+        /// of a press control (the virtual button of a ButtonHandler, such as Run and Skill).
         /// </summary>
         public void SetClickTargetEvent(string uiPath, Action onClick)
         {
@@ -177,6 +186,12 @@ namespace Brivabex.Guide
             var button = target ? target.GetComponent<Button>() : null;
             if (!button)
             {
+                var handler = target ? target.GetComponent<ButtonHandler>() : null;
+                if (handler)
+                {
+                    m_pressButton = handler.Name;
+                    m_onPress = onClick;
+                }
                 return;
             }
             UnityEngine.Events.UnityAction listener = null;

@@ -45,7 +45,8 @@
 //   anything else           the text itself, a number, true/false, or an enum member's name
 // After a prefab is read, each serialized field still holding null gets what the engine's
 // serialization would give: an empty string, array or list, a new [Serializable] class value;
-// and a field of an engine component type (Text, Image, Button, Transform ...) or of
+// and a field of the component or asset itself (not inside a [Serializable] value, where it stays
+// null) of an engine component type (Text, Image, Button, Transform ...) or of
 // GameObject, Sprite, Texture2D, AudioClip or Material gets a blank object of its type, the
 // components on a new child object named after the field.
 using System;
@@ -182,6 +183,7 @@ namespace UnityEngine
                 else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(target, Activator.CreateInstance(t));
                 else if (typeof(Object).IsAssignableFrom(t))
                 {
+                    if (depth > 0) continue;
                     bool needsOwner = t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t);
                     if (IsEngineType(t) && (owner != null || !needsOwner)) f.SetValue(target, Blank(t, BlankName(f.Name), owner));
                 }
