@@ -3,6 +3,7 @@
 //   - lays out the player's folders and loads the scene "Launcher" (ClientStart.cs);
 //   - runs the frame loop until the client quits, writing each step to the log.
 // Usage: dotnet run --project examples/Start [-- frames]   (frames: stop after that many frames)
+//        dotnet run --project examples/Start -- replay FILE   (watch a replay the battle server saved)
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -19,11 +20,31 @@ static class Program
         TraceRun();
 
         PlayerLoop.RealTime = true;
-        if (args.Length > 0)
+        if (args.Length == 2 && args[0] == "replay")
+            WatchReplay(args[1]);
+        else if (args.Length > 0)
             PlayerLoop.Run(int.Parse(args[0]));
         else
             PlayerLoop.Run();
         return 0;
+    }
+
+    /// <summary>
+    /// Once the client has loaded, BattleRootDirector in replay mode, as a developer's scene holds
+    /// it (m_replay naming the file), plays the replay to its end.
+    /// </summary>
+    static void WatchReplay(string file)
+    {
+        var folder = System.IO.Directory.CreateTempSubdirectory("replay").FullName;
+        System.IO.File.Copy(file, System.IO.Path.Combine(folder, "replay.bytes"));
+        System.IO.File.WriteAllText(System.IO.Path.Combine(folder, "BattleRootDirector.prefab"),
+            "GameObject BattleRootDirector\n  Component Brivabex.Battle.BattleRootDirector\n    m_mode = Replay\n    m_replay = @replay.bytes\n  Component Brivabex.Battle.BattleUser\n");
+        PlayerLoop.RunUntil(() => UnityEngine.Object.FindObjectOfType<RootDirector>() != null, int.MaxValue);
+        var director = GameDirector.CreateClone(AssetBundle.LoadFromFile(folder).LoadAsset<Brivabex.Battle.BattleRootDirector>("BattleRootDirector.prefab"));
+        var stack = new DirectorStack(director);
+        var user = director.GetComponent<Brivabex.Battle.BattleUser>();
+        PlayerLoop.RunUntil(() => !stack.Tick() || user.Scene?.GameManager?.ProcessController.IsGameOver == true, int.MaxValue);
+        Debug.Log("[start] replay ended at " + user.Simulator.Time + " ms: " + string.Join(", ", user.Scene.Players.Select(p => p.UserDisplayName + " " + p.ScoreManager.PlayerScore)));
     }
 
     /// <summary>

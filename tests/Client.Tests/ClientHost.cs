@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Brivabex.App;
 using Brivabex.Main;
 using Brivabex.UI;
@@ -23,6 +24,9 @@ namespace Client.Tests
 
         public static LobbyServer Server { get; private set; }
 
+        /// <summary>The folder in which the server saves each battle's replay.</summary>
+        public static string Replays { get; private set; }
+
         public static void Start()
         {
             lock (s_lock)
@@ -34,7 +38,8 @@ namespace Client.Tests
                 Server?.Dispose();
                 PlayerLoop.Reset();
                 PlayerLoop.RealTime = false;
-                Server = new LobbyServer(0, 0, Path.Combine(data, "Maps"));
+                Replays = Directory.CreateTempSubdirectory("replays").FullName;
+                Server = new LobbyServer(0, 0, Path.Combine(data, "Maps"), Replays);
                 Server.Start();
                 ClientStart.Load("127.0.0.1:" + Server.Port);
                 // AppDirector's loading thread runs on the wall clock, so frames are spaced out while it works.
@@ -83,6 +88,52 @@ namespace Client.Tests
             // The lobby's own requests (announcements) finish first.
             Assert.True(PlayerLoop.RunUntil(() => GameApp.Instance.DirectorStack.Top is MainDirector || !Pause(), 3000));
             return main;
+        }
+
+        /// <summary>A tap on a popup's background.</summary>
+        public static void ClickBackground(UnityEngine.Component popup)
+        {
+            var widgets = popup.transform.parent?.GetComponent<PopupWidgets>();
+            if (widgets == null)
+                return;
+            var background = widgets.transform.Find("ModelBackground");
+            var image = background.Find("Image");
+            Click(image.gameObject.activeInHierarchy ? image : background.Find("Text"));
+        }
+
+        /// <summary>Moves the stick toward the nearest live mouse, or toward the target given first.</summary>
+        public static void ChaseMouse(Brivabex.Battle.BattleUser user, Brivabex.Physics.Vector2D? target = null)
+        {
+            var me = user.Scene.Players.First(p => p.UserId == user.Scene.Simulator.LocalUserId).CharacterManager.CurrentCharacter;
+            if (target == null)
+                target = user.Scene.Mice.Where(m => m.Life.IsAlive).Select(m => m.Transform.Position)
+                    .OrderBy(p => Brivabex.Physics.Vector2D.Distance(p, me.Transform.Position)).Cast<Brivabex.Physics.Vector2D?>().FirstOrDefault();
+            if (me == null || target == null)
+                return;
+            // Along the map's paths, toward the next corner on the way.
+            var to = target.Value;
+            if (user.Scene.NavMesh.FindPath(me.Transform.Position, to, out var path) == Brivabex.PathFinding.FindPathResult.Success && path.Count > 1)
+                to = path[1];
+            var d = to - me.Transform.Position;
+            var direction = new Vector2(d.X, d.Y).normalized;
+            // A cat hits on touching: it backs off now and then to touch again.
+            Stick(Time.frameCount % 60 < 10 ? -direction : direction);
+        }
+
+        /// <summary>The stick's axes, as a drag on the HUD's joystick sets them.</summary>
+        public static void Stick(Vector2 direction)
+        {
+            var stick = UnityEngine.Object.FindObjectOfType<VirtualJoystick>();
+            if (stick == null)
+                return;
+            Axis(stick, "m_horizontalVirtualAxis").Update(direction.x);
+            Axis(stick, "m_verticalVirtualAxis").Update(direction.y);
+        }
+
+        static UnityStandardAssets.CrossPlatformInput.CrossPlatformInputManager.VirtualAxis Axis(VirtualJoystick stick, string field)
+        {
+            return (UnityStandardAssets.CrossPlatformInput.CrossPlatformInputManager.VirtualAxis)typeof(VirtualJoystick)
+                .GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(stick);
         }
     }
 }

@@ -140,34 +140,10 @@ namespace Client.Tests
         /// <summary>Moves the stick toward the direction given, or toward the nearest live mouse.</summary>
         static void Steer(BattleUser user, Vector2? direction)
         {
-            if (direction == null)
-            {
-                var me = user.Scene.Players.First(p => p.UserId == user.Scene.Simulator.LocalUserId).CharacterManager.CurrentCharacter;
-                var mouse = user.Scene.Mice.Where(m => m.Life.IsAlive).OrderBy(m => Brivabex.Physics.Vector2D.Distance(m.Transform.Position, me.Transform.Position)).FirstOrDefault();
-                if (mouse == null)
-                    return;
-                // Along the map's paths, toward the next corner on the way.
-                var target = mouse.Transform.Position;
-                if (user.Scene.NavMesh.FindPath(me.Transform.Position, target, out var path) == Brivabex.PathFinding.FindPathResult.Success && path.Count > 1)
-                    target = path[1];
-                var d = target - me.Transform.Position;
-                direction = new Vector2(d.X, d.Y).normalized;
-                // A cat hits on touching: it backs off now and then to touch again.
-                if (Time.frameCount % 60 < 10)
-                    direction = -direction.Value;
-            }
-            // The stick's axes, as a drag on the HUD's joystick sets them.
-            var stick = Object.FindObjectOfType<Brivabex.UI.VirtualJoystick>();
-            if (stick == null)
-                return;
-            Axis(stick, "m_horizontalVirtualAxis").Update(direction.Value.x);
-            Axis(stick, "m_verticalVirtualAxis").Update(direction.Value.y);
-        }
-
-        static CrossPlatformInputManager.VirtualAxis Axis(Brivabex.UI.VirtualJoystick stick, string field)
-        {
-            return (CrossPlatformInputManager.VirtualAxis)typeof(Brivabex.UI.VirtualJoystick)
-                .GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(stick);
+            if (direction != null)
+                Stick(direction.Value);
+            else
+                ChaseMouse(user);
         }
 
         /// <summary>The button or press control (Run, Skill) the click hint stands on.</summary>
@@ -178,16 +154,6 @@ namespace Client.Tests
                 .Concat(root.GetComponentsInChildren<UnityEngine.UI.Button>().Select(b => b.transform))
                 .Where(b => (b.position - hint.position).sqrMagnitude < 0.01f && b != hint)
                 .FirstOrDefault() ?? hint;
-        }
-
-        static void ClickBackground(UnityEngine.Component popup)
-        {
-            var widgets = popup.transform.parent?.GetComponent<Brivabex.UI.PopupWidgets>();
-            if (widgets == null)
-                return;
-            var background = widgets.transform.Find("ModelBackground");
-            var image = background.Find("Image");
-            Click(image.gameObject.activeInHierarchy ? image : background.Find("Text"));
         }
 
         static bool TryRequest(System.Action request)

@@ -119,15 +119,5 @@ namespace Client.Tests
         static void Invoke(object target, string method) =>
             target.GetType().GetMethod(method, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).Invoke(target, null);
 
-        /// <summary>A tap on a popup's background.</summary>
-        static void ClickBackground(UnityEngine.Component popup)
-        {
-            var widgets = popup.transform.parent?.GetComponent<Brivabex.UI.PopupWidgets>();
-            if (widgets == null)
-                return;
-            var background = widgets.transform.Find("ModelBackground");
-            var image = background.Find("Image");
-            Click(image.gameObject.activeInHierarchy ? image : background.Find("Text"));
-        }
     }
 }

@@ -16,26 +16,34 @@ namespace Client.Tests
     public class ReplayTests
     {
         /// <summary>
-        /// The replay job: a battle recorded on a server simulator (user 1's cat chases user 2's
-        /// mouse until the cat team reaches its score) is held by BattleRootDirector's m_replay
-        /// field as its prefab would hold it; the director plays it through the client's replay
-        /// path (ReplaySimulator, the map's scene and pawns) to the same end and scores.
+        /// The replay job: the battle server stand-in runs a battle (user 1's cat against user 2's
+        /// mouse, both played by the AI) and saves its replay under its file name; that file,
+        /// held by BattleRootDirector's m_replay as its prefab would hold it, plays through the
+        /// client's replay path (ReplaySimulator, the map's scene and pawns) to the end that the
+        /// server recorded.
         /// </summary>
         [Fact]
-        public void RecordedServerBattlePlaysBackInTheClientToTheSameEnd()
+        public void ServerSavedReplayPlaysBackInTheClientToItsEnd()
         {
             ClientHost.Start();
-            // Recorded as the Protocol tests record a server battle (BattleRun).
-            var run = new BattleRun(server: true);
-            run.StartGame();
-            run.ChaseMouseUntilGameOver();
-            var recorded = run.Scene;
-            var replay = run.Replay;
-            Assert.True(run.IsGameOver);
+            var settings = BattleRun.CreateSettings();
+            foreach (var player in settings.Players)
+                player.IsAI = true;
+            settings.EnableCharacterAI = true;
+            settings.ChooseCharacterDuration = 0;
+            settings.GameTotalDuration = 10000;
+            ClientHost.Server.Battles.StartBattle(1, "replay", settings);
+            string file = null;
+            Assert.True(System.Threading.SpinWait.SpinUntil(() => (file = Directory.GetFiles(ClientHost.Replays).FirstOrDefault()) != null, 60000), "replay saved");
+            var replay = ProtoSerializer<ServerReplay>.Deserialize(File.ReadAllBytes(file));
+            Assert.Equal(Path.GetFileName(file), replay.FileName);
+            // A full snapshot opens the recording; the last frame is the game's end.
+            Assert.NotNull(replay.Frames[0].FullSyncFrame);
+            var end = replay.Frames.Last().Time;
 
-            // The recording as a file beside the director's prefab, which names it in m_replay.
+            // The saved file beside the director's prefab, which names it in m_replay.
             var folder = Directory.CreateTempSubdirectory("replay").FullName;
-            File.WriteAllBytes(Path.Combine(folder, "replay.bytes"), ProtoSerializer<ServerReplay>.Serialize(replay));
+            File.Copy(file, Path.Combine(folder, "replay.bytes"));
             File.WriteAllText(Path.Combine(folder, "BattleRootDirector.prefab"),
                 "GameObject BattleRootDirector\n  Component Brivabex.Battle.BattleRootDirector\n    m_mode = Replay\n    m_replay = @replay.bytes\n  Component Brivabex.Battle.BattleUser\n");
             var bundle = AssetBundle.LoadFromFile(folder);
@@ -51,12 +59,7 @@ namespace Client.Tests
                 Assert.IsType<ReplaySimulator>(user.Simulator);
                 Assert.Equal(1ul, user.Simulator.LocalUserId);
                 Assert.All(scene.Players, p => Assert.IsType<CharacterPawn>(p.CharacterManager.CurrentCharacter.Context));
-                foreach (var player in recorded.Players)
-                {
-                    var replayed = scene.Players.First(p => p.UserId == player.UserId);
-                    Assert.Equal(player.ScoreManager.PlayerScore, replayed.ScoreManager.PlayerScore);
-                    Assert.Equal(player.Team.Score, replayed.Team.Score);
-                }
+                Assert.InRange(user.Simulator.Time, end, end + 100);
                 stack.Dispose();
                 PlayerLoop.RunFrame();
             }

@@ -3,7 +3,9 @@
 // client's UdpNetStream sends them). Each started battle room runs 005's own ServerSimulator
 // for its players; the server only steps it, feeds it the players' commands and connections,
 // sends the sync frames it makes and hands the game result to the lobby. It holds no game
-// rules of its own.
+// rules of its own. With a replays folder, each battle is recorded as a ServerReplay (each step's
+// events, with a full snapshot every BattleConfig.ServerReplayFullSyncFrameSaveInterval) and saved
+// there under its FileName when the game is over.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -20,6 +22,7 @@ using Brivabex.Protocol.Battle.Physics;
 using Brivabex.Protocol.Messages;
 using Dvm;
 using LiteNetLib;
+using ProtoSharp;
 
 namespace Brivabex.Server
 {
@@ -33,6 +36,7 @@ namespace Brivabex.Server
         private readonly NetManager m_netManager;
         private readonly int m_port;
         private readonly string m_mapsDirectory;
+        private readonly string m_replaysDirectory;
         private readonly Action<ulong, GameResult> m_onGameOver;
         private readonly ConcurrentQueue<Battle> m_startingBattles = new ConcurrentQueue<Battle>();
         // Everything below is touched by the battle thread only.
@@ -44,10 +48,12 @@ namespace Brivabex.Server
         /// <param name="port">0 picks a free port.</param>
         /// <param name="mapsDirectory">Holds each scene's map (SceneTemplate) as {name}.xml.</param>
         /// <param name="onGameOver">Called on the battle thread with the room id and its result.</param>
-        public BattleServer(int port, string mapsDirectory, Action<ulong, GameResult> onGameOver)
+        /// <param name="replaysDirectory">Where each battle's replay is saved; null records none.</param>
+        public BattleServer(int port, string mapsDirectory, Action<ulong, GameResult> onGameOver, string replaysDirectory = null)
         {
             m_port = port;
             m_mapsDirectory = mapsDirectory;
+            m_replaysDirectory = replaysDirectory;
             m_onGameOver = onGameOver;
             var listener = new EventBasedNetListener();
             listener.ConnectionRequestEvent += request => request.AcceptIfKey(ConnectKey);
@@ -107,8 +113,11 @@ namespace Brivabex.Server
         {
             try
             {
-                battle.Simulator = new ServerSimulator(new SimulatorHost(m_mapsDirectory), new System.Random().Next());
+                var seed = new System.Random().Next();
+                battle.Simulator = new ServerSimulator(new SimulatorHost(m_mapsDirectory), seed);
                 battle.Scene = battle.Simulator.Start<BattleScene>(battle.Settings);
+                if (m_replaysDirectory != null)
+                    battle.Replay = new ServerReplay { FileName = string.Format("{0:yyyyMMdd-HHmmss}-room{1}.bytes", DateTime.Now, battle.RoomId), SceneSettings = battle.Settings, RandomSeed = seed };
                 battle.StartTime = m_clock.ElapsedMilliseconds;
                 m_battles.Add(battle.Token, battle);
             }
@@ -137,6 +146,8 @@ namespace Brivabex.Server
             simulator.Simulate(step);
             var frame = simulator.CreateDeltaSyncFrame();
             battle.Frames.Add(frame);
+            if (battle.Replay != null)
+                Record(battle, frame);
 
             // The room is completed before the frame that ends the game goes out, so a client
             // that sees the end finds the result at the lobby.
@@ -145,6 +156,8 @@ namespace Brivabex.Server
             {
                 battle.IsOver = true;
                 m_onGameOver(battle.RoomId, process.CreateGameResult());
+                if (battle.Replay != null)
+                    SaveReplay(battle.Replay);
             }
 
             if (battle.Peers.Count == 0)
@@ -152,6 +165,26 @@ namespace Brivabex.Server
             var data = frame.BasicMessage.ToBytes();
             foreach (var peer in battle.Peers.Values)
                 peer.Send(data, DeliveryMethod.ReliableOrdered);
+        }
+
+        private static void Record(Battle battle, DeltaSyncFrame frame)
+        {
+            var replayFrame = battle.Replay.EnsureFrame(frame.Time);
+            replayFrame.DeltaSyncFrame = frame;
+            if (frame.Time >= battle.NextFullSyncTime)
+            {
+                // Kept as the bytes it is written as, since the snapshot holds the live states.
+                replayFrame.FullSyncFrame = ProtoSerializer<FullSyncFrame>.Deserialize(ProtoSerializer<FullSyncFrame>.Serialize(battle.Simulator.CreateFullSyncFrame()));
+                battle.NextFullSyncTime = frame.Time + DataConfig.Battle.ServerReplayFullSyncFrameSaveInterval;
+            }
+        }
+
+        private void SaveReplay(ServerReplay replay)
+        {
+            Directory.CreateDirectory(m_replaysDirectory);
+            var path = Path.Combine(m_replaysDirectory, replay.FileName);
+            File.WriteAllBytes(path, ProtoSerializer<ServerReplay>.Serialize(replay));
+            LobbyServer.Log("Replay saved to {0}", path);
         }
 
         private void Receive(NetPeer peer, byte[] data)
@@ -282,6 +315,9 @@ namespace Brivabex.Server
             public readonly Dictionary<ulong, NetPeer> Peers = new Dictionary<ulong, NetPeer>();
             /// <summary>Players who connected (true) or left (false) since the last step.</summary>
             public readonly Dictionary<ulong, bool> Connections = new Dictionary<ulong, bool>();
+            /// <summary>The battle's recording, when the server saves replays.</summary>
+            public ServerReplay Replay;
+            public uint NextFullSyncTime;
         }
 
         private sealed class Member

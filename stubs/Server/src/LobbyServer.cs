@@ -20,14 +20,15 @@ namespace Brivabex.Server
         /// <summary>
         /// Listens on 127.0.0.1 only; port 0 picks a free port. The battle server stand-in listens
         /// beside it on battlePort and reads the scenes' maps from mapsDirectory (by default the
-        /// Maps folder of the data copied beside the program).
+        /// Maps folder of the data copied beside the program) and saves each battle's replay in
+        /// replaysDirectory (none when null).
         /// </summary>
-        public LobbyServer(int port, int battlePort = 0, string mapsDirectory = null)
+        public LobbyServer(int port, int battlePort = 0, string mapsDirectory = null, string replaysDirectory = null)
         {
             m_listener = new TcpListener(IPAddress.Loopback, port);
             Users = new UserService(this);
             Battles = new BattleServer(battlePort, mapsDirectory ?? System.IO.Path.Combine(AppContext.BaseDirectory, "data", "Maps"),
-                (battleRoomId, result) => { lock (Sync) Users.CompleteBattleRoom(battleRoomId, result); });
+                (battleRoomId, result) => { lock (Sync) Users.CompleteBattleRoom(battleRoomId, result); }, replaysDirectory);
         }
 
         /// <summary>Every request runs under this lock, so the entities see one caller at a time.</summary>

@@ -17,14 +17,16 @@ namespace Brivabex.Server
         public const int DefaultBattlePort = 9101;
 
         /// <summary>
-        /// Usage: Brivabex.Server [--port N] [--battle-port N] [--data DIR]. DIR holds 005's config
-        /// tables and maps and defaults to the data folder copied beside the program.
+        /// Usage: Brivabex.Server [--port N] [--battle-port N] [--data DIR] [--replays DIR]. The data
+        /// DIR holds 005's config tables and maps and defaults to the data folder copied beside the
+        /// program; with --replays, each battle's replay is saved in that folder.
         /// </summary>
         public static int Main(string[] args)
         {
             int port = DefaultPort;
             int battlePort = DefaultBattlePort;
             string dataDirectory = Path.Combine(AppContext.BaseDirectory, "data");
+            string replaysDirectory = null;
             for (int i = 0; i + 1 < args.Length; i += 2)
             {
                 switch (args[i])
@@ -32,14 +34,15 @@ namespace Brivabex.Server
                     case "--port": port = int.Parse(args[i + 1]); break;
                     case "--battle-port": battlePort = int.Parse(args[i + 1]); break;
                     case "--data": dataDirectory = args[i + 1]; break;
+                    case "--replays": replaysDirectory = args[i + 1]; break;
                     default:
-                        Console.Error.WriteLine("Usage: Brivabex.Server [--port N] [--battle-port N] [--data DIR]");
+                        Console.Error.WriteLine("Usage: Brivabex.Server [--port N] [--battle-port N] [--data DIR] [--replays DIR]");
                         return 2;
                 }
             }
 
             Initialize(dataDirectory);
-            using (var server = new LobbyServer(port, battlePort, Path.Combine(dataDirectory, "Maps")))
+            using (var server = new LobbyServer(port, battlePort, Path.Combine(dataDirectory, "Maps"), replaysDirectory))
             {
                 server.Start();
                 Console.WriteLine("Lobby server stand-in listening on 127.0.0.1:{0}, battle server on UDP 127.0.0.1:{1}", server.Port, server.BattlePort);

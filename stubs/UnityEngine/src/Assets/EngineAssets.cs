@@ -44,7 +44,8 @@
 //   1, 2  /  1, 2, 3 (, 4)  a Vector2, Vector3, Color or Rect
 //   anything else           the text itself, a number, true/false, or an enum member's name
 // After a prefab is read, each serialized field still holding null gets what the engine's
-// serialization would give: an empty string, array or list, a new [Serializable] class value;
+// serialization would give: an empty string, array or list, a new [Serializable] class value
+// (also inside the elements of an array or list);
 // and a field of the component or asset itself (not inside a [Serializable] value, where it stays
 // null) of an engine component type (Text, Image, Button, Transform ...) or of
 // GameObject, Sprite, Texture2D, AudioClip or Material gets a blank object of its type, the
@@ -174,7 +175,13 @@ namespace UnityEngine
                 var value = f.GetValue(target);
                 if (value != null)
                 {
-                    if (!t.IsValueType && !t.IsArray && !(value is Object) && !(value is string) && !(value is System.Collections.IList) && depth < 8)
+                    if (value is System.Collections.IList list && depth < 8)
+                    {
+                        foreach (var element in list)
+                            if (element != null && !element.GetType().IsValueType && !(element is Object) && !(element is string))
+                                FillNulls(element, owner, depth + 1);
+                    }
+                    else if (!t.IsValueType && !(value is Object) && !(value is string) && depth < 8)
                         FillNulls(value, owner, depth + 1);
                     continue;
                 }

@@ -89,6 +89,10 @@ namespace UnityEngine
             }
             Time.BeginFrame(step);
 
+            // What was made during the last frame starts before a scene load queued in it replaces
+            // the scene, as the engine's own loads complete later in the frame: a window that
+            // puts itself under the kept UI root in Start is not lost with the old scene.
+            RunStarts();
             SceneManager.ProcessPending();
             ProcessAsyncOperations();
 
