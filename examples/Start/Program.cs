@@ -5,6 +5,7 @@
 // Usage: dotnet run --project examples/Start [-- [frames] [--wakeup MESSAGE [--wakeup-account OPEN_ID]] [--camera PICTURE.jpg] [--update URL]]
 //   frames: stop after that many frames; URL: check for a new version at that update server; --wakeup: the message the QQ app hands the game as it starts it,
 //   from the QQ account OPEN_ID (default: the one signed in here); --camera: the picture the camera plays.
+//        dotnet run --project examples/Start -- replay FILE   (watch a replay the battle server saved)
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -18,7 +19,7 @@ static class Program
     static int Main(string[] args)
     {
         int frames = 0;
-        string wakeup = null, wakeupAccount = null, update = null;
+        string wakeup = null, wakeupAccount = null, update = null, replay = null;
         for (int i = 0; i < args.Length; i++)
         {
             switch (args[i])
@@ -27,6 +28,7 @@ static class Program
                 case "--wakeup-account": wakeupAccount = args[++i]; break;
                 case "--camera": DeviceCameraController.PictureFile = args[++i]; break;
                 case "--update": update = args[++i]; break;
+                case "replay": replay = args[++i]; break;
                 default: frames = int.Parse(args[i]); break;
             }
         }
@@ -35,11 +37,31 @@ static class Program
         TraceRun();
 
         PlayerLoop.RealTime = true;
-        if (frames > 0)
+        if (replay != null)
+            WatchReplay(replay);
+        else if (frames > 0)
             PlayerLoop.Run(frames);
         else
             PlayerLoop.Run();
         return 0;
+    }
+
+    /// <summary>
+    /// Once the client has loaded, BattleRootDirector in replay mode, as a developer's scene holds
+    /// it (m_replay naming the file), plays the replay to its end.
+    /// </summary>
+    static void WatchReplay(string file)
+    {
+        var folder = System.IO.Directory.CreateTempSubdirectory("replay").FullName;
+        System.IO.File.Copy(file, System.IO.Path.Combine(folder, "replay.bytes"));
+        System.IO.File.WriteAllText(System.IO.Path.Combine(folder, "BattleRootDirector.prefab"),
+            "GameObject BattleRootDirector\n  Component Brivabex.Battle.BattleRootDirector\n    m_mode = Replay\n    m_replay = @replay.bytes\n  Component Brivabex.Battle.BattleUser\n");
+        PlayerLoop.RunUntil(() => UnityEngine.Object.FindObjectOfType<RootDirector>() != null, int.MaxValue);
+        var director = GameDirector.CreateClone(AssetBundle.LoadFromFile(folder).LoadAsset<Brivabex.Battle.BattleRootDirector>("BattleRootDirector.prefab"));
+        var stack = new DirectorStack(director);
+        var user = director.GetComponent<Brivabex.Battle.BattleUser>();
+        PlayerLoop.RunUntil(() => !stack.Tick() || user.Scene?.GameManager?.ProcessController.IsGameOver == true, int.MaxValue);
+        Debug.Log("[start] replay ended at " + user.Simulator.Time + " ms: " + string.Join(", ", user.Scene.Players.Select(p => p.UserDisplayName + " " + p.ScoreManager.PlayerScore)));
     }
 
     /// <summary>

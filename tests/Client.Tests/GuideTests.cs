@@ -20,8 +20,9 @@ namespace Client.Tests
     {
         /// <summary>
         /// Job 6: a player whose cat chapters are not done picks them in the lobby's guide; the
-        /// first chapter runs through GuideDirector, its hints (page, texts, joystick, buttons)
-        /// advance as the player does what they ask, up to the catch that scores.
+        /// first chapter runs through GuideDirector, its hints (page, texts, joystick, buttons and
+        /// press controls) advance as the player does what they ask, up to the catch that scores
+        /// and on to the chapter's end, whose progress the server saves.
         /// </summary>
         [Fact]
         public void TutorialChapterAdvancesWithThePlayerThroughItsSteps()
@@ -58,16 +59,17 @@ namespace Client.Tests
                 var sawPage = false;
                 var sawSlider = false;
                 var texts = new System.Collections.Generic.List<string>();
-                Assert.True(PlayerLoop.RunUntil(() =>
+                void Act()
                 {
-                    Assert.True(window != null, "the chapter's guide closed before its end");
                     var box = Object.FindObjectOfType<Brivabex.UI.MessageBox>();
                     var tap = Object.FindObjectOfType<Brivabex.UI.TapToContinueWindow>();
                     var page = Object.FindObjectOfType<GuidePageWindow>();
-                    if (box != null && process.IsGameOver == false)
+                    if (box != null)
                         Click(box.transform.Find("ButtonGroup1/Button0"));
                     else if (tap != null)
                         ClickBackground(tap);
+                    else if (window == null || process.IsGameOver)
+                        return;
                     else if (page != null && page.gameObject.activeInHierarchy)
                     {
                         sawPage = true;
@@ -87,6 +89,11 @@ namespace Client.Tests
                         Click(HintedButton(window.transform.Find("ClickHint")));
                     else
                         Steer(user, null);
+                }
+                Assert.True(PlayerLoop.RunUntil(() =>
+                {
+                    Assert.True(window != null, "the chapter's guide closed before its end");
+                    Act();
                     return user.Scene.Players.First(p => !p.IsAI).ScoreManager.KillCount > 0 && texts.Count >= 3;
                 }, 12000), $"the chapter did not reach its kill step ({process.RemainingTime} ms left, {user.Scene.GameManager.TeamCat.Score}:{user.Scene.GameManager.TeamMouse.Score}, kills {user.Scene.Players.First(p => !p.IsAI).ScoreManager.KillCount}); texts tapped through: " + string.Join(" | ", texts));
 
@@ -94,6 +101,11 @@ namespace Client.Tests
                 Assert.True(sawPage && sawSlider);
                 Assert.Equal(new[] { "Guide.C1.Dialog:PerceiveMouse", "Guide.G.Dialog:IntroducePersonalScore", "Guide.C1.Dialog:KillMouse" }.Select(k => AppRuntime.StringTable[k]), texts.Take(3));
                 Assert.True(PlayerLoop.RunUntil(() => user.Scene.GameManager.TeamCat.Score > 0, 300));
+
+                // The player goes on as asked to the chapter's end, won; its results are tapped
+                // through back to the lobby, and the server holds the chapter as done.
+                Assert.True(PlayerLoop.RunUntil(() => { Act(); return guide == null; }, 40000), $"the chapter did not end ({process.RemainingTime} ms left)");
+                Assert.Equal(1u, Server.Users.FindUser(AppRuntime.User.Entity.UserId).Entity.Battle.TutorialProgress.GetChapterId(CharacterRole.Cat, BattleGameplay.Cheese));
             }
             finally
             {
@@ -128,52 +140,20 @@ namespace Client.Tests
         /// <summary>Moves the stick toward the direction given, or toward the nearest live mouse.</summary>
         static void Steer(BattleUser user, Vector2? direction)
         {
-            if (direction == null)
-            {
-                var me = user.Scene.Players.First(p => p.UserId == user.Scene.Simulator.LocalUserId).CharacterManager.CurrentCharacter;
-                var mouse = user.Scene.Mice.Where(m => m.Life.IsAlive).OrderBy(m => Brivabex.Physics.Vector2D.Distance(m.Transform.Position, me.Transform.Position)).FirstOrDefault();
-                if (mouse == null)
-                    return;
-                // Along the map's paths, toward the next corner on the way.
-                var target = mouse.Transform.Position;
-                if (user.Scene.NavMesh.FindPath(me.Transform.Position, target, out var path) == Brivabex.PathFinding.FindPathResult.Success && path.Count > 1)
-                    target = path[1];
-                var d = target - me.Transform.Position;
-                direction = new Vector2(d.X, d.Y).normalized;
-                // A cat hits on touching: it backs off now and then to touch again.
-                if (Time.frameCount % 60 < 10)
-                    direction = -direction.Value;
-            }
-            // The stick's axes, as a drag on the HUD's joystick sets them.
-            var stick = Object.FindObjectOfType<Brivabex.UI.VirtualJoystick>();
-            if (stick == null)
-                return;
-            Axis(stick, "m_horizontalVirtualAxis").Update(direction.Value.x);
-            Axis(stick, "m_verticalVirtualAxis").Update(direction.Value.y);
+            if (direction != null)
+                Stick(direction.Value);
+            else
+                ChaseMouse(user);
         }
 
-        static CrossPlatformInputManager.VirtualAxis Axis(Brivabex.UI.VirtualJoystick stick, string field)
-        {
-            return (CrossPlatformInputManager.VirtualAxis)typeof(Brivabex.UI.VirtualJoystick)
-                .GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(stick);
-        }
-
-        /// <summary>The button the click hint stands on.</summary>
+        /// <summary>The button or press control (Run, Skill) the click hint stands on.</summary>
         static Transform HintedButton(Transform hint)
         {
-            return UIRoot.GetInstance().GetComponentsInChildren<UnityEngine.UI.Button>()
-                .Where(b => (b.transform.position - hint.position).sqrMagnitude < 0.01f && b.transform != hint)
-                .Select(b => b.transform).FirstOrDefault() ?? hint;
-        }
-
-        static void ClickBackground(UnityEngine.Component popup)
-        {
-            var widgets = popup.transform.parent?.GetComponent<Brivabex.UI.PopupWidgets>();
-            if (widgets == null)
-                return;
-            var background = widgets.transform.Find("ModelBackground");
-            var image = background.Find("Image");
-            Click(image.gameObject.activeInHierarchy ? image : background.Find("Text"));
+            var root = UIRoot.GetInstance();
+            return root.GetComponentsInChildren<ButtonHandler>().Select(b => b.transform)
+                .Concat(root.GetComponentsInChildren<UnityEngine.UI.Button>().Select(b => b.transform))
+                .Where(b => (b.position - hint.position).sqrMagnitude < 0.01f && b != hint)
+                .FirstOrDefault() ?? hint;
         }
 
         static bool TryRequest(System.Action request)

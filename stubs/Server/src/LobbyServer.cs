@@ -20,17 +20,18 @@ namespace Brivabex.Server
         /// <summary>
         /// Listens on 127.0.0.1 only; port 0 picks a free port. The battle server stand-in listens
         /// beside it on battlePort and reads the scenes' maps from mapsDirectory (by default the
-        /// Maps folder of the data copied beside the program). The announcement is the file
-        /// Announcement.txt in the data folder that holds mapsDirectory.
+        /// Maps folder of the data copied beside the program) and saves each battle's replay in
+        /// replaysDirectory (none when null). The announcement is the file Announcement.txt in the
+        /// data folder that holds mapsDirectory.
         /// </summary>
-        public LobbyServer(int port, int battlePort = 0, string mapsDirectory = null)
+        public LobbyServer(int port, int battlePort = 0, string mapsDirectory = null, string replaysDirectory = null)
         {
             m_listener = new TcpListener(IPAddress.Loopback, port);
             mapsDirectory = mapsDirectory ?? System.IO.Path.Combine(AppContext.BaseDirectory, "data", "Maps");
             AnnouncementFile = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(mapsDirectory), "Announcement.txt");
             Users = new UserService(this);
             Battles = new BattleServer(battlePort, mapsDirectory,
-                (battleRoomId, result) => { lock (Sync) Users.CompleteBattleRoom(battleRoomId, result); });
+                (battleRoomId, result) => { lock (Sync) Users.CompleteBattleRoom(battleRoomId, result); }, replaysDirectory);
         }
 
         /// <summary>Every request runs under this lock, so the entities see one caller at a time.</summary>
