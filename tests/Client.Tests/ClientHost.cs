@@ -127,9 +127,35 @@ namespace Client.Tests
                 to = path[1];
             var d = to - me.Transform.Position;
             var direction = new Vector2(d.X, d.Y).normalized;
-            // A cat hits on touching: it backs off now and then to touch again.
-            Stick(Time.frameCount % 60 < 10 ? -direction : direction);
+            // A cat hits on touching, and a blocker on the way is gone round: it steps aside now and then.
+            Stick(Time.frameCount % 60 < 10 ? new Vector2(-direction.y, direction.x) : direction);
         }
+
+        /// <summary>The game-over message and the result banner each wait for a tap, then the results show.</summary>
+        public static Brivabex.UI.PostBattleWindow TapToResults(int frames)
+        {
+            Brivabex.UI.PostBattleWindow results = null;
+            Assert.True(PlayerLoop.RunUntil(() =>
+            {
+                var tap = UnityEngine.Object.FindObjectOfType<Brivabex.UI.TapToContinueWindow>();
+                if (tap != null)
+                    ClickBackground(tap);
+                return (results = UnityEngine.Object.FindObjectOfType<Brivabex.UI.PostBattleWindow>()) != null || !Pause();
+            }, frames), "results");
+            return results;
+        }
+
+        /// <summary>The results' confirm button, once it shows.</summary>
+        public static void ConfirmResults(Brivabex.UI.PostBattleWindow results)
+        {
+            var confirm = results.transform.Find("Rewards/Confirm");
+            Assert.True(PlayerLoop.RunUntil(() => confirm.gameObject.activeInHierarchy || !Pause(), 3000), "confirm");
+            Click(confirm);
+        }
+
+        /// <summary>Calls a method by name as an animation event does.</summary>
+        public static void Invoke(object target, string method) =>
+            target.GetType().GetMethod(method, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).Invoke(target, null);
 
         /// <summary>The stick's axes, as a drag on the HUD's joystick sets them.</summary>
         public static void Stick(Vector2 direction)

@@ -31,80 +31,26 @@ namespace Client.Tests
             var realTime = PlayerLoop.RealTime;
             try
             {
-                var main = ToMainWindow("Guide");
-                // One request at a time: the lobby's own come first.
-                Brivabex.Users.IRequest reset = null;
-                Assert.True(PlayerLoop.RunUntil(() => TryRequest(() => reset = AppRuntime.User.ResetBattleTutorialProgress(false, null, null)) || !Pause(), 3000));
-                reset.Send();
-                Assert.True(PlayerLoop.RunUntil(() => reset.IsCompleted || !Pause(), 3000));
-                Assert.Equal(0u, Progress.GetChapterId(CharacterRole.Cat, BattleGameplay.Cheese));
-
-                Assert.True(PlayerLoop.RunUntil(() => GameApp.Instance.DirectorStack.Top is MainDirector || !Pause(), 3000));
-                Click(main.transform.Find("Status/Guide"));
-                Click(WaitFor<GuideModeSelectWindow>().transform.Find("Cat"));
-                var guide = WaitFor<GuideDirector>(3000);
-                PlayerLoop.RealTime = false;
-                var window = WaitFor<GuideWindow>(3000);
-                var user = WaitFor<BattleUser>(3000);
-                Assert.True(PlayerLoop.RunUntil(() => user.Scene != null || !Pause(), 3000), "the chapter's battle did not start");
-                Assert.Equal(BattleMode.Tutorial, user.Mode);
-                Assert.Equal(1u, user.SceneSettings.TutorialChapterId);
-                Assert.True(PlayerLoop.RunUntil(() => user.Scene.GameManager?.TutorialController != null, 300));
-                Assert.IsType<Cat1TutorialController>(user.Scene.GameManager.TutorialController);
-
-                // The player does what each hint asks until the mouse is caught: taps through boxes,
-                // pages and full-screen texts, moves the stick when it is pointed at, presses the
-                // button the hint marks, and otherwise runs after the nearest mouse.
-                var process = user.Scene.GameManager.ProcessController;
-                var sawPage = false;
-                var sawSlider = false;
-                var texts = new System.Collections.Generic.List<string>();
-                void Act()
-                {
-                    var box = Object.FindObjectOfType<Brivabex.UI.MessageBox>();
-                    var tap = Object.FindObjectOfType<Brivabex.UI.TapToContinueWindow>();
-                    var page = Object.FindObjectOfType<GuidePageWindow>();
-                    if (box != null)
-                        Click(box.transform.Find("ButtonGroup1/Button0"));
-                    else if (tap != null)
-                        ClickBackground(tap);
-                    else if (window == null || process.IsGameOver)
-                        return;
-                    else if (page != null && page.gameObject.activeInHierarchy)
-                    {
-                        sawPage = true;
-                        Click(page.transform.Find("Common/CloseButton"));
-                    }
-                    else if (window.transform.Find("FullScreenButton").gameObject.activeInHierarchy)
-                    {
-                        texts.Add(window.transform.Find("TextBox/Text").GetComponent<UnityEngine.UI.Text>().text);
-                        Click(window.transform.Find("FullScreenButton"));
-                    }
-                    else if (window.transform.Find("SliderHint").gameObject.activeInHierarchy)
-                    {
-                        sawSlider = true;
-                        Steer(user, new Vector2(1, 0));
-                    }
-                    else if (window.transform.Find("ClickHint").gameObject.activeInHierarchy)
-                        Click(HintedButton(window.transform.Find("ClickHint")));
-                    else
-                        Steer(user, null);
-                }
+                var chapter = new Chapter("Cat", 1u);
+                Assert.IsType<Cat1TutorialController>(chapter.User.Scene.GameManager.TutorialController);
+                var user = chapter.User;
+                var process = chapter.Process;
+                var texts = chapter.Texts;
                 Assert.True(PlayerLoop.RunUntil(() =>
                 {
-                    Assert.True(window != null, "the chapter's guide closed before its end");
-                    Act();
+                    Assert.True(chapter.Window != null, "the chapter's guide closed before its end");
+                    chapter.Act();
                     return user.Scene.Players.First(p => !p.IsAI).ScoreManager.KillCount > 0 && texts.Count >= 3;
                 }, 12000), $"the chapter did not reach its kill step ({process.RemainingTime} ms left, {user.Scene.GameManager.TeamCat.Score}:{user.Scene.GameManager.TeamMouse.Score}, kills {user.Scene.Players.First(p => !p.IsAI).ScoreManager.KillCount}); texts tapped through: " + string.Join(" | ", texts));
 
                 // The steps came in the chapter's order, and the catch scores for the cat team.
-                Assert.True(sawPage && sawSlider);
+                Assert.True(chapter.SawPage && chapter.SawSlider);
                 Assert.Equal(new[] { "Guide.C1.Dialog:PerceiveMouse", "Guide.G.Dialog:IntroducePersonalScore", "Guide.C1.Dialog:KillMouse" }.Select(k => AppRuntime.StringTable[k]), texts.Take(3));
                 Assert.True(PlayerLoop.RunUntil(() => user.Scene.GameManager.TeamCat.Score > 0, 300));
 
                 // The player goes on as asked to the chapter's end, won; its results are tapped
                 // through back to the lobby, and the server holds the chapter as done.
-                Assert.True(PlayerLoop.RunUntil(() => { Act(); return guide == null; }, 40000), $"the chapter did not end ({process.RemainingTime} ms left)");
+                chapter.PlayToEnd(40000);
                 Assert.Equal(1u, Server.Users.FindUser(AppRuntime.User.Entity.UserId).Entity.Battle.TutorialProgress.GetChapterId(CharacterRole.Cat, BattleGameplay.Cheese));
             }
             finally
@@ -114,11 +60,33 @@ namespace Client.Tests
         }
 
         /// <summary>
-        /// Job 6, training: the lobby's training camp asks for a camp; with that camp's tutorial
-        /// done it starts a local newbie battle on the chosen side.
+        /// Job 6, the mouse's side: its first chapter, played as each hint asks, runs to its end,
+        /// whose progress the server saves.
         /// </summary>
         [Fact]
-        public void TrainingCampStartsALocalBattleOnTheChosenSide()
+        public void MouseChapterRunsToItsEnd()
+        {
+            ClientHost.Start();
+            var realTime = PlayerLoop.RealTime;
+            try
+            {
+                var chapter = new Chapter("Mouse", 3u);
+                Assert.IsType<Mouse1TutorialController>(chapter.User.Scene.GameManager.TutorialController);
+                chapter.PlayToEnd(60000);
+                Assert.Equal(3u, Server.Users.FindUser(AppRuntime.User.Entity.UserId).Entity.Battle.TutorialProgress.GetChapterId(CharacterRole.Mouse, BattleGameplay.Cheese));
+            }
+            finally
+            {
+                PlayerLoop.RealTime = realTime;
+            }
+        }
+
+        /// <summary>
+        /// Job 6, training: the lobby's training camp asks for a camp; with that camp's tutorial
+        /// done it starts a local newbie battle on the chosen side, which runs to its results.
+        /// </summary>
+        [Fact]
+        public void TrainingCampRunsALocalBattleOnTheChosenSideToItsResults()
         {
             ClientHost.Start();
             var main = ToMainWindow("Guide");
@@ -133,18 +101,104 @@ namespace Client.Tests
             Assert.True(PlayerLoop.RunUntil(() => user.Scene != null || !Pause(), 3000), "the training battle did not start");
             Assert.Equal(BattleMode.LocalNetwork, user.Mode);
             Assert.Equal(BattleTeamId.Mouse, user.SceneSettings.Players.First(p => !p.IsAI).TeamId);
+            var realTime = PlayerLoop.RealTime;
+            PlayerLoop.RealTime = false;
+            try
+            {
+                // The versus intro ends on its animation's event; the match is played out, its
+                // banners tapped through, and the results confirmed back to the lobby.
+                Invoke(WaitFor<VsShowAnimatorController>(1200), "AnimationStartLoop");
+                ConfirmResults(TapToResults(20000));
+                WaitFor<MainWindow>(600);
+            }
+            finally
+            {
+                PlayerLoop.RealTime = realTime;
+            }
+        }
+
+        /// <summary>
+        /// A tutorial chapter picked in the lobby's guide, with its progress reset, and a player who
+        /// does what each hint asks: taps through boxes, pages and full-screen texts, moves the stick
+        /// when it is pointed at, presses the button the hint marks, and otherwise goes where the
+        /// hint's path leads, or a cat runs after the nearest mouse.
+        /// </summary>
+        class Chapter
+        {
+            public readonly GuideDirector Guide;
+            public readonly GuideWindow Window;
+            public readonly BattleUser User;
+            public readonly ProcessController Process;
+            public readonly System.Collections.Generic.List<string> Texts = new System.Collections.Generic.List<string>();
+            public bool SawPage, SawSlider;
+
+            public Chapter(string side, uint id)
+            {
+                var main = ToMainWindow("Guide");
+                var cat = side == "Cat";
+                // One request at a time: the lobby's own come first.
+                Brivabex.Users.IRequest reset = null;
+                Assert.True(PlayerLoop.RunUntil(() => TryRequest(() => reset = AppRuntime.User.ResetBattleTutorialProgress(cat ? false : (bool?)null, cat ? null : (bool?)false, null)) || !Pause(), 3000));
+                reset.Send();
+                Assert.True(PlayerLoop.RunUntil(() => reset.IsCompleted || !Pause(), 3000));
+                Assert.Equal(0u, Progress.GetChapterId(cat ? CharacterRole.Cat : CharacterRole.Mouse, BattleGameplay.Cheese));
+
+                Assert.True(PlayerLoop.RunUntil(() => GameApp.Instance.DirectorStack.Top is MainDirector || !Pause(), 3000));
+                Click(main.transform.Find("Status/Guide"));
+                Click(WaitFor<GuideModeSelectWindow>().transform.Find(side));
+                Guide = WaitFor<GuideDirector>(3000);
+                PlayerLoop.RealTime = false;
+                Window = WaitFor<GuideWindow>(3000);
+                User = WaitFor<BattleUser>(3000);
+                Assert.True(PlayerLoop.RunUntil(() => User.Scene != null || !Pause(), 3000), "the chapter's battle did not start");
+                Assert.Equal(BattleMode.Tutorial, User.Mode);
+                Assert.Equal(id, User.SceneSettings.TutorialChapterId);
+                Assert.True(PlayerLoop.RunUntil(() => User.Scene.GameManager?.TutorialController != null, 300));
+                Process = User.Scene.GameManager.ProcessController;
+            }
+
+            public void Act()
+            {
+                var box = Object.FindObjectOfType<Brivabex.UI.MessageBox>();
+                var tap = Object.FindObjectOfType<Brivabex.UI.TapToContinueWindow>();
+                var page = Object.FindObjectOfType<GuidePageWindow>();
+                if (box != null)
+                    Click(box.transform.Find("ButtonGroup1/Button0"));
+                else if (tap != null)
+                    ClickBackground(tap);
+                else if (Window == null || Process.IsGameOver)
+                    return;
+                else if (page != null && page.gameObject.activeInHierarchy)
+                {
+                    SawPage = true;
+                    Click(page.transform.Find("Common/CloseButton"));
+                }
+                else if (Window.transform.Find("FullScreenButton").gameObject.activeInHierarchy)
+                {
+                    Texts.Add(Window.transform.Find("TextBox/Text").GetComponent<UnityEngine.UI.Text>().text);
+                    Click(Window.transform.Find("FullScreenButton"));
+                }
+                else if (Window.transform.Find("SliderHint").gameObject.activeInHierarchy)
+                {
+                    SawSlider = true;
+                    Stick(new Vector2(1, 0));
+                }
+                else if (Window.transform.Find("ClickHint").gameObject.activeInHierarchy)
+                    Click(HintedButton(Window.transform.Find("ClickHint")));
+                else if (!Window.transform.Find("TipsBox").gameObject.activeInHierarchy)
+                    Stick(Vector2.zero);
+                else
+                    ChaseMouse(User, ((Brivabex.Protocol.Battle.Transform)typeof(GuideWindow).GetField("m_navTo", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(Window))?.Position);
+            }
+
+            /// <summary>Plays on as asked to the chapter's end; its results are tapped through back to the lobby.</summary>
+            public void PlayToEnd(int frames)
+            {
+                Assert.True(PlayerLoop.RunUntil(() => { Act(); return Guide == null; }, frames), $"the chapter did not end ({Process.RemainingTime} ms left)");
+            }
         }
 
         static Brivabex.Protocol.Messages.BattleTutorialProgress Progress => AppRuntime.User.Entity.Battle.TutorialProgress;
-
-        /// <summary>Moves the stick toward the direction given, or toward the nearest live mouse.</summary>
-        static void Steer(BattleUser user, Vector2? direction)
-        {
-            if (direction != null)
-                Stick(direction.Value);
-            else
-                ChaseMouse(user);
-        }
 
         /// <summary>The button or press control (Run, Skill) the click hint stands on.</summary>
         static Transform HintedButton(Transform hint)

@@ -90,22 +90,12 @@ namespace Client.Tests
                 Assert.NotEqual(shown, timer.text);
                 Assert.True(PlayerLoop.RunUntil(() => process.IsGameOver, 20000), "game over");
 
-                // The game-over message and the result banner each wait for a tap, then the results show.
-                Brivabex.UI.PostBattleWindow results = null;
-                Assert.True(PlayerLoop.RunUntil(() =>
-                {
-                    var tap = UnityEngine.Object.FindObjectOfType<Brivabex.UI.TapToContinueWindow>();
-                    if (tap != null)
-                        ClickBackground(tap);
-                    // The newbie battle's result goes to the lobby server, which answers on the wall clock.
-                    return (results = UnityEngine.Object.FindObjectOfType<Brivabex.UI.PostBattleWindow>()) != null || !Pause();
-                }, 3000), "results");
+                // The newbie battle's result goes to the lobby server, which answers on the wall clock.
+                var results = TapToResults(3000);
                 // One row per player, the result sent to the lobby, and the confirm button back to the lobby.
                 Assert.Equal(user.Scene.Players.Count, results.transform.Find("PlayerList/Players/Viewport/Content").Cast<Transform>().Count(t => t.gameObject.activeSelf));
                 Assert.Equal(results0 + 1, AppRuntime.User.Entity.FreestyleMatch.LobbyGameResults.Count());
-                var confirm = results.transform.Find("Rewards/Confirm");
-                Assert.True(PlayerLoop.RunUntil(() => confirm.gameObject.activeInHierarchy, 600), "confirm");
-                Click(confirm);
+                ConfirmResults(results);
                 WaitFor<MainWindow>(600);
             }
             finally
@@ -114,10 +104,5 @@ namespace Client.Tests
                 AppRuntime.ClientConfig.EnablePredefinedBattle = false;
             }
         }
-
-        /// <summary>Calls a method by name as an animation event does.</summary>
-        static void Invoke(object target, string method) =>
-            target.GetType().GetMethod(method, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).Invoke(target, null);
-
     }
 }

@@ -86,19 +86,10 @@ namespace Client.Tests
                     return process.IsGameOver || !Pause();
                 }, 60000), "game over");
                 Assert.True(item && skill, $"item used {item}, skill used {skill}");
-                Brivabex.UI.PostBattleWindow results = null;
-                Assert.True(PlayerLoop.RunUntil(() =>
-                {
-                    var tap = Object.FindObjectOfType<Brivabex.UI.TapToContinueWindow>();
-                    if (tap != null)
-                        ClickBackground(tap);
-                    return (results = Object.FindObjectOfType<Brivabex.UI.PostBattleWindow>()) != null || !Pause();
-                }, 6000), "results");
+                var results = TapToResults(6000);
 
                 // Back in the team room, a second queue in the same session loads and plays its battle.
-                var confirm = results.transform.Find("Rewards/Confirm");
-                Assert.True(PlayerLoop.RunUntil(() => confirm.gameObject.activeInHierarchy || !Pause(), 3000), "confirm");
-                Click(confirm);
+                ConfirmResults(results);
                 room = WaitFor<BaseTeamRoomWindow>(3000);
                 Assert.True(PlayerLoop.RunUntil(() => user == null || !Pause(), 3000), "first battle gone");
                 Assert.True(PlayerLoop.RunUntil(() => room.transform.Find("StartButton").gameObject.activeInHierarchy || !Pause(), 3000));
