@@ -2,6 +2,10 @@ using System;
 using System.IO;
 using Brivabex.Protocol;
 
+// EventSerializer.Instance writes and reads through one shared buffer, as one battle thread does,
+// so the tests that serialize events run one at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Brivabex.Protocol.Tests
 {
     /// <summary>Loads the shipped config tables once for every test that needs them.</summary>
