@@ -58,7 +58,9 @@ namespace Client.Tests
                 Assert.True(PlayerLoop.RunUntil(() => !stack.Tick() || (scene = user.Scene)?.GameManager?.ProcessController.IsGameOver == true, 20000), "game over");
                 Assert.IsType<ReplaySimulator>(user.Simulator);
                 Assert.Equal(1ul, user.Simulator.LocalUserId);
-                Assert.All(scene.Players, p => Assert.IsType<CharacterPawn>(p.CharacterManager.CurrentCharacter.Context));
+                // The local player's character, which the camera follows, has its pawn (others have
+                // one only while in the camera's view).
+                Assert.IsType<CharacterPawn>(scene.Players.First(p => p.UserId == 1).CharacterManager.CurrentCharacter.Context);
                 Assert.InRange(user.Simulator.Time, end, end + 100);
                 stack.Dispose();
                 PlayerLoop.RunFrame();
