@@ -184,7 +184,7 @@ namespace Client.Tests
                     Stick(new Vector2(1, 0));
                 }
                 else if (Window.transform.Find("ClickHint").gameObject.activeInHierarchy)
-                    Click(HintedButton(Window.transform.Find("ClickHint")));
+                    Click(HintedButton(Window, Window.transform.Find("ClickHint")));
                 else if (!Window.transform.Find("TipsBox").gameObject.activeInHierarchy)
                     Stick(Vector2.zero);
                 else
@@ -200,12 +200,17 @@ namespace Client.Tests
 
         static Brivabex.Protocol.Messages.BattleTutorialProgress Progress => AppRuntime.User.Entity.Battle.TutorialProgress;
 
-        /// <summary>The button or press control (Run, Skill) the click hint stands on.</summary>
-        static Transform HintedButton(Transform hint)
+        /// <summary>The press control (Run, Skill) the guide waits on, or the button the click hint stands on.</summary>
+        static Transform HintedButton(GuideWindow window, Transform hint)
         {
             var root = UIRoot.GetInstance();
-            return root.GetComponentsInChildren<ButtonHandler>().Select(b => b.transform)
-                .Concat(root.GetComponentsInChildren<UnityEngine.UI.Button>().Select(b => b.transform))
+            var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+            if (typeof(GuideWindow).GetField("m_onPress", flags).GetValue(window) != null)
+            {
+                var press = (string)typeof(GuideWindow).GetField("m_pressButton", flags).GetValue(window);
+                return root.GetComponentsInChildren<ButtonHandler>().First(b => b.Name == press && b.gameObject.activeInHierarchy).transform;
+            }
+            return root.GetComponentsInChildren<UnityEngine.UI.Button>().Select(b => b.transform)
                 .Where(b => (b.position - hint.position).sqrMagnitude < 0.01f && b != hint)
                 .FirstOrDefault() ?? hint;
         }
