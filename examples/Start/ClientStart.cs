@@ -147,6 +147,19 @@ public static class ClientStart
         field.SetValue(target, value);
     }
 
+    /// <summary>
+    /// A bundle holding the replay file and, beside it, BattleRootDirector in replay mode, as a
+    /// developer's scene holds it (m_replay naming the file).
+    /// </summary>
+    public static AssetBundle ReplayBundle(string file)
+    {
+        var folder = Directory.CreateTempSubdirectory("replay").FullName;
+        File.Copy(file, Path.Combine(folder, "replay.bytes"));
+        File.WriteAllText(Path.Combine(folder, "BattleRootDirector.prefab"),
+            "GameObject BattleRootDirector\n  Component Brivabex.Battle.BattleRootDirector\n    m_mode = Replay\n    m_replay = @replay.bytes\n  Component Brivabex.Battle.BattleUser\n");
+        return AssetBundle.LoadFromFile(folder);
+    }
+
     static string FindRepositoryRoot()
     {
         var built = typeof(ClientStart).Assembly.GetCustomAttributes<AssemblyMetadataAttribute>().First(a => a.Key == "RepositoryRoot").Value;

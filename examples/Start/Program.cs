@@ -52,12 +52,8 @@ static class Program
     /// </summary>
     static void WatchReplay(string file)
     {
-        var folder = System.IO.Directory.CreateTempSubdirectory("replay").FullName;
-        System.IO.File.Copy(file, System.IO.Path.Combine(folder, "replay.bytes"));
-        System.IO.File.WriteAllText(System.IO.Path.Combine(folder, "BattleRootDirector.prefab"),
-            "GameObject BattleRootDirector\n  Component Brivabex.Battle.BattleRootDirector\n    m_mode = Replay\n    m_replay = @replay.bytes\n  Component Brivabex.Battle.BattleUser\n");
         PlayerLoop.RunUntil(() => UnityEngine.Object.FindObjectOfType<RootDirector>() != null, int.MaxValue);
-        var director = GameDirector.CreateClone(AssetBundle.LoadFromFile(folder).LoadAsset<Brivabex.Battle.BattleRootDirector>("BattleRootDirector.prefab"));
+        var director = GameDirector.CreateClone(ClientStart.ReplayBundle(file).LoadAsset<Brivabex.Battle.BattleRootDirector>("BattleRootDirector.prefab"));
         var stack = new DirectorStack(director);
         var user = director.GetComponent<Brivabex.Battle.BattleUser>();
         PlayerLoop.RunUntil(() => !stack.Tick() || user.Scene?.GameManager?.ProcessController.IsGameOver == true, int.MaxValue);

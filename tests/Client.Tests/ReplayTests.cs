@@ -42,11 +42,7 @@ namespace Client.Tests
             var end = replay.Frames.Last().Time;
 
             // The saved file beside the director's prefab, which names it in m_replay.
-            var folder = Directory.CreateTempSubdirectory("replay").FullName;
-            File.Copy(file, Path.Combine(folder, "replay.bytes"));
-            File.WriteAllText(Path.Combine(folder, "BattleRootDirector.prefab"),
-                "GameObject BattleRootDirector\n  Component Brivabex.Battle.BattleRootDirector\n    m_mode = Replay\n    m_replay = @replay.bytes\n  Component Brivabex.Battle.BattleUser\n");
-            var bundle = AssetBundle.LoadFromFile(folder);
+            var bundle = ClientStart.ReplayBundle(file);
             var realTime = PlayerLoop.RealTime;
             PlayerLoop.RealTime = false;
             try
@@ -69,7 +65,7 @@ namespace Client.Tests
             {
                 PlayerLoop.RealTime = realTime;
                 bundle.Unload(true);
-                Directory.Delete(folder, true);
+                Directory.Delete(Path.Combine(Path.GetTempPath(), bundle.name), true);
             }
         }
     }
