@@ -60,20 +60,24 @@ namespace Client.Tests
         }
 
         /// <summary>
-        /// Job 6, the mouse's side: its first chapter, played as each hint asks, runs to its end,
-        /// whose progress the server saves.
+        /// Job 6, the mouse's side, and 3v3: a level-3 player picks 3v3 in the lobby before its
+        /// tutorial is done and takes the offered chapter. Each chapter, played as each hint asks,
+        /// runs to its end, whose progress the server saves.
         /// </summary>
-        [Fact]
-        public void MouseChapterRunsToItsEnd()
+        [Theory]
+        [InlineData("Mouse", 3u, typeof(Mouse1TutorialController))]
+        [InlineData("Sym3v3", 5u, typeof(Sym3v3TutorialController))]
+        public void ChapterRunsToItsEnd(string side, uint id, System.Type controller)
         {
             ClientHost.Start();
             var realTime = PlayerLoop.RealTime;
             try
             {
-                var chapter = new Chapter("Mouse", 3u);
-                Assert.IsType<Mouse1TutorialController>(chapter.User.Scene.GameManager.TutorialController);
+                var chapter = new Chapter(side, id);
+                Assert.IsType(controller, chapter.User.Scene.GameManager.TutorialController);
                 chapter.PlayToEnd(60000);
-                Assert.Equal(3u, Server.Users.FindUser(AppRuntime.User.Entity.UserId).Entity.Battle.TutorialProgress.GetChapterId(CharacterRole.Mouse, BattleGameplay.Cheese));
+                var template = Brivabex.Protocol.DataConfig.Battle.Tutorial.FindElement(id);
+                Assert.Equal(id, Server.Users.FindUser(AppRuntime.User.Entity.UserId).Entity.Battle.TutorialProgress.GetChapterId(template.CharacterRole, template.BattleGameplay));
             }
             finally
             {
@@ -118,7 +122,7 @@ namespace Client.Tests
         }
 
         /// <summary>
-        /// A tutorial chapter picked in the lobby's guide, with its progress reset, and a player who
+        /// A tutorial chapter picked in the lobby's guide (3v3's from the battle page's picker), with its progress reset, and a player who
         /// does what each hint asks: taps through boxes, pages and full-screen texts, moves the stick
         /// when it is pointed at, presses the button the hint marks, and otherwise goes where the
         /// hint's path leads, or a cat runs after the nearest mouse.
@@ -135,17 +139,31 @@ namespace Client.Tests
             public Chapter(string side, uint id)
             {
                 var main = ToMainWindow("Guide");
-                var cat = side == "Cat";
-                // One request at a time: the lobby's own come first.
-                Brivabex.Users.IRequest reset = null;
-                Assert.True(PlayerLoop.RunUntil(() => TryRequest(() => reset = AppRuntime.User.ResetBattleTutorialProgress(cat ? false : (bool?)null, cat ? null : (bool?)false, null)) || !Pause(), 3000));
-                reset.Send();
-                Assert.True(PlayerLoop.RunUntil(() => reset.IsCompleted || !Pause(), 3000));
-                Assert.Equal(0u, Progress.GetChapterId(cat ? CharacterRole.Cat : CharacterRole.Mouse, BattleGameplay.Cheese));
+                var sym = side == "Sym3v3";
+                // One request at a time: the lobby's own come first. 3v3 is offered from level 3 (300 exp).
+                foreach (var request in new System.Func<Brivabex.Users.IRequest>[] { () => AppRuntime.User.ResetBattleTutorialProgress(side == "Cat" ? false : (bool?)null, side == "Mouse" ? false : (bool?)null, sym ? false : (bool?)null), () => AppRuntime.User.IncreaseResources(null, null, 300) }.Take(sym ? 2 : 1))
+                {
+                    Brivabex.Users.IRequest sent = null;
+                    Assert.True(PlayerLoop.RunUntil(() => TryRequest(() => sent = request()) || !Pause(), 3000));
+                    sent.Send();
+                    Assert.True(PlayerLoop.RunUntil(() => sent.IsCompleted || !Pause(), 3000));
+                }
+                Assert.Equal(0u, Progress.GetChapterId(side == "Mouse" ? CharacterRole.Mouse : CharacterRole.Cat, sym ? BattleGameplay.Sym3v3 : BattleGameplay.Cheese));
 
                 Assert.True(PlayerLoop.RunUntil(() => GameApp.Instance.DirectorStack.Top is MainDirector || !Pause(), 3000));
-                Click(main.transform.Find("Status/Guide"));
-                Click(WaitFor<GuideModeSelectWindow>().transform.Find(side));
+                if (sym)
+                {
+                    // Battle → 3v3, and the offer of its tutorial is taken.
+                    Click(main.transform.Find("EntryBar/Battle"));
+                    Click(main.transform.Find("Pages/Battle/Pane_CheeseGrabbing"));
+                    Click(WaitFor<BattleGameplaySelectionWindow>().transform.Find("Sym3v3"));
+                    Click(WaitFor<Brivabex.UI.MessageBox>().transform.Find("ButtonGroup2/Button0"));
+                }
+                else
+                {
+                    Click(main.transform.Find("Status/Guide"));
+                    Click(WaitFor<GuideModeSelectWindow>().transform.Find(side));
+                }
                 Guide = WaitFor<GuideDirector>(3000);
                 PlayerLoop.RealTime = false;
                 Window = WaitFor<GuideWindow>(3000);

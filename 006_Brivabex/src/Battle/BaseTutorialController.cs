@@ -175,6 +175,11 @@ namespace Brivabex.Battle
             float nearestDistance = 0;
             foreach (var cmpt in Scene.CheeseStorageSpots)
             {
+                // Only the player's own team's spots take its cheese.
+                if (!cmpt.IsOwnerTeam(LocalCharacter.Team))
+                {
+                    continue;
+                }
                 float d = CalculateDistance(cmpt.Entity, LocalCharacter);
                 if (nearestCmpt == null || d < nearestDistance)
                 {
@@ -690,8 +695,8 @@ namespace Brivabex.Battle
                     StepGroupId = StepGroupId,
                     StepId = stepId,
                     Timestamp = ServerTimeHelper.TimestampNow,
-                    CatScore = Scene.GameManager.TeamCat.Score,
-                    MouseScore = Scene.GameManager.TeamMouse.Score,
+                    CatScore = Scene.GameManager.Team1.Score,
+                    MouseScore = Scene.GameManager.Team2.Score,
                     IsFirst = m_isFirst,
                     GameTime = Scene.GameManager.ProcessController.ElapsedTime,
                     IsCatScore = isCatScore,
