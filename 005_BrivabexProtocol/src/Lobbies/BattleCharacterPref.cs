@@ -14,6 +14,6 @@ public enum BattleCharacterPref {
     Role0Character = 4,
     Freestyle = 5,
     ProtossGroupChaos = Mouse,
-    ProtossSingleChaos = 7,
+    ProtossSingleChaos = Cat,
 }
 }

@@ -17,6 +17,6 @@ public enum BattleTeamPref {
     Group = Single,
     None = 7,
     ProtossGroup = Mouse,
-    SinglePup = 9,
+    SinglePup = Red,
 }
 }

@@ -140,7 +140,7 @@ public enum LobbyType
     LadderTournament = 11,
     FreestyleMatch_Cheese = 1,
     FreestyleMatch_Sym3v3 = 2,
-    LadderMatch = 12,
+    LadderMatch = FreestyleMatch_Sym3v3,
     FreestyleMatch = FreestyleMatch_Cheese,
     TournamentFreestyle = 14,
     TournamentRandomPair = LadderTournament,
@@ -151,7 +151,7 @@ public enum LobbyType
     Competitive3v3 = 20,
     RuneBattle = 21,
     RuneSurvival = 22,
-    Sym3v3 = 23,
+    Sym3v3 = FreestyleMatch_Sym3v3,
 }
 #endregion Lobbies
 }
