@@ -108,6 +108,37 @@ namespace Client.Tests
         }
 
         /// <summary>
+        /// Job 4, 3v3: a level-3 player opens the 3v3 team room and queues; bots fill the other
+        /// slots, selection lists both teams, and after the versus intro a side scores in the match;
+        /// the results show both teams' rows and Confirm returns to the team room.
+        /// </summary>
+        [Fact]
+        public void Sym3v3TeamRoomBattleAndResults()
+        {
+            ClientHost.Start();
+            PlayerLoop.RealTime = true;
+            var main = ToMainWindow("Sym3v3");
+            var exp = AppRuntime.User.IncreaseResources(null, null, 300);
+            exp.Send();
+            Assert.True(PlayerLoop.RunUntil(() => exp.IsCompleted || !Pause(), 3000));
+            Click(main.transform.Find("EntryBar/Battle"));
+            Click(main.transform.Find("Pages/Battle/Pane_CheeseGrabbing"));
+            Click(WaitFor<BattleGameplaySelectionWindow>().transform.Find("Sym3v3"));
+            Click(WaitFor<FreestyleTeamRoomWindow>().transform.Find("StartButton"));
+            var user = WaitFor<BattleUser>(3000);
+            var lists = WaitFor<CharacterSelectionWindow>(1200).transform.Find("PlayerList/Sym3v3");
+            Assert.True(lists.Find("Left").childCount > 0 && lists.Find("Right").childCount > 0);
+            Enter(user);
+            var teams = user.Scene.GameManager;
+            Assert.True(PlayerLoop.RunUntil(() => teams.ProcessController.IsGameOver || !Pause(), 60000), "game over");
+            Assert.True(teams.TeamRed.Score + teams.TeamBlue.Score > 0);
+            var results = TapToResults(6000);
+            Assert.Equal(7, results.transform.Find("PlayerList/Players/Viewport/Content").childCount);
+            ConfirmResults(results);
+            Assert.True(PlayerLoop.RunUntil(() => GameApp.Instance.DirectorStack.Top is TeamRoomDirector || !Pause(), 3000), "team room");
+        }
+
+        /// <summary>
         /// The player takes the offered character; the versus intro's animation event, which the
         /// engine would fire, ends the selection stage and the match's HUD shows.
         /// </summary>
