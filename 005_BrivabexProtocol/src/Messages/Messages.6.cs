@@ -148,7 +148,7 @@ public enum LobbyType
     CheeseLadder = LadderTournament,
     SpecialBattle = FreestyleMatch_Cheese,
     CheeseNormal = FreestyleMatch_Cheese,
-    Competitive3v3 = 20,
+    Competitive3v3 = FreestyleMatch_Sym3v3,
     RuneBattle = 21,
     RuneSurvival = 22,
     Sym3v3 = FreestyleMatch_Sym3v3,
