@@ -140,7 +140,7 @@ public enum LobbyType
     LadderTournament = 11,
     FreestyleMatch_Cheese = 1,
     FreestyleMatch_Sym3v3 = 2,
-    LadderMatch = 12,
+    LadderMatch = FreestyleMatch_Sym3v3,
     FreestyleMatch = FreestyleMatch_Cheese,
     TournamentFreestyle = 14,
     TournamentRandomPair = LadderTournament,
@@ -148,10 +148,10 @@ public enum LobbyType
     CheeseLadder = LadderTournament,
     SpecialBattle = FreestyleMatch_Cheese,
     CheeseNormal = FreestyleMatch_Cheese,
-    Competitive3v3 = 20,
+    Competitive3v3 = FreestyleMatch_Sym3v3,
     RuneBattle = 21,
     RuneSurvival = 22,
-    Sym3v3 = 23,
+    Sym3v3 = FreestyleMatch_Sym3v3,
 }
 #endregion Lobbies
 }
