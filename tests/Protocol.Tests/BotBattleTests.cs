@@ -53,6 +53,8 @@ namespace Brivabex.Protocol.Tests
             Assert.Contains(cheeseDistance.Values, d => d.closest < d.first);
             Assert.Contains(nameof(CheeseTransportStartedEvent), events);
             Assert.True(chased);
+            // A bot used the push that a supply chest gave it.
+            Assert.Contains(nameof(TargetPushedEvent), events);
             Assert.True(scene.GameManager.ProcessController.IsGameOver);
         }
 
