@@ -75,13 +75,24 @@ namespace Client.Tests
                 var process = user.Scene.GameManager.ProcessController;
                 var item = false;
                 var skill = false;
+                PickableItem pressedItem = null;
+                var skillPressed = false;
                 Assert.True(PlayerLoop.RunUntil(() =>
                 {
                     var me = user.LocalCharacter;
+                    // What the presses did, as the server's frames tell: the pressed item left the hand, the skill cools down.
+                    item |= pressedItem != null && me.ItemPicker.HoldingItem != pressedItem;
+                    skill |= skillPressed && me.CharacterSkill.IsCoolingDown;
                     if (process.IsGameStarted && me.ItemPicker.IsHoldingItem && me.ItemPicker.CanUseItem())
-                        item |= Press(hud, "Item");
+                    {
+                        pressedItem = me.ItemPicker.HoldingItem;
+                        Press(hud, "Item");
+                    }
                     else if (process.IsGameStarted && me.CharacterSkill.CanUseSkill() && Time.frameCount % 200 == 0)
-                        skill |= Press(hud, "Skill");
+                    {
+                        skillPressed = true;
+                        Press(hud, "Skill");
+                    }
                     ChaseMouse(user, item ? null : user.Scene.Treasures.FirstOrDefault()?.Transform.Position);
                     return process.IsGameOver || !Pause();
                 }, 60000), "game over");

@@ -17,10 +17,10 @@ namespace Client.Tests
     {
         /// <summary>
         /// The replay job: the battle server stand-in runs a battle (user 1's cat against user 2's
-        /// mouse, both played by the AI) and saves its replay under its file name; that file,
-        /// held by BattleRootDirector's m_replay as its prefab would hold it, plays through the
-        /// client's replay path (ReplaySimulator, the map's scene and pawns) to the end that the
-        /// server recorded.
+        /// mouse, both played by the AI) and saves its replay; that file, held by
+        /// BattleRootDirector's m_replay as its prefab would hold it, plays through the client's
+        /// replay path (ReplaySimulator, the map's scene and pawns) to the end and the scores of
+        /// the battle's own result.
         /// </summary>
         [Fact]
         public void ServerSavedReplayPlaysBackInTheClientToItsEnd()
@@ -32,14 +32,16 @@ namespace Client.Tests
             settings.EnableCharacterAI = true;
             settings.ChooseCharacterDuration = 0;
             settings.GameTotalDuration = 10000;
-            ClientHost.Server.Battles.StartBattle(1, "replay", settings);
+            // The battle server stand-in as the lobby runs it, here handing the game's result to the test.
+            GameResult recorded = null;
             string file = null;
-            Assert.True(System.Threading.SpinWait.SpinUntil(() => (file = Directory.GetFiles(ClientHost.Replays).FirstOrDefault()) != null, 60000), "replay saved");
-            var replay = ProtoSerializer<ServerReplay>.Deserialize(File.ReadAllBytes(file));
-            Assert.Equal(Path.GetFileName(file), replay.FileName);
-            // A full snapshot opens the recording; the last frame is the game's end.
-            Assert.NotNull(replay.Frames[0].FullSyncFrame);
-            var end = replay.Frames.Last().Time;
+            using (var battles = new Brivabex.Server.BattleServer(0, Path.Combine(AppContext.BaseDirectory, "data", "Maps"), (room, result) => recorded = result, ClientHost.Replays))
+            {
+                battles.Start();
+                battles.StartBattle(1, "replay", settings);
+                Assert.True(System.Threading.SpinWait.SpinUntil(() => (file = Directory.GetFiles(ClientHost.Replays).FirstOrDefault()) != null, 60000), "replay saved");
+            }
+            var end = ProtoSerializer<ServerReplay>.Deserialize(File.ReadAllBytes(file)).Frames.Last().Time;
 
             // The saved file beside the director's prefab, which names it in m_replay.
             var bundle = ClientStart.ReplayBundle(file);
@@ -58,6 +60,10 @@ namespace Client.Tests
                 // one only while in the camera's view).
                 Assert.IsType<CharacterPawn>(scene.Players.First(p => p.UserId == 1).CharacterManager.CurrentCharacter.Context);
                 Assert.InRange(user.Simulator.Time, end, end + 100);
+                // The replay ends on the recorded battle's scores.
+                var replayed = scene.GameManager.ProcessController.CreateGameResult();
+                Assert.Equal(recorded.Teams.Select(t => (t.TeamId, t.Score)), replayed.Teams.Select(t => (t.TeamId, t.Score)));
+                Assert.Equal(recorded.Players.Select(p => (p.UserId, p.PlayerScore)), replayed.Players.Select(p => (p.UserId, p.PlayerScore)));
                 stack.Dispose();
                 PlayerLoop.RunFrame();
             }
