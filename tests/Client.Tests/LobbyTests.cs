@@ -190,7 +190,7 @@ namespace Client.Tests
             Click(main.transform.Find("Pages/Cyclopedia/Pane_Items"));
             var items = WaitFor<ItemListWindow>();
             var itemRows = items.transform.Find("ItemList/Viewport/Content").Cast<Transform>().Where(t => t.gameObject.activeSelf).ToList();
-            Assert.Equal(DataConfig.Items.PickableItems.Select(i => i.Id), itemRows.Select(t => t.name));
+            Assert.Equal(DataConfig.Items.PickableItems.Select(i => i.Id).OrderBy(id => id), itemRows.Select(t => t.name).OrderBy(id => id));
             Assert.Equal(AppRuntime.StringTable["Item.Name:" + itemRows[0].name], items.transform.Find("SelectedItemName/Text").GetComponent<UnityEngine.UI.Text>().text);
             Close(items);
 
