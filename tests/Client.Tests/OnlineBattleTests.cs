@@ -75,17 +75,17 @@ namespace Client.Tests
                 var process = user.Scene.GameManager.ProcessController;
                 var item = false;
                 var skill = false;
-                PickableItem pressedItem = null;
+                var itemPressed = false;
                 var skillPressed = false;
                 Assert.True(PlayerLoop.RunUntil(() =>
                 {
                     var me = user.LocalCharacter;
-                    // What the presses did, as the server's frames tell: the pressed item left the hand, the skill cools down.
-                    item |= pressedItem != null && me.ItemPicker.HoldingItem != pressedItem;
+                    // What the presses did, as the server's frames tell: the hand is empty, the skill cools down.
+                    item |= itemPressed && !me.ItemPicker.IsHoldingItem;
                     skill |= skillPressed && me.CharacterSkill.IsCoolingDown;
                     if (process.IsGameStarted && me.ItemPicker.IsHoldingItem && me.ItemPicker.CanUseItem())
                     {
-                        pressedItem = me.ItemPicker.HoldingItem;
+                        itemPressed = true;
                         Press(hud, "Item");
                     }
                     else if (process.IsGameStarted && me.CharacterSkill.CanUseSkill() && Time.frameCount % 200 == 0)
