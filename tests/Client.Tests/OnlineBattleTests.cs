@@ -75,13 +75,24 @@ namespace Client.Tests
                 var process = user.Scene.GameManager.ProcessController;
                 var item = false;
                 var skill = false;
+                var itemPressed = false;
+                var skillPressed = false;
                 Assert.True(PlayerLoop.RunUntil(() =>
                 {
                     var me = user.LocalCharacter;
+                    // What the presses did, as the server's frames tell: the hand is empty, the skill cools down.
+                    item |= itemPressed && !me.ItemPicker.IsHoldingItem;
+                    skill |= skillPressed && me.CharacterSkill.IsCoolingDown;
                     if (process.IsGameStarted && me.ItemPicker.IsHoldingItem && me.ItemPicker.CanUseItem())
-                        item |= Press(hud, "Item");
+                    {
+                        itemPressed = true;
+                        Press(hud, "Item");
+                    }
                     else if (process.IsGameStarted && me.CharacterSkill.CanUseSkill() && Time.frameCount % 200 == 0)
-                        skill |= Press(hud, "Skill");
+                    {
+                        skillPressed = true;
+                        Press(hud, "Skill");
+                    }
                     ChaseMouse(user, item ? null : user.Scene.Treasures.FirstOrDefault()?.Transform.Position);
                     return process.IsGameOver || !Pause();
                 }, 60000), "game over");
