@@ -77,11 +77,11 @@ namespace Brivabex
         }
 
         /// <summary>
-        /// Level0, the protocol's zero-cup tier Bronze0 and null all become Level1, so callers always get a real tier.
+        /// Level0 and null both become Level1, so callers always get a real tier.
         /// </summary>
         public static LadderTier ResetTier(this LadderTier? tier)
         {
-            if (!tier.HasValue || tier.Value == LadderTier.Level0 || tier.Value == LadderTier.Bronze0)
+            if (!tier.HasValue || tier.Value == LadderTier.Level0)
             {
                 return LadderTier.Level1;
             }

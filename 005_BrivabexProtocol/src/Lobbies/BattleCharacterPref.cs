@@ -11,7 +11,7 @@ public enum BattleCharacterPref {
     Cat = (int) 1,
     Mouse = (int) 2,
     None = Random,
-    Role0Character = 4,
+    Role0Character = Cat,
     Freestyle = 5,
     ProtossGroupChaos = Mouse,
     ProtossSingleChaos = 7,

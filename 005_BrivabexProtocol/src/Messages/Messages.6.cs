@@ -29,7 +29,7 @@ public enum IconStatus
     PreliminaryAuditFailure = 9,
     FinalAudit = 10,
     FinalAuditFailure = 11,
-    Ok = 12,
+    Ok = FinalAudit,
 }
 #endregion Constants
 
@@ -213,11 +213,11 @@ public enum LadderTier
     God1 = 71,
     God2 = 72,
     God3 = 73,
-    Bronze = 74,
-    Default = 75,
-    Level0 = 76,
-    Level1 = 77,
-    None = 78,
+    Bronze = Bronze0,
+    Default = Bronze0,
+    Level0 = Bronze0,
+    Level1 = Bronze1,
+    None = Bronze0,
 }
 #endregion Players
 
