@@ -1,5 +1,7 @@
 using System.Collections.Generic;
+using Brivabex.Protocol.Battle;
 using Brivabex.Protocol.EventSourcing;
+using Brivabex.Protocol.Lobbies;
 using Brivabex.Protocol.Messages;
 using Brivabex.Protocol.Users;
 using Xunit;
@@ -48,6 +50,19 @@ namespace Brivabex.Protocol.Tests
             user.ApplyEvent(e);
 
             Assert.Equal(before, user.Player.InternalDisplayName);
+        }
+
+        /// <summary>A new player's first ladder win: the season's tier and cups, which the post-battle TierWindow shows, are the first listed tier's.</summary>
+        [Fact]
+        public void FirstLadderWinReachesTheFirstTier()
+        {
+            var user = CreateInitializedUser();
+            user.CreateSnapshot().Battle.CurrentBattle = new BattleSnapshot.Battle { LobbyUid = new LobbyUid(LobbyType.LadderTournament, 1), Status = BattleSnapshot.BattleStatus.Started, BattleRoomId = 1 };
+            var result = new GameResult { CompletionType = GameCompletionType.Complete, Teams = new[] { new GameResult.Team { TeamId = BattleTeamId.Cat, Result = GameResultType.Win } }, Players = new[] { new GameResult.Player { UserId = user.UserId, TeamId = BattleTeamId.Cat, CharacterTemplateId = "Cat1" } } };
+            user.ApplyEvent(user.Battle.CompleteLobbyBattle(new QueryBattleRoomStatusAck { BattleRoomStatus = BattleRoomSnapshot.RoomStatus.Completed, BattleResult = result }));
+
+            var season = user.LadderTournament.CurrentSeason;
+            Assert.Equal((LadderTier.Bronze1, 30u), (season.Tier, season.TierCups));
         }
     }
 }
