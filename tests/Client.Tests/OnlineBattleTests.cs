@@ -163,10 +163,9 @@ namespace Client.Tests
         }
 
         /// <summary>A tap on one of the HUD's press controls.</summary>
-        static bool Press(InBattleWindow hud, string control)
+        static void Press(InBattleWindow hud, string control)
         {
             Click(hud.transform.Find("CustomLayout/" + control + "/Root"));
-            return true;
         }
     }
 }
