@@ -85,6 +85,9 @@ namespace Client.Tests
             var icon = picked.GetComponent<UnityEngine.UI.Image>().sprite;
             Assert.True(Until(() => AppRuntime.User.Entity.Player.PlayerIcon.SystemIconId == icon.name), "the avatar was not changed");
             Assert.True(Until(() => card.Portrait.sprite?.name == icon.name), "the card does not show the avatar");
+            // The record tab: a new player, with no season, shows the best tier a new season starts at.
+            Click(info.transform.Find("Tab/PlayerRecord/Toggle"));
+            Assert.Equal(AppRuntime.StringTable["Tiers.Name:Bronze0"], info.transform.Find("PlayerRecordView/ScrollRect/Viewport/Content/DataStatistics/Left/Data/HistoryHighestRank/Text").GetComponent<UnityEngine.UI.Text>().text);
             Close(info);
 
             // Contacts: nobody followed yet; the list offers to follow a player by id.
