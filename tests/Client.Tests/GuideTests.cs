@@ -125,7 +125,8 @@ namespace Client.Tests
         /// A tutorial chapter picked in the lobby's guide (3v3's from the battle page's picker), with its progress reset, and a player who
         /// does what each hint asks: taps through boxes, pages and full-screen texts, moves the stick
         /// when it is pointed at, presses the button the hint marks, and otherwise goes where the
-        /// hint's path leads, or a cat runs after the nearest mouse.
+        /// hint's path leads, or a cat runs after the nearest mouse; a 3v3 cat keeps by its team's
+        /// mouse to keep it safe, as that chapter's hints ask.
         /// </summary>
         class Chapter
         {
@@ -203,6 +204,8 @@ namespace Client.Tests
                 }
                 else if (Window.transform.Find("ClickHint").gameObject.activeInHierarchy)
                     Click(HintedButton(Window, Window.transform.Find("ClickHint")));
+                else if (User.SceneSettings.BattleGameplay == BattleGameplay.Sym3v3)
+                    ChaseMouse(User, User.Scene.Mice.First(m => m.Team == User.Scene.Players.First(p => !p.IsAI).Team).Transform.Position);
                 else if (!Window.transform.Find("TipsBox").gameObject.activeInHierarchy)
                     Stick(Vector2.zero);
                 else
