@@ -59,6 +59,24 @@ namespace Client.Tests
             return true;
         }
 
+        /// <summary>Sends each request once the user takes it (one at a time: the lobby's own come first) and waits for its answer.</summary>
+        public static void Send(params Func<Brivabex.Users.IRequest>[] requests)
+        {
+            foreach (var request in requests)
+            {
+                Brivabex.Users.IRequest sent = null;
+                Assert.True(PlayerLoop.RunUntil(() => TryRequest(() => sent = request()) || !Pause(), 3000));
+                sent.Send();
+                Assert.True(PlayerLoop.RunUntil(() => sent.IsCompleted || !Pause(), 3000));
+            }
+        }
+
+        static bool TryRequest(Action request)
+        {
+            try { request(); return true; }
+            catch (InvalidOperationException) { return false; }
+        }
+
         public static T WaitFor<T>(int frames = 600) where T : UnityEngine.Object
         {
             T found = null;

@@ -141,14 +141,12 @@ namespace Client.Tests
             {
                 var main = ToMainWindow("Guide");
                 var sym = side == "Sym3v3";
-                // One request at a time: the lobby's own come first. 3v3 is offered from level 3 (300 exp).
-                foreach (var request in new System.Func<Brivabex.Users.IRequest>[] { () => AppRuntime.User.ResetBattleTutorialProgress(side == "Cat" ? false : (bool?)null, side == "Mouse" ? false : (bool?)null, sym ? false : (bool?)null), () => AppRuntime.User.IncreaseResources(null, null, 300) }.Take(sym ? 2 : 1))
-                {
-                    Brivabex.Users.IRequest sent = null;
-                    Assert.True(PlayerLoop.RunUntil(() => TryRequest(() => sent = request()) || !Pause(), 3000));
-                    sent.Send();
-                    Assert.True(PlayerLoop.RunUntil(() => sent.IsCompleted || !Pause(), 3000));
-                }
+                System.Func<Brivabex.Users.IRequest> reset = () => AppRuntime.User.ResetBattleTutorialProgress(side == "Cat" ? false : (bool?)null, side == "Mouse" ? false : (bool?)null, sym ? false : (bool?)null);
+                // 3v3 is offered from level 3 (300 exp).
+                if (sym)
+                    Send(reset, () => AppRuntime.User.IncreaseResources(null, null, 300));
+                else
+                    Send(reset);
                 Assert.Equal(0u, Progress.GetChapterId(side == "Mouse" ? CharacterRole.Mouse : CharacterRole.Cat, sym ? BattleGameplay.Sym3v3 : BattleGameplay.Cheese));
 
                 Assert.True(PlayerLoop.RunUntil(() => GameApp.Instance.DirectorStack.Top is MainDirector || !Pause(), 3000));
@@ -205,7 +203,7 @@ namespace Client.Tests
                 else if (Window.transform.Find("ClickHint").gameObject.activeInHierarchy)
                     Click(HintedButton(Window, Window.transform.Find("ClickHint")));
                 else if (User.SceneSettings.BattleGameplay == BattleGameplay.Sym3v3)
-                    ChaseMouse(User, User.Scene.Mice.First(m => m.Team == User.Scene.Players.First(p => !p.IsAI).Team).Transform.Position);
+                    ChaseMouse(User, User.Scene.Mice.First(m => m.Team == User.LocalCharacter.Team).Transform.Position);
                 else if (!Window.transform.Find("TipsBox").gameObject.activeInHierarchy)
                     Stick(Vector2.zero);
                 else
@@ -234,12 +232,6 @@ namespace Client.Tests
             return root.GetComponentsInChildren<UnityEngine.UI.Button>().Select(b => b.transform)
                 .Where(b => (b.position - hint.position).sqrMagnitude < 0.01f && b != hint)
                 .FirstOrDefault() ?? hint;
-        }
-
-        static bool TryRequest(System.Action request)
-        {
-            try { request(); return true; }
-            catch (System.InvalidOperationException) { return false; }
         }
     }
 }

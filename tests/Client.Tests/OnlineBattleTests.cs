@@ -129,9 +129,7 @@ namespace Client.Tests
             ClientHost.Start();
             PlayerLoop.RealTime = true;
             var main = ToMainWindow("Sym3v3");
-            var exp = AppRuntime.User.IncreaseResources(null, null, 300);
-            exp.Send();
-            Assert.True(PlayerLoop.RunUntil(() => exp.IsCompleted || !Pause(), 3000));
+            Send(() => AppRuntime.User.IncreaseResources(null, null, 300));
             Click(main.transform.Find("EntryBar/Battle"));
             Click(main.transform.Find("Pages/Battle/Pane_CheeseGrabbing"));
             Click(WaitFor<BattleGameplaySelectionWindow>().transform.Find("Sym3v3"));
