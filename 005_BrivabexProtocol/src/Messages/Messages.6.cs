@@ -59,12 +59,12 @@ public enum ChatContentType
     ContactFollower = 3,
     TeamInvitationExpire = 4,
     LikePlayer = 5,
-    Follow = 6,
-    Invitation = 7,
-    InvitationAccepted = 8,
-    InvitationInvalid = 9,
-    Like = 10,
-    LobbyTeamInvitation = 11,
+    Follow = ContactFollower,
+    Invitation = TeamInvitation,
+    InvitationAccepted = TeamInvitationReceipt,
+    InvitationInvalid = TeamInvitationExpire,
+    Like = LikePlayer,
+    LobbyTeamInvitation = TeamInvitationExpire,
 }
 public enum TeamInvitationType
 {
@@ -144,7 +144,7 @@ public enum LobbyType
     FreestyleMatch = FreestyleMatch_Cheese,
     TournamentFreestyle = 14,
     TournamentRandomPair = LadderTournament,
-    Cheese = 16,
+    Cheese = LadderTournament,
     CheeseLadder = LadderTournament,
     SpecialBattle = FreestyleMatch_Cheese,
     CheeseNormal = FreestyleMatch_Cheese,

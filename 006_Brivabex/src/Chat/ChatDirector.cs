@@ -523,11 +523,11 @@ namespace Brivabex.Chat
                 case LobbyTeamJoinedEvent.Result.TutorialNotCompleted:
                     // Each lobby type requires its own tutorial. When both conditions match, the
                     // second EndWith replaces the first, so the 3v3 guide wins.
-                    if (msg.LobbyTeamUid.Type == LobbyType.Cheese && !AppRuntime.User.Entity.Battle.TutorialProgress.IsCompleted(BattleGameplay.Cheese))
+                    if (msg.LobbyTeamUid.Type == LobbyType.LadderTournament && !AppRuntime.User.Entity.Battle.TutorialProgress.IsCompleted(BattleGameplay.Cheese))
                     {
                         EndWith(() => GuideRootDirector.CreateCheeseNormal(true, false, "LobbyTeamJoinedEvent.Result.TutorialNotCompleted.Cheese"));
                     }
-                    if (msg.LobbyTeamUid.Type == LobbyType.Competitive3v3 || (msg.LobbyTeamUid.Type == LobbyType.Cheese && !AppRuntime.User.Entity.Battle.TutorialProgress.IsCompleted(BattleGameplay.Sym3v3)))
+                    if (msg.LobbyTeamUid.Type == LobbyType.Competitive3v3 || (msg.LobbyTeamUid.Type == LobbyType.LadderTournament && !AppRuntime.User.Entity.Battle.TutorialProgress.IsCompleted(BattleGameplay.Sym3v3)))
                     {
                         EndWith(() => GuideRootDirector.CreateSym3v3("LobbyTeamJoinedEvent.Result.TutorialNotCompleted.3v3", false));
                     }
@@ -890,10 +890,10 @@ namespace Brivabex.Chat
                 var data = new ChatMessageData(this, message, sender);
                 switch (message.Content.Type)
                 {
-                    case ChatContentType.Follow:
+                    case ChatContentType.ContactFollower:
                         data.Follower = userViews[message.Content.FollowerUserId.Value];
                         break;
-                    case ChatContentType.Like:
+                    case ChatContentType.LikePlayer:
                         data.Liker = userViews[message.Content.LikeFromUserId.Value];
                         break;
                 }
@@ -1058,7 +1058,7 @@ namespace Brivabex.Chat
             {
                 get
                 {
-                    if (Message.Content.Type != ChatContentType.LobbyTeamInvitation)
+                    if (Message.Content.Type != ChatContentType.TeamInvitationExpire)
                     {
                         throw new System.InvalidOperationException(Message.Content.Type.ToString());
                     }

@@ -267,10 +267,10 @@ namespace Brivabex.Chat
                 case ChatContentType.Text:
                     AddTextMessage(m);
                     break;
-                case ChatContentType.Invitation:
+                case ChatContentType.TeamInvitation:
                     AddInvitationMessage(m);
                     break;
-                case ChatContentType.InvitationAccepted:
+                case ChatContentType.TeamInvitationReceipt:
                     // An acceptance only updates the invitation buttons when it was sent by the
                     // local user; otherwise nothing is shown for it.
                     if (m.Sender.UserId == AppRuntime.User.Entity.UserId)
@@ -281,7 +281,7 @@ namespace Brivabex.Chat
                         InvitationMessageHandled(m.Message.Content.InvitationSequence.Value, status);
                     }
                     break;
-                case ChatContentType.InvitationInvalid:
+                case ChatContentType.TeamInvitationExpire:
                     foreach (var x in m.SameTeamInvitations)
                     {
                         InvitationMessageHandled(x.Message.Sequence, TeamInvitationStatus.Invalid);
