@@ -26,7 +26,9 @@ namespace Brivabex.Chat
 
         public override GameDirector Tick()
         {
-            if (m_chatDirector == null)
+            // The reference itself: the chat director is destroyed once it has ended, and its
+            // NextDirector is read after that.
+            if ((object)m_chatDirector == null)
             {
                 return null;
             }
