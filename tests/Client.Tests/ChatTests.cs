@@ -104,6 +104,47 @@ namespace Client.Tests
             }
         }
 
+        [Fact]
+        public void AnInvitationAgreedToInTheChatOpensTheTeamRoomWithBothMembers()
+        {
+            ClientHost.Start();
+            var leader = ClientHost.SecondUser("leader-" + Guid.NewGuid().ToString("N"), out var login);
+            HostDirector.Run(ClientHost.Server.Port, () => InviteAndOpenChat(leader, login));
+            // The invitation comes in the two players' contact room, which the list shows beside the world's.
+            ChatWindow window = null;
+            ChatRoomWidget contact = null;
+            Assert.True(Wait(() => (window = UnityEngine.Object.FindObjectOfType<ChatWindow>()) != null
+                && (contact = window.Rooms.GetComponentsInChildren<ChatRoomWidget>().FirstOrDefault(w => w.name
+                    == ChatRoomUid.CreateContact(leader.Entity.UserId, AppRuntime.User.Entity.UserId).ToString())) != null && !AppRuntime.User.Requesting));
+            EventSystem.Click(contact.gameObject);
+            ChatMessageItem invitation = null;
+            Assert.True(Wait(() => contact.IsSelected && (invitation = window.GetComponentsInChildren<ChatMessageItem>().FirstOrDefault()) != null));
+
+            // Agree is the first of the invitation's buttons.
+            EventSystem.Click(invitation.transform.Find("Message/Bg/Buttons/0").gameObject);
+            var both = new[] { leader.Entity.UserId, AppRuntime.User.Entity.UserId }.OrderBy(id => id);
+            BaseTeamRoomWindow room = null;
+            Assert.True(Wait(() => GameApp.Instance.DirectorStack.Top is TeamRoomDirector && (room = UnityEngine.Object.FindObjectOfType<BaseTeamRoomWindow>()) != null
+                && both.SequenceEqual(room.GetComponentsInChildren<TeamRoomPlayerItem>().Where(item => item.Player != null).Select(item => item.Player.UserId).OrderBy(id => id))));
+            Assert.Equal(leader.Entity.Battle.CurrentLobbyTeam.LobbyTeamUid, AppRuntime.User.Entity.Battle.CurrentLobbyTeam.LobbyTeamUid);
+        }
+
+        /// <summary>A leader, the second player, launches a team and invites the client's player, who opens the chat as the lobby's chat button does.</summary>
+        static IEnumerator InviteAndOpenChat(Brivabex.Users.User leader, Brivabex.Users.IRequest login)
+        {
+            yield return login;
+            yield return leader.ChangePlayerName(new Brivabex.Protocol.Messages.ChangePlayerName { NewName = "Leader" });
+            yield return leader.LaunchLobbyTeam(new Brivabex.Protocol.Messages.LaunchLobbyTeam
+            {
+                LobbyTeamType = Brivabex.Protocol.Lobbies.LobbyType.FreestyleMatch_Cheese,
+                BattleTeamPref = Brivabex.Protocol.Lobbies.BattleTeamPref.ProtossGroup,
+                BattleCharacterPref = Brivabex.Protocol.Lobbies.BattleCharacterPref.ProtossGroupChaos,
+            });
+            yield return leader.InviteLobbyTeamMember(AppRuntime.User.Entity.UserId, Brivabex.Protocol.Lobbies.BattleTeamPref.ProtossGroup,
+                Brivabex.Protocol.Lobbies.BattleCharacterPref.ProtossGroupChaos, 1);
+            yield return ChatProxyDirector.Create(null, null);
+        }
+
         static IEnumerator LaunchTeam()
         {
             var launch = new Brivabex.Protocol.Messages.LaunchLobbyTeam

@@ -71,6 +71,19 @@ namespace Client.Tests
             }
         }
 
+        /// <summary>
+        /// A second player beside the one the client shows: another of the client's own Users, made
+        /// for the test's server as LoginDirector.LoginServer makes one; its login, and each of its
+        /// requests after, is yielded from a director's coroutine, and its messages come in with the frames.
+        /// </summary>
+        public static Brivabex.Users.User SecondUser(string uid, out Brivabex.Users.IRequest login)
+        {
+            var user = Brivabex.Users.User.Create(Brivabex.Users.Server.Parse("127.0.0.1:" + Server.Port));
+            login = user.Login(new Brivabex.Protocol.Messages.LoginCredentials { Platform = AppRuntime.Platform.Id, Channel = AppRuntime.Platform.Channel.Id, Uid = uid, Token = "token" },
+                SystemInfo.deviceUniqueIdentifier, Application.version, AppRuntime.LocalManifestVersion);
+            return user;
+        }
+
         static bool TryRequest(Action request)
         {
             try { request(); return true; }
