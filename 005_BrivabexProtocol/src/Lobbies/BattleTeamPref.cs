@@ -15,7 +15,7 @@ public enum BattleTeamPref {
     Blue = (int) 4,
     Single = Random,
     Group = Single,
-    None = 7,
+    None = Random,
     ProtossGroup = Mouse,
     SinglePup = Red,
 }
