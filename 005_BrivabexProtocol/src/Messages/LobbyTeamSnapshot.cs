@@ -16,8 +16,8 @@ namespace Brivabex.Protocol.Messages
             Empty,
             Member,
             UserInvitation,
-            Invited = 3,
-            Joined = 4,
+            Invited = UserInvitation,
+            Joined = Member,
         }
 
         [ProtoSharp.ProtoMessage, FastBuff.FbMessage]
