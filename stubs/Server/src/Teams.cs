@@ -181,7 +181,9 @@ namespace Brivabex.Server
                         BattleTeamPref = r.BattleTeamPref,
                         BattleCharacterPref = r.BattleCharacterPref,
                     });
-                    NotifyTeam(team, u.UserId, NotifyLobbyTeamStatusChange.Result.Ok);
+                    // The leader too: its event leaves its own team as it was, so its room shows
+                    // the invited slot from the status it then asks for.
+                    NotifyTeam(team, 0, NotifyLobbyTeamStatusChange.Result.Ok);
                 }
                 return e;
             });
@@ -277,7 +279,7 @@ namespace Brivabex.Server
         private void PostChatMessage(ChatRoom room, ulong senderId, ChatContent content)
         {
             var created = room.Commit(room.Entity.CreateChatMessage(new CreateChatMessage { Sender = ChatSender.CreateUser(senderId), Content = content }));
-            if (created.R == ChatMessageCreatedEvent.Result.Ok && room.Uid.Type != ChatRoomType.World)
+            if (created.R == ChatMessageCreatedEvent.Result.Ok)
                 NotifyChatMessage(room, created.Message);
         }
     }
