@@ -118,7 +118,8 @@ namespace Client.Tests
                     == ChatRoomUid.CreateContact(leader.Entity.UserId, AppRuntime.User.Entity.UserId).ToString())) != null && !AppRuntime.User.Requesting));
             EventSystem.Click(contact.gameObject);
             ChatMessageItem invitation = null;
-            Assert.True(Wait(() => contact.IsSelected && (invitation = window.GetComponentsInChildren<ChatMessageItem>().FirstOrDefault()) != null));
+            Assert.True(Wait(() => contact.IsSelected && (invitation = window.GetComponentsInChildren<ChatMessageItem>()
+                .FirstOrDefault(item => item.transform.Find("Message/Bg/Buttons").gameObject.activeSelf)) != null));
 
             // Agree is the first of the invitation's buttons.
             EventSystem.Click(invitation.transform.Find("Message/Bg/Buttons/0").gameObject);
