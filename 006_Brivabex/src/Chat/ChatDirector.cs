@@ -1051,7 +1051,7 @@ namespace Brivabex.Chat
             public ChatMessageItem Widget { get; set; }
 
             /// <summary>
-            /// Valid only on lobby team invitation messages; any other type throws. The results
+            /// Valid only on a team invitation's expiry message; any other type throws. The results
             /// come from the messages currently loaded in the same room.
             /// </summary>
             public IEnumerable<ChatMessageData> SameTeamInvitations
