@@ -28,7 +28,7 @@ public enum BattleFlags {
 public enum BattleGameplay : byte {
     Cheese = (byte) 0,
     Sym3v3 = (byte) 1,
-    Tournament = (byte) 2,
+    Tournament = Sym3v3,
     Story = (byte) 3,
     BattleGround = (byte) 4,
     Survival = (byte) 5,

@@ -12,7 +12,7 @@ public enum BattleCharacterPref {
     Mouse = (int) 2,
     None = Random,
     Role0Character = Cat,
-    Freestyle = 5,
+    Freestyle = Mouse,
     ProtossGroupChaos = Mouse,
     ProtossSingleChaos = Cat,
 }

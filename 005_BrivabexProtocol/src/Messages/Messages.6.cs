@@ -142,7 +142,7 @@ public enum LobbyType
     FreestyleMatch_Sym3v3 = 2,
     LadderMatch = FreestyleMatch_Sym3v3,
     FreestyleMatch = FreestyleMatch_Cheese,
-    TournamentFreestyle = 14,
+    TournamentFreestyle = FreestyleMatch_Sym3v3,
     TournamentRandomPair = LadderTournament,
     Cheese = 16,
     CheeseLadder = LadderTournament,

@@ -418,14 +418,13 @@ namespace Brivabex.Main
             string prefabName = "Prefabs/Directors/{0}TeamRoomDirector.prefab";
 
             // The prefab chosen depends on the lobby type: special battles load the Freestyle
-            // prefab, freestyle tournaments and 3v3 the Tournament prefab, and random-pair tournaments the
+            // prefab, freestyle tournaments the Tournament prefab, and random-pair tournaments the
             // random-pair entry prefab. An unknown type throws before anything is loaded.
             switch (snapshot.LobbyTeamUid.Type)
             {
                 case LobbyType.SpecialBattle:
                     prefabName = string.Format(prefabName, BattleGameplay.Cheese);
                     break;
-                case LobbyType.Sym3v3:
                 case LobbyType.TournamentFreestyle:
                     prefabName = string.Format(prefabName, BattleGameplay.Tournament);
                     break;
