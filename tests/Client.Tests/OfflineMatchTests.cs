@@ -51,7 +51,7 @@ namespace Client.Tests
                 var selection = WaitFor<CharacterSelectionWindow>(1200);
                 var characters = selection.transform.Find("CharacterList/Characters/Viewport/Content");
                 Assert.Equal(user.LocalPlayer.AvailableCharacters.Count(), characters.childCount - 1);
-                Click(characters.GetChild(characters.childCount - 1).Find("CharacterSelectionWidget(Clone)/Portrait"));
+                Click(characters.GetChild(characters.childCount - 1).Find("CharacterSelectionWidget(Clone)/Portrait/Image"));
                 var chosen = selection.LastSelectedCharacterWidget.CharacterId;
                 Click(selection.transform.Find("PlayerList/Start"));
                 Assert.True(PlayerLoop.RunUntil(() => user.LocalCharacter != null, 300), "character spawned");
