@@ -136,13 +136,13 @@ namespace Client.Tests
             Click(WaitFor<FreestyleTeamRoomWindow>().transform.Find("StartButton"));
             var user = WaitFor<BattleUser>(3000);
             var lists = WaitFor<CharacterSelectionWindow>(1200).transform.Find("PlayerList/Sym3v3");
-            Assert.True(lists.Find("Left").childCount > 0 && lists.Find("Right").childCount > 0);
+            Assert.Equal((3, 3), (lists.Find("Left").childCount, lists.Find("Right").childCount));
             Enter(user);
             var teams = user.Scene.GameManager;
             Assert.True(PlayerLoop.RunUntil(() => teams.ProcessController.IsGameOver || !Pause(), 60000), "game over");
             Assert.True(teams.TeamRed.Score + teams.TeamBlue.Score > 0);
             var results = TapToResults(6000);
-            Assert.Equal(7, results.transform.Find("PlayerList/Players/Viewport/Content").childCount);
+            Assert.Equal(6, results.transform.Find("PlayerList/Players/Viewport/Content").Cast<Transform>().Count(row => row.gameObject.activeSelf));
             ConfirmResults(results);
             Assert.True(PlayerLoop.RunUntil(() => GameApp.Instance.DirectorStack.Top is TeamRoomDirector || !Pause(), 3000), "team room");
         }
