@@ -71,6 +71,20 @@ namespace Client.Tests
             }
         }
 
+        /// <summary>A second player: another of the client's users, logged in to the test's server as LoginDirector.LoginServer logs in the first.</summary>
+        public static Brivabex.Users.User SecondPlayer(string uid)
+        {
+            var user = Brivabex.Users.User.Create(Brivabex.Users.Server.Parse("127.0.0.1:" + Server.Port));
+            var credentials = new Brivabex.Protocol.Messages.LoginCredentials { Platform = AppRuntime.Platform.Id, Channel = AppRuntime.Platform.Channel.Id, Uid = uid, Token = "token" };
+            var login = user.Login(credentials, SystemInfo.deviceUniqueIdentifier, Application.version, AppRuntime.LocalManifestVersion);
+            // Yielded in a coroutine of the director on top, once the lobby's own requests are done: its RequestDirector connects it.
+            CoroutineDirector top = null;
+            Assert.True(PlayerLoop.RunUntil(() => (top = GameApp.Instance.DirectorStack.Top as CoroutineDirector) != null && !AppRuntime.User.Requesting || !Pause(), 3000));
+            top.CreateCoroutine(new object[] { login }.GetEnumerator());
+            Assert.True(PlayerLoop.RunUntil(() => login.IsCompleted || !Pause(), 3000), "second player's login");
+            return user;
+        }
+
         static bool TryRequest(Action request)
         {
             try { request(); return true; }

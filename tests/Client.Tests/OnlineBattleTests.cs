@@ -148,6 +148,32 @@ namespace Client.Tests
         }
 
         /// <summary>
+        /// Job 4, a team of two: a second player joins the 3v3 team by its code, as QrCodeParseDirector
+        /// does; the leader's room shows both in their slots, and Start queues them into one battle.
+        /// </summary>
+        [Fact]
+        public void Sym3v3TeamOfTwoStarts()
+        {
+            ClientHost.Start();
+            PlayerLoop.RealTime = true;
+            var main = ToMainWindow("Leader");
+            Send(() => AppRuntime.User.IncreaseResources(null, null, 300));
+            Click(main.transform.Find("EntryBar/Battle"));
+            Click(main.transform.Find("Pages/Battle/Pane_CheeseGrabbing"));
+            Click(WaitFor<BattleGameplaySelectionWindow>().transform.Find("Sym3v3"));
+            var room = WaitFor<FreestyleTeamRoomWindow>();
+            var mate = SecondPlayer("mate");
+            var join = new JoinLobbyTeam { InvitationType = TeamInvitationType.LobbyTeam, LobbyTeamUid = AppRuntime.User.Entity.Battle.CurrentLobbyTeam.LobbyTeamUid };
+            Send(() => mate.ChangePlayerName(new ChangePlayerName { NewName = "Mate" }), () => mate.IncreaseResources(null, null, 300), () => mate.ResetBattleTutorialProgress(true, true, true), () => mate.JoinLobbyTeam(join));
+            var slots = room.transform.Find("Team1/Items").GetComponentsInChildren<TeamRoomPlayerItem>();
+            Assert.True(PlayerLoop.RunUntil(() => slots.Count(s => s.Player != null) == 2 || !Pause(), 3000), "both in their slots");
+            Click(room.transform.Find("StartButton"));
+            var user = WaitFor<BattleUser>(3000);
+            Assert.True(PlayerLoop.RunUntil(() => user.IsLoginOk || !Pause(), 3000), "battle login");
+            Assert.Contains(user.SceneSettings.Players, p => p.UserId == mate.Entity.UserId && !p.IsAI);
+        }
+
+        /// <summary>
         /// The player takes the offered character; the versus intro's animation event, which the
         /// engine would fire, ends the selection stage and the match's HUD shows.
         /// </summary>
