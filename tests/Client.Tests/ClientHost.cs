@@ -84,6 +84,17 @@ namespace Client.Tests
             return user;
         }
 
+        /// <summary>A second player, logged in: its login is yielded in a coroutine of the director on top, once the lobby's own requests are done (its RequestDirector connects it).</summary>
+        public static Brivabex.Users.User SecondPlayer(string uid)
+        {
+            var user = SecondUser(uid, out var login);
+            CoroutineDirector top = null;
+            Assert.True(PlayerLoop.RunUntil(() => (top = GameApp.Instance.DirectorStack.Top as CoroutineDirector) != null && !AppRuntime.User.Requesting || !Pause(), 3000));
+            top.CreateCoroutine(new object[] { login }.GetEnumerator());
+            Assert.True(PlayerLoop.RunUntil(() => login.IsCompleted || !Pause(), 3000), "second player's login");
+            return user;
+        }
+
         static bool TryRequest(Action request)
         {
             try { request(); return true; }

@@ -136,15 +136,41 @@ namespace Client.Tests
             Click(WaitFor<FreestyleTeamRoomWindow>().transform.Find("StartButton"));
             var user = WaitFor<BattleUser>(3000);
             var lists = WaitFor<CharacterSelectionWindow>(1200).transform.Find("PlayerList/Sym3v3");
-            Assert.True(lists.Find("Left").childCount > 0 && lists.Find("Right").childCount > 0);
+            Assert.Equal((3, 3), (lists.Find("Left").childCount, lists.Find("Right").childCount));
             Enter(user);
             var teams = user.Scene.GameManager;
             Assert.True(PlayerLoop.RunUntil(() => teams.ProcessController.IsGameOver || !Pause(), 60000), "game over");
             Assert.True(teams.TeamRed.Score + teams.TeamBlue.Score > 0);
             var results = TapToResults(6000);
-            Assert.Equal(7, results.transform.Find("PlayerList/Players/Viewport/Content").childCount);
+            Assert.Equal(6, results.transform.Find("PlayerList/Players/Viewport/Content").Cast<Transform>().Count(row => row.gameObject.activeSelf));
             ConfirmResults(results);
             Assert.True(PlayerLoop.RunUntil(() => GameApp.Instance.DirectorStack.Top is TeamRoomDirector || !Pause(), 3000), "team room");
+        }
+
+        /// <summary>
+        /// Job 4, a team of two: a second player joins the 3v3 team by its code, as QrCodeParseDirector
+        /// does; the leader's room shows both in their slots, and Start queues them into one battle.
+        /// </summary>
+        [Fact]
+        public void Sym3v3TeamOfTwoStarts()
+        {
+            ClientHost.Start();
+            PlayerLoop.RealTime = true;
+            var main = ToMainWindow("Leader");
+            Send(() => AppRuntime.User.IncreaseResources(null, null, 300));
+            Click(main.transform.Find("EntryBar/Battle"));
+            Click(main.transform.Find("Pages/Battle/Pane_CheeseGrabbing"));
+            Click(WaitFor<BattleGameplaySelectionWindow>().transform.Find("Sym3v3"));
+            var room = WaitFor<FreestyleTeamRoomWindow>();
+            var mate = SecondPlayer("mate");
+            var join = new JoinLobbyTeam { InvitationType = TeamInvitationType.LobbyTeam, LobbyTeamUid = AppRuntime.User.Entity.Battle.CurrentLobbyTeam.LobbyTeamUid };
+            Send(() => mate.ChangePlayerName(new ChangePlayerName { NewName = "Mate" }), () => mate.IncreaseResources(null, null, 300), () => mate.ResetBattleTutorialProgress(true, true, true), () => mate.JoinLobbyTeam(join));
+            var slots = room.transform.Find("Team1/Items").GetComponentsInChildren<TeamRoomPlayerItem>();
+            Assert.True(PlayerLoop.RunUntil(() => slots.Count(s => s.Player != null) == 2 || !Pause(), 3000), "both in their slots");
+            Click(room.transform.Find("StartButton"));
+            var user = WaitFor<BattleUser>(3000);
+            Assert.True(PlayerLoop.RunUntil(() => user.IsLoginOk || !Pause(), 3000), "battle login");
+            Assert.Contains(user.SceneSettings.Players, p => p.UserId == mate.Entity.UserId && !p.IsAI);
         }
 
         /// <summary>
