@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brivabex.Protocol.Messages;
+using Brivabex.Protocol.Rankings;
 using Brivabex.Protocol.Utils;
 using Dvm;
 using Event = Brivabex.Protocol.EventSourcing.Event;
@@ -232,11 +233,28 @@ namespace Brivabex.Server
             Command<UpdateDefaultRunePageIndex>((u, r) => u.Entity.Rune.UpdateDefaultRunePageIndex(r));
             Command<DevUnlockAllRunes>((u, r) => u.Entity.Rune.DevUnlockAllRunes(r));
 
-            // Rankings: no battle has been scored here, so the lists are empty.
+            // Rankings: 005 checks the count; the lists are ranked here, best first, from what the
+            // users' entities hold (see RankingScore). Lists whose score is held nowhere here stay
+            // empty: PaperPlayerScore and TodayMvp (no player's battle scores are kept), Popularity
+            // by day or week (only the count of likes is kept, not when they were given), and the
+            // lists the client does not ask for (LadderCups, ChampionCount, BestPlayer).
             Route<QueryTopWorldRankings>((s, u, r) =>
             {
                 var ack = u.Entity.Battle.QueryTopWorldRankings(r);
-                ack.PlayerRankings = ack.PlayerRankings ?? new List<PlayerRanking>();
+                var ranked = ack.R != QueryTopWorldRankingsAck.Result.Ok ? new List<UserRecord>() : m_users.Values
+                    .Where(user => RankingScore(user, r) != null)
+                    .OrderByDescending(user => RankingScore(user, r)).ThenBy(user => user.UserId).ToList();
+                var uid = new RankingsUid { TemplateId = r.Type.ToString() };
+                ack.PlayerRankings = ranked.Take((int)r.TopCount).Select((user, i) => new PlayerRanking
+                {
+                    RankingsUid = uid,
+                    UserId = user.UserId,
+                    Score = RankingScore(user, r).Value,
+                    Ranking = (uint)i + 1,
+                    IsFinalVersion = false,
+                }).ToList();
+                ack.SelfRanking = (uint)(ranked.IndexOf(u) + 1);
+                ack.SelfScore = RankingScore(u, r) ?? 0;
                 ack.WorldRankingTime = ack.WorldRankingTime ?? ServerTimeHelper.TimestampNow;
                 return ack;
             });
@@ -249,6 +267,25 @@ namespace Brivabex.Server
             });
             Route<CreateUserFeedback>((s, u, r) => new CreateUserFeedbackAck { R = CreateUserFeedbackAck.Result.Ok });
             Route<AddStepLogs>((s, u, r) => new AddStepLogsAck { R = AddStepLogsAck.Result.Ok });
+        }
+
+        /// <summary>
+        /// A user's score on a ranking list, null when the user is not on it: on Tier, the current
+        /// ladder season's tier and cups as its total cups (which the client turns back into the
+        /// tier and its cups), for users who have a season; on Popularity (Total), the likes.
+        /// </summary>
+        private static uint? RankingScore(UserRecord user, QueryTopWorldRankings request)
+        {
+            switch (request.Type)
+            {
+                case WorldRankingType.Tier:
+                    return user.Entity.LadderTournament.CurrentSeason?.TotalCups;
+                case WorldRankingType.Popularity when request.Time == WorldRankingTime.Total:
+                    var likes = user.Entity.Contacts.LikedCount;
+                    return likes > 0 ? likes : (uint?)null;
+                default:
+                    return null;
+            }
         }
 
         #endregion
