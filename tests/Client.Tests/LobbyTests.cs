@@ -3,6 +3,8 @@ using System.Linq;
 using Brivabex.App;
 using Brivabex.Main;
 using Brivabex.Protocol;
+using Brivabex.Protocol.Messages;
+using Brivabex.Protocol.Users;
 using Brivabex.Protocol.Utils;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -144,7 +146,7 @@ namespace Client.Tests
             Click(done.transform.Find("ButtonGroup1/Button0"));
             Assert.True(Until(() => feedback == null));
 
-            // Battle page: the world rankings (empty, no battle has been scored).
+            // Battle page: the world rankings (empty: a new player has no ladder season).
             Click(main.transform.Find("EntryBar/Battle"));
             Click(main.transform.Find("Pages/Battle/Pane_RankingList"));
             var rankings = WaitFor<RankingListWindow>();
@@ -260,6 +262,62 @@ namespace Client.Tests
             // The next start logs in again with the kept QQ login, without the channel's sign-in: a new server's name box.
             ClientHost.Start(firstStart: false);
             WaitFor<Brivabex.UI.InputBox>();
+        }
+
+        /// <summary>
+        /// The rankings screen: on the ladder tab two players in cup order, each row with its place,
+        /// name, tier and cups, and the player's own place below; on the MVP tab's total, a player
+        /// liked by another.
+        /// </summary>
+        [Fact]
+        public void RankingsListPlayersByCupsAndLikes()
+        {
+            ClientHost.Start();
+            var main = ClientHost.ToMainWindow("Leader");
+            // A second player logs in as LoginDirector.LoginServer does; each gets a tier and cups as the developer's screen sets them.
+            var rival = Brivabex.Users.User.Create(Brivabex.Users.Server.Parse("127.0.0.1:" + ClientHost.Server.Port));
+            try
+            {
+                System.Collections.IEnumerator Login()
+                {
+                    yield return rival.Login(new LoginCredentials { Platform = AppRuntime.Platform.Id, Channel = AppRuntime.Platform.Channel.Id, Uid = "rival", Token = "token" },
+                        "rival", Application.version, AppRuntime.LocalManifestVersion);
+                }
+                ((CoroutineDirector)GameApp.Instance.DirectorStack.Top).CreateCoroutine(Login());
+                Assert.True(Until(() => rival.Entity != null), "the second player did not log in");
+                ClientHost.Send(
+                    () => rival.ChangePlayerName(new ChangePlayerName { NewName = "Rival" }),
+                    () => rival.SetLadderTier(new SetLadderTier { Tier = LadderTier.Silver1, Cups = 5 }),
+                    () => AppRuntime.User.SetLadderTier(new SetLadderTier { Tier = LadderTier.Bronze1, Cups = 30 }));
+                // The stand-in takes no like (LikeBattlePlayer has no route there): one like is set in the rival's 005 entity, from a user view that counts it.
+                var liked = ClientHost.Server.Users.FindUser(rival.Entity.UserId);
+                lock (ClientHost.Server.Sync)
+                    liked.Commit(liked.Entity.Contacts.UpdateContacts(new UpdateContacts { UpdateLikedCount = true }, null,
+                        new QueryUserViewsAck { R = QueryUserViewsAck.Result.Ok, UserViews = new System.Collections.Generic.List<UserViewProps> { new UserViewProps { LikedCount = 1 } } }));
+
+                Click(main.transform.Find("EntryBar/Battle"));
+                Click(main.transform.Find("Pages/Battle/Pane_RankingList"));
+                var rankings = WaitFor<RankingListWindow>();
+                Func<Transform> view = () => rankings.transform.Find("RankingListViewHolder").Cast<Transform>().FirstOrDefault();
+                Func<Transform[]> rows = () => view().Find("ScrollView/Viewport/Content").Cast<Transform>().Where(t => t.gameObject.activeSelf).ToArray();
+                Func<Transform, string, string> text = (t, path) => t.Find(path).GetComponent<UnityEngine.UI.Text>().text;
+                Assert.True(Until(() => view() != null && rows().Select(t => t.name).SequenceEqual(new[] { "Item_1_Rival", "Item_2_Leader" })), "no tier list");
+                var tiers = rows().Select(t => (text(t, "Name"), text(t, "Tier/Text"), text(t, "Tier/Special/Text")));
+                Assert.Equal(new[] { ("Rival", AppRuntime.StringTable["Tiers.Name:Silver1"], "x5"), ("Leader", AppRuntime.StringTable["Tiers.Name:Bronze1"], "x30") }, tiers);
+                Assert.True(rows()[0].Find("Rank/First").gameObject.activeSelf);
+                Assert.Equal(string.Format(AppRuntime.StringTable["RankingListWindow.Me"], 2), text(view(), "SelfRank/Intro"));
+                Assert.Equal("x30", text(view(), "SelfRank/Tier/Special/Text"));
+
+                Click(rankings.transform.Find("PrimaryTabs/MVP/Inactive"));
+                Click(rankings.transform.Find("SecondaryTabs/Total/Inactive"));
+                Assert.True(Until(() => rows().Select(t => t.name).SequenceEqual(new[] { "Item_1_Rival" })), "no popularity list");
+                Assert.Equal("1" + AppRuntime.StringTable["RankingListWindow.Times"], text(rows()[0], "Score"));
+                Close(rankings);
+            }
+            finally
+            {
+                rival.Dispose();
+            }
         }
 
         /// <summary>Runs frames until the condition holds, for at most 20 seconds: the server answers on the wall clock.</summary>
