@@ -2,7 +2,7 @@
 // as 005 BattleRoomEntity objects. Each match a lobby's match maker makes becomes a room whose
 // scene settings are put together from the players' own contexts; the room is started on this
 // machine's battle server stand-in, and its members hear of it through their notification
-// queues. The rules (who may start or complete a battle, and its rewards) stay 005's.
+// queues. The rules (who may start or complete a battle, its rewards, who may like whom) stay 005's.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -56,6 +56,28 @@ namespace Brivabex.Server
                     : new QueryBattleRoomStatusAck { R = QueryBattleRoomStatusAck.Result.BattleRoomNotExist };
                 return u.Entity.Battle.CompleteLobbyBattle(status);
             });
+
+            // A like after the user's last battle is added to its room, which keeps the likes
+            // (see LikedCount); the liked player hears of it and asks again for its view.
+            Route<LikeBattlePlayer>((s, u, r) =>
+            {
+                var e = u.Entity.Battle.LikeBattlePlayer(r);
+                if (e.R != BattlePlayerLikedEvent.Result.Ok)
+                    return u.Commit(e);
+                var room = m_battleRooms[u.Entity.Battle.LastCompleteBattle.BattleRoomId.Value];
+                var added = room.Commit(room.Entity.AddBattleRoomLikePlayer(new AddBattleRoomLikePlayer { FromUserId = u.UserId, ToUserId = r.UserId }));
+                e = u.Commit(u.Entity.Battle.LikeBattlePlayer(r, added));
+                var liked = e.R == BattlePlayerLikedEvent.Result.Ok ? FindUser(r.UserId) : null;
+                if (liked?.Session != null)
+                    liked.Notify(new NotifyPlayerLikeUpdate { UserId = liked.UserId, LikeCount = room.Entity.GetLikePlayerCount(liked.UserId) });
+                return e;
+            });
+        }
+
+        /// <summary>The likes a user has been given in the battle rooms held here.</summary>
+        private uint LikedCount(UserRecord user)
+        {
+            return (uint)m_battleRooms.Values.Sum(room => room.Entity.GetLikePlayerCount(user.UserId));
         }
 
         /// <summary>

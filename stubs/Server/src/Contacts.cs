@@ -1,6 +1,6 @@
 // Plain stand-in for the game's lobby server, which is not rebuilt: user views and contacts.
-// The views are read from the users held in memory; following and blocking are decided by the
-// users' 005 ContactsContext.
+// The views are read from the users held in memory, the likes from the battle rooms; following
+// and blocking are decided by the users' 005 ContactsContext.
 using System.Collections.Generic;
 using System.Linq;
 using Brivabex.Protocol.Chat;
@@ -98,7 +98,7 @@ namespace Brivabex.Server
                 LadderTierCups = season?.TierCups,
                 Gold = entity.Player.Gold.Value,
                 Diamond = entity.Player.Diamonds.Value,
-                LikedCount = entity.Contacts.LikedCount,
+                LikedCount = LikedCount(user),
                 TutorialProgress = entity.Battle.TutorialProgress,
                 IsLogin = user.Session != null,
                 PlayerIcon = entity.Player.PlayerIcon,

@@ -234,9 +234,9 @@ namespace Brivabex.Server
             Command<DevUnlockAllRunes>((u, r) => u.Entity.Rune.DevUnlockAllRunes(r));
 
             // Rankings: 005 checks the count; the lists are ranked here, best first, from what the
-            // users' entities hold (see RankingScore). Lists whose score is held nowhere here stay
-            // empty: PaperPlayerScore and TodayMvp (no player's battle scores are kept), Popularity
-            // by day or week (only the count of likes is kept, not when they were given), and the
+            // users' entities and battle rooms hold (see RankingScore). Lists whose score is held
+            // nowhere here stay empty: PaperPlayerScore and TodayMvp (no player's battle scores are
+            // kept), Popularity by day or week (the rooms keep who liked whom, not when), and the
             // lists the client does not ask for (LadderCups, ChampionCount, BestPlayer).
             Route<QueryTopWorldRankings>((s, u, r) =>
             {
@@ -272,16 +272,17 @@ namespace Brivabex.Server
         /// <summary>
         /// A user's score on a ranking list, null when the user is not on it: on Tier, the current
         /// ladder season's tier and cups as its total cups (which the client turns back into the
-        /// tier and its cups), for users who have a season; on Popularity (Total), the likes.
+        /// tier and its cups), for users who have a season; on Popularity (Total), the likes given to
+        /// them in battle rooms (LikedCount).
         /// </summary>
-        private static uint? RankingScore(UserRecord user, QueryTopWorldRankings request)
+        private uint? RankingScore(UserRecord user, QueryTopWorldRankings request)
         {
             switch (request.Type)
             {
                 case WorldRankingType.Tier:
                     return user.Entity.LadderTournament.CurrentSeason?.TotalCups;
                 case WorldRankingType.Popularity when request.Time == WorldRankingTime.Total:
-                    var likes = user.Entity.Contacts.LikedCount;
+                    var likes = LikedCount(user);
                     return likes > 0 ? likes : (uint?)null;
                 default:
                     return null;
