@@ -267,7 +267,7 @@ namespace Client.Tests
         /// <summary>
         /// The rankings screen: on the ladder tab two players in cup order, each row with its place,
         /// name, tier and cups, and the player's own place below; on the MVP tab's total, a player
-        /// liked by another.
+        /// liked by another on the results of a match they played together.
         /// </summary>
         [Fact]
         public void RankingsListPlayersByCupsAndLikes()
@@ -276,6 +276,9 @@ namespace Client.Tests
             var main = ClientHost.ToMainWindow("Leader");
             // A second player logs in as LoginDirector.LoginServer does; each gets a tier and cups as the developer's screen sets them.
             var rival = Brivabex.Users.User.Create(Brivabex.Users.Server.Parse("127.0.0.1:" + ClientHost.Server.Port));
+            // The second player stays out of the battle: the wait for him and the match are shortened.
+            var (connection, duration) = (DataConfig.Battle.PlayerConnectionDuration, DataConfig.Battle.GameTotalDuration);
+            (DataConfig.Battle.PlayerConnectionDuration, DataConfig.Battle.GameTotalDuration) = (1000u, 5000u);
             try
             {
                 System.Collections.IEnumerator Login()
@@ -288,12 +291,29 @@ namespace Client.Tests
                 ClientHost.Send(
                     () => rival.ChangePlayerName(new ChangePlayerName { NewName = "Rival" }),
                     () => rival.SetLadderTier(new SetLadderTier { Tier = LadderTier.Silver1, Cups = 5 }),
+                    () => rival.ResetBattleTutorialProgress(true, true, true),
                     () => AppRuntime.User.SetLadderTier(new SetLadderTier { Tier = LadderTier.Bronze1, Cups = 30 }));
-                // The stand-in takes no like (LikeBattlePlayer has no route there): one like is set in the rival's 005 entity, from a user view that counts it.
-                var liked = ClientHost.Server.Users.FindUser(rival.Entity.UserId);
-                lock (ClientHost.Server.Sync)
-                    liked.Commit(liked.Entity.Contacts.UpdateContacts(new UpdateContacts { UpdateLikedCount = true }, null,
-                        new QueryUserViewsAck { R = QueryUserViewsAck.Result.Ok, UserViews = new System.Collections.Generic.List<UserViewProps> { new UserViewProps { LikedCount = 1 } } }));
+
+                // A cheese match, which the leader (the mouse) and the second player (the cat) queue for at once; on its results the leader likes him.
+                PlayerLoop.RealTime = true;
+                Click(main.transform.Find("EntryBar/Battle"));
+                Click(main.transform.Find("Pages/Battle/Pane_CheeseGrabbing"));
+                Click(WaitFor<BattleGameplaySelectionWindow>().transform.Find("Cheese"));
+                var room = WaitFor<BaseTeamRoomWindow>();
+                ClientHost.Send(() => rival.LaunchLobbyTeam(new LaunchLobbyTeam { LobbyTeamType = Brivabex.Protocol.Lobbies.LobbyType.FreestyleMatch_Cheese,
+                    BattleTeamPref = Brivabex.Protocol.Lobbies.BattleTeamPref.Cat, BattleCharacterPref = Brivabex.Protocol.Lobbies.BattleCharacterPref.Cat }), () => rival.ApplyTeamBattle());
+                Click(room.transform.Find("StartButton"));
+                var user = ClientHost.WaitFor<Brivabex.Battle.BattleUser>(3000);
+                OnlineBattleTests.Enter(user);
+                Assert.True(PlayerLoop.RunUntil(() => user.Scene.GameManager.ProcessController.IsGameOver || !ClientHost.Pause(), 60000), "game over");
+                var results = ClientHost.TapToResults(6000);
+                var rivalRow = results.GetComponentsInChildren<Brivabex.UI.PostBattlePlayerItem>().Single(i => i.Info.Player.UserId == rival.Entity.UserId);
+                Click(rivalRow.transform.Find("Layout/PraiseButton"));
+                Assert.True(Until(() => AppRuntime.User.Entity.Battle.LastCompleteBattle.HasLiked), "no like");
+                ClientHost.ConfirmResults(results);
+                Assert.True(Until(() => GameApp.Instance.DirectorStack.Top is TeamRoomDirector), "no team room");
+                Click(room.transform.Find("LeaveButton"));
+                Assert.True(Until(() => GameApp.Instance.DirectorStack.Top is MainDirector), "no lobby");
 
                 Click(main.transform.Find("EntryBar/Battle"));
                 Click(main.transform.Find("Pages/Battle/Pane_RankingList"));
@@ -317,6 +337,7 @@ namespace Client.Tests
             finally
             {
                 rival.Dispose();
+                (DataConfig.Battle.PlayerConnectionDuration, DataConfig.Battle.GameTotalDuration) = (connection, duration);
             }
         }
 

@@ -151,7 +151,7 @@ namespace Client.Tests
         /// The player takes the offered character; the versus intro's animation event, which the
         /// engine would fire, ends the selection stage and the match's HUD shows.
         /// </summary>
-        static InBattleWindow Enter(BattleUser user)
+        internal static InBattleWindow Enter(BattleUser user)
         {
             Click(WaitFor<CharacterSelectionWindow>(1200).transform.Find("PlayerList/Start"));
             Assert.True(PlayerLoop.RunUntil(() => user.LocalCharacter != null || !Pause(), 600), "character chosen");
