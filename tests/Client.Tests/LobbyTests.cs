@@ -275,33 +275,26 @@ namespace Client.Tests
             ClientHost.Start();
             var main = ClientHost.ToMainWindow("Leader");
             // A second player logs in as LoginDirector.LoginServer does; each gets a tier and cups as the developer's screen sets them.
-            var rival = Brivabex.Users.User.Create(Brivabex.Users.Server.Parse("127.0.0.1:" + ClientHost.Server.Port));
+            var rival = ClientHost.SecondPlayer("rival");
             // The second player stays out of the battle: the wait for him and the match are shortened.
             var (connection, duration) = (DataConfig.Battle.PlayerConnectionDuration, DataConfig.Battle.GameTotalDuration);
             (DataConfig.Battle.PlayerConnectionDuration, DataConfig.Battle.GameTotalDuration) = (1000u, 5000u);
             try
             {
-                System.Collections.IEnumerator Login()
-                {
-                    yield return rival.Login(new LoginCredentials { Platform = AppRuntime.Platform.Id, Channel = AppRuntime.Platform.Channel.Id, Uid = "rival", Token = "token" },
-                        "rival", Application.version, AppRuntime.LocalManifestVersion);
-                }
-                ((CoroutineDirector)GameApp.Instance.DirectorStack.Top).CreateCoroutine(Login());
-                Assert.True(Until(() => rival.Entity != null), "the second player did not log in");
                 ClientHost.Send(
                     () => rival.ChangePlayerName(new ChangePlayerName { NewName = "Rival" }),
                     () => rival.SetLadderTier(new SetLadderTier { Tier = LadderTier.Silver1, Cups = 5 }),
                     () => rival.ResetBattleTutorialProgress(true, true, true),
                     () => AppRuntime.User.SetLadderTier(new SetLadderTier { Tier = LadderTier.Bronze1, Cups = 30 }));
 
-                // A cheese match, which the leader (the mouse) and the second player (the cat) queue for at once; on its results the leader likes him.
+                // A cheese match of the leader's team, which the second player joins by its code; on its results the leader likes him.
                 PlayerLoop.RealTime = true;
                 Click(main.transform.Find("EntryBar/Battle"));
                 Click(main.transform.Find("Pages/Battle/Pane_CheeseGrabbing"));
                 Click(WaitFor<BattleGameplaySelectionWindow>().transform.Find("Cheese"));
                 var room = WaitFor<BaseTeamRoomWindow>();
-                ClientHost.Send(() => rival.LaunchLobbyTeam(new LaunchLobbyTeam { LobbyTeamType = Brivabex.Protocol.Lobbies.LobbyType.FreestyleMatch_Cheese,
-                    BattleTeamPref = Brivabex.Protocol.Lobbies.BattleTeamPref.Cat, BattleCharacterPref = Brivabex.Protocol.Lobbies.BattleCharacterPref.Cat }), () => rival.ApplyTeamBattle());
+                ClientHost.Send(() => rival.JoinLobbyTeam(new JoinLobbyTeam { InvitationType = TeamInvitationType.LobbyTeam, LobbyTeamUid = AppRuntime.User.Entity.Battle.CurrentLobbyTeam.LobbyTeamUid }));
+                Assert.True(Until(() => room.GetComponentsInChildren<TeamRoomPlayerItem>().Count(s => s.Player != null) == 2), "both in the team");
                 Click(room.transform.Find("StartButton"));
                 var user = ClientHost.WaitFor<Brivabex.Battle.BattleUser>(3000);
                 OnlineBattleTests.Enter(user);
@@ -312,7 +305,9 @@ namespace Client.Tests
                 Assert.True(Until(() => AppRuntime.User.Entity.Battle.LastCompleteBattle.HasLiked), "no like");
                 ClientHost.ConfirmResults(results);
                 Assert.True(Until(() => GameApp.Instance.DirectorStack.Top is TeamRoomDirector), "no team room");
+                // The leader of a team of two dismisses it on confirming.
                 Click(room.transform.Find("LeaveButton"));
+                Click(WaitFor<Brivabex.UI.MessageBox>().transform.Find("ButtonGroup2/Button0"));
                 Assert.True(Until(() => GameApp.Instance.DirectorStack.Top is MainDirector), "no lobby");
 
                 Click(main.transform.Find("EntryBar/Battle"));
