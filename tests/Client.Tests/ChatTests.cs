@@ -130,7 +130,7 @@ namespace Client.Tests
             Assert.Equal(leader.Entity.Battle.CurrentLobbyTeam.LobbyTeamUid, AppRuntime.User.Entity.Battle.CurrentLobbyTeam.LobbyTeamUid);
         }
 
-        /// <summary>A leader, the second player, launches a team and invites the client's player, who opens the chat as the lobby's chat button does.</summary>
+        /// <summary>A leader, the second player, launches a cheese team as the lobby does and invites the client's player into the slot the team room names (None/None/1), who opens the chat as the lobby's chat button does.</summary>
         static IEnumerator InviteAndOpenChat(Brivabex.Users.User leader, Brivabex.Users.IRequest login)
         {
             yield return login;
@@ -141,8 +141,8 @@ namespace Client.Tests
                 BattleTeamPref = Brivabex.Protocol.Lobbies.BattleTeamPref.ProtossGroup,
                 BattleCharacterPref = Brivabex.Protocol.Lobbies.BattleCharacterPref.ProtossGroupChaos,
             });
-            yield return leader.InviteLobbyTeamMember(AppRuntime.User.Entity.UserId, Brivabex.Protocol.Lobbies.BattleTeamPref.ProtossGroup,
-                Brivabex.Protocol.Lobbies.BattleCharacterPref.ProtossGroupChaos, 1);
+            yield return leader.InviteLobbyTeamMember(AppRuntime.User.Entity.UserId, Brivabex.Protocol.Lobbies.BattleTeamPref.None,
+                Brivabex.Protocol.Lobbies.BattleCharacterPref.None, 1);
             yield return ChatProxyDirector.Create(null, null);
         }
 

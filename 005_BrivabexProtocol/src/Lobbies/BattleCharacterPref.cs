@@ -13,7 +13,7 @@ public enum BattleCharacterPref {
     None = Random,
     Role0Character = Cat,
     Freestyle = Mouse,
-    ProtossGroupChaos = Mouse,
+    ProtossGroupChaos = None,
     ProtossSingleChaos = Cat,
 }
 }

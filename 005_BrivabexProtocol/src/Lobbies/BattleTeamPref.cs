@@ -16,7 +16,7 @@ public enum BattleTeamPref {
     Single = Random,
     Group = Single,
     None = Random,
-    ProtossGroup = Mouse,
+    ProtossGroup = Group,
     SinglePup = Red,
 }
 }
