@@ -241,20 +241,22 @@ namespace Brivabex.Server
             Route<QueryTopWorldRankings>((s, u, r) =>
             {
                 var ack = u.Entity.Battle.QueryTopWorldRankings(r);
-                var ranked = ack.R != QueryTopWorldRankingsAck.Result.Ok ? new List<UserRecord>() : m_users.Values
-                    .Where(user => RankingScore(user, r) != null)
-                    .OrderByDescending(user => RankingScore(user, r)).ThenBy(user => user.UserId).ToList();
+                var ranked = ack.R != QueryTopWorldRankingsAck.Result.Ok ? new List<(UserRecord User, uint Score)>() : m_users.Values
+                    .Select(user => (User: user, Score: RankingScore(user, r)))
+                    .Where(x => x.Score != null).Select(x => (x.User, Score: x.Score.Value))
+                    .OrderByDescending(x => x.Score).ThenBy(x => x.User.UserId).ToList();
                 var uid = new RankingsUid { TemplateId = r.Type.ToString() };
-                ack.PlayerRankings = ranked.Take((int)r.TopCount).Select((user, i) => new PlayerRanking
+                ack.PlayerRankings = ranked.Take((int)r.TopCount).Select((x, i) => new PlayerRanking
                 {
                     RankingsUid = uid,
-                    UserId = user.UserId,
-                    Score = RankingScore(user, r).Value,
+                    UserId = x.User.UserId,
+                    Score = x.Score,
                     Ranking = (uint)i + 1,
                     IsFinalVersion = false,
                 }).ToList();
-                ack.SelfRanking = (uint)(ranked.IndexOf(u) + 1);
-                ack.SelfScore = RankingScore(u, r) ?? 0;
+                var self = ranked.FindIndex(x => x.User == u);
+                ack.SelfRanking = (uint)(self + 1);
+                ack.SelfScore = self >= 0 ? ranked[self].Score : 0;
                 ack.WorldRankingTime = ack.WorldRankingTime ?? ServerTimeHelper.TimestampNow;
                 return ack;
             });
