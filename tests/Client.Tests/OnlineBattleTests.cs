@@ -126,14 +126,7 @@ namespace Client.Tests
         [Fact]
         public void Sym3v3TeamRoomBattleAndResults()
         {
-            ClientHost.Start();
-            PlayerLoop.RealTime = true;
-            var main = ToMainWindow("Sym3v3");
-            Send(() => AppRuntime.User.IncreaseResources(null, null, 300));
-            Click(main.transform.Find("EntryBar/Battle"));
-            Click(main.transform.Find("Pages/Battle/Pane_CheeseGrabbing"));
-            Click(WaitFor<BattleGameplaySelectionWindow>().transform.Find("Sym3v3"));
-            Click(WaitFor<FreestyleTeamRoomWindow>().transform.Find("StartButton"));
+            Click(Sym3v3Room("Sym3v3").transform.Find("StartButton"));
             var user = WaitFor<BattleUser>(3000);
             var lists = WaitFor<CharacterSelectionWindow>(1200).transform.Find("PlayerList/Sym3v3");
             Assert.Equal((3, 3), (lists.Find("Left").childCount, lists.Find("Right").childCount));
@@ -154,14 +147,7 @@ namespace Client.Tests
         [Fact]
         public void Sym3v3TeamOfTwoStarts()
         {
-            ClientHost.Start();
-            PlayerLoop.RealTime = true;
-            var main = ToMainWindow("Leader");
-            Send(() => AppRuntime.User.IncreaseResources(null, null, 300));
-            Click(main.transform.Find("EntryBar/Battle"));
-            Click(main.transform.Find("Pages/Battle/Pane_CheeseGrabbing"));
-            Click(WaitFor<BattleGameplaySelectionWindow>().transform.Find("Sym3v3"));
-            var room = WaitFor<FreestyleTeamRoomWindow>();
+            var room = Sym3v3Room("Leader");
             var mate = SecondPlayer("mate");
             var join = new JoinLobbyTeam { InvitationType = TeamInvitationType.LobbyTeam, LobbyTeamUid = AppRuntime.User.Entity.Battle.CurrentLobbyTeam.LobbyTeamUid };
             Send(() => mate.ChangePlayerName(new ChangePlayerName { NewName = "Mate" }), () => mate.IncreaseResources(null, null, 300), () => mate.ResetBattleTutorialProgress(true, true, true), () => mate.JoinLobbyTeam(join));
@@ -171,6 +157,19 @@ namespace Client.Tests
             var user = WaitFor<BattleUser>(3000);
             Assert.True(PlayerLoop.RunUntil(() => user.IsLoginOk || !Pause(), 3000), "battle login");
             Assert.Contains(user.SceneSettings.Players, p => p.UserId == mate.Entity.UserId && !p.IsAI);
+        }
+
+        /// <summary>A new level-3 player in the lobby opens Battle → 3v3 and leads its team room.</summary>
+        static FreestyleTeamRoomWindow Sym3v3Room(string name)
+        {
+            ClientHost.Start();
+            PlayerLoop.RealTime = true;
+            var main = ToMainWindow(name);
+            Send(() => AppRuntime.User.IncreaseResources(null, null, 300));
+            Click(main.transform.Find("EntryBar/Battle"));
+            Click(main.transform.Find("Pages/Battle/Pane_CheeseGrabbing"));
+            Click(WaitFor<BattleGameplaySelectionWindow>().transform.Find("Sym3v3"));
+            return WaitFor<FreestyleTeamRoomWindow>();
         }
 
         /// <summary>
