@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using Brivabex;
 using Brivabex.App;
 using Brivabex.Main;
 using Brivabex.Protocol;
@@ -334,6 +335,43 @@ namespace Client.Tests
                 rival.Dispose();
                 (DataConfig.Battle.PlayerConnectionDuration, DataConfig.Battle.GameTotalDuration) = (connection, duration);
             }
+        }
+
+        /// <summary>
+        /// An owned character's colour window: its Body tab, a picked colour previewed on the model
+        /// and undone by Cancel, a random one saved by OK and shown again when it reopens.
+        /// </summary>
+        [Fact]
+        public void CharacterColourIsPreviewedAndSaved()
+        {
+            ClientHost.Start();
+            var main = ClientHost.ToMainWindow("Painter");
+            Click(main.transform.Find("EntryBar/Cyclopedia"));
+            Click(main.transform.Find("Pages/Cyclopedia/Pane_Characters"));
+            Click(WaitFor<CharacterListWindow>().transform.Find("ScrollView/Viewport/Content/Owned/Mouse1/Portrait"));
+            var character = WaitFor<CharacterWindow>();
+            Assert.True(Until(() => UnityEngine.Object.FindObjectOfType<Brivabex.UI.CharacterModelView>()?.Character != null), "no character model");
+            Func<Color> model = () => UnityEngine.Object.FindObjectOfType<Brivabex.UI.CharacterModelView>().Character.GetComponent<Brivabex.Characters.ClothShading>().Cloth.Single().Color;
+            var original = model();
+            Click(character.transform.Find("ColorButton"));
+            var shading = WaitFor<CharacterShadingWindow>();
+            Assert.Equal(AppRuntime.StringTable["CharacterShadingWindow.ClothName.Body"], shading.transform.Find("InactiveTabs/Tab0/Active/Text").GetComponent<UnityEngine.UI.Text>().text);
+            var cell = shading.transform.Find("ColorPicker/Grid").GetChild(4);
+            Click(cell);
+            Assert.Equal(cell.GetComponent<UnityEngine.UI.Image>().color, model());
+            Click(shading.transform.Find("CancelButton"));
+            Assert.Equal(original, model());
+
+            Click(character.transform.Find("ColorButton"));
+            shading = WaitFor<CharacterShadingWindow>();
+            Click(shading.transform.Find("RandomButton"));
+            var picked = model();
+            Assert.NotEqual(original, picked);
+            Click(shading.transform.Find("OkButton"));
+            Assert.True(Until(() => AppRuntime.User.Entity.Characters.FindCharacter("Mouse1").Skins.Single().CustomParameters.Single().Color.AsUnity() == picked), "not saved");
+            Click(character.transform.Find("ColorButton"));
+            var on = WaitFor<CharacterShadingWindow>().transform.Find("ColorPicker").GetComponentsInChildren<UnityEngine.UI.Toggle>().Single(t => t.isOn);
+            Assert.Equal(picked, on.GetComponent<UnityEngine.UI.Image>().color);
         }
 
         /// <summary>Runs frames until the condition holds, for at most 20 seconds: the server answers on the wall clock.</summary>
