@@ -70,6 +70,8 @@ namespace Brivabex.Server
                 var liked = e.R == BattlePlayerLikedEvent.Result.Ok ? FindUser(r.UserId) : null;
                 if (liked?.Session != null)
                     liked.Notify(new NotifyPlayerLikeUpdate { UserId = liked.UserId, LikeCount = room.Entity.GetLikePlayerCount(liked.UserId) });
+                if (liked != null)
+                    PostSystemMessage(liked.UserId, ChatContent.CreateLikePlayer(u.UserId));
                 return e;
             });
         }

@@ -142,6 +142,12 @@ namespace Brivabex.Server
             return user.Commit(user.Entity.Chat.JoinWorldChatRoom(room.Uid, room.Id, room.AddUser(user.UserId)));
         }
 
+        /// <summary>A message from the system in the user's System room, where its client reads new followers and likes.</summary>
+        private void PostSystemMessage(ulong userId, ChatContent content)
+        {
+            PostChatMessage(m_chatRooms.FindOrCreate(ChatRoomUid.CreateSystem(userId)), ChatSender.CreateSystem(), content);
+        }
+
         /// <summary>
         /// Tells the room's users, the sender too, through their notification queues: the clients
         /// fetch a room's messages on its notifications (a user's own text does not remind it).

@@ -56,7 +56,10 @@ namespace Brivabex.Server
                     IsFollowed = followedBack,
                 }));
                 if (e.R == ContactFollowedEvent.Result.Ok)
+                {
                     target.Notify(new NotifyNewFollower { UserId = u.UserId });
+                    PostSystemMessage(target.UserId, ChatContent.CreateContactFollowing(u.UserId));
+                }
                 return e;
             });
             Command<UnfollowContact>((u, r) => u.Entity.Contacts.UnfollowContact(r));

@@ -172,7 +172,7 @@ namespace Brivabex.Server
                 {
                     // The invitation travels as a chat message in the two users' contact room;
                     // its sequence is the one the answer (JoinLobbyTeam) names.
-                    PostChatMessage(m_chatRooms.FindOrCreate(ChatRoomUid.CreateContact(u.UserId, r.UserId)), u.UserId, new ChatContent
+                    PostChatMessage(m_chatRooms.FindOrCreate(ChatRoomUid.CreateContact(u.UserId, r.UserId)), ChatSender.CreateUser(u.UserId), new ChatContent
                     {
                         Type = ChatContentType.TeamInvitation,
                         LobbyTeamUid = team.Uid,
@@ -211,7 +211,7 @@ namespace Brivabex.Server
                 var added = team.Commit(team.Entity.AddLobbyWorldInvitation(new AddLobbyWorldInvitation { WorldChatRoomId = worldRoom.Id }));
                 e = u.Commit(u.Entity.Battle.SendWorldInvitation(r, added));
                 if (e.R == WorldInvitationSentEvent.Result.Ok)
-                    PostChatMessage(worldRoom, u.UserId, new ChatContent
+                    PostChatMessage(worldRoom, ChatSender.CreateUser(u.UserId), new ChatContent
                     {
                         Type = ChatContentType.TeamInvitation,
                         LobbyTeamUid = team.Uid,
@@ -275,10 +275,10 @@ namespace Brivabex.Server
             }
         }
 
-        /// <summary>A message the server posts in a room on a user's behalf, e.g. a team invitation.</summary>
-        private void PostChatMessage(ChatRoom room, ulong senderId, ChatContent content)
+        /// <summary>A message the server posts in a room on a user's behalf (a team invitation) or the system's (a new follower, a like).</summary>
+        private void PostChatMessage(ChatRoom room, ChatSender sender, ChatContent content)
         {
-            var created = room.Commit(room.Entity.CreateChatMessage(new CreateChatMessage { Sender = ChatSender.CreateUser(senderId), Content = content }));
+            var created = room.Commit(room.Entity.CreateChatMessage(new CreateChatMessage { Sender = sender, Content = content }));
             if (created.R == ChatMessageCreatedEvent.Result.Ok)
                 NotifyChatMessage(room, created.Message);
         }
