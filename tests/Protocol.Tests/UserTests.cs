@@ -52,6 +52,15 @@ namespace Brivabex.Protocol.Tests
             Assert.Equal(before, user.Player.InternalDisplayName);
         }
 
+        /// <summary>A new player's training as the cat: the newbie battle fills the Cheese room's other slots with AI mice, each on its own entry of the shipped battle's Mice.</summary>
+        [Fact]
+        public void NewbieBattleForACatFillsTheRoomWithAIMice()
+        {
+            var settings = CreateInitializedUser().Battle.CreateNewbieSceneSettings(true);
+
+            Assert.Equal(DataConfig.Battle.FindGameplay(BattleGameplay.Cheese).FindRoom(BattleRoomSize.Small).TotalMouseCount, (uint)System.Linq.Enumerable.Count(settings.Players, p => p.IsAI && p.TeamId == BattleTeamId.Mouse));
+        }
+
         /// <summary>A new player's first ladder win: the season's tier and cups, which the post-battle TierWindow shows, are the first listed tier's.</summary>
         [Fact]
         public void FirstLadderWinReachesTheFirstTier()
