@@ -82,7 +82,7 @@ namespace Brivabex.Battle
             CreateNavPathCoroutine(delegate()
                 {
                     var mouse = GetNearestMouse(0, int.MaxValue, false);
-                    return mouse.Transform;
+                    return mouse?.Transform;
                 });
             yield return WaitForGameOver();
             StopNavPathCoroutine();
