@@ -58,7 +58,8 @@ namespace Brivabex.Server
             });
 
             // A like after the user's last battle is added to its room, which keeps the likes
-            // (see LikedCount); the liked player hears of it and asks again for its view.
+            // (see LikedCount); the room's members online hear of it (their results update the
+            // liked row, the liked player asks again for its view).
             Route<LikeBattlePlayer>((s, u, r) =>
             {
                 var e = u.Entity.Battle.LikeBattlePlayer(r);
@@ -67,9 +68,15 @@ namespace Brivabex.Server
                 var room = m_battleRooms[u.Entity.Battle.LastCompleteBattle.BattleRoomId.Value];
                 var added = room.Commit(room.Entity.AddBattleRoomLikePlayer(new AddBattleRoomLikePlayer { FromUserId = u.UserId, ToUserId = r.UserId }));
                 e = u.Commit(u.Entity.Battle.LikeBattlePlayer(r, added));
-                var liked = e.R == BattlePlayerLikedEvent.Result.Ok ? FindUser(r.UserId) : null;
-                if (liked?.Session != null)
-                    liked.Notify(new NotifyPlayerLikeUpdate { UserId = liked.UserId, LikeCount = room.Entity.GetLikePlayerCount(liked.UserId) });
+                if (e.R == BattlePlayerLikedEvent.Result.Ok)
+                {
+                    foreach (var member in room.Entity.HumanPlayers)
+                    {
+                        var user = FindUser(member.UserId);
+                        if (user?.Session != null)
+                            user.Notify(new NotifyPlayerLikeUpdate { UserId = r.UserId, LikeCount = room.Entity.GetLikePlayerCount(r.UserId) });
+                    }
+                }
                 return e;
             });
         }
