@@ -159,6 +159,31 @@ namespace Client.Tests
             Assert.Contains(user.SceneSettings.Players, p => p.UserId == mate.Entity.UserId && !p.IsAI);
         }
 
+        /// <summary>
+        /// Job 4, the ladder: a solo player opens the room's role picker (Character), picks Cat, which
+        /// closes it, and queues; the battle gives him a cat.
+        /// </summary>
+        [Fact]
+        public void LadderRoomQueuesAsTheRolePicked()
+        {
+            ClientHost.Start();
+            PlayerLoop.RealTime = true;
+            var main = ToMainWindow("Ladder");
+            Send(() => AppRuntime.User.IncreaseResources(null, null, 100000), () => AppRuntime.User.ResetBattleTutorialProgress(true, true, true));
+            Click(main.transform.Find("EntryBar/Battle"));
+            Click(main.transform.Find("Pages/Battle/Pane_LadderTournament"));
+            var room = WaitFor<LadderTournamentTeamRoomWindow>();
+            var picker = room.transform.Find("CharacterSelection");
+            Click(room.transform.Find("Character"));
+            Assert.True(picker.gameObject.activeSelf, "role picker");
+            Click(picker.Find("Cat"));
+            Assert.False(picker.gameObject.activeSelf);
+            Click(room.transform.Find("StartButton"));
+            var user = WaitFor<BattleUser>(3000);
+            Enter(user);
+            Assert.NotNull(((CharacterComponent)user.LocalCharacter.Role).Cat);
+        }
+
         /// <summary>A new level-3 player in the lobby opens Battle → 3v3 and leads its team room.</summary>
         static FreestyleTeamRoomWindow Sym3v3Room(string name)
         {
