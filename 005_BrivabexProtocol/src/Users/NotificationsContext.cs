@@ -38,8 +38,8 @@ namespace Brivabex.Protocol.Users
                 foreach (NotificationQueueSnapshot.Notification notification in ack.Notifications)
                 {
                     // Only notifications newer than the highest sequence applied so far produce
-                    // battle events. The whole list still goes into the event, and every entry in
-                    // it reaches the processors on apply.
+                    // battle events. The whole list still goes into the event; on apply, too, only
+                    // the newer entries reach the processors.
                     if (notification.Sequence > this.State.MaxNotificationSequence)
                         ProcessNotification(e, notification.DeserializedMessage);
                 }
@@ -146,6 +146,9 @@ namespace Brivabex.Protocol.Users
             {
                 foreach (NotificationQueueSnapshot.Notification notification in e.Notifications)
                 {
+                    // A fetch starts at the highest sequence applied, so that one comes again.
+                    if (notification.Sequence <= this.State.MaxNotificationSequence)
+                        continue;
                     ProcessNotification(notification);
                     // Max keeps the sequence from going backwards when the list is unordered or
                     // repeats entries already seen.
