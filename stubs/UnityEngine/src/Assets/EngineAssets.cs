@@ -50,7 +50,7 @@
 // and a field of the component or asset itself (not inside a [Serializable] value, where it stays
 // null) of an engine component type (Text, Image, Button, Transform ...) or of
 // GameObject, Sprite, Texture2D, AudioClip or Material gets a blank object of its type, the
-// components on a new child object named after the field.
+// components on a new child object named after the field (a Toggle's group stays null).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -191,7 +191,8 @@ namespace UnityEngine
                 else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(target, Activator.CreateInstance(t));
                 else if (typeof(Object).IsAssignableFrom(t))
                 {
-                    if (depth > 0) continue;
+                    // A toggle that the prefab puts in no group has none, as in the engine.
+                    if (depth > 0 || t == typeof(UI.ToggleGroup)) continue;
                     bool needsOwner = t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t);
                     if (IsEngineType(t) && (owner != null || !needsOwner)) f.SetValue(target, Blank(t, BlankName(f.Name), owner));
                 }

@@ -187,11 +187,22 @@ namespace UnityEngine.UI
         [SerializeField] float m_MinValue;
         [SerializeField] float m_MaxValue = 1f;
         [SerializeField] float m_Value;
+        [SerializeField] SliderEvent m_OnValueChanged = new SliderEvent();
+
+        [Serializable] public class SliderEvent : UnityEvent<float> { }
+
+        public SliderEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
 
         public virtual float value
         {
             get => m_Value;
-            set => m_Value = Mathf.Clamp(value, m_MinValue, m_MaxValue);
+            set
+            {
+                var v = Mathf.Clamp(value, m_MinValue, m_MaxValue);
+                if (m_Value == v) return;
+                m_Value = v;
+                m_OnValueChanged.Invoke(m_Value);
+            }
         }
     }
 }
