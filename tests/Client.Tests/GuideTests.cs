@@ -122,6 +122,40 @@ namespace Client.Tests
         }
 
         /// <summary>
+        /// Job 7, a tutorial review (the cat chapters picked again in the lobby's guide): once the
+        /// guide's tips are confirmed, the score bar's option button opens the in-battle settings,
+        /// which pause the game, and their Exit, confirmed, leaves the chapter for the lobby.
+        /// </summary>
+        [Fact]
+        public void ReviewIsLeftThroughTheOptionButton()
+        {
+            ClientHost.Start();
+            Click(ToMainWindow("Review").transform.Find("Status/Guide"));
+            Click(WaitFor<GuideModeSelectWindow>().transform.Find("Cat"));
+            WaitFor<GuideDirector>(3000);
+            PlayerLoop.RealTime = false;
+            InBattleWindow hud = null;
+            Assert.True(PlayerLoop.RunUntil(() =>
+            {
+                var box = Object.FindObjectOfType<Brivabex.UI.MessageBox>();
+                if (box != null)
+                    Click(box.transform.Find("ButtonGroup1/Button0"));
+                var tap = Object.FindObjectOfType<TapToContinueWindow>();
+                if (tap != null)
+                    ClickBackground(tap);
+                return (hud = Object.FindObjectOfType<InBattleWindow>()) != null && Time.timeScale == 1;
+            }, 3000), "the chapter's battle did not run");
+            // The HUD's director joins the window's exit a few frames after it shows.
+            PlayerLoop.Run(30);
+            Click(hud.transform.Find("GameStatusHolder/GameStatusWidget/OptionButton"));
+            Assert.Equal(0, Time.timeScale);
+            Click(WaitFor<InBattleSettingsWindow>().transform.Find("ExitButton"));
+            Click(WaitFor<Brivabex.UI.MessageBox>().transform.Find("ButtonGroup2/Button0"));
+            Assert.True(PlayerLoop.RunUntil(() => GameApp.Instance.DirectorStack.Top is MainDirector || !Pause(), 1200), "not back in the lobby");
+            Assert.Equal(1, Time.timeScale);
+        }
+
+        /// <summary>
         /// A tutorial chapter picked in the lobby's guide (3v3's from the battle page's picker), with its progress reset, and a player who
         /// does what each hint asks: taps through boxes, pages and full-screen texts, moves the stick
         /// when it is pointed at, presses the button the hint marks, and otherwise goes where the
