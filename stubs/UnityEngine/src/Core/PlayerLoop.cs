@@ -427,7 +427,9 @@ namespace UnityEngine
             c.m_stack.Push(routine);
             s_coroutines.Add(c);
             Step(c);
-            return c;
+            // As in the engine, one that ended within the call hands back no Coroutine, so a caller
+            // that yields it (null) goes on in the next frame rather than at once.
+            return c.m_done ? null : c;
         }
 
         internal static void StopCoroutines(MonoBehaviour owner, Predicate<Coroutine> match)
