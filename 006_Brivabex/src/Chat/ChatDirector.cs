@@ -309,9 +309,8 @@ namespace Brivabex.Chat
             if (res.ChatRoomId == null)
             {
                 // Only one request to the user session may be in flight, so this waits for any
-                // earlier one to finish, and for this screen to be on top, where the request can
-                // push its RequestDirector (the first attach runs before the screen is pushed).
-                while (AppRuntime.User.Requesting || !IsTopDirector) { yield return null; }
+                // earlier one to finish.
+                while (AppRuntime.User.Requesting) { yield return null; }
 
                 var req = AppRuntime.User.AttachChatRoom(msg);
                 yield return req;

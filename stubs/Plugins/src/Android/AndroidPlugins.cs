@@ -5,6 +5,7 @@
 // For the engine stand-in to reach it, AndroidJavaObject has to hand CallStatic/GetStatic on to the public
 // static members of the .NET type whose full name is the Java class name.
 using System;
+using System.Collections;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -52,13 +53,19 @@ namespace com.cm.androidplugins
 
         /// <summary>
         /// Answers the request as the Java side does, by calling PermissionRequestCallback on the object named
-        /// RequestPermissionsListener; here at once, and always granted.
+        /// RequestPermissionsListener (UnitySendMessage, which the engine delivers on the next frame, not within
+        /// the call); always granted.
         /// </summary>
         public static void GrantPermission(string permission)
         {
             var listener = GameObject.Find(PermissionListener);
-            if (listener == null)
-                return;
+            if (listener != null)
+                listener.GetComponent<MonoBehaviour>().StartCoroutine(SendMessage(listener));
+        }
+
+        static IEnumerator SendMessage(GameObject listener)
+        {
+            yield return null;
             foreach (var behaviour in listener.GetComponents<MonoBehaviour>())
             {
                 var method = behaviour.GetType().GetMethod(PermissionCallback,
