@@ -109,19 +109,38 @@ namespace Client.Tests
         {
             ClientHost.Start();
             var leader = ClientHost.SecondUser("leader-" + Guid.NewGuid().ToString("N"), out var login);
-            HostDirector.Run(ClientHost.Server.Port, () => InviteAndOpenChat(leader, login));
+            HostDirector.Run(ClientHost.Server.Port, () => InviteAndOpenChat(leader, login, false));
             // The invitation comes in the two players' contact room, which the list shows beside the world's.
-            ChatWindow window = null;
-            ChatRoomWidget contact = null;
-            Assert.True(Wait(() => (window = UnityEngine.Object.FindObjectOfType<ChatWindow>()) != null
-                && (contact = window.Rooms.GetComponentsInChildren<ChatRoomWidget>().FirstOrDefault(w => w.name
-                    == ChatRoomUid.CreateContact(leader.Entity.UserId, AppRuntime.User.Entity.UserId).ToString())) != null && !AppRuntime.User.Requesting));
-            EventSystem.Click(contact.gameObject);
-            ChatMessageItem invitation = null;
-            Assert.True(Wait(() => contact.IsSelected && (invitation = window.GetComponentsInChildren<ChatMessageItem>()
-                .FirstOrDefault(item => item.transform.Find("Message/Bg/Buttons").gameObject.activeSelf)) != null));
+            Agree(Invitation(() => ChatRoomUid.CreateContact(leader.Entity.UserId, AppRuntime.User.Entity.UserId).ToString()), leader);
+        }
 
-            // Agree is the first of the invitation's buttons.
+        /// <summary>An 'Invite all' came in while the chat was closed: the chat shows it in the world room.</summary>
+        [Fact]
+        public void AnInviteAllThatCameWhileTheChatWasClosedIsAgreedToInTheWorldRoom()
+        {
+            ClientHost.Start();
+            var leader = ClientHost.SecondUser("leader-" + Guid.NewGuid().ToString("N"), out var login);
+            HostDirector.Run(ClientHost.Server.Port, () => InviteAndOpenChat(leader, login, true));
+            Agree(Invitation(() => AppRuntime.User.ChatRooms.ChatRooms.Single(r => r.Uid.Type == ChatRoomType.World).Uid.ToString()), leader);
+        }
+
+        /// <summary>Opens the chat room of that name once the chat lists it, and finds its message with buttons.</summary>
+        static ChatMessageItem Invitation(Func<string> name)
+        {
+            ChatWindow window = null;
+            ChatRoomWidget room = null;
+            Assert.True(Wait(() => (window = UnityEngine.Object.FindObjectOfType<ChatWindow>()) != null
+                && (room = window.Rooms.GetComponentsInChildren<ChatRoomWidget>().FirstOrDefault(w => w.name == name())) != null && !AppRuntime.User.Requesting));
+            EventSystem.Click(room.gameObject);
+            ChatMessageItem invitation = null;
+            Assert.True(Wait(() => (invitation = window.GetComponentsInChildren<ChatMessageItem>()
+                .FirstOrDefault(item => item.Data.Room.Widget == room && item.transform.Find("Message/Bg/Buttons").gameObject.activeSelf)) != null));
+            return invitation;
+        }
+
+        /// <summary>Agree, the first of the invitation's buttons, opens the team room with both members.</summary>
+        static void Agree(ChatMessageItem invitation, Brivabex.Users.User leader)
+        {
             EventSystem.Click(invitation.transform.Find("Message/Bg/Buttons/0").gameObject);
             var both = new[] { leader.Entity.UserId, AppRuntime.User.Entity.UserId }.OrderBy(id => id);
             BaseTeamRoomWindow room = null;
@@ -130,8 +149,8 @@ namespace Client.Tests
             Assert.Equal(leader.Entity.Battle.CurrentLobbyTeam.LobbyTeamUid, AppRuntime.User.Entity.Battle.CurrentLobbyTeam.LobbyTeamUid);
         }
 
-        /// <summary>A leader, the second player, launches a cheese team as the lobby does and invites the client's player into the slot the team room names (None/None/1), who opens the chat as the lobby's chat button does.</summary>
-        static IEnumerator InviteAndOpenChat(Brivabex.Users.User leader, Brivabex.Users.IRequest login)
+        /// <summary>A leader, the second player, launches a cheese team as the lobby does and invites the client's player into the slot the team room names (None/None/1), or all (the world room); once it has come, the player opens the chat as the lobby's chat button does.</summary>
+        static IEnumerator InviteAndOpenChat(Brivabex.Users.User leader, Brivabex.Users.IRequest login, bool all)
         {
             yield return login;
             yield return leader.ChangePlayerName(new Brivabex.Protocol.Messages.ChangePlayerName { NewName = "Leader" });
@@ -141,8 +160,9 @@ namespace Client.Tests
                 BattleTeamPref = Brivabex.Protocol.Lobbies.BattleTeamPref.ProtossGroup,
                 BattleCharacterPref = Brivabex.Protocol.Lobbies.BattleCharacterPref.ProtossGroupChaos,
             });
-            yield return leader.InviteLobbyTeamMember(AppRuntime.User.Entity.UserId, Brivabex.Protocol.Lobbies.BattleTeamPref.None,
+            yield return all ? leader.SendWorldInvitation() : leader.InviteLobbyTeamMember(AppRuntime.User.Entity.UserId, Brivabex.Protocol.Lobbies.BattleTeamPref.None,
                 Brivabex.Protocol.Lobbies.BattleCharacterPref.None, 1);
+            yield return new WaitUntil(() => AppRuntime.User.ChatRooms.ChatRooms.Any(r => r.HasUnfetchedMessages));
             yield return ChatProxyDirector.Create(null, null);
         }
 
