@@ -427,9 +427,7 @@ namespace UnityEngine
             c.m_stack.Push(routine);
             s_coroutines.Add(c);
             Step(c);
-            // As in the engine, one that ended within the call hands back no Coroutine, so a caller
-            // that yields it (null) goes on in the next frame rather than at once.
-            return c.m_done ? null : c;
+            return c;
         }
 
         internal static void StopCoroutines(MonoBehaviour owner, Predicate<Coroutine> match)
@@ -479,7 +477,8 @@ namespace UnityEngine
                         c.m_wait = Coroutine.WaitKind.NextFrame;
                         return;
                     case Coroutine other:
-                        if (other.m_done) continue;
+                        // As in the engine, one that has already ended is waited on until the next frame.
+                        if (other.m_done) { c.m_wait = Coroutine.WaitKind.NextFrame; return; }
                         c.m_wait = Coroutine.WaitKind.Coroutine;
                         c.m_waitObject = other;
                         return;
