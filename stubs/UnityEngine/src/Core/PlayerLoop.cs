@@ -477,7 +477,8 @@ namespace UnityEngine
                         c.m_wait = Coroutine.WaitKind.NextFrame;
                         return;
                     case Coroutine other:
-                        if (other.m_done) continue;
+                        // As in the engine, one that has already ended is waited on until the next frame.
+                        if (other.m_done) { c.m_wait = Coroutine.WaitKind.NextFrame; return; }
                         c.m_wait = Coroutine.WaitKind.Coroutine;
                         c.m_waitObject = other;
                         return;
