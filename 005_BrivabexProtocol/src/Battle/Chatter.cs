@@ -80,9 +80,9 @@ namespace Brivabex.Protocol.Battle
 
         public bool CanSendQuickChatMessage(string message)
         {
-            // CooldownProgress is null when no cooldown is running, and null > 0 is false, so
-            // sending is allowed.
-            if (CooldownProgress > 0)
+            // CooldownProgress is null when no cooldown is running, so sending is allowed; it is 0
+            // in the step of the last message, whose cooldown has just begun.
+            if (CooldownProgress != null)
             {
                 return false;
             }
