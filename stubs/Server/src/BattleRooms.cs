@@ -70,11 +70,12 @@ namespace Brivabex.Server
                 e = u.Commit(u.Entity.Battle.LikeBattlePlayer(r, added));
                 if (e.R == BattlePlayerLikedEvent.Result.Ok)
                 {
+                    var likes = room.Entity.GetLikePlayerCount(r.UserId);
                     foreach (var member in room.Entity.HumanPlayers)
                     {
                         var user = FindUser(member.UserId);
                         if (user?.Session != null)
-                            user.Notify(new NotifyPlayerLikeUpdate { UserId = r.UserId, LikeCount = room.Entity.GetLikePlayerCount(r.UserId) });
+                            user.Notify(new NotifyPlayerLikeUpdate { UserId = r.UserId, LikeCount = likes });
                     }
                     PostSystemMessage(r.UserId, ChatContent.CreateLikePlayer(u.UserId));
                 }
