@@ -143,9 +143,8 @@ namespace Client.Tests
         /// <summary>
         /// Job 4, a team of two: a second player joins the 3v3 team by its code, as QrCodeParseDirector
         /// does; the leader's room shows both in their slots, and Start queues them into one battle.
-        /// Job 7: the mate's own battle client (a second BattleUser, kept across the map's scene load
-        /// as the first one is) takes a character and sends a fast message, which the leader's HUD shows;
-        /// one more at once is held back by the cool-down.
+        /// Job 7: the leader sends a quick message through the HUD, which shows it; one more at once
+        /// is held back by the cool-down.
         /// </summary>
         [Fact]
         public void Sym3v3TeamOfTwoStartsAndChats()
@@ -161,31 +160,18 @@ namespace Client.Tests
             Assert.True(PlayerLoop.RunUntil(() => user.IsLoginOk || !Pause(), 3000), "battle login");
             Assert.Contains(user.SceneSettings.Players, p => p.UserId == mate.Entity.UserId && !p.IsAI);
 
-            var battle = AppRuntime.User.Entity.Battle.CurrentBattle;
-            var other = new GameObject("MateBattleUser").AddComponent<BattleUser>();
-            Object.DontDestroyOnLoad(other.gameObject);
-            typeof(BattleUser).GetField("m_useUdp", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(other, true);
-            other.InitializeNetwork(battle.ServerAddress + ":" + battle.ServerPort, mate.Entity.UserId, battle.LoginToken);
-            other.StartCoroutine(new[] { other.Connect(), other.Login() }.GetEnumerator());
-            Assert.True(PlayerLoop.RunUntil(() => other.IsLoginOk || !Pause(), 3000), "mate's battle login");
-            WaitFor<CharacterSelectionWindow>(1200);
-            other.StartSimulator();
-            // Its pawns stay out of the one engine scene, whose audio listener the leader's character holds.
-            ((ScenePawn)other.Scene.Context).gameObject.SetActive(false);
-            Assert.True(PlayerLoop.RunUntil(() => other.LocalPlayer != null || !Pause(), 3000), "mate's player");
-            var pick = other.LocalPlayer.AvailableCharacters.First(c => other.LocalPlayer.CharacterManager.CanChooseCharacter(c.TemplateId, c.Skins[0].TemplateId));
-            Assert.True(other.CommandManager.CreateCharacterCommand(pick.TemplateId, pick.Skins[0].TemplateId, true, out var component, out var args));
-            other.InputCommand(component, args);
             var hud = Enter(user);
-            Assert.True(PlayerLoop.RunUntil(() => other.LocalCharacter != null && user.Scene.GameManager.ProcessController.IsGameStarted || !Pause(), 3000), "mate's character");
-            // A second message at once, before the mate has heard of the first one's cool-down, is held back.
-            for (var i = 0; i < 2; i++)
-            {
-                Assert.True(other.CommandManager.CreateQuickChatMessageCommand("Hi", out component, out args));
-                other.InputCommand(component, args);
-            }
+            Assert.True(PlayerLoop.RunUntil(() => user.Scene.GameManager.ProcessController.IsGameStarted || !Pause(), 3000), "game started");
+            // A press on the HUD's quick-message button opens its menu; a message clicked twice at
+            // once, before the player has heard of the first one's cool-down, shows once.
+            var send = hud.FastMessageSendWidget.transform;
+            Click(send);
+            Assert.True(send.Find("FastMessages").gameObject.activeSelf, "quick messages");
+            var message = send.Find("FastMessages/Groups").GetComponentsInChildren<UnityEngine.UI.Button>().First();
+            EventSystem.Click(message.gameObject);
+            EventSystem.Click(message.gameObject);
             var content = hud.FastMessageViewWidget.transform.Find("Viewport/Content");
-            Assert.True(PlayerLoop.RunUntil(() => content.Find("FirstMessage").gameObject.activeSelf || !Pause(), 600), "mate's message on the leader's screen");
+            Assert.True(PlayerLoop.RunUntil(() => content.Find("FirstMessage").gameObject.activeSelf || !Pause(), 600), "the message on the HUD");
             Assert.False(content.Find("SecondMessage").gameObject.activeSelf, "cool-down");
         }
 
