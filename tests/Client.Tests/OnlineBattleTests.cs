@@ -21,101 +21,98 @@ namespace Client.Tests
         /// ClientSimulator; after a dropped connection the client logs in again and the frames go
         /// on; the player takes a character, uses an item from a supply chest and the skill through
         /// the HUD and plays to the results; back in the team room, a second queue in the same
-        /// session loads and plays its battle. (The matches are shortened to 40 s.)
+        /// session loads and plays its battle.
         /// </summary>
         [Fact]
         public void TeamRoomQueueOnlineBattleAndRelogin()
         {
             ClientHost.Start();
-            var duration = Brivabex.Protocol.DataConfig.Battle.GameTotalDuration;
-            Brivabex.Protocol.DataConfig.Battle.GameTotalDuration = 40000;
-            try
+            // The servers run on the wall clock, so frames keep to it too.
+            PlayerLoop.RealTime = true;
+
+            // A new player names himself and signs in for the day: the lobby.
+            var nameBox = WaitFor<Brivabex.UI.InputBox>();
+            nameBox.transform.Find("InputField").GetComponent<UnityEngine.UI.InputField>().text = "Online";
+            Click(nameBox.transform.Find("ButtonGroup1/Button0"));
+            Click(WaitFor<SignInWindow>().transform.Find("SignInButton"));
+            Click(WaitFor<RewardsWindow>().transform.Find("ConfirmButton"));
+            var main = WaitFor<MainWindow>();
+            CloseAnnouncement();
+
+            // The battle page's cheese pane: the mode picker, then the team room with the player as leader.
+            Click(main.transform.Find("EntryBar/Battle"));
+            Click(main.transform.Find("Pages/Battle/Pane_CheeseGrabbing"));
+            Click(WaitFor<BattleGameplaySelectionWindow>().transform.Find("Cheese"));
+            var room = WaitFor<BaseTeamRoomWindow>();
+            Assert.NotNull(AppRuntime.User.Entity.Battle.CurrentLobbyTeam);
+
+            // Start: the queue, then the match (the room's other side is an AI) and the battle.
+            Click(room.transform.Find("StartButton"));
+            WaitFor<BattleQueueWindow>();
+            var user = WaitFor<BattleUser>(3000);
+            Assert.True(PlayerLoop.RunUntil(() => user.IsLoginOk, 3000), "battle login");
+            // The server's sync frames reach the client's simulator.
+            Assert.True(PlayerLoop.RunUntil(() => user.Simulator is ClientSimulator sim && sim.MaxProcessedSyncFrameTime > 0, 3000), "sync frames");
+            var simulator = (ClientSimulator)user.Simulator;
+
+            // The connection drops: the battle directors log in again and the frames go on from
+            // where the client left off.
+            user.NetStream.Dispose();
+            Assert.True(PlayerLoop.RunUntil(() => user.NetStream == null, 100), "drop seen");
+            Assert.True(PlayerLoop.RunUntil(() => user.ReloginAck != null && user.NetStream != null, 3000), "relogin");
+            Assert.Equal(ReloginBattleUserAck.Result.Ok, user.ReloginAck.R);
+            var resumed = simulator.MaxProcessedSyncFrameTime;
+            Assert.True(PlayerLoop.RunUntil(() => simulator.MaxProcessedSyncFrameTime > resumed, 3000), "frames after relogin");
+
+            var hud = Enter(user);
+
+            // The match: the cat opens a supply chest (at its spot it waits for the next one when the
+            // mouse has taken it) and uses the item it gives, then its skill; only then it catches
+            // the mouse, until the match ends; then the results show.
+            var process = user.Scene.GameManager.ProcessController;
+            var item = false;
+            var skill = false;
+            var itemPressed = false;
+            var skillPressed = false;
+            Brivabex.Physics.Vector2D? chest = null;
+            Assert.True(PlayerLoop.RunUntil(() =>
             {
-                // The servers run on the wall clock, so frames keep to it too.
-                PlayerLoop.RealTime = true;
-
-                // A new player names himself and signs in for the day: the lobby.
-                var nameBox = WaitFor<Brivabex.UI.InputBox>();
-                nameBox.transform.Find("InputField").GetComponent<UnityEngine.UI.InputField>().text = "Online";
-                Click(nameBox.transform.Find("ButtonGroup1/Button0"));
-                Click(WaitFor<SignInWindow>().transform.Find("SignInButton"));
-                Click(WaitFor<RewardsWindow>().transform.Find("ConfirmButton"));
-                var main = WaitFor<MainWindow>();
-                CloseAnnouncement();
-
-                // The battle page's cheese pane: the mode picker, then the team room with the player as leader.
-                Click(main.transform.Find("EntryBar/Battle"));
-                Click(main.transform.Find("Pages/Battle/Pane_CheeseGrabbing"));
-                Click(WaitFor<BattleGameplaySelectionWindow>().transform.Find("Cheese"));
-                var room = WaitFor<BaseTeamRoomWindow>();
-                Assert.NotNull(AppRuntime.User.Entity.Battle.CurrentLobbyTeam);
-
-                // Start: the queue, then the match (the room's other side is an AI) and the battle.
-                Click(room.transform.Find("StartButton"));
-                WaitFor<BattleQueueWindow>();
-                var user = WaitFor<BattleUser>(3000);
-                Assert.True(PlayerLoop.RunUntil(() => user.IsLoginOk, 3000), "battle login");
-                // The server's sync frames reach the client's simulator.
-                Assert.True(PlayerLoop.RunUntil(() => user.Simulator is ClientSimulator sim && sim.MaxProcessedSyncFrameTime > 0, 3000), "sync frames");
-                var simulator = (ClientSimulator)user.Simulator;
-
-                // The connection drops: the battle directors log in again and the frames go on from
-                // where the client left off.
-                user.NetStream.Dispose();
-                Assert.True(PlayerLoop.RunUntil(() => user.NetStream == null, 100), "drop seen");
-                Assert.True(PlayerLoop.RunUntil(() => user.ReloginAck != null && user.NetStream != null, 3000), "relogin");
-                Assert.Equal(ReloginBattleUserAck.Result.Ok, user.ReloginAck.R);
-                var resumed = simulator.MaxProcessedSyncFrameTime;
-                Assert.True(PlayerLoop.RunUntil(() => simulator.MaxProcessedSyncFrameTime > resumed, 3000), "frames after relogin");
-
-                var hud = Enter(user);
-
-                // The match: the cat opens a supply chest and uses the item it gives, uses its skill,
-                // and catches the mouse until the match ends; then the results show.
-                var process = user.Scene.GameManager.ProcessController;
-                var item = false;
-                var skill = false;
-                var itemPressed = false;
-                var skillPressed = false;
-                Assert.True(PlayerLoop.RunUntil(() =>
+                var me = user.LocalCharacter;
+                // What the presses did, as the server's frames tell: the hand is empty, the skill cools down.
+                item |= itemPressed && !me.ItemPicker.IsHoldingItem;
+                skill |= skillPressed && me.CharacterSkill.IsCoolingDown;
+                if (process.IsGameStarted && me.ItemPicker.IsHoldingItem && me.ItemPicker.CanUseItem())
                 {
-                    var me = user.LocalCharacter;
-                    // What the presses did, as the server's frames tell: the hand is empty, the skill cools down.
-                    item |= itemPressed && !me.ItemPicker.IsHoldingItem;
-                    skill |= skillPressed && me.CharacterSkill.IsCoolingDown;
-                    if (process.IsGameStarted && me.ItemPicker.IsHoldingItem && me.ItemPicker.CanUseItem())
-                    {
-                        itemPressed = true;
-                        Press(hud, "Item");
-                    }
-                    else if (process.IsGameStarted && me.CharacterSkill.CanUseSkill() && Time.frameCount % 200 == 0)
-                    {
-                        skillPressed = true;
-                        Press(hud, "Skill");
-                    }
-                    ChaseMouse(user, item ? null : user.Scene.Treasures.FirstOrDefault()?.Transform.Position);
-                    return process.IsGameOver || !Pause();
-                }, 60000), "game over");
-                Assert.True(item && skill, $"item used {item}, skill used {skill}");
-                var results = TapToResults(6000);
+                    itemPressed = true;
+                    Press(hud, "Item");
+                }
+                else if (process.IsGameStarted && item && !skill && me.CharacterSkill.CanUseSkill())
+                {
+                    skillPressed = true;
+                    Press(hud, "Skill");
+                }
+                chest = user.Scene.Treasures.FirstOrDefault()?.Transform.Position ?? chest;
+                if (item && skill)
+                    ChaseMouse(user);
+                else if (chest != null)
+                    ChaseMouse(user, chest);
+                return process.IsGameOver || !Pause();
+            }, 60000), "game over");
+            Assert.True(item && skill, $"item used {item}, skill used {skill}");
+            var results = TapToResults(6000);
 
-                // Back in the team room, a second queue in the same session loads and plays its battle.
-                ConfirmResults(results);
-                room = WaitFor<BaseTeamRoomWindow>(3000);
-                Assert.True(PlayerLoop.RunUntil(() => user == null || !Pause(), 3000), "first battle gone");
-                Assert.True(PlayerLoop.RunUntil(() => room.transform.Find("StartButton").gameObject.activeInHierarchy || !Pause(), 3000));
-                Click(room.transform.Find("StartButton"));
-                var second = WaitFor<BattleUser>(3000);
-                WaitFor<Brivabex.UI.LoadingWindow>(3000);
-                Assert.True(PlayerLoop.RunUntil(() => second.IsLoginOk && second.Scene != null || !Pause(), 3000), "second battle");
-                Click(WaitFor<CharacterSelectionWindow>(1200).transform.Find("PlayerList/Start"));
-                Assert.True(PlayerLoop.RunUntil(() => second.LocalCharacter != null || !Pause(), 600), "second character chosen");
-                Assert.True(PlayerLoop.RunUntil(() => second.Scene.GameManager.ProcessController.IsGameStarted || !Pause(), 3000), "second battle started");
-            }
-            finally
-            {
-                Brivabex.Protocol.DataConfig.Battle.GameTotalDuration = duration;
-            }
+            // Back in the team room, a second queue in the same session loads and plays its battle.
+            ConfirmResults(results);
+            room = WaitFor<BaseTeamRoomWindow>(3000);
+            Assert.True(PlayerLoop.RunUntil(() => user == null || !Pause(), 3000), "first battle gone");
+            Assert.True(PlayerLoop.RunUntil(() => room.transform.Find("StartButton").gameObject.activeInHierarchy || !Pause(), 3000));
+            Click(room.transform.Find("StartButton"));
+            var second = WaitFor<BattleUser>(3000);
+            WaitFor<Brivabex.UI.LoadingWindow>(3000);
+            Assert.True(PlayerLoop.RunUntil(() => second.IsLoginOk && second.Scene != null || !Pause(), 3000), "second battle");
+            Click(WaitFor<CharacterSelectionWindow>(1200).transform.Find("PlayerList/Start"));
+            Assert.True(PlayerLoop.RunUntil(() => second.LocalCharacter != null || !Pause(), 600), "second character chosen");
+            Assert.True(PlayerLoop.RunUntil(() => second.Scene.GameManager.ProcessController.IsGameStarted || !Pause(), 3000), "second battle started");
         }
 
         /// <summary>
