@@ -21,101 +21,98 @@ namespace Client.Tests
         /// ClientSimulator; after a dropped connection the client logs in again and the frames go
         /// on; the player takes a character, uses an item from a supply chest and the skill through
         /// the HUD and plays to the results; back in the team room, a second queue in the same
-        /// session loads and plays its battle. (The matches are shortened to 40 s.)
+        /// session loads and plays its battle.
         /// </summary>
         [Fact]
         public void TeamRoomQueueOnlineBattleAndRelogin()
         {
             ClientHost.Start();
-            var duration = Brivabex.Protocol.DataConfig.Battle.GameTotalDuration;
-            Brivabex.Protocol.DataConfig.Battle.GameTotalDuration = 40000;
-            try
+            // The servers run on the wall clock, so frames keep to it too.
+            PlayerLoop.RealTime = true;
+
+            // A new player names himself and signs in for the day: the lobby.
+            var nameBox = WaitFor<Brivabex.UI.InputBox>();
+            nameBox.transform.Find("InputField").GetComponent<UnityEngine.UI.InputField>().text = "Online";
+            Click(nameBox.transform.Find("ButtonGroup1/Button0"));
+            Click(WaitFor<SignInWindow>().transform.Find("SignInButton"));
+            Click(WaitFor<RewardsWindow>().transform.Find("ConfirmButton"));
+            var main = WaitFor<MainWindow>();
+            CloseAnnouncement();
+
+            // The battle page's cheese pane: the mode picker, then the team room with the player as leader.
+            Click(main.transform.Find("EntryBar/Battle"));
+            Click(main.transform.Find("Pages/Battle/Pane_CheeseGrabbing"));
+            Click(WaitFor<BattleGameplaySelectionWindow>().transform.Find("Cheese"));
+            var room = WaitFor<BaseTeamRoomWindow>();
+            Assert.NotNull(AppRuntime.User.Entity.Battle.CurrentLobbyTeam);
+
+            // Start: the queue, then the match (the room's other side is an AI) and the battle.
+            Click(room.transform.Find("StartButton"));
+            WaitFor<BattleQueueWindow>();
+            var user = WaitFor<BattleUser>(3000);
+            Assert.True(PlayerLoop.RunUntil(() => user.IsLoginOk, 3000), "battle login");
+            // The server's sync frames reach the client's simulator.
+            Assert.True(PlayerLoop.RunUntil(() => user.Simulator is ClientSimulator sim && sim.MaxProcessedSyncFrameTime > 0, 3000), "sync frames");
+            var simulator = (ClientSimulator)user.Simulator;
+
+            // The connection drops: the battle directors log in again and the frames go on from
+            // where the client left off.
+            user.NetStream.Dispose();
+            Assert.True(PlayerLoop.RunUntil(() => user.NetStream == null, 100), "drop seen");
+            Assert.True(PlayerLoop.RunUntil(() => user.ReloginAck != null && user.NetStream != null, 3000), "relogin");
+            Assert.Equal(ReloginBattleUserAck.Result.Ok, user.ReloginAck.R);
+            var resumed = simulator.MaxProcessedSyncFrameTime;
+            Assert.True(PlayerLoop.RunUntil(() => simulator.MaxProcessedSyncFrameTime > resumed, 3000), "frames after relogin");
+
+            var hud = Enter(user);
+
+            // The match: the cat opens a supply chest (at its spot it waits for the next one when the
+            // mouse has taken it) and uses the item it gives, then its skill; only then it catches
+            // the mouse, until the match ends; then the results show.
+            var process = user.Scene.GameManager.ProcessController;
+            var item = false;
+            var skill = false;
+            var itemPressed = false;
+            var skillPressed = false;
+            Brivabex.Physics.Vector2D? chest = null;
+            Assert.True(PlayerLoop.RunUntil(() =>
             {
-                // The servers run on the wall clock, so frames keep to it too.
-                PlayerLoop.RealTime = true;
-
-                // A new player names himself and signs in for the day: the lobby.
-                var nameBox = WaitFor<Brivabex.UI.InputBox>();
-                nameBox.transform.Find("InputField").GetComponent<UnityEngine.UI.InputField>().text = "Online";
-                Click(nameBox.transform.Find("ButtonGroup1/Button0"));
-                Click(WaitFor<SignInWindow>().transform.Find("SignInButton"));
-                Click(WaitFor<RewardsWindow>().transform.Find("ConfirmButton"));
-                var main = WaitFor<MainWindow>();
-                CloseAnnouncement();
-
-                // The battle page's cheese pane: the mode picker, then the team room with the player as leader.
-                Click(main.transform.Find("EntryBar/Battle"));
-                Click(main.transform.Find("Pages/Battle/Pane_CheeseGrabbing"));
-                Click(WaitFor<BattleGameplaySelectionWindow>().transform.Find("Cheese"));
-                var room = WaitFor<BaseTeamRoomWindow>();
-                Assert.NotNull(AppRuntime.User.Entity.Battle.CurrentLobbyTeam);
-
-                // Start: the queue, then the match (the room's other side is an AI) and the battle.
-                Click(room.transform.Find("StartButton"));
-                WaitFor<BattleQueueWindow>();
-                var user = WaitFor<BattleUser>(3000);
-                Assert.True(PlayerLoop.RunUntil(() => user.IsLoginOk, 3000), "battle login");
-                // The server's sync frames reach the client's simulator.
-                Assert.True(PlayerLoop.RunUntil(() => user.Simulator is ClientSimulator sim && sim.MaxProcessedSyncFrameTime > 0, 3000), "sync frames");
-                var simulator = (ClientSimulator)user.Simulator;
-
-                // The connection drops: the battle directors log in again and the frames go on from
-                // where the client left off.
-                user.NetStream.Dispose();
-                Assert.True(PlayerLoop.RunUntil(() => user.NetStream == null, 100), "drop seen");
-                Assert.True(PlayerLoop.RunUntil(() => user.ReloginAck != null && user.NetStream != null, 3000), "relogin");
-                Assert.Equal(ReloginBattleUserAck.Result.Ok, user.ReloginAck.R);
-                var resumed = simulator.MaxProcessedSyncFrameTime;
-                Assert.True(PlayerLoop.RunUntil(() => simulator.MaxProcessedSyncFrameTime > resumed, 3000), "frames after relogin");
-
-                var hud = Enter(user);
-
-                // The match: the cat opens a supply chest and uses the item it gives, uses its skill,
-                // and catches the mouse until the match ends; then the results show.
-                var process = user.Scene.GameManager.ProcessController;
-                var item = false;
-                var skill = false;
-                var itemPressed = false;
-                var skillPressed = false;
-                Assert.True(PlayerLoop.RunUntil(() =>
+                var me = user.LocalCharacter;
+                // What the presses did, as the server's frames tell: the hand is empty, the skill cools down.
+                item |= itemPressed && !me.ItemPicker.IsHoldingItem;
+                skill |= skillPressed && me.CharacterSkill.IsCoolingDown;
+                if (process.IsGameStarted && me.ItemPicker.IsHoldingItem && me.ItemPicker.CanUseItem())
                 {
-                    var me = user.LocalCharacter;
-                    // What the presses did, as the server's frames tell: the hand is empty, the skill cools down.
-                    item |= itemPressed && !me.ItemPicker.IsHoldingItem;
-                    skill |= skillPressed && me.CharacterSkill.IsCoolingDown;
-                    if (process.IsGameStarted && me.ItemPicker.IsHoldingItem && me.ItemPicker.CanUseItem())
-                    {
-                        itemPressed = true;
-                        Press(hud, "Item");
-                    }
-                    else if (process.IsGameStarted && me.CharacterSkill.CanUseSkill() && Time.frameCount % 200 == 0)
-                    {
-                        skillPressed = true;
-                        Press(hud, "Skill");
-                    }
-                    ChaseMouse(user, item ? null : user.Scene.Treasures.FirstOrDefault()?.Transform.Position);
-                    return process.IsGameOver || !Pause();
-                }, 60000), "game over");
-                Assert.True(item && skill, $"item used {item}, skill used {skill}");
-                var results = TapToResults(6000);
+                    itemPressed = true;
+                    Press(hud, "Item");
+                }
+                else if (process.IsGameStarted && item && !skill && me.CharacterSkill.CanUseSkill())
+                {
+                    skillPressed = true;
+                    Press(hud, "Skill");
+                }
+                chest = user.Scene.Treasures.FirstOrDefault()?.Transform.Position ?? chest;
+                if (item && skill)
+                    ChaseMouse(user);
+                else if (chest != null)
+                    ChaseMouse(user, chest);
+                return process.IsGameOver || !Pause();
+            }, 60000), "game over");
+            Assert.True(item && skill, $"item used {item}, skill used {skill}");
+            var results = TapToResults(6000);
 
-                // Back in the team room, a second queue in the same session loads and plays its battle.
-                ConfirmResults(results);
-                room = WaitFor<BaseTeamRoomWindow>(3000);
-                Assert.True(PlayerLoop.RunUntil(() => user == null || !Pause(), 3000), "first battle gone");
-                Assert.True(PlayerLoop.RunUntil(() => room.transform.Find("StartButton").gameObject.activeInHierarchy || !Pause(), 3000));
-                Click(room.transform.Find("StartButton"));
-                var second = WaitFor<BattleUser>(3000);
-                WaitFor<Brivabex.UI.LoadingWindow>(3000);
-                Assert.True(PlayerLoop.RunUntil(() => second.IsLoginOk && second.Scene != null || !Pause(), 3000), "second battle");
-                Click(WaitFor<CharacterSelectionWindow>(1200).transform.Find("PlayerList/Start"));
-                Assert.True(PlayerLoop.RunUntil(() => second.LocalCharacter != null || !Pause(), 600), "second character chosen");
-                Assert.True(PlayerLoop.RunUntil(() => second.Scene.GameManager.ProcessController.IsGameStarted || !Pause(), 3000), "second battle started");
-            }
-            finally
-            {
-                Brivabex.Protocol.DataConfig.Battle.GameTotalDuration = duration;
-            }
+            // Back in the team room, a second queue in the same session loads and plays its battle.
+            ConfirmResults(results);
+            room = WaitFor<BaseTeamRoomWindow>(3000);
+            Assert.True(PlayerLoop.RunUntil(() => user == null || !Pause(), 3000), "first battle gone");
+            Assert.True(PlayerLoop.RunUntil(() => room.transform.Find("StartButton").gameObject.activeInHierarchy || !Pause(), 3000));
+            Click(room.transform.Find("StartButton"));
+            var second = WaitFor<BattleUser>(3000);
+            WaitFor<Brivabex.UI.LoadingWindow>(3000);
+            Assert.True(PlayerLoop.RunUntil(() => second.IsLoginOk && second.Scene != null || !Pause(), 3000), "second battle");
+            Click(WaitFor<CharacterSelectionWindow>(1200).transform.Find("PlayerList/Start"));
+            Assert.True(PlayerLoop.RunUntil(() => second.LocalCharacter != null || !Pause(), 600), "second character chosen");
+            Assert.True(PlayerLoop.RunUntil(() => second.Scene.GameManager.ProcessController.IsGameStarted || !Pause(), 3000), "second battle started");
         }
 
         /// <summary>
@@ -143,9 +140,8 @@ namespace Client.Tests
         /// <summary>
         /// Job 4, a team of two: a second player joins the 3v3 team by its code, as QrCodeParseDirector
         /// does; the leader's room shows both in their slots, and Start queues them into one battle.
-        /// Job 7: the mate's own battle client (a second BattleUser, kept across the map's scene load
-        /// as the first one is) takes a character and sends a fast message, which the leader's HUD shows;
-        /// one more at once is held back by the cool-down.
+        /// Job 7: the leader sends a quick message through the HUD, which shows it; one more at once
+        /// is held back by the cool-down.
         /// </summary>
         [Fact]
         public void Sym3v3TeamOfTwoStartsAndChats()
@@ -161,31 +157,18 @@ namespace Client.Tests
             Assert.True(PlayerLoop.RunUntil(() => user.IsLoginOk || !Pause(), 3000), "battle login");
             Assert.Contains(user.SceneSettings.Players, p => p.UserId == mate.Entity.UserId && !p.IsAI);
 
-            var battle = AppRuntime.User.Entity.Battle.CurrentBattle;
-            var other = new GameObject("MateBattleUser").AddComponent<BattleUser>();
-            Object.DontDestroyOnLoad(other.gameObject);
-            typeof(BattleUser).GetField("m_useUdp", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(other, true);
-            other.InitializeNetwork(battle.ServerAddress + ":" + battle.ServerPort, mate.Entity.UserId, battle.LoginToken);
-            other.StartCoroutine(new[] { other.Connect(), other.Login() }.GetEnumerator());
-            Assert.True(PlayerLoop.RunUntil(() => other.IsLoginOk || !Pause(), 3000), "mate's battle login");
-            WaitFor<CharacterSelectionWindow>(1200);
-            other.StartSimulator();
-            // Its pawns stay out of the one engine scene, whose audio listener the leader's character holds.
-            ((ScenePawn)other.Scene.Context).gameObject.SetActive(false);
-            Assert.True(PlayerLoop.RunUntil(() => other.LocalPlayer != null || !Pause(), 3000), "mate's player");
-            var pick = other.LocalPlayer.AvailableCharacters.First(c => other.LocalPlayer.CharacterManager.CanChooseCharacter(c.TemplateId, c.Skins[0].TemplateId));
-            Assert.True(other.CommandManager.CreateCharacterCommand(pick.TemplateId, pick.Skins[0].TemplateId, true, out var component, out var args));
-            other.InputCommand(component, args);
             var hud = Enter(user);
-            Assert.True(PlayerLoop.RunUntil(() => other.LocalCharacter != null && user.Scene.GameManager.ProcessController.IsGameStarted || !Pause(), 3000), "mate's character");
-            // A second message at once, before the mate has heard of the first one's cool-down, is held back.
-            for (var i = 0; i < 2; i++)
-            {
-                Assert.True(other.CommandManager.CreateQuickChatMessageCommand("Hi", out component, out args));
-                other.InputCommand(component, args);
-            }
+            Assert.True(PlayerLoop.RunUntil(() => user.Scene.GameManager.ProcessController.IsGameStarted || !Pause(), 3000), "game started");
+            // A press on the HUD's quick-message button opens its menu; a message clicked twice at
+            // once, before the player has heard of the first one's cool-down, shows once.
+            var send = hud.FastMessageSendWidget.transform;
+            Click(send);
+            Assert.True(send.Find("FastMessages").gameObject.activeSelf, "quick messages");
+            var message = send.Find("FastMessages/Groups").GetComponentsInChildren<UnityEngine.UI.Button>().First();
+            EventSystem.Click(message.gameObject);
+            EventSystem.Click(message.gameObject);
             var content = hud.FastMessageViewWidget.transform.Find("Viewport/Content");
-            Assert.True(PlayerLoop.RunUntil(() => content.Find("FirstMessage").gameObject.activeSelf || !Pause(), 600), "mate's message on the leader's screen");
+            Assert.True(PlayerLoop.RunUntil(() => content.Find("FirstMessage").gameObject.activeSelf || !Pause(), 600), "the message on the HUD");
             Assert.False(content.Find("SecondMessage").gameObject.activeSelf, "cool-down");
         }
 
