@@ -3,6 +3,7 @@ using Brivabex.Protocol.Battle;
 using Brivabex.Protocol.EventSourcing;
 using Brivabex.Protocol.Lobbies;
 using Brivabex.Protocol.Messages;
+using Brivabex.Protocol.Notification;
 using Brivabex.Protocol.Users;
 using Xunit;
 
@@ -72,6 +73,26 @@ namespace Brivabex.Protocol.Tests
 
             var season = user.LadderTournament.CurrentSeason;
             Assert.Equal((LadderTier.Bronze1, 30u), (season.Tier, season.TierCups));
+        }
+
+        /// <summary>A team member's one fetch holds the team's application created, its battle room started and the room's status: after the fetches that follow, as the client's, the battle has its room and address.</summary>
+        [Fact]
+        public void MemberFetchOfTheApplicationAndItsStartedRoomGivesTheBattleItsRoom()
+        {
+            var user = CreateInitializedUser();
+            var queue = new NotificationQueueEntity(new NotificationQueueSnapshot());
+            var lobbyUid = new LobbyUid(LobbyType.LadderTournament, 1);
+            foreach (var notify in new Dvm.Message[] {
+                new NotifyLobbyApplicationStatusChange { R = NotifyLobbyApplicationStatusChange.Result.ApplicationCreated, LobbyUid = lobbyUid, ApplicationId = 7 },
+                new NotifyLobbyApplicationStatusChange { R = NotifyLobbyApplicationStatusChange.Result.BattleRoomStarted, LobbyUid = lobbyUid, ApplicationId = 7, BattleRoomId = 3 },
+                new NotifyBattleRoomStatusChange { LobbyUid = lobbyUid, ApplicationId = 7, BattleRoomId = 3, LoginToken = "t", SceneName = "s", ServerAddress = "127.0.0.1", ServerPort = 9101 } })
+                queue.ApplyEvent(queue.EnqueueNotification(new EnqueueNotification(notify)));
+
+            while (queue.QueryNotificationSequence(new QueryNotificationSequence()).NotificationSequence > user.Notifications.MaxNotificationSequence)
+                user.ApplyEvent(user.Notifications.FetchNotifications(queue.QueryNotifications(new QueryNotifications { StartNotificationSequence = user.Notifications.MaxNotificationSequence })));
+
+            var battle = user.Battle.CurrentBattle;
+            Assert.Equal(((ulong?)3, "127.0.0.1", (ushort?)9101), (battle.BattleRoomId, battle.ServerAddress, battle.ServerPort));
         }
     }
 }

@@ -35,13 +35,21 @@ namespace Brivabex.Protocol.Users
             e.Notifications = ack.Notifications;
             if (ack.Notifications != null)
             {
-                foreach (NotificationQueueSnapshot.Notification notification in ack.Notifications)
+                for (int i = 0; i < ack.Notifications.Length; i++)
                 {
+                    NotificationQueueSnapshot.Notification notification = ack.Notifications[i];
                     // Only notifications newer than the highest sequence applied so far produce
-                    // battle events. The whole list still goes into the event; on apply, too, only
-                    // the newer entries reach the processors.
-                    if (notification.Sequence > this.State.MaxNotificationSequence)
-                        ProcessNotification(e, notification.DeserializedMessage);
+                    // battle events. The whole list still goes into the event, and every entry in
+                    // it reaches the processors on apply. An entry refused after an earlier one filled
+                    // a slot may be refused only because that one is not applied yet: the list then
+                    // ends before it, so the next fetch brings it again, checked against the new state.
+                    if (notification.Sequence > this.State.MaxNotificationSequence
+                        && !ProcessNotification(e, notification.DeserializedMessage)
+                        && (e.LobbyApplicationStatusChanged != null || e.LobbyBattleStatusChanged != null || e.LobbyTeamStatusChanged != null))
+                    {
+                        Array.Resize(ref e.Notifications, i);
+                        break;
+                    }
                 }
             }
             return e;
@@ -58,7 +66,8 @@ namespace Brivabex.Protocol.Users
                 case NotifyLobbyTeamStatusChange notifyTeamStatus: return ProcessNotifyLobbyTeamStatusChange(e, notifyTeamStatus);
             }
             // Message types with no battle handler count as handled, so false only means the
-            // battle rejected the change. FetchNotifications ignores this value.
+            // battle rejected the change. FetchNotifications ends the event before such an entry
+            // when an earlier entry of the batch filled a slot.
             return true;
         }
 
@@ -146,9 +155,6 @@ namespace Brivabex.Protocol.Users
             {
                 foreach (NotificationQueueSnapshot.Notification notification in e.Notifications)
                 {
-                    // A fetch starts at the highest sequence applied, so that one comes again.
-                    if (notification.Sequence <= this.State.MaxNotificationSequence)
-                        continue;
                     ProcessNotification(notification);
                     // Max keeps the sequence from going backwards when the list is unordered or
                     // repeats entries already seen.

@@ -217,6 +217,8 @@ namespace Brivabex.Users
 
             LogDebug("New chat message #{0} in {1}", notify.MessageSequence, notify.ChatRoomUid);
             var chatRoom = FindOrCreate(notify.ChatRoomId, notify.ChatRoomUid);
+            // A fetch brings the last notification again; its message is no longer new.
+            var isNewMessage = notify.MessageSequence > chatRoom.UnreadMessageSeq;
             var unremindMessageSeq = notify.RequireReminding
                 ? Math.Max(chatRoom.UnremindMessageSeq, notify.MessageSequence)
                 : chatRoom.UnremindMessageSeq;
@@ -224,7 +226,7 @@ namespace Brivabex.Users
                 ServerTimeHelper.TimestampNow, notify.MessageText ?? chatRoom.LastMessageText);
             Save(chatRoom);
 
-            if (notify.RequireReminding && !string.IsNullOrEmpty(notify.MessageText) && OnNewMessageBubble != null)
+            if (isNewMessage && notify.RequireReminding && !string.IsNullOrEmpty(notify.MessageText) && OnNewMessageBubble != null)
             {
                 OnNewMessageBubble(notify.MessageText);
             }
