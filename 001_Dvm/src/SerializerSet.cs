@@ -74,6 +74,9 @@ namespace Dvm
 			catch( ProtoException )
 			{
 			}
+			catch( KeyNotFoundException )
+			{
+			}
 			catch( ArgumentException )
 			{
 			}
