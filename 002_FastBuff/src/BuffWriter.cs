@@ -326,8 +326,7 @@ namespace FastBuff
         {
             AddSequence_VarLength(values,
                 v => {
-                    var bytesLength = encoding.GetByteCount(v);
-                    return Varint.GetSize(bytesLength) + bytesLength;
+                    return GetSize(v, encoding);
                 },
                 v => Add(v, encoding)
             );
