@@ -112,10 +112,22 @@ namespace Brivabex.Physics
             for (int i = 0; i < m_pairBuffer.Count; ++i)
             {
                 var pair = m_pairBuffer[i];
-                if (lastKey == pair.Key) continue;
+                if (lastKey == pair.Key && IsRepeatedPair(i)) continue;
                 onContact(pair.Actor1, pair.Actor2);
                 lastKey = pair.Key;
             }
+        }
+        private bool IsRepeatedPair(int index)
+        {
+            var pair = m_pairBuffer[index];
+            for (int k = index - 1; k >= 0 && m_pairBuffer[k].Key == pair.Key; --k)
+            {
+                var other = m_pairBuffer[k];
+                if ((other.Actor1 == pair.Actor1 && other.Actor2 == pair.Actor2) ||
+                    (other.Actor1 == pair.Actor2 && other.Actor2 == pair.Actor1))
+                    return true;
+            }
+            return false;
         }
         private bool OnTreeOverlap(DynamicTreeNode node)
         {
