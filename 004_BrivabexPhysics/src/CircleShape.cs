@@ -45,11 +45,13 @@ namespace Brivabex.Physics
             }
             else
             {
-                // The manifold fields are taken from the shapes' untransformed centers.
+                // The manifold points are taken from the shapes' untransformed centers; the normal
+                // points from circle2's world position toward circle1's, as the polygon tests point
+                // it from the other shape toward the circle queried.
                 manifold = new CollisionManifold()
                 {
                     LocalPoint = circle1.Center,
-                    LocalNormal = Vector2D.Normalize(circle2.Center - circle1.Center),
+                    LocalNormal = Vector2D.Normalize(p1 - p2),
                     ContactPoint0 = circle2.Center,
                 };
                 return true;
