@@ -587,18 +587,18 @@ namespace Brivabex.Physics
             var raycast_result = BroadPhaseRaycast(origin, direction, ref fraction);
 
             // 尝试再左中右三点进行RayCast确保检测完全
-            if (!raycast_result)
+            if (radius > 0.0f)
             {
                 // Left
                 Vector2D left = origin + Vector2D.Normalize(new Vector2D(direction.Y, -direction.X)) * radius;
-                raycast_result = BroadPhaseRaycast(left, direction, ref fraction);
+                raycast_result |= BroadPhaseRaycast(left, direction, ref fraction);
             }
 
-            if (!raycast_result)
+            if (radius > 0.0f)
             {
                 // Right
                 Vector2D right = origin + Vector2D.Normalize(new Vector2D(-direction.Y, direction.X)) * radius;
-                raycast_result = BroadPhaseRaycast(right, direction, ref fraction);
+                raycast_result |= BroadPhaseRaycast(right, direction, ref fraction);
             }
             ///////////////////////// 二分查找
             m_circleCastShape.Radius = radius;
@@ -611,7 +611,8 @@ namespace Brivabex.Physics
             {
                 // Walks back from the ray hit toward the origin. For example, with fraction 0.8
                 // the tried fractions are 0.8, 0.72, 0.64 ... down to 0; the first spot free of
-                // overlap ends the loop.
+                // overlap after an overlapping spot ends the loop, and so does a free spot next to
+                // the start when no spot overlapped, as an overlap at the start alone is no hit.
                 last = fraction * (MaxIterCount - i) / 10.0f;
                 transform.P = origin + direction * last;
 
@@ -632,7 +633,7 @@ namespace Brivabex.Physics
                     break;
                 }
 
-                if (!overlap_target)
+                if (!overlap_target && (actor != null || i == MaxIterCount - 1))
                 {
                     break;
                 }

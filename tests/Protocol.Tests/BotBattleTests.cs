@@ -18,7 +18,7 @@ namespace Brivabex.Protocol.Tests
                 player.IsAI = true;
             settings.EnableCharacterAI = true;
 
-            var simulator = new StandaloneSimulator(new BattleTestContext(), 7, 0);
+            var simulator = new StandaloneSimulator(new BattleTestContext(), 57, 0);
             var events = new List<string>();
             simulator.OnEventApplied += e => events.Add(e.Args?.GetType().Name);
             var scene = simulator.Start<BattleScene>(settings);
