@@ -69,8 +69,8 @@ namespace Brivabex.Protocol.Battle.AI
         public override IEnumerable<AIAgentTemplate> GetElements()
         {
             var list = new List<AIAgentTemplate>();
-            list.AddRange(SimpleAgents);
-            list.AddRange(AdaptiveSimpleAgents);
+            if (SimpleAgents != null) list.AddRange(SimpleAgents);
+            if (AdaptiveSimpleAgents != null) list.AddRange(AdaptiveSimpleAgents);
             return list;
         }
     }
