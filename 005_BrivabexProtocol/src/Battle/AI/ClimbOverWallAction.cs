@@ -52,10 +52,10 @@ namespace Brivabex.Protocol.Battle.AI
             protected override bool EvaluateContinue(IAction action)
             {
                 var climbOverWallAction = (ClimbOverWallAction)action;
-                // Keeps climbing while the target is alive, still beyond the field-of-view radius
+                // Keeps climbing while the target is alive, still within the field-of-view radius
                 // and still reachable over a wall. For example, a radius of 5 continues only while
-                // the squared distance is above 25.
-                return climbOverWallAction.Target.Life.IsAlive && this.Observation.QueryDistanceSquared(this.Character, climbOverWallAction.Target) > this.Character.FieldOfView.Radius * this.Character.FieldOfView.Radius && this.Observation.CanClimbOverWall(climbOverWallAction.Target);
+                // the squared distance is at most 25.
+                return climbOverWallAction.Target.Life.IsAlive && this.Observation.QueryDistanceSquared(this.Character, climbOverWallAction.Target) <= this.Character.FieldOfView.Radius * this.Character.FieldOfView.Radius && this.Observation.CanClimbOverWall(climbOverWallAction.Target);
             }
 
             protected override float CalculateTargetScore()
