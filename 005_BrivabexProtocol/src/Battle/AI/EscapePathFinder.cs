@@ -38,7 +38,7 @@ namespace Brivabex.Protocol.Battle.AI
         public Path FindPath(SceneElement sceneElement, Vector2D? sceneElementPos = null, bool enableEscape = true, float deviationDistance = -1, float stopDistance = -1, bool enableFallback = false)
         {
             ValidateParams(ref deviationDistance, ref stopDistance);
-            Path path = new Path(this, sceneElement.Collider, enableEscape, deviationDistance, stopDistance, enableFallback);
+            Path path = new Path(this, sceneElement.Collider, (Enemy)null, sceneElementPos, enableEscape, deviationDistance, stopDistance, enableFallback);
             return path.Find() ? path : null;
         }
 
@@ -239,7 +239,7 @@ namespace Brivabex.Protocol.Battle.AI
                     // When the enemy has no Mouse, the check below is false and the enemy is
                     // ignored.
                     Mouse mouse = enemy.Character.Mouse;
-                    bool ghostHammerEnabled = mouse?.IsGhostHammerPreparing == true && mouse?.IsGhostHammerReleasing == true;
+                    bool ghostHammerEnabled = mouse?.IsGhostHammerPreparing == true || mouse?.IsGhostHammerReleasing == true;
                     if (!ghostHammerEnabled) return false; // Ghost-Hammer が無効な場合は見えていないのと同等に扱う
                 }
 
