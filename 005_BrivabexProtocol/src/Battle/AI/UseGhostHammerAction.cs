@@ -86,10 +86,10 @@ namespace Brivabex.Protocol.Battle.AI
 
             protected override bool EvaluateContinue(UseGhostHammerAction action)
             {
-                // All three flags must be set. The action ends as soon as the ghost state,
-                // preparation or release ends.
-                return Character.Mouse.IsGhost && Character.Mouse.IsGhostHammerPreparing &&
-                       Character.Mouse.IsGhostHammerReleasing;
+                // The ghost flag and one of the hammer flags must be set. The action ends as soon as
+                // the ghost state ends or the hammer is neither preparing nor releasing.
+                return Character.Mouse.IsGhost && (Character.Mouse.IsGhostHammerPreparing ||
+                       Character.Mouse.IsGhostHammerReleasing);
             }
         }
 
