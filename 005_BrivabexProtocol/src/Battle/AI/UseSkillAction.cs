@@ -202,11 +202,11 @@ namespace Brivabex.Protocol.Battle.AI
                 {
                     bool isMainTarget = Observation.IsMainTarget(target);
                     float distance = Observation.CalculateDistance(Character.Transform, target.Transform);
-                    return AgentTemplate.UseItem.EnemyScore.CalculateScore(Character, target, isMainTarget, distance);
+                    return AgentTemplate.UseSkill.EnemyScore.CalculateScore(Character, target, isMainTarget, distance);
                 }
                 else
                 {
-                    return AgentTemplate.UseItem.BaseScore;
+                    return AgentTemplate.UseSkill.BaseScore;
                 }
             }
 
