@@ -18,6 +18,8 @@ namespace Brivabex.Protocol.Battle
 
         private CachedProperty<Character> m_followCharacter;
 
+        private uint m_flyStartTime;
+
         protected override void OnInitialize()
         {
             base.OnInitialize();
@@ -192,6 +194,7 @@ namespace Brivabex.Protocol.Battle
                 case BubbleShieldStartedEvent e:
                     s.TargetEntityId = e.TargetEntityId;
                     s.FlyEndTime = e.FlyEndTime;
+                    m_flyStartTime = Simulator.Time;
                     break;
                 case BubbleFloatStartedEvent e:
                     // This replaces the shield snapshot, which switches the bubble into the float
@@ -223,7 +226,7 @@ namespace Brivabex.Protocol.Battle
         {
             // Fly time is the distance between collider centres divided by FlySpeed, rounded up to
             // whole milliseconds. For example, 3 units at FlySpeed 6 gives 500.
-            var d = (target.Transform.Position + target.Collider.Center - Bubble.OwnerCharacter.Transform.Position - Bubble.OwnerCharacter.Collider.Center).Length();
+            var d = (target.Transform.Position + target.Collider.Center - OwnerCharacter.Transform.Position - OwnerCharacter.Collider.Center).Length();
             var time = (uint)Math.Ceiling(d / m_template.FlySpeed * 1000f);
             ApplyEvent(new BubbleShieldStartedEvent { TargetEntityId = target.Id, FlyEndTime = Simulator.Time + time });
         }
@@ -266,7 +269,7 @@ namespace Brivabex.Protocol.Battle
         /// <summary>
         /// Null once FlyEndTime has passed or after the bubble becomes a float.
         /// </summary>
-        public float? FlyProgress => State is BubbleShieldSnapshot bs && Simulator.Time <= bs.FlyEndTime ? (float)Simulator.Time / bs.FlyEndTime : default(float?);
+        public float? FlyProgress => State is BubbleShieldSnapshot bs && Simulator.Time <= bs.FlyEndTime ? (float)(Simulator.Time - m_flyStartTime) / Math.Max(1u, bs.FlyEndTime - m_flyStartTime) : default(float?);
 
         public uint RemainingTime
         {
