@@ -165,7 +165,9 @@ namespace Brivabex.Protocol.Battle
 
                 // All buffs in a slot share one level, because effect values are computed from the
                 // slot level, not per buff.
-                if (buffSlot.Level != level)
+                if (buffSlot.Buffs.Count == 0)
+                    buffSlot.Level = level;
+                else if (buffSlot.Level != level)
                     throw new ArgumentException(
                         $"Buffslot.Level != level. Buffslot.Level:{buffSlot.Level}, level:{level}");
             }
