@@ -961,11 +961,11 @@ namespace Brivabex.Protocol.Battle
                     newState.InputDirection = evt.Direction;
                     newState.InputMagnitude = evt.Magnitude;
 
-                    if (lastInputMagnitude < 0.001f && TheState.InputMagnitude > 0.001f)
+                    if (lastInputMagnitude < 0.001f && newState.InputMagnitude > 0.001f)
                     {
                         OnMoveStarted?.Invoke(this, true);
                     }
-                    else if (lastInputMagnitude > 0.001f && TheState.InputMagnitude < 0.001f)
+                    else if (lastInputMagnitude > 0.001f && newState.InputMagnitude < 0.001f)
                     {
                         OnMoveStopped?.Invoke(this, true);
                     }
