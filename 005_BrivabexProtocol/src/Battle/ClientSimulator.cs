@@ -181,7 +181,7 @@ namespace Brivabex.Protocol.Battle
                     bool hasPredictionError = false;
                     foreach (var predictor in m_predictors)
                     {
-                        if (!predictor.HasPredictionError(rewindTime.Value))
+                        if (predictor.HasPredictionError(rewindTime.Value))
                         {
                             hasPredictionError = true;
                             break;
@@ -225,8 +225,13 @@ namespace Brivabex.Protocol.Battle
                     DispatchCommand(command);
             }
 
+            GetUnsentCommands();
+            UpdatePredictors(TimeBeforeSimulate, DeltaTime);
+
             Scene.Update();
             Scene.LateUpdate();
+
+            LateUpdatePredictors();
         }
 
         private void GetUnsentCommands()
