@@ -267,8 +267,6 @@ namespace Brivabex.Protocol.Battle
                 StopTime = e.StopTime
             };
 
-            OnOpened?.Invoke(this);
-
             if (state is ElectricityDeviceOpenLockedSnapshot)
                 OnOpenUnlocked?.Invoke(this);
             else if (state is ElectricityDeviceClosedSnapshot)
