@@ -223,7 +223,7 @@ namespace Brivabex.Protocol.Battle
 
         private void OnOpenElectricityDeviceCommand(OpenElectricityDeviceCommand c)
         {
-            if (OperableDevice != null && OperableDevice.CanBeOpened(this))
+            if (CanOpenDevice() != null)
             {
                 if (IsServer)
                 {
@@ -234,7 +234,7 @@ namespace Brivabex.Protocol.Battle
 
         private void OnCloseElectricityDeviceCommand(CloseElectricityDeviceCommand c)
         {
-            if (OperableDevice != null && OperableDevice.CanBeClosed(this))
+            if (CanCloseDevice() != null)
             {
                 if (IsServer)
                 {
