@@ -35,7 +35,7 @@ namespace Brivabex.Protocol.Battle
         public virtual void Validate()
         {
             Id.ValidateNotEmpty("道具 ID");
-            Collider?.ValidateNotNull("碰撞体");
+            Collider.ValidateNotNull("碰撞体");
             CollisionSolveType.ValidateIsDefined("接触类型 SolveType");
         }
 
