@@ -454,9 +454,9 @@ namespace Brivabex.Protocol.Battle.Physics
         public IBoxCollider CreateBoxCollider(Vector2D size, Vector2D center, int layerId, Vector2D position, float rotationAngle)
         {
             var shape = Brivabex.Physics.PolygonShape.CreateBoxShape(center, size);
-            // rotationAngle goes to the Actor unconverted, whereas the RotationAngle setter
-            // converts with GetRadian.
-            var actor = new Brivabex.Physics.Actor(shape, layerId, position, rotationAngle, null);
+            // rotationAngle is converted with GetRadian before it goes to the Actor, as the
+            // RotationAngle setter does.
+            var actor = new Brivabex.Physics.Actor(shape, layerId, position, MathUtils.GetRadian(rotationAngle), null);
             return new BoxColliderWrapper(actor, center, size);
         }
     }
