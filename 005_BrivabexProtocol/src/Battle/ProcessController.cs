@@ -86,7 +86,7 @@ namespace Brivabex.Protocol.Battle {
         private void OnUpdate_WaitingPlayerConnection(WaitingPlayerConnectionSnapshot s) {
             // The phase advances once the number of connected players reaches the configured
             // player count, or once the wait time runs out, whichever comes first.
-            if (Scene.Players.Count(p => p.ConnectionManager.IsConnected) >= Scene.Settings.Players.Length) {
+            if (Scene.Players.Count(p => p.ConnectionManager.IsConnected) >= (Scene.Settings.Players?.Length ?? 0)) {
                 ApplyCharacterChoosingStartedEvent();
             }
             else if (Simulator.Time > s.StopTime) {
@@ -113,7 +113,7 @@ namespace Brivabex.Protocol.Battle {
             // ReadyPlayers holds no duplicates, so the count is of distinct users. Without
             // AutoStartCountdown the match parks in WaitingCountdownSnapshot until
             // ApplyCountdownStartedEvent is called from outside.
-            if (Simulator.Time > s.StopTime || s.ReadyPlayers.Count >= Scene.Settings.Players.Length) {
+            if (Simulator.Time > s.StopTime || s.ReadyPlayers.Count >= (Scene.Settings.Players?.Length ?? 0)) {
                 if (Scene.Settings.AutoStartCountdown)
                     ApplyCountdownStartedEvent();
                 else
