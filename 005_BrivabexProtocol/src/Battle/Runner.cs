@@ -285,7 +285,10 @@ namespace Brivabex.Protocol.Battle
             // The > 0 test stops a sample of exactly 0 from skipping consumption when no rune
             // grants the chance.
             if (RuneManager.RollingNoConsumeAP > 0 && Random.Sample() <= RuneManager.RollingNoConsumeAP)
+            {
+                AP.ApplyConsumingStartedEvent(0);
                 return;
+            }
             AP.ApplyConsumingStartedEvent(CharacterTemplate.RollingAPConsumptionSpeed);
         }
 
