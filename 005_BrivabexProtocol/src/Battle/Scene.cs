@@ -57,20 +57,24 @@ namespace Brivabex.Protocol.Battle
         {
             // Destroyed entities still queued are skipped. Entities created during the loop are
             // appended and run in this same pass.
-            for (var node = m_updateQueue.First; node != null; node = node.Next)
+            for (var node = m_updateQueue.First; node != null; )
             {
+                var next = node.Next;
                 if (!node.Value.IsDestroyed)
                     node.Value.Update();
+                node = node.List != null ? node.Next : next;
             }
         }
 
         protected override void OnLateUpdate()
         {
-            for (var node = m_lateUpdateQueue.First; node != null; node = node.Next)
+            for (var node = m_lateUpdateQueue.First; node != null; )
             {
+                var next = node.Next;
                 // Late update also requires the entity to be started, not just undestroyed.
                 if (node.Value.IsStarted && !node.Value.IsDestroyed)
                     node.Value.LateUpdate();
+                node = node.List != null ? node.Next : next;
             }
         }
 
