@@ -42,8 +42,12 @@ namespace Brivabex.Protocol.Battle
                 v => ((TheState.FollowEntityId == null) ? 
                     v == null :
                     v != null && v.Entity.Id == TheState.FollowEntityId),
-                () => TheState.FollowEntityId != null ? 
-                    Scene.FindEntity(TheState.FollowEntityId.Value).FindComponent<Transform>() : null);
+                () =>
+                {
+                    var followEntity = TheState.FollowEntityId != null ?
+                        Scene.FindEntity(TheState.FollowEntityId.Value) : null;
+                    return followEntity != null ? followEntity.FindComponent<Transform>() : null;
+                });
             var setting = (TransformSettings)Settings;
             // The initial pose comes from settings; every later change goes through events.
             State = new TransformSnapshot { Position = setting.Position, RotationAngle = setting.RotationAngle };
@@ -51,6 +55,12 @@ namespace Brivabex.Protocol.Battle
 
         internal override void RecoverSnapshot(uint time, ComponentSnapshot snapshot)
         {
+            var oldFollowTransform = FollowTransform;
+            if (oldFollowTransform != null)
+            {
+                oldFollowTransform.OnMoved -= FollowTransform_OnMoved;
+                oldFollowTransform.OnTeleported -= FollowTransform_OnTeleported;
+            }
             base.RecoverSnapshot(time, snapshot);
             // A recovered snapshot may name a follow target, and its handlers are not carried over
             // with the state, so they are attached again here.
