@@ -74,7 +74,7 @@ namespace Brivabex.Protocol.Battle {
         private PositionRouteSnapshot FindPositionRoute(List<PositionRouteSnapshot> routes, uint time) {
             // The index is worked out from the grid spacing. Example: interval 100, first sample
             // at 1000, query 1350 gives j = 3. The index is clamped into the list's range.
-            var j = (int) System.Math.Floor((double) (time - routes[0].Time) / DataConfig.Battle.PositionRouteSavingInterval);
+            var j = (int) System.Math.Floor((double) ((long) time - routes[0].Time) / DataConfig.Battle.PositionRouteSavingInterval);
             return routes[MathUtils.Clamp(j, 0, routes.Count - 1)];
         }
         
