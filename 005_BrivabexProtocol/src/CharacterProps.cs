@@ -75,9 +75,14 @@ namespace Brivabex.Protocol
 
             public override CharacterProps CreateSnapshot()
             {
-                // Returns the live props rather than a copy, so later changes also show in that
-                // snapshot.
-                return Props;
+                // Returns a copy of the props, so later changes to the skin list or current skin
+                // do not show in that snapshot.
+                return new CharacterProps
+                {
+                    TemplateId = Props.TemplateId,
+                    Skins = Props.Skins == null ? null : new List<CharacterProps.Skin>(Props.Skins),
+                    CurrentSkinTemplateId = Props.CurrentSkinTemplateId,
+                };
             }
 
             internal void AddSkin(CharacterProps.Skin skin)
