@@ -9,7 +9,7 @@ namespace Brivabex.Protocol.Chat
     /// </summary>
     [ProtoMessage]
     [FastBuff.FbMessage]
-    public class ChatRoomUid : IEquatable<ChatRoomUid>
+    public partial class ChatRoomUid : IEquatable<ChatRoomUid>
     {
         /// <summary>
         /// Splitting with a count of 2 cuts only at the first dash. The part after the type keeps
