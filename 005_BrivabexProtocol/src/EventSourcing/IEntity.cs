@@ -364,7 +364,7 @@ namespace Brivabex.Protocol.EventSourcing
         public static ulong CreateLobbyTeamEntityId(Lobbies.LobbyType teamType, ulong teamId)
         {
             ulong customId = ((ulong)teamType) << 48 | teamId;
-            return CreateEntityId(EntityType.ChatRoom, customId);
+            return CreateEntityId(EntityType.LobbyTeam, customId);
         }
 
         /// <summary>
