@@ -30,6 +30,11 @@ namespace Brivabex.Protocol.Lobbies
                 foreach (var app in Snapshot.Applications)
                     AddApplication(app);
             }
+            if (Snapshot.Matches != null)
+            {
+                foreach (var match in Snapshot.Matches)
+                    AddMatch(match);
+            }
         }
 
         /// <summary>
@@ -360,7 +365,7 @@ namespace Brivabex.Protocol.Lobbies
             {
                 UserId = request.UserId
             };
-            var application = FindApplication(request.UserId);
+            var application = m_applications.Values.FirstOrDefault(a => a.UserId == request.UserId);
             if (application != null)
                 ack.R = QueryLobbyApplicationStatusAck.Result.Ok;
             else
@@ -485,6 +490,8 @@ namespace Brivabex.Protocol.Lobbies
                     var count = 0;
                     foreach (var kv in m_counters)
                     {
+                        if (kv.Value == 0)
+                            continue;
                         min = Math.Min(kv.Key, min);
                         max = Math.Max(kv.Key, max);
                         ++count;
