@@ -729,7 +729,7 @@ namespace Brivabex.Protocol.Lobbies
                     return false;
 
                 // Filter if there are same users.
-                if (!application.App.Users.Any(u => FilterUser(u)))
+                if (!application.App.Users.All(u => FilterUser(u)))
                     return false;
 
                 foreach (var a in room.Applications)
