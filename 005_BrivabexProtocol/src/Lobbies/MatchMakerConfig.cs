@@ -102,6 +102,10 @@ namespace Brivabex.Protocol.Lobbies
             // This cannot underflow because the guard above returns early unless userCount is
             // below maxUserCount.
             maxCount = Math.Min(maxCount, maxUserCount - userCount);
+            if (maxCount == 0 || MaxWaitingSeconds == 0)
+            {
+                return maxCount;
+            }
 
             // Time in ms each AI slot takes to open: MaxWaitingSeconds 30 and maxCount 3 give
             // 10000 ms, so a wait of 25000 ms allows 2 AI players.
