@@ -278,9 +278,9 @@ namespace Brivabex.Protocol.Messages
 					return false;
 
 				case ChatContentType.LikePlayer:
-					// Only the user who gave the like is reminded. If LikeFromUserId is null, the
-					// lifted comparison is false and nobody is.
-					return userId == this.Content.LikeFromUserId;
+					// The user who gave the like is not reminded. If LikeFromUserId is null, the
+					// lifted comparison is true and everyone is.
+					return userId != this.Content.LikeFromUserId;
 
 				default:
 					throw new System.NotSupportedException(this.Content.Type.ToString());
