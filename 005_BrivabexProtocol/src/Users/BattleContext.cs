@@ -1067,7 +1067,8 @@ namespace Brivabex.Protocol.Users
 
 				Chat.AddChatRoom(State.CurrentBattle.ChatRoomId.Value, ChatRoomUid.CreateBattle(State.CurrentBattle.BattleRoomId.Value), e.Timestamp);
 			} else if (e.R == LobbyBattleStartedEvent.Result.BattleNotExist) {
-				State.CurrentBattle.Status = BattleSnapshot.BattleStatus.Completed;
+				if (State.CurrentBattle != null)
+					State.CurrentBattle.Status = BattleSnapshot.BattleStatus.Completed;
 				State.CurrentBattle = null;
 			}
 		}
