@@ -119,11 +119,15 @@ namespace Brivabex.Protocol.Users {
 
                 MinCount.ValidateNotZero("最小数量");
                 MaxCount.ValidateNotZero("最大数量");
+                if (MinCount > MaxCount)
+                    throw new ValidationException("最小数量不能大于最大数量");
                 Weight.ValidateNotZero("权重");
             }
 
             internal override ItemProps GenerateRandomItem(IContext context) {
                 var itemProps = base.GenerateRandomItem(context);
+                if (itemProps == null)
+                    return null;
 
                 // Random.Next excludes its upper bound, hence the +1 that makes MaxCount
                 // reachable. MinCount must not exceed MaxCount, or Next throws.
