@@ -117,7 +117,11 @@ namespace Brivabex.Protocol.Users
         {
             // The season is resolved from the event's own timestamp rather than the current time,
             // so replays map to the same season.
+            if (e.R != LadderTierSetEvent.Result.Ok)
+                return;
             LadderTournamentConfig.SeasonTemplate seasonTemplate = DataConfig.User.LadderTournament.Seasons.FindSeason(e.Timestamp.ToUtcTime());
+            if (seasonTemplate == null)
+                return;
             LadderTournamentSnapshot.Season season = EnsureSeason(seasonTemplate.Id);
             // Resetting to Bronze0 zeroes the cups but never lowers BestTier.
             if (e.Tier == LadderTier.Bronze0)
