@@ -306,7 +306,7 @@ namespace Brivabex.Protocol.Users
             {
                 for (int i = 0; i < itemProps.Amount; ++i)
                 {
-                    var evt = IncreaseTreasure(itemProps.Id);
+                    var evt = IncreasePendingTreasure(itemProps.Id, e.TreasuresIncreased);
                     e.TreasuresIncreased = e.TreasuresIncreased ?? new List<TreasureIncreasedEvent>();
                     e.TreasuresIncreased.Add(evt);
                 }
@@ -333,6 +333,24 @@ namespace Brivabex.Protocol.Users
                 }
                 m_dirtyItemFallStatuses.Clear();
             }
+        }
+
+        TreasureIncreasedEvent IncreasePendingTreasure(string treasureTemplateId, List<TreasureIncreasedEvent> pending)
+        {
+            var evt = IncreaseTreasure(treasureTemplateId);
+            if (evt.R != TreasureIncreasedEvent.Result.Ok || pending == null)
+                return evt;
+            var taken = pending.Where(p => p.R == TreasureIncreasedEvent.Result.Ok).Select(p => p.TreasureSlotIndex).ToList();
+            if (TreasureSlotCount + (uint)taken.Count >= State.MaxTreasureSlotCount)
+            {
+                evt.R = TreasureIncreasedEvent.Result.MaxTreasureSlotCount;
+                return evt;
+            }
+            uint index = GetAvailableSlotIndex();
+            while (taken.Contains(index) || FindTreasureSlot(index) != null)
+                ++index;
+            evt.TreasureSlotIndex = index;
+            return evt;
         }
 
         internal override void OnApplyEvent(Event @event)
@@ -429,8 +447,6 @@ namespace Brivabex.Protocol.Users
         {
             if (e.R != 0) return;
 
-            int index = State.TreasureSlots.FindIndex(s => s.Index == e.SlotIndex);
-
             // Diamonds and drops are carried inside this event and applied with it. Nothing was
             // deducted while checking.
             if (e.DiamondsDecreased != null)
@@ -439,6 +455,7 @@ namespace Brivabex.Protocol.Users
             if (e.ItemsIncreased != null)
                 OnApplyEvent(e.ItemsIncreased);
 
+            int index = State.TreasureSlots.FindIndex(s => s.Index == e.SlotIndex);
             State.TreasureSlots.RemoveAt(index);
 
             if (e.EveryDayMissionReset != null)
