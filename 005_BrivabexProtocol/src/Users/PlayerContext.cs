@@ -108,6 +108,7 @@ namespace Brivabex.Protocol.Users
             else
             {
                 request.NewName = request.NewName.Trim();
+                e.NewName = request.NewName;
                 if (string.IsNullOrEmpty(request.NewName))
                     e.R = PlayerNameChangedEvent.Result.EmptyNewName;
                 else if (!CharVerify(request.NewName))
@@ -357,7 +358,7 @@ namespace Brivabex.Protocol.Users
         /// <summary>当天是否签到</summary>
         public bool IsSignIn(DateTime date)
         {
-            var index = State.SignInTimes.BinarySearch(ServerTimeHelper.ToTimestamp(date));
+            var index = State.SignInTimes?.BinarySearch(ServerTimeHelper.ToTimestamp(date)) ?? -1;
             return index >= 0;
         }
 
