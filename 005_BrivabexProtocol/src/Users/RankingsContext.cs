@@ -112,9 +112,12 @@ namespace Brivabex.Protocol.Users
             if(e.R != BestPlayerRewardAcquiredEvent.Result.Ok && e.R != BestPlayerRewardAcquiredEvent.Result.NotInTopThree)
                 return;
             
-            if (State.BestPlayerRankings == null)
-                State.BestPlayerRankings = new List<PlayerRanking>();
-            State.BestPlayerRankings.Add(e.PlayerRanking);
+            if (e.PlayerRanking != null)
+            {
+                if (State.BestPlayerRankings == null)
+                    State.BestPlayerRankings = new List<PlayerRanking>();
+                State.BestPlayerRankings.Add(e.PlayerRanking);
+            }
 
             if (e.CurrenciesIncreased != null)
             {
