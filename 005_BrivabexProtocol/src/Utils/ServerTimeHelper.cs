@@ -91,6 +91,8 @@ namespace Brivabex.Protocol.Utils
 
             if (timeOfDay < TimeSpan.Zero) 
                 timeOfDay = timeOfDay.Add(TimeSpan.FromDays(1));
+            else if (timeOfDay >= TimeSpan.FromDays(1))
+                timeOfDay = timeOfDay.Subtract(TimeSpan.FromDays(1));
 
             return timeOfDay;
         }
