@@ -18,6 +18,8 @@ namespace Brivabex.App
 
         ICoroutineCreator m_creator;
         List<Coroutine> m_coroutines = new List<Coroutine>();
+        Dictionary<Coroutine, Coroutine> m_inner = new Dictionary<Coroutine, Coroutine>();
+        Coroutine m_lastInner;
 
         protected CoroutineController(ICoroutineCreator creator)
         {
@@ -36,7 +38,11 @@ namespace Brivabex.App
 
         public Coroutine CreateCoroutine(IEnumerator co)
         {
-            return m_creator.CreateCoroutine(CreateCorouttine(co));
+            m_lastInner = null;
+            Coroutine wrapper = m_creator.CreateCoroutine(CreateCorouttine(co));
+            if (m_lastInner != null)
+                m_inner[wrapper] = m_lastInner;
+            return wrapper;
         }
 
         IEnumerator CreateCorouttine(IEnumerator co)
@@ -45,6 +51,7 @@ namespace Brivabex.App
             // for the inner one.
             Coroutine co0 = m_creator.CreateCoroutine(co);
             m_coroutines.Add(co0);
+            m_lastInner = co0;
             try
             {
                 yield return co0;
@@ -54,12 +61,28 @@ namespace Brivabex.App
                 // Runs when the inner coroutine completes, so disposal only sees coroutines that
                 // are still live.
                 m_coroutines.Remove(co0);
+                foreach (var pair in m_inner)
+                {
+                    if (pair.Value == co0)
+                    {
+                        m_inner.Remove(pair.Key);
+                        break;
+                    }
+                }
             }
         }
 
         public void StopCoroutine(Coroutine coroutine)
         {
-            // Only handles still on the list are stopped. Unknown or finished handles are ignored.
+            // A wrapper handle is stopped together with its inner coroutine. Only handles still on
+            // the list are stopped otherwise. Unknown or finished handles are ignored.
+            Coroutine inner;
+            if (m_inner.TryGetValue(coroutine, out inner))
+            {
+                m_inner.Remove(coroutine);
+                m_creator.StopCoroutine(coroutine);
+                coroutine = inner;
+            }
             if (m_coroutines.Remove(coroutine))
                 m_creator.StopCoroutine(coroutine);
         }
