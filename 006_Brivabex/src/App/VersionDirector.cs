@@ -128,15 +128,15 @@ namespace Brivabex.App
 		private IEnumerator CoMainUpdate(UpdateTask updateTask)
 		{
 			bool first = true;
-			// AbSync is dereferenced below without a null check. An app-only task therefore has to
-			// be caught here or fail at the permission check.
+			// AbSync is null for an app-only task, so the permission check below tests it before
+			// use.
 			if (updateTask == null || updateTask.IsEmpty)
 			{
 				throw new InvalidOperationException("UpdateTask is empty");
 			}
 
 			// 请求读写权限
-			if (updateTask.AbSync.Any(i => i.Type == SyncType.Add || i.Type == SyncType.Modify))
+			if (updateTask.AbSync != null && updateTask.AbSync.Any(i => i.Type == SyncType.Add || i.Type == SyncType.Modify))
 			{
 				while (true)
 				{
