@@ -177,6 +177,7 @@ namespace Brivabex.Audio
 					AppRuntime.Preferences.Save();
 					foreach (var source in m_musicSources)
 						source.volume = v;
+					UpdateMusicOutput();
 				}
 			}
 		}
@@ -194,6 +195,7 @@ namespace Brivabex.Audio
 					AppRuntime.Preferences.Save();
 					foreach (var source in m_sfxSources)
 						source.volume = v;
+					UpdateSfxOutput();
 				}
 			}
 		}
