@@ -201,7 +201,7 @@ namespace Brivabex.Audio
 		{
 			// Replaying the current clip, or re-requesting the clip already fading in, is ignored
 			// so playback does not restart.
-			if (m_source.clip == clip)
+			if (m_source.clip == clip && m_fadeToClip == null)
 				return;
 
 			if (fade && clip == m_fadeToClip)
