@@ -819,11 +819,12 @@ namespace Brivabex.Battle {
             }
 
             /// <summary>
-            /// Converts server milliseconds to seconds, adding one server simulation step. For
-            /// example, 12000 ms plus a 33 ms step gives 12.033 s.
+            /// Converts server milliseconds to seconds, adding half the round trip and one server
+            /// simulation step. For example, 12000 ms plus a 40 ms round trip and a 33 ms step
+            /// gives 12.053 s.
             /// </summary>
             private static float CalculateRemoteTime(uint serverTime, uint rtt) {
-                return (serverTime + (DataConfig.Battle.ServerSimulatorDeltaTime)) / 1000.0f;
+                return (serverTime + rtt / 2 + (DataConfig.Battle.ServerSimulatorDeltaTime)) / 1000.0f;
             }
 
             public float RemoteTime { get { return m_remoteTime; } }
