@@ -754,7 +754,7 @@ namespace Brivabex.Battle
             if (m_eatEnergyPotionLoops == 0)
             {
                 // Waits until the cheese lesson is done and a potion has been eaten.
-                while (m_eatCheeseLoops == 0 || m_eatEnergyPotionTime == null || m_eatEnergyPotionTime - Simulator.Time > 100)
+                while (m_eatCheeseLoops == 0 || m_eatEnergyPotionTime == null || Simulator.Time - m_eatEnergyPotionTime < 100)
                 {
                     yield return null;
                 }
