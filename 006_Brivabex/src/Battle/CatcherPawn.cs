@@ -14,6 +14,8 @@ namespace Brivabex.Battle
 
         private Catcher m_catcher;
 
+        private BuffManager m_caughtBuffManager;
+
         private SpriteRenderer m_catcherSpriteRenderer;
 
         public CatcherPawn()
@@ -45,6 +47,11 @@ namespace Brivabex.Battle
         protected override void OnRelease()
         {
             m_catcher.OnCaught -= Catcher_OnCaught;
+            if (m_caughtBuffManager != null)
+            {
+                m_caughtBuffManager.OnBuffRemoved -= BuffManager_OnBuffRemoved;
+                m_caughtBuffManager = null;
+            }
             m_catcher = null;
             // The model is offset when it catches, so it is reset for the pooled instance.
             m_model.localPosition = Vector3.zero;
@@ -67,6 +74,7 @@ namespace Brivabex.Battle
                 // The catcher stays attached until the buff it caused is removed, which releases
                 // it.
                 target.BuffManager.OnBuffRemoved += BuffManager_OnBuffRemoved;
+                m_caughtBuffManager = target.BuffManager;
 
                 if (target.IsLocalCharacter)
                 {
