@@ -432,6 +432,7 @@ namespace Brivabex.Battle
                     }
                     else
                     {
+                        toggle.Toggle.gameObject.name = skin.Id;
                         toggle.Name.text = AppRuntime.StringTable[$"Character.Skin:{character.TemplateId}.{skin.Id}"];
                     }
                     // Toggles are named by skin id, so the name check marks the character's
