@@ -40,7 +40,7 @@ namespace Brivabex.Battle
         tunnel.OnTunnelOutStarted += OnTunnelOutStarted;
         if (tunnel.IsTunneling)
         {
-          m_effectManager.CreateEffect(m_characterSkillConfig.PrepareEffects[0], tunnel.Id.ToString());
+          m_effectManager.CreateEffect(m_characterSkillConfig.PrepareEffects[0], string.Format("{0}-Prepare", tunnel.Id));
         }
       }
       else if (m_character.CharacterSkill is Anywhere)
