@@ -2716,7 +2716,7 @@ namespace Brivabex.Battle
             {
                 foreach(var item in m_items)
                 {
-                    if(!item.IsActive)
+                    if(!item.IsActive && !item.HasUpdate)
                     {
                         return item;
                     }
@@ -3574,7 +3574,11 @@ namespace Brivabex.Battle
 
                 public void Destroy()
                 {
-                    RemoveAllBuffIcons();
+                    foreach(var buff in m_buffs)
+                    {
+                        buff.RemoveToPool();
+                    }
+                    m_buffs.Clear();
                     UnityEngine.Object.Destroy(m_nameBg.gameObject);
                 }
 
