@@ -171,8 +171,8 @@ namespace Brivabex.Battle
             yield return ShowUIText("Guide.M.Target:PickEnergyPotion", UITextType.Tips, UIAnchor.Bottom, new Vector2D(-260.0f, -150.0f), new Vector2D(300.0f, 100.0f), false);
 
             // If the first potion is destroyed, the tutorial ends and the caller picks a new
-            // nearest potion. A null energyPotion here would throw.
-            while (!energyPotion.IsDestroyed)
+            // nearest potion. A null energyPotion ends the tutorial at once.
+            while (energyPotion != null && !energyPotion.IsDestroyed)
             {
                 // 如果奶酪还未放出, 并且没满能量药水, 则去收集能量药水
                 if (Scene.CheeseSpawner2.IsIdle && LocalCharacter.EnergyPotionPicker.Energy < LocalCharacter.RuneManager.MaxPickableEnergyPotionCount)
