@@ -151,7 +151,7 @@ namespace Brivabex.Battle
             {
                 if (m_cheeseLamp == m_cheeseSpawner.SpawningLamp)
                 {
-                    m_animator.SetInteger("State", (int) AnimatorState.Charge);
+                    m_animator.SetInteger("State", (int) AnimatorState.Producing);
                 }
                 else
                 {
