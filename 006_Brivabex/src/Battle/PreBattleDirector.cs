@@ -314,7 +314,9 @@ namespace Brivabex.Battle
           }
           if (m_user.Mode == BattleMode.Replay)
           {
-            while (!m_user.Scene.GameManager.ProcessController.IsCountdown)
+            while (m_user.Scene.GameManager == null
+              || m_user.Scene.GameManager.ProcessController == null
+              || !m_user.Scene.GameManager.ProcessController.IsCountdown)
             {
               yield return null;
             }
