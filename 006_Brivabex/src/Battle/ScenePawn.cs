@@ -622,9 +622,12 @@ namespace Brivabex.Battle
                 Collider col = observable.Context as Collider;
                 if (col == null) { continue; }
 
-                // The indexer throws if a culling-layer collider belongs to an entity that has no
-                // Observable entry.
-                m_observables[col.Entity.Id].SetObservale();
+                // A culling-layer collider whose entity has no Observable entry is skipped.
+                Observable entry;
+                if (m_observables.TryGetValue(col.Entity.Id, out entry))
+                {
+                    entry.SetObservale();
+                }
             }
 
             // Every Observable is updated, not just the overlapping ones, so pawns that left the
