@@ -50,6 +50,7 @@ namespace Brivabex.Battle
         public void SetAlpha(float alpha)
         {
             this.StopFade();
+            this.m_alpha = alpha;
 
             // Sorting by sorting order sets which sprites get the lower end of the gradient.
             Array.Sort(this.m_spriteComponents, SpriteSorter);
