@@ -133,6 +133,8 @@ namespace Brivabex.Battle
             m_trampoline.OnLocalCharacterLeft -= OnLocalCharacterLeft;
             m_trampoline.Context = null;
             m_trampoline = null;
+            m_hasLocalCharacterStay = false;
+            m_hasLocalCharacterNear = false;
 
             // Hints are switched off so a reused instance does not start with a stale hint
             // visible.
