@@ -136,7 +136,7 @@ namespace Brivabex.Chat
                 {
                     // Without a live network stream there are no push events, so the open room is
                     // polled with force set, which fetches even when nothing is marked unfetched.
-                    if (AppRuntime.User.NetStream == null)
+                    if (AppRuntime.User.NetStream == null && m_currentChatRoom != null)
                     {
                         yield return CreateCoroutine(CoFetchChatMessages(m_currentChatRoom, true));
                     }
@@ -257,7 +257,10 @@ namespace Brivabex.Chat
             // The lookup is repeated because CoAddChatRoom may have failed, for example when the
             // player query fails, and then this may still be null.
             chatRoom = FindChatRoom(chatRoomUid);
-            yield return CreateCoroutine(CoOpenChatRoom(chatRoom));
+            if (chatRoom != null)
+            {
+                yield return CreateCoroutine(CoOpenChatRoom(chatRoom));
+            }
         }
 
         private IEnumerator CoAddChatRoom(ChatRoomUid chatRoomUid)
@@ -266,6 +269,10 @@ namespace Brivabex.Chat
             // Attaching registers the room through FindOrCreate, so Find is expected to return it
             // after a successful attach.
             var chatRoom = AppRuntime.User.ChatRooms.Find(chatRoomUid);
+            if (chatRoom == null)
+            {
+                yield break;
+            }
 
             IPlayerDetail player = null;
             if (chatRoomUid.Type == ChatRoomType.Contact)
