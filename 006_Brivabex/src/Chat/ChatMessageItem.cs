@@ -130,6 +130,11 @@ namespace Brivabex.Chat
             var m = transform.Find("Message/Bg/Buttons").GetComponent<RectTransform>();
             m.gameObject.SetActive(buttons != null);
             m_onClick = onClick;
+            if (buttons == null)
+            {
+                m_buttonWidth = 0;
+                return;
+            }
 
             var template = m.Find("Button");
             for (var i = 0; i < buttons.Length; ++i)
