@@ -96,7 +96,7 @@ namespace Brivabex.Chat
                 - m_bottomWithoutInput - bottom;
 
             m_scrollTransform.SetInsetAndSizeFromParentEdge(
-                RectTransform.Edge.Top,
+                RectTransform.Edge.Bottom,
                 bottom,
                 height
             );
