@@ -48,6 +48,8 @@ namespace Brivabex.Guide
 			gameObject.SetActive(true);
 			m_text.text = text;
 
+			if (m_page != null)
+				m_page.SetActive(false);
 			m_page = transform.Find("Pages/" + name).gameObject;
 			m_page.SetActive(true);
 
