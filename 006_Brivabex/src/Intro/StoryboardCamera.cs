@@ -33,8 +33,8 @@ namespace Brivabex.Intro
             }
 
             // Keeps the visible width at m_width units, e.g. with 8 units on a 1920x1080 screen
-            // the size is 4.5.
-            m_camera.orthographicSize = m_width / Screen.width * Screen.height;
+            // the size is 2.25.
+            m_camera.orthographicSize = m_width / Screen.width * Screen.height / 2;
             m_camera.transform.position = transform.position;
         }
     }
