@@ -50,8 +50,8 @@ namespace Brivabex.Main
 
         public void ResetTodayMvp(IPlayerDetail player)
         {
-            // Throws if the player is not already shown, and also if any slot has a null Player.
-            var target = m_players.First(i => i.Player.UserId == player.UserId);
+            // Throws if the player is not already shown.
+            var target = m_players.First(i => i.Player != null && i.Player.UserId == player.UserId);
             target.ResetPlayer(player);
         }
 
