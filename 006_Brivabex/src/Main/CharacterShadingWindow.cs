@@ -69,9 +69,10 @@ namespace Brivabex.Main
 
             if (m_parts.Count > 0)
             {
-                // Turning on the first tab fires its value-changed handler, which sets the current
-                // index and picker colors; with no parts the index is -1.
+                // The first tab is turned on and its handler applied directly, since no value-changed
+                // event fires when it was already on; with no parts the index is -1.
                 m_parts[0].Toggle.isOn = true;
+                Event_OnValueChangedTab(0);
             }
             else
             {
