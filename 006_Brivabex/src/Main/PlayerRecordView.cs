@@ -138,9 +138,9 @@ namespace Brivabex.Main
             record.Find("Portraits/Result").GetComponent<Text>().text = AppRuntime
                 .StringTable[$"PlayerRecordView.{result.GameResult.GetTeam(result.GameResult.GetPlayer(data.UserId).TeamId).Result}"];
 
-            // Sorted by ascending score, so the first three players, the lowest scorers, get the
+            // Sorted by descending score, so the first three players, the highest scorers, get the
             // rank sprites.
-            var players = result.GameResult.Players.OrderBy(p => p.PlayerScore).ToArray();
+            var players = result.GameResult.Players.OrderByDescending(p => p.PlayerScore).ToArray();
 
             var portraits = record.Find("Portraits");
 
