@@ -104,7 +104,7 @@ namespace Brivabex.Main
 
 		public void OnClickConfirmButton()
 		{
-			if (m_currentView.CurrentSelectedPlayer == null)
+			if (m_currentView == null || m_currentView.CurrentSelectedPlayer == null)
 			{
 				TipsBox.Show(AppRuntime.StringTable["TeamMemberSelectionWindow.NotSelected"]);
 				return;
