@@ -1020,11 +1020,11 @@ namespace Brivabex.Main
                 else
                 {
                     // Any member with details not yet loaded counts as incomplete and blocks the
-                    // start, but member.Player is then null when the name is read.
+                    // start; such a member is named by user id.
                     var member = m_team.Members.FirstOrDefault(m => !m.IsTutorialCompleted);
                     if (member != null)
                     {
-                        var msg = string.Format(AppRuntime.StringTable["TeamRoomDirector.TeamMemberTutorialNotComplete"], member.Player.DisplayName);
+                        var msg = string.Format(AppRuntime.StringTable["TeamRoomDirector.TeamMemberTutorialNotComplete"], member.Player != null ? member.Player.DisplayName : member.UserId.ToString());
                         yield return MessageBox.Show(msg);
                         yield break;
                     }
