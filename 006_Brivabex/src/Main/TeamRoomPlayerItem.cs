@@ -208,7 +208,7 @@ namespace Brivabex.Main
         public void OnBeginDrag(PointerEventData eventData)
         {
             // Drags are ignored on non-draggable slots and on empty slots. The same guard in
-            // OnDrag and OnEndDrag keeps the three handlers consistent.
+            // OnDrag keeps it consistent, and OnEndDrag finishes any drag that began here.
             if (!m_isDraggable || m_playerInfoWidget.Player == null)
                 return;
             IsDragging = true;
@@ -236,14 +236,14 @@ namespace Brivabex.Main
 
         public void OnEndDrag(PointerEventData eventData)
         {
-            if (!m_isDraggable || m_playerInfoWidget.Player == null)
+            if (!m_isDragging)
                 return;
             IsDragging = false;
             m_playerInfoWidget.FrameColor = m_teamConfig.FrameColor;
 
             // Listeners read IsDroppable on the other slots here, before the widget goes back
             // home.
-            if (OnDragComplete != null)
+            if (OnDragComplete != null && m_playerInfoWidget.Player != null)
             {
                 OnDragComplete(this);
             }
