@@ -167,6 +167,7 @@ namespace Brivabex.Main
         /// </summary>
         public void Event_OnClickSkipButton()
         {
+            CancelInvoke("StartShowPrizeDownTween");
             m_prizes[m_prizeTweenIndex].TweenAnimation.DOKill();
 
             if (m_openTreasureAnimation.isPlaying)
