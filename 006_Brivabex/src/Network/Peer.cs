@@ -69,6 +69,7 @@ namespace Brivabex.Network
                 if (config.MulticastTtl >= 0)
                 {
                     m_socket.Ttl = config.MulticastTtl;
+                    m_socket.SetSocketOption(SocketOptionLevel.IP, SocketOptionName.MulticastTimeToLive, (int)config.MulticastTtl);
                 }
             }
         }
@@ -103,7 +104,13 @@ namespace Brivabex.Network
                     {
                         break;
                     }
-                    ProcessReceive(ar);
+                    try
+                    {
+                        ProcessReceive(ar);
+                    }
+                    catch (SocketException)
+                    {
+                    }
                 }
                 // An async receive is now in flight, and OnReceive will release the count.
                 dec = false;
@@ -147,7 +154,13 @@ namespace Brivabex.Network
             }
             try
             {
-                ProcessReceive(ar);
+                try
+                {
+                    ProcessReceive(ar);
+                }
+                catch (SocketException)
+                {
+                }
                 // This re-arms the loop. Receive takes its own count before this call's finally
                 // releases the old one.
                 Receive((ReceiveBuffer)ar.AsyncState);
@@ -173,7 +186,7 @@ namespace Brivabex.Network
                 {
                     ProcessSend(ar);
                 }
-                dec = false;
+                dec = ar.CompletedSynchronously;
             }
             finally
             {
