@@ -22,21 +22,31 @@ namespace Brivabex.Network
         
         public void Increase()
         {
-            int count = Interlocked.Increment(ref m_count);
-            if (count == 1)
+            lock (m_lock)
             {
-                // Only the 0→1 transition resets the event, so WaitForZero blocks only while work
-                // is pending.
-                m_noPendingIO.Reset();
+                int count = Interlocked.Increment(ref m_count);
+                if (count == 1)
+                {
+                    // Only the 0→1 transition resets the event, so WaitForZero blocks only while work
+                    // is pending.
+                    m_noPendingIO.Reset();
+                }
             }
         }
         
         public void Decrease()
         {
-            int count = Interlocked.Decrement(ref m_count);
+            int count;
+            lock (m_lock)
+            {
+                count = Interlocked.Decrement(ref m_count);
+                if (count == 0)
+                {
+                    m_noPendingIO.Set();
+                }
+            }
             if (count == 0)
             {
-                m_noPendingIO.Set();
                 if (m_onNoPendingIO != null)
                 {
                     // The callback runs on the thread that completed the last operation.
@@ -57,6 +67,7 @@ namespace Brivabex.Network
         
         private int m_count;
         private ManualResetEvent m_noPendingIO = new ManualResetEvent(true);
+        private readonly object m_lock = new object();
         private Action m_onNoPendingIO;
     }
 }
