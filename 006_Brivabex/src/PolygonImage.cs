@@ -44,6 +44,8 @@ public class PolygonImage : Image
 	{
 		// Only points inside the PolygonCollider2D register as hits. Clicks elsewhere in the rect
 		// reach whatever lies behind it.
-		return Polygon.OverlapPoint(eventCamera.ScreenToWorldPoint(screenPoint));
+		// On a screen-space overlay canvas there is no event camera and world space matches screen space.
+		Vector2 worldPoint = eventCamera != null ? (Vector2)eventCamera.ScreenToWorldPoint(screenPoint) : screenPoint;
+		return Polygon.OverlapPoint(worldPoint);
 	}
 }
