@@ -48,11 +48,12 @@ namespace Brivabex
         }
 
         /// <summary>
-        /// True for any contact entry, regardless of which way the following runs.
+        /// True when the player is a contact whom the user follows.
         /// </summary>
         public static bool IsFollowing(this IPlayerDetail player)
         {
-            return AppRuntime.User.Entity.Contacts.FindContact(player.UserId) != null;
+            var c = AppRuntime.User.Entity.Contacts.FindContact(player.UserId);
+            return c != null && c.IsFollowing;
         }
 
         /// <summary>
