@@ -26,6 +26,7 @@ namespace Brivabex.UI
         private RenderTexture m_renderTexture;
         private Transform m_placeholder;
         private AssetRef<GameObject> m_characterAr;
+        private Coroutine m_resetCoroutine;
 
         public GameObject Character { get; private set; }
 
@@ -39,6 +40,7 @@ namespace Brivabex.UI
             // px screen with a reference height of 720 gives 1.5, so a 200-wide rect becomes 300
             // px.
             float scale = Screen.height / referenceResolution.y;
+            ReleaseRenderTexture();
             m_renderTexture = new RenderTexture((int)(rt.rect.width * scale), (int)(rt.rect.height * scale), 0);
             var camera = GetComponent<Camera>();
             camera.targetTexture = m_renderTexture;
@@ -71,12 +73,27 @@ namespace Brivabex.UI
         protected override void OnDispose()
         {
             DisposableObject.SafeDispose(ref m_characterAr);
+            ReleaseRenderTexture();
             base.OnDispose();
+        }
+
+        private void ReleaseRenderTexture()
+        {
+            if (m_renderTexture)
+            {
+                m_renderTexture.Release();
+                Destroy(m_renderTexture);
+            }
+            m_renderTexture = null;
         }
 
         public void Reset(ICharacterHasSkins character, string skinId = null)
         {
-            StartCoroutine(ResetCoroutine(character, skinId));
+            if (m_resetCoroutine != null)
+            {
+                StopCoroutine(m_resetCoroutine);
+            }
+            m_resetCoroutine = StartCoroutine(ResetCoroutine(character, skinId));
         }
 
         private System.Collections.IEnumerator ResetCoroutine(ICharacterHasSkins character, string skinId)
