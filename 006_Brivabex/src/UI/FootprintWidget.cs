@@ -40,6 +40,7 @@ namespace Brivabex.UI
         float m_heightRadius;
 
         int m_index;
+        Queue<int> m_pendingIndices = new Queue<int>();
 
         GameObject m_footprint;
 
@@ -108,15 +109,21 @@ namespace Brivabex.UI
         }
 
         /// <summary>
-        /// There is only one pending m_index, so if a second line finishes before the delayed call
-        /// runs, that call rebuilds only the later slot.
+        /// Each finished slot is queued, so every delayed call rebuilds the slot that finished
+        /// first among those still pending.
         /// </summary>
         void RemoveFootprintLine(int index)
         {
-            m_index = index;
+            m_pendingIndices.Enqueue(index);
             // The delay matches the fade duration, so a new trail starts once the last footprints
             // of the old one have faded.
-            Invoke("InitializeRandomFootprintLine", m_disappearDuration);
+            Invoke("InitializePendingFootprintLine", m_disappearDuration);
+        }
+
+        void InitializePendingFootprintLine()
+        {
+            m_index = m_pendingIndices.Dequeue();
+            InitializeRandomFootprintLine();
         }
 
         /// <summary>
