@@ -42,9 +42,9 @@ namespace Brivabex.UI
 						yield return null;
 					}
 
-					// An empty checksum skips verification. On a mismatch the progress resets to 0
+					// An empty checksum skips verification. On an error or a mismatch the progress resets to 0
 					// and the retry waits until the warning box is gone.
-					if (!string.IsNullOrEmpty(m_md5) && Manifest.GetMD5String(www.bytes) != m_md5)
+					if (!string.IsNullOrEmpty(www.error) || (!string.IsNullOrEmpty(m_md5) && Manifest.GetMD5String(www.bytes) != m_md5))
 					{
 						m_progress = 0;
 						var messageBox = MessageBox.Show(AppRuntime.StringTable["Loading.DownloadingFailed"], topmost: true);
