@@ -174,6 +174,12 @@ namespace Brivabex.UI
             // can start another coroutine alongside this one.
             yield return download;
 
+            // 已切换到其他头像
+            if (m_iconId != playerIcon.ChannelIconUrl)
+            {
+                yield break;
+            }
+
             if (download.Texture != null)
             {
                 var texture = download.Texture;
