@@ -46,14 +46,20 @@ namespace Brivabex.UI
 		{
 			// Esc and a background click report the close button's index first, as if that button
 			// had been pressed.
-			Event_OnClickButton(m_closeButton);
-			base.OnClickClose();
+			if (ReportCloseButton())
+				base.OnClickClose();
+		}
+
+		bool ReportCloseButton()
+		{
+			m_buttonIndex = m_closeButton;
+			return m_onClose == null || m_onClose(m_closeButton);
 		}
 
 		protected override void OnClickModelBackground()
 		{
-			Event_OnClickButton(m_closeButton);
-			base.OnClickModelBackground();
+			if (ReportCloseButton())
+				base.OnClickModelBackground();
 		}
 
 		public void Event_OnClickButton(int buttonIndex)
