@@ -26,12 +26,15 @@ namespace Brivabex.UI {
     /// 隐藏屏幕遮罩
     /// </summary>
     public static void Hide() {
-      // Does nothing if no mask is found. Otherwise the fade-out plays, and its completion
-      // callback disposes the mask.
-      var maskTransform = UIRoot.GetInstance().NormalRoot.Find("ScreenMask");
-      if (maskTransform) {
-        var mask = maskTransform.GetComponent<ScreenMask>();
-        mask.m_animation.DOPlayById("fadeout");
+      // Does nothing if no mask is found. Otherwise the fade-out plays on every mask found, and
+      // its completion callback disposes that mask.
+      var root = UIRoot.GetInstance().NormalRoot;
+      for (int i = 0; i < root.childCount; i++) {
+        var maskTransform = root.GetChild(i);
+        if (maskTransform.name == "ScreenMask") {
+          var mask = maskTransform.GetComponent<ScreenMask>();
+          mask.m_animation.DOPlayById("fadeout");
+        }
       }
     }
 
