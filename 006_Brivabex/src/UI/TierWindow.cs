@@ -191,6 +191,13 @@ namespace Brivabex.UI
                 // throws inside PlayStarAnimation.
                 yield return StartCoroutine(PlayStarAnimation(max, tierTemplate, increase, m_currentTier != finalTier));
 
+                // A demotion may cross several tiers at once, so the refill comes from the tier
+                // being entered.
+                if (!increase && m_currentTier != finalTier)
+                {
+                    m_currentCups = Protocol.DataConfig.User.LadderTournament.Tiers.FindElement(finalTier).Cups;
+                }
+
                 m_stars.Clear();
                 if (m_currentTier != finalTier)
                 {
