@@ -51,6 +51,7 @@ namespace Brivabex.UI {
     void StopAllAnimation() {
       CancelInvoke("HideAnimation");
       m_showAnimation.DORewind();
+      m_hideAnimation.DORewind();
     }
 
     void ShowAnimation() {
