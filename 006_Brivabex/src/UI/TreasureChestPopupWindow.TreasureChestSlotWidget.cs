@@ -269,21 +269,27 @@ namespace Brivabex.UI
                 m_state = value;
                 switch (m_state)
                 {
-                    case SlotState.None: break;
+                    case SlotState.None:
+                        m_treasureOutline.sprite = null;
+                        m_treasureOutline.gameObject.SetActive(false);
+                        break;
                     case SlotState.NotOpen: break;
                     case SlotState.Opening: break;
                     case SlotState.OpenComplete:
                         {
-                            // A set outline sprite marks that this runs only once: the border
-                            // tween is rewound and removed the first time the chest completes.
+                            // A set outline sprite marks that this runs once per chest: the border
+                            // tween is rewound and removed the first time a chest completes.
                             if(m_treasureOutline.sprite == null)
                             {
                                 m_treasureOutline.sprite = m_treasureChestWindow.LoadSprite(m_treasureName + "Outline");
                                 m_treasureOutline.SetNativeSize();
                                 m_treasureOutline.gameObject.SetActive(true);
                                 var borderAnim = m_border.GetComponent<DOTweenAnimation>();
-                                borderAnim.DORewind();
-                                GameObject.Destroy(borderAnim);
+                                if (borderAnim != null)
+                                {
+                                    borderAnim.DORewind();
+                                    GameObject.Destroy(borderAnim);
+                                }
                             }
                             break;
                         }
