@@ -3,6 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Security.Cryptography;
+using System.Text;
 using System.Threading;
 using UnityEngine;
 
@@ -20,10 +22,10 @@ namespace Brivabex.Users
             {
                 m_downloader = downloader;
                 m_uri = new Uri(url);
-                // The URL's path is mirrored under the cache directory, so two hosts serving the
-                // same path share one cache file.
-                m_cacheFilePath = string.Format("{0}/{1}/{2}",
-                    Application.temporaryCachePath, m_downloader.m_cacheDirectory, m_uri.AbsolutePath);
+                // The URL's path is mirrored under the cache directory, inside a folder named
+                // after a hash of the full URL, so each distinct URL has its own cache file.
+                m_cacheFilePath = string.Format("{0}/{1}/{2}{3}",
+                    Application.temporaryCachePath, m_downloader.m_cacheDirectory, HashUri(m_uri), m_uri.AbsolutePath);
                 m_forceDownLoad = forceDownload;
 
                 // Expiry is counted from when the request is created, not from when it finishes.
@@ -263,6 +265,15 @@ namespace Brivabex.Users
             private void LogError(string msg, params object[] args)
             {
                 Debug.LogErrorFormat(msg, args);
+            }
+
+            private static string HashUri(Uri uri)
+            {
+                using (MD5 md5 = MD5.Create())
+                {
+                    byte[] hash = md5.ComputeHash(Encoding.UTF8.GetBytes(uri.ToString()));
+                    return BitConverter.ToString(hash).Replace("-", "");
+                }
             }
 
             private static bool IsGif(byte[] bytes)
