@@ -326,8 +326,8 @@ namespace Brivabex.Users
             if (OnClickSetLadderTier != null)
             {
                 // Cups is never active for Bronze, because UpdateCupsDropDown hides it, so Bronze
-                // reaches the count field branch instead.
-                if (Cups.IsActive())
+                // is also matched here by tier name.
+                if (Cups.IsActive() || Tier.options[Tier.value].text == LadderTier.Bronze.ToString())
                 {
                     string name = Tier.options[Tier.value].text;
                     if (name == LadderTier.Bronze.ToString())
