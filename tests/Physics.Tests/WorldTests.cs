@@ -95,6 +95,20 @@ public class WorldTests
     }
 
     [Fact]
+    public void CircleCastStopsAtTheNearActorThatOnlyAnEdgeReaches()
+    {
+        var world = new World();
+        var near = Box(0.4f, 0, 3f, 0.5f); // above the centre ray, on the right edge's
+        var far = Box(1f, 0, 8f, 0f);
+        world.AddActor(near);
+        world.AddActor(far);
+
+        Assert.True(world.CircleCast(out RaycastHit hit, 0.5f, Vector2D.Zero, new Vector2D(10f, 0f), All));
+        Assert.Same(near, hit.Actor);
+        Assert.True(hit.Point.X < 2.8f);
+    }
+
+    [Fact]
     public void RotatingAnActorKeepsItInTheBroadPhase()
     {
         var world = new World();
