@@ -109,6 +109,17 @@ public class WorldTests
     }
 
     [Fact]
+    public void CircleCastAgainstACircleGivesANormalBackTowardsTheCaster()
+    {
+        var world = new World();
+        world.AddActor(Circle(1f, 0, 0f, 0f));
+
+        Assert.True(world.CircleCast(out RaycastHit hit, 0.5f, new Vector2D(-5f, 0f), new Vector2D(10f, 0f), All));
+        Assert.Equal(-1f, hit.Normal.X, 4);
+        Assert.Equal(0f, hit.Normal.Y, 4);
+    }
+
+    [Fact]
     public void RotatingAnActorKeepsItInTheBroadPhase()
     {
         var world = new World();
