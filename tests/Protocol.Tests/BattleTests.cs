@@ -67,6 +67,21 @@ namespace Brivabex.Protocol.Tests
         }
 
         [Fact]
+        public void BuffAddedAgainAfterItsSlotEmptied_TakesTheNewLevel()
+        {
+            var run = new BattleRun(server: false);
+            run.StartGame();
+            var buffs = run.Cat.BuffManager;
+            buffs.ApplyBuffAddedEvent("SpeedUp", 1, run.Simulator.Time, 1);
+            run.Tick(2);
+            Assert.Empty(buffs.FindBuffSlot("SpeedUp").Buffs);
+
+            buffs.ApplyBuffAddedEvent("SpeedUp", 1, run.Simulator.Time + 1000, 2);
+            Assert.Single(buffs.FindBuffSlot("SpeedUp").Buffs);
+            Assert.Equal(2u, buffs.FindBuffSlot("SpeedUp").Level);
+        }
+
+        [Fact]
         public void FullSyncFrame_RestoredIntoClient_GivesServerState()
         {
             var run = new BattleRun(server: true);
