@@ -447,7 +447,7 @@ namespace Brivabex.Protocol.Battle.Physics
         {
             var shape = new Brivabex.Physics.CircleShape(center, radius);
             // The actor starts with a null Context. The wrapper constructor sets it.
-            var actor = new Brivabex.Physics.Actor(shape, layerId, position, rotationAngle, null);
+            var actor = new Brivabex.Physics.Actor(shape, layerId, position, MathUtils.GetRadian(rotationAngle), null);
             return new CircleColliderWrapper(actor);
         }
 
