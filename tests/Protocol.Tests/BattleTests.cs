@@ -49,6 +49,19 @@ namespace Brivabex.Protocol.Tests
         }
 
         [Fact]
+        public void ServerBattle_WithoutPlayerList_LeavesConnectionPhase()
+        {
+            TestConfig.EnsureLoaded();
+            var settings = BattleRun.CreateSettings();
+            settings.Players = null;
+            var simulator = new ServerSimulator(new BattleTestContext(), 7);
+            var scene = simulator.Start<BattleScene>(settings);
+            simulator.Simulate(BattleRun.Step);
+            simulator.Simulate(BattleRun.Step);
+            Assert.False(scene.GameManager.ProcessController.IsWaitingPlayerConnections);
+        }
+
+        [Fact]
         public void UseItemCommand_WithoutHeldItem_ChangesNothing()
         {
             var run = new BattleRun(server: false);
