@@ -94,5 +94,18 @@ namespace Brivabex.Protocol.Tests
             var battle = user.Battle.CurrentBattle;
             Assert.Equal(((ulong?)3, "127.0.0.1", (ushort?)9101), (battle.BattleRoomId, battle.ServerAddress, battle.ServerPort));
         }
+
+        /// <summary>A start asked for with no battle is refused, and the refusal applies, leaving the user with no battle.</summary>
+        [Fact]
+        public void StartWithNoBattleIsRefusedAndApplied()
+        {
+            var user = CreateInitializedUser();
+
+            var e = user.Battle.StartLobbyBattle(new StartLobbyBattle());
+            Assert.Equal(LobbyBattleStartedEvent.Result.BattleNotExist, e.R);
+            user.ApplyEvent(e);
+
+            Assert.Null(user.Battle.CurrentBattle);
+        }
     }
 }
