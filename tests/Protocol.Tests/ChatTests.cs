@@ -26,6 +26,19 @@ namespace Brivabex.Protocol.Tests
             Assert.Equal(ChatMessageCreatedEvent.Result.InvalidSender, refused.R);
         }
 
+        /// <summary>A like is posted by the system in the liked player's System room, and it reminds that player.</summary>
+        [Fact]
+        public void LikeInTheLikedPlayersSystemRoomRemindsThem()
+        {
+            TestConfig.EnsureLoaded();
+            var room = new ChatRoomEntity(new ChatRoomSnapshot { EntityId = EntityIdHelper.CreateChatRoomEntityId(ChatRoomType.System, 8) });
+
+            var created = room.CreateChatMessage(new CreateChatMessage { Sender = ChatSender.CreateSystem(), Content = ChatContent.CreateLikePlayer(7) });
+            Assert.Equal(ChatMessageCreatedEvent.Result.Ok, created.R);
+
+            Assert.True(created.Message.RequireReminding(42));
+        }
+
         [Fact]
         public void ForbiddenKeywordsMaskAListedWord()
         {
