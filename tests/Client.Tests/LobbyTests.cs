@@ -374,6 +374,26 @@ namespace Client.Tests
             Assert.Equal(picked, on.GetComponent<UnityEngine.UI.Image>().color);
         }
 
+        /// <summary>
+        /// The lobby's music asked back while it fades out towards the pre-battle music: the last
+        /// request wins, and the lobby's music fades in again.
+        /// </summary>
+        [Fact]
+        public void MusicAskedBackDuringAFadeWins()
+        {
+            ClientHost.Start();
+            var music = AppRuntime.MusicPlayer;
+            var source = music.GetComponent<AudioSource>();
+            Assert.True(PlayerLoop.RunUntil(() => source.clip != null, 30));
+            var main = source.clip;
+            var volume = source.volume;
+            music.PlayPreBattle();
+            Assert.True(PlayerLoop.RunUntil(() => source.volume < volume, 30));
+            music.PlayMain();
+            Assert.True(PlayerLoop.RunUntil(() => source.volume >= volume, 300), "the fade did not end");
+            Assert.Same(main, source.clip);
+        }
+
         /// <summary>Runs frames until the condition holds, for at most 20 seconds: the server answers on the wall clock.</summary>
         static bool Until(Func<bool> condition)
         {
