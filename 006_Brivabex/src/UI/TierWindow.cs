@@ -211,9 +211,10 @@ namespace Brivabex.UI
             {
                 // Redraws only when the stars fit the normal layout (at most MaxCups). Otherwise
                 // the special counter stays as it is.
-                if (template.LastTier != null && m_currentCups >= template.LastTier.Cups && template.LastTier.Cups <= MaxCups)
+                var enteredTier = Protocol.DataConfig.User.LadderTournament.Tiers.FindElement(finalTier);
+                if (template.LastTier != null && m_currentCups >= enteredTier.Cups && enteredTier.Cups <= MaxCups)
                 {
-                    ResetStars(false, template.LastTier.Cups);
+                    ResetStars(false, enteredTier.Cups);
                 }
                 else if (template.LastTier == null)
                 {
