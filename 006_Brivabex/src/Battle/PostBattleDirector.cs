@@ -179,7 +179,7 @@ namespace Brivabex.Battle
                 var infos = m_user.Scene.Players.Select(player => new
                 {
                     player,
-                    following = AppRuntime.User == null || player.IsAI || player.IsLocalPlayer ? (bool?)null : AppRuntime.User.Entity.Contacts.FindContact(player.UserId) != null
+                    following = AppRuntime.User == null || player.IsAI || player.IsLocalPlayer ? (bool?)null : AppRuntime.User.Entity.Contacts.FindContact(player.UserId, c => c.IsFollowing) != null
                 }).Select(a => new PostBattleWindow.PlayerInfo(a.player, a.following));
 
                 // Uses the same descending order as the in-battle list: personal score first, then
