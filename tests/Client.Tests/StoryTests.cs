@@ -35,6 +35,23 @@ namespace Client.Tests
             }
         }
 
+        /// <summary>
+        /// Skip, tapped once the intro battle's fade-out mask shows, lays a second mask; both go
+        /// once the launcher is back, so the screen is not left covered.
+        /// </summary>
+        [Fact]
+        public void SkipDuringTheBattleFadeOutLeavesNoMask()
+        {
+            ClientHost.Start();
+            bool handedOn = false;
+            ChatTests.HostDirector.Run(0, () => Intro(() => handedOn = true));
+            Assert.True(ChatTests.Wait(() => Object.FindObjectOfType<StoryboardBattleDirector>() != null
+                && Object.FindObjectOfType<Brivabex.UI.ScreenMask>() != null));
+            ClientHost.Click(Object.FindObjectOfType<StoryboardWindow>().transform.Find("ButtonSkip"));
+            Assert.True(ChatTests.Wait(() => handedOn));
+            Assert.True(ChatTests.Wait(() => Object.FindObjectOfType<Brivabex.UI.ScreenMask>() == null), "a mask stays");
+        }
+
         static IEnumerator Intro(System.Action next)
         {
             yield return GameDirector.Create<StoryboardRootDirector>();
