@@ -35,16 +35,10 @@ namespace Client.Tests
             var folder = Path.Combine(work, "site");
             Process.Start("python3", new[] { Path.Combine(ClientStart.Root, "examples", "update_folder.py"), folder, "2", battle }).WaitForExit();
 
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            using (var server = Process.Start("python3", new[] { "-m", "http.server", port.ToString(), "--bind", "127.0.0.1", "--directory", folder }))
+            using (var server = Serve(folder, out var port))
             {
                 try
                 {
-                    for (var i = 0; i < 100 && !Answers(port); i++)
-                        System.Threading.Thread.Sleep(50);
                     ClientHost.Start(updateUrl: "http://127.0.0.1:" + port);
                     var hint = ClientHost.WaitFor<MessageBox>(3000);
                     Assert.Equal(AppRuntime.StringTable["VersionHint.UpdateAb"], hint.transform.Find("Text").GetComponent<UnityEngine.UI.Text>().text);
@@ -62,6 +56,56 @@ namespace Client.Tests
                     Directory.Delete(Path.Combine(Application.persistentDataPath, "ab"), true);
                 }
             }
+        }
+
+        /// <summary>
+        /// A bundle listed with no MD5 that the server does not have (404): the failed download
+        /// is reported and retried, not written as the bundle.
+        /// </summary>
+        [Fact]
+        public void AFailedDownloadWithNoChecksumIsReported()
+        {
+            var work = Path.Combine(Path.GetTempPath(), "Brivabex", "updates-failed-" + System.Environment.ProcessId);
+            var battle = Path.Combine(work, "bundles", "battle");
+            Directory.CreateDirectory(battle);
+            File.WriteAllText(Path.Combine(battle, "Note.txt"), "note");
+            var folder = Path.Combine(work, "site");
+            Process.Start("python3", new[] { Path.Combine(ClientStart.Root, "examples", "update_folder.py"), folder, "2", battle }).WaitForExit();
+            var manifest = Path.Combine(folder, "Windows", "2", "Manifest.json");
+            File.WriteAllText(manifest, System.Text.RegularExpressions.Regex.Replace(File.ReadAllText(manifest), "\"MD5\": \"\\w*\"", "\"MD5\": \"\""));
+            File.Delete(Path.Combine(folder, "Windows", "2", "battle"));
+
+            using (var server = Serve(folder, out var port))
+            {
+                try
+                {
+                    ClientHost.Start(updateUrl: "http://127.0.0.1:" + port);
+                    ClientHost.Click(ClientHost.WaitFor<MessageBox>(3000).transform.Find("ButtonGroup1/Button0"));
+
+                    Assert.True(PlayerLoop.RunUntil(() => Object.FindObjectOfType<MessageBox>() is MessageBox box && box
+                        && box.transform.Find("Text")?.GetComponent<UnityEngine.UI.Text>().text == AppRuntime.StringTable["Loading.DownloadingFailed"]
+                        || !ClientHost.Pause(), 3000), "no failure shown");
+                }
+                finally
+                {
+                    server.Kill();
+                    if (Directory.Exists(Path.Combine(Application.persistentDataPath, "ab")))
+                        Directory.Delete(Path.Combine(Application.persistentDataPath, "ab"), true);
+                }
+            }
+        }
+
+        /// <summary>An HTTP file server for the folder on a free port, once it answers.</summary>
+        static Process Serve(string folder, out int port)
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            var server = Process.Start("python3", new[] { "-m", "http.server", port.ToString(), "--bind", "127.0.0.1", "--directory", folder });
+            for (var i = 0; i < 100 && !Answers(port); i++)
+                System.Threading.Thread.Sleep(50);
+            return server;
         }
 
         static bool Answers(int port)
