@@ -95,6 +95,31 @@ public class WorldTests
     }
 
     [Fact]
+    public void CircleCastStopsAtTheNearActorThatOnlyAnEdgeReaches()
+    {
+        var world = new World();
+        var near = Box(0.4f, 0, 3f, 0.5f); // above the centre ray, on the right edge's
+        var far = Box(1f, 0, 8f, 0f);
+        world.AddActor(near);
+        world.AddActor(far);
+
+        Assert.True(world.CircleCast(out RaycastHit hit, 0.5f, Vector2D.Zero, new Vector2D(10f, 0f), All));
+        Assert.Same(near, hit.Actor);
+        Assert.True(hit.Point.X < 2.8f);
+    }
+
+    [Fact]
+    public void CircleCastAgainstACircleGivesANormalBackTowardsTheCaster()
+    {
+        var world = new World();
+        world.AddActor(Circle(1f, 0, 0f, 0f));
+
+        Assert.True(world.CircleCast(out RaycastHit hit, 0.5f, new Vector2D(-5f, 0f), new Vector2D(10f, 0f), All));
+        Assert.Equal(-1f, hit.Normal.X, 4);
+        Assert.Equal(0f, hit.Normal.Y, 4);
+    }
+
+    [Fact]
     public void RotatingAnActorKeepsItInTheBroadPhase()
     {
         var world = new World();

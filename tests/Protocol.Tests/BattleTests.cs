@@ -49,6 +49,19 @@ namespace Brivabex.Protocol.Tests
         }
 
         [Fact]
+        public void ServerBattle_WithoutPlayerList_LeavesConnectionPhase()
+        {
+            TestConfig.EnsureLoaded();
+            var settings = BattleRun.CreateSettings();
+            settings.Players = null;
+            var simulator = new ServerSimulator(new BattleTestContext(), 7);
+            var scene = simulator.Start<BattleScene>(settings);
+            simulator.Simulate(BattleRun.Step);
+            simulator.Simulate(BattleRun.Step);
+            Assert.False(scene.GameManager.ProcessController.IsWaitingPlayerConnections);
+        }
+
+        [Fact]
         public void UseItemCommand_WithoutHeldItem_ChangesNothing()
         {
             var run = new BattleRun(server: false);
@@ -64,6 +77,21 @@ namespace Brivabex.Protocol.Tests
             Assert.Null(picker.HoldingItem);
             Assert.Equal(0, pickerEvents);
             Assert.Equal(before, EntitySnapshotSerializer.Instance.Serialize(run.Cat.CreateSnapshot()));
+        }
+
+        [Fact]
+        public void BuffAddedAgainAfterItsSlotEmptied_TakesTheNewLevel()
+        {
+            var run = new BattleRun(server: false);
+            run.StartGame();
+            var buffs = run.Cat.BuffManager;
+            buffs.ApplyBuffAddedEvent("SpeedUp", 1, run.Simulator.Time, 1);
+            run.Tick(2);
+            Assert.Empty(buffs.FindBuffSlot("SpeedUp").Buffs);
+
+            buffs.ApplyBuffAddedEvent("SpeedUp", 1, run.Simulator.Time + 1000, 2);
+            Assert.Single(buffs.FindBuffSlot("SpeedUp").Buffs);
+            Assert.Equal(2u, buffs.FindBuffSlot("SpeedUp").Level);
         }
 
         [Fact]

@@ -191,6 +191,13 @@ namespace Brivabex.UI
                 // throws inside PlayStarAnimation.
                 yield return StartCoroutine(PlayStarAnimation(max, tierTemplate, increase, m_currentTier != finalTier));
 
+                // A demotion may cross several tiers at once, so the refill comes from the tier
+                // being entered.
+                if (!increase && m_currentTier != finalTier)
+                {
+                    m_currentCups = Protocol.DataConfig.User.LadderTournament.Tiers.FindElement(finalTier).Cups;
+                }
+
                 m_stars.Clear();
                 if (m_currentTier != finalTier)
                 {
@@ -204,9 +211,10 @@ namespace Brivabex.UI
             {
                 // Redraws only when the stars fit the normal layout (at most MaxCups). Otherwise
                 // the special counter stays as it is.
-                if (template.LastTier != null && m_currentCups >= template.LastTier.Cups && template.LastTier.Cups <= MaxCups)
+                var enteredTier = Protocol.DataConfig.User.LadderTournament.Tiers.FindElement(finalTier);
+                if (template.LastTier != null && m_currentCups >= enteredTier.Cups && enteredTier.Cups <= MaxCups)
                 {
-                    ResetStars(false, template.LastTier.Cups);
+                    ResetStars(false, enteredTier.Cups);
                 }
                 else if (template.LastTier == null)
                 {
