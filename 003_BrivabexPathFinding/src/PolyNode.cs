@@ -191,18 +191,18 @@ namespace Brivabex.PathFinding
             {
                 // Zero means no side is set yet, so vertices that lie on the edge line never
                 // change the result.
-                float flag = 0;
+                float side = 0;
 
                 for (int k = 0; k < vertices.Count; k++)
                 {
                     var outerProduct = (edges[i].Point1.X - vertices[k].X) * (edges[i].Point2.Y - vertices[k].Y)
                                         - (edges[i].Point1.Y - vertices[k].Y) * (edges[i].Point2.X - vertices[k].X);
 
-                    if (flag == 0)
+                    if (side == 0)
                     {
-                        flag = outerProduct;
+                        side = outerProduct;
                     }
-                    else if ((flag > 0 && outerProduct < 0) || (flag < 0 && outerProduct > 0))
+                    else if ((side > 0 && outerProduct < 0) || (side < 0 && outerProduct > 0))
                     {
                         return false;
                     }

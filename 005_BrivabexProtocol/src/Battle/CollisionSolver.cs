@@ -512,8 +512,8 @@ namespace Brivabex.Protocol.Battle
             {
                 // A collider whose Context is not a Collider returns false without consulting the
                 // predicate.
-                var tmp = collider.Context as Collider;
-                if (tmp != null && m_filter(tmp.Entity))
+                var component = collider.Context as Collider;
+                if (component != null && m_filter(component.Entity))
                 {
                     return true;
                 }

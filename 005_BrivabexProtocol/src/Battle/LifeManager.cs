@@ -102,10 +102,10 @@ namespace Brivabex.Protocol.Battle
         {
             // Zero HP means dead, so a dead character gets no further events.
             if (HP == 0) return;
-            uint num = MathUtils.SafeSub(HP, damage);
+            uint hp = MathUtils.SafeSub(HP, damage);
             // Damage that reaches zero applies DiedEvent instead of HPDamagedEvent. For example,
             // HP 3 with damage 1 becomes HP 2, while HP 1 with damage 1 dies.
-            if (num == 0)
+            if (hp == 0)
             {
                 ApplyDiedEvent(attackerEntityId, reason);
             } else
@@ -113,7 +113,7 @@ namespace Brivabex.Protocol.Battle
                 ApplyEvent(new HPDamagedEvent
                 {
                     AttackerEntityId = attackerEntityId.Value,
-                    HP = num
+                    HP = hp
                 });
             }
         }
@@ -121,10 +121,10 @@ namespace Brivabex.Protocol.Battle
         internal void ApplyHPRecoveredEvent(uint recoverHP)
         {
             // Capped at MaxHP: HP 2 with 5 recovered and MaxHP 3 gives 3.
-            uint num = Math.Min(HP + recoverHP, base.RuneManager.MaxHP);
+            uint hp = Math.Min(HP + recoverHP, base.RuneManager.MaxHP);
             ApplyEvent(new HPRecoveredEvent
             {
-                HP = num
+                HP = hp
             });
         }
 

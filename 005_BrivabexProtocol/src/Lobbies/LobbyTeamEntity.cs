@@ -26,9 +26,9 @@ namespace Brivabex.Protocol.Lobbies
         private void OnInitialization(LobbyTeamSnapshot snapshot)
         {
             LobbyType lobbyType;
-            ulong num;
-            EntityIdHelper.ParseLobbyTeamEntityId(this.Snapshot.EntityId, out lobbyType, out num);
-            snapshot.LobbyTeamUid = new LobbyTeamUid(lobbyType, num);
+            ulong teamId;
+            EntityIdHelper.ParseLobbyTeamEntityId(this.Snapshot.EntityId, out lobbyType, out teamId);
+            snapshot.LobbyTeamUid = new LobbyTeamUid(lobbyType, teamId);
             LobbyTeamTemplate lobbyTeamTemplate = DataConfig.User.Lobby.LobbyTeams.FindElement(this.Snapshot.LobbyTeamUid.Type);
             // GroupBy keeps teams in order of first appearance. PositionOrder restarts at 0 for
             // each team and keeps counting across that team's character prefs. Example: team A

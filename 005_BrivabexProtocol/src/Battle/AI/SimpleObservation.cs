@@ -874,7 +874,7 @@ namespace Brivabex.Protocol.Battle.AI
         public Vector2D? GetEnemyMouseCenter()
         {
             var position = Vector2D.Zero;
-            var num = 0;
+            var count = 0;
             foreach (var mouse in Character.Scene.Mice)
             {
                 if (mouse.Life.IsDead || mouse.Character == Character || Character.Team.IsFriend(mouse.Team))
@@ -882,11 +882,11 @@ namespace Brivabex.Protocol.Battle.AI
                     continue;
                 }
                 position += mouse.Transform.Position;
-                num++;
+                count++;
             }
 
             // Returns null when no alive enemy mouse exists, which avoids dividing by zero.
-            return num == 0 ? null : position / num;
+            return count == 0 ? null : position / count;
         }
         
         /// <summary>
