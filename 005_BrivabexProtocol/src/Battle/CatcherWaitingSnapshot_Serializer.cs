@@ -84,10 +84,10 @@ namespace Brivabex.Protocol.Battle
                             // fields keep their defaults.
                             if (bufferRef.Length > 0)
                             {
-                                ProtoReader reader2 = new ProtoReader(bufferRef.Buffer, bufferRef.Start, bufferRef.Length);
+                                ProtoReader baseReader = new ProtoReader(bufferRef.Buffer, bufferRef.Start, bufferRef.Length);
                                 // The base fields are filled into this same message object, not
                                 // into a separate base instance.
-                                global::Brivabex.Protocol.Battle.PickableItemUsedSnapshot_Serializer.DeserializeFields_Static(message, reader2);
+                                global::Brivabex.Protocol.Battle.PickableItemUsedSnapshot_Serializer.DeserializeFields_Static(message, baseReader);
                             }
                         }
                         break;

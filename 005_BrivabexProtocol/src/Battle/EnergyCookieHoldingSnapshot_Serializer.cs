@@ -82,10 +82,10 @@ namespace Brivabex.Protocol.Battle
                             // values a new message starts with.
                             if (bufferRef.Length > 0)
                             {
-                                ProtoReader reader2 = new ProtoReader(bufferRef.Buffer, bufferRef.Start, bufferRef.Length);
+                                ProtoReader baseReader = new ProtoReader(bufferRef.Buffer, bufferRef.Start, bufferRef.Length);
                                 // The base reader writes into this message directly. Fields it
                                 // reads are not checked again here.
-                                global::Brivabex.Protocol.Battle.PickableItemUsedSnapshot_Serializer.DeserializeFields_Static(message, reader2);
+                                global::Brivabex.Protocol.Battle.PickableItemUsedSnapshot_Serializer.DeserializeFields_Static(message, baseReader);
                             }
                         }
                         break;

@@ -96,8 +96,8 @@ namespace Brivabex.Protocol.Battle
                             // their defaults.
                             if (bufferRef.Length > 0)
                             {
-                                ProtoReader reader2 = new ProtoReader(bufferRef.Buffer, bufferRef.Start, bufferRef.Length);
-                                global::Brivabex.Protocol.Battle.PickableItemUsedSnapshot_Serializer.DeserializeFields_Static(message, reader2);
+                                ProtoReader baseReader = new ProtoReader(bufferRef.Buffer, bufferRef.Start, bufferRef.Length);
+                                global::Brivabex.Protocol.Battle.PickableItemUsedSnapshot_Serializer.DeserializeFields_Static(message, baseReader);
                             }
                         }
                         break;

@@ -76,10 +76,10 @@ namespace Brivabex.Protocol.Battle
                             // their defaults.
                             if (bufferRef.Length > 0)
                             {
-                                ProtoReader reader2 = new ProtoReader(bufferRef.Buffer, bufferRef.Start, bufferRef.Length);
+                                ProtoReader baseReader = new ProtoReader(bufferRef.Buffer, bufferRef.Start, bufferRef.Length);
                                 // PickableItemPickedSnapshot_Serializer fills this same message
                                 // object.
-                                global::Brivabex.Protocol.Battle.PickableItemPickedSnapshot_Serializer.DeserializeFields_Static(message, reader2);
+                                global::Brivabex.Protocol.Battle.PickableItemPickedSnapshot_Serializer.DeserializeFields_Static(message, baseReader);
                             }
                         }
                         break;

@@ -75,32 +75,32 @@ namespace Brivabex.Protocol.LobbyTeams
         {
             // The flags record which required fields were seen. Unknown tags fall through the
             // switch and are skipped. A repeated tag overwrites the earlier value.
-            bool flag = false;
-            bool flag2 = false;
-            foreach (ProtoFieldReader reader2 in reader)
+            bool hasType = false;
+            bool hasId = false;
+            foreach (ProtoFieldReader fieldReader in reader)
             {
-                switch (reader2.Tag)
+                switch (fieldReader.Tag)
                 {
                     case 1:
                         // The cast does not check the value against the defined LobbyType members,
                         // so an unlisted number is kept as it is.
-                        message.Type = (LobbyType) reader2.ToInt32(ProtoFieldEncoding.VariableInt);
-                        flag = true;
+                        message.Type = (LobbyType) fieldReader.ToInt32(ProtoFieldEncoding.VariableInt);
+                        hasType = true;
                         break;
 
                     case 4:
-                        message.Id = reader2.ToUInt64(ProtoFieldEncoding.FixedInt);
-                        flag2 = true;
+                        message.Id = fieldReader.ToUInt64(ProtoFieldEncoding.FixedInt);
+                        hasId = true;
                         break;
                 }
             }
             // Required fields are checked only after the whole buffer is read, and a missing Type
             // is reported before a missing Id.
-            if (!flag)
+            if (!hasType)
             {
                 throw new ProtoMissingRequiredFieldException(typeof(LobbyTeamUid), 1, "Type");
             }
-            if (!flag2)
+            if (!hasId)
             {
                 throw new ProtoMissingRequiredFieldException(typeof(LobbyTeamUid), 4, "Id");
             }
@@ -227,38 +227,38 @@ namespace Brivabex.Protocol.LobbyTeams
 
         public static void DeserializeFields_Static(LobbyTeamTemplate.TeamMemberPref message, ProtoReader reader)
         {
-            bool flag = false;
-            bool flag2 = false;
-            bool flag3 = false;
-            foreach (ProtoFieldReader reader2 in reader)
+            bool hasTeam = false;
+            bool hasCharacter = false;
+            bool hasMaxCount = false;
+            foreach (ProtoFieldReader fieldReader in reader)
             {
-                switch (reader2.Tag)
+                switch (fieldReader.Tag)
                 {
                     case 1:
-                        message.Team = (BattleTeamPref) reader2.ToInt32(ProtoFieldEncoding.VariableInt);
-                        flag = true;
+                        message.Team = (BattleTeamPref) fieldReader.ToInt32(ProtoFieldEncoding.VariableInt);
+                        hasTeam = true;
                         break;
 
                     case 2:
-                        message.Character = (BattleCharacterPref) reader2.ToInt32(ProtoFieldEncoding.VariableInt);
-                        flag2 = true;
+                        message.Character = (BattleCharacterPref) fieldReader.ToInt32(ProtoFieldEncoding.VariableInt);
+                        hasCharacter = true;
                         break;
 
                     case 3:
-                        message.MaxCount = reader2.ToUInt32(ProtoFieldEncoding.VariableInt);
-                        flag3 = true;
+                        message.MaxCount = fieldReader.ToUInt32(ProtoFieldEncoding.VariableInt);
+                        hasMaxCount = true;
                         break;
                 }
             }
-            if (!flag)
+            if (!hasTeam)
             {
                 throw new ProtoMissingRequiredFieldException(typeof(LobbyTeamTemplate.TeamMemberPref), 1, "Team");
             }
-            if (!flag2)
+            if (!hasCharacter)
             {
                 throw new ProtoMissingRequiredFieldException(typeof(LobbyTeamTemplate.TeamMemberPref), 2, "Character");
             }
-            if (!flag3)
+            if (!hasMaxCount)
             {
                 throw new ProtoMissingRequiredFieldException(typeof(LobbyTeamTemplate.TeamMemberPref), 3, "MaxCount");
             }
@@ -395,29 +395,29 @@ namespace Brivabex.Protocol.LobbyTeams
             // Entries are collected first and assigned once at the end, so MemberPrefs keeps the
             // order in which the tag-3 fields appeared.
             System.Collections.Generic.ICollection<LobbyTeamTemplate.TeamMemberPref> collection = new System.Collections.Generic.List<LobbyTeamTemplate.TeamMemberPref>();
-            bool flag = false;
-            foreach (ProtoFieldReader reader2 in reader)
+            bool hasId = false;
+            foreach (ProtoFieldReader fieldReader in reader)
             {
-                switch (reader2.Tag)
+                switch (fieldReader.Tag)
                 {
                     case 3:
                     {
-                        ProtoBufferRef ref2 = reader2.ToBytesRef();
+                        ProtoBufferRef bufferRef = fieldReader.ToBytesRef();
                         // A pref missing a required field throws here, and the whole template
                         // fails to decode.
-                        collection.Add(LobbyTeamTemplate_TeamMemberPref_Serializer.Deserialize_Static(ref2.Buffer, ref2.Start, ref2.Length));
+                        collection.Add(LobbyTeamTemplate_TeamMemberPref_Serializer.Deserialize_Static(bufferRef.Buffer, bufferRef.Start, bufferRef.Length));
                         break;
                     }
                     case 1:
-                        message.Id = (LobbyType) reader2.ToInt32(ProtoFieldEncoding.VariableInt);
-                        flag = true;
+                        message.Id = (LobbyType) fieldReader.ToInt32(ProtoFieldEncoding.VariableInt);
+                        hasId = true;
                         break;
                 }
             }
             // MemberPrefs is set before the Id check, so a caller passing its own message still
             // sees the prefs replaced when Id is missing.
             message.MemberPrefs = collection.ToArray();
-            if (!flag)
+            if (!hasId)
             {
                 throw new ProtoMissingRequiredFieldException(typeof(LobbyTeamTemplate), 1, "Id");
             }
@@ -544,16 +544,16 @@ namespace Brivabex.Protocol.LobbyTeams
         public static void DeserializeFields_Static(LobbyTeamTemplateList message, ProtoReader reader)
         {
             System.Collections.Generic.ICollection<LobbyTeamTemplate> collection = new System.Collections.Generic.List<LobbyTeamTemplate>();
-            foreach (ProtoFieldReader reader2 in reader)
+            foreach (ProtoFieldReader fieldReader in reader)
             {
-                switch (reader2.Tag)
+                switch (fieldReader.Tag)
                 {
                     case 1:
                     {
-                        ProtoBufferRef ref2 = reader2.ToBytesRef();
+                        ProtoBufferRef bufferRef = fieldReader.ToBytesRef();
                         // Each template is decoded in full, including its required Id, so one bad
                         // template fails the whole list.
-                        collection.Add(LobbyTeamTemplate_Serializer.Deserialize_Static(ref2.Buffer, ref2.Start, ref2.Length));
+                        collection.Add(LobbyTeamTemplate_Serializer.Deserialize_Static(bufferRef.Buffer, bufferRef.Start, bufferRef.Length));
                         break;
                     }
                 }

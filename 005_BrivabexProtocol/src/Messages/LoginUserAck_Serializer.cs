@@ -79,8 +79,8 @@ namespace Brivabex.Protocol.Messages
 		{
 			// These flags record whether tag 1 and tag 5 were seen. They are checked only after
 			// the whole buffer has been read.
-			bool flag = false;
-			bool flag2 = false;
+			bool hasR = false;
+			bool hasServerTimestamp = false;
 			foreach (ProtoSharp.ProtoFieldReader protoFieldReader in reader)
 			{
 				// Tags not listed fall through with no action, so extra fields from a newer writer
@@ -90,7 +90,7 @@ namespace Brivabex.Protocol.Messages
 				case 1:
 					// The enum cast does not validate, so an unknown number is stored in R as is.
 					message.R = (Brivabex.Protocol.Messages.LoginUserAck.Result)protoFieldReader.ToInt32(ProtoSharp.ProtoFieldEncoding.VarInt);
-					flag = true;
+					hasR = true;
 					break;
 				case 2:
 					message.SessionToken = protoFieldReader.ToString(ProtoSharp.ProtoFieldEncoding.Length);
@@ -107,15 +107,15 @@ namespace Brivabex.Protocol.Messages
 					break;
 				case 5:
 					message.ServerTimestamp = protoFieldReader.ToInt64(ProtoSharp.ProtoFieldEncoding.Fixed64);
-					flag2 = true;
+					hasServerTimestamp = true;
 					break;
 				}
 			}
-			if (!flag)
+			if (!hasR)
 			{
 				throw new ProtoSharp.ProtoMissingRequiredFieldException(typeof(Brivabex.Protocol.Messages.LoginUserAck), 1, "R");
 			}
-			if (!flag2)
+			if (!hasServerTimestamp)
 			{
 				throw new ProtoSharp.ProtoMissingRequiredFieldException(typeof(Brivabex.Protocol.Messages.LoginUserAck), 5, "ServerTimestamp");
 			}

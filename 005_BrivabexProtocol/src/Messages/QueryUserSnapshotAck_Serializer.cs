@@ -64,7 +64,7 @@ namespace Brivabex.Protocol.Messages
 		{
 			// This flag records whether R was read. It is checked after the loop, so tag 1 may
 			// appear anywhere in the buffer.
-			bool flag = false;
+			bool hasR = false;
 			foreach (ProtoSharp.ProtoFieldReader protoFieldReader in reader)
 			{
 				// Any tag other than 1 or 2 is skipped without error.
@@ -74,7 +74,7 @@ namespace Brivabex.Protocol.Messages
 					// The cast does not check range, so unknown result codes pass through
 					// unchanged.
 					message.R = (Brivabex.Protocol.Messages.QueryUserSnapshotAck.Result)protoFieldReader.ToInt32(ProtoSharp.ProtoFieldEncoding.VarInt);
-					flag = true;
+					hasR = true;
 					break;
 				case 2:
 				{
@@ -86,7 +86,7 @@ namespace Brivabex.Protocol.Messages
 				}
 				}
 			}
-			if (!flag)
+			if (!hasR)
 			{
 				throw new ProtoSharp.ProtoMissingRequiredFieldException(typeof(Brivabex.Protocol.Messages.QueryUserSnapshotAck), 1, "R");
 			}
