@@ -102,7 +102,7 @@ namespace Brivabex.Protocol.Battle
             Trigger = Entity.AddComponent<CircleCollider>(new CircleColliderSettings
             {
                 Radius = TheTemplate.AttackRadius, Center = new Vector2D(TheTemplate.AttackOffsetX, TheTemplate.AttackOffsetY),
-                LayerId = 21
+                LayerId = (int)CollisionLayer.Trigger
             });
         }
         

@@ -137,7 +137,7 @@ using Brivabex.Protocol.Characters;
             {
                 Center = new Brivabex.Physics.Vector2D(this.Template.ColliderOffsetX, this.Template.ColliderOffsetY),
                 Radius = this.Template.ColliderRadius,
-                LayerId = ((int)this.Template.Role == 0) ? 0 : 2,
+                LayerId = this.Template.Role == CharacterRole.Cat ? (int)CollisionLayer.Cat : (int)CollisionLayer.Mouse,
             });
 
             this.FieldOfView = this.AddComponent<FieldOfView>(new FieldOfViewSettings

@@ -46,7 +46,7 @@ namespace Brivabex.Protocol.Battle
 			{
 				Center  = collder.Offset,
 				Size    = collder.Size + new Vector2D(Template.TriggerSize * 2),
-				LayerId = 15,
+				LayerId = (int)CollisionLayer.CheeseStorageSpot,
 			});
 		}
 

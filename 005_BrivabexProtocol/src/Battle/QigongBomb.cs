@@ -79,7 +79,7 @@ namespace Brivabex.Protocol.Battle
             {
                 Radius = Template.TriggerRadius,
                 Center = new Vector2D(Template.CircleCollider.OffsetX, Template.CircleCollider.OffsetY),
-                LayerId = 21
+                LayerId = (int)CollisionLayer.Trigger
             });
             // The settings must carry EndTime; Value throws when it is null.
             var s = (ItemSettings)Item.Settings;

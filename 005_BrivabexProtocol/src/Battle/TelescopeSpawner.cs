@@ -41,7 +41,7 @@ namespace Brivabex.Protocol.Battle
             {
                 Center = boxCollider.Offset,
                 Radius = this.TheTemplate.TriggerRadius,
-                LayerId = 21
+                LayerId = (int)CollisionLayer.Trigger
             });
         }
 
