@@ -7,7 +7,7 @@ namespace Brivabex.Protocol
         /// </summary>
         public static uint SafeSub(uint a, uint b)
         {
-            return (uint)(a > b ? a - b : 0);
+            return a > b ? a - b : 0;
         }
 
         /// <summary>

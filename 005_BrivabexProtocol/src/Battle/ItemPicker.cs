@@ -148,7 +148,7 @@ namespace Brivabex.Protocol.Battle
         {
             base.State = new ItemPickerHoldingSnapshot
             {
-                ItemEntityId = (uint)e.ItemEntityId
+                ItemEntityId = e.ItemEntityId
             };
             // Read after State is set, so the cache resolves the new item id.
             this.OnItemHoldingStarted?.Invoke(this, HoldingItem);

@@ -146,13 +146,13 @@ namespace Brivabex.Protocol.Battle
                 // Cats get a buff and are teleported to a random position at the best spawner.
                 // Others only get a buff and stay in place. Buff expiry is the current time plus
                 // the duration.
-                base.BuffManager.ApplyBuffAddedEvent(DataConfig.Battle.CatRespawnBuffTemplateId, (uint)base.Id, (uint)(base.Simulator.Time + DataConfig.Battle.CatRespawnBuffDuration), 1u);
+                base.BuffManager.ApplyBuffAddedEvent(DataConfig.Battle.CatRespawnBuffTemplateId, (uint)base.Id, base.Simulator.Time + DataConfig.Battle.CatRespawnBuffDuration, 1u);
                 CharacterSpawner characterSpawner = CharacterSpawner.SelectBestSpawner(base.Scene, base.Character);
                 characterSpawner.SelectRandomPosition(CharacterTemplate, out var teleportPosition, out var teleportBearingAngle);
                 base.Transform.ApplyTransformTeleportedEvent(teleportPosition, teleportBearingAngle);
                 return;
             }
-            base.BuffManager.ApplyBuffAddedEvent(DataConfig.Battle.MouseRespawnBuffTemplateId, (uint)base.Id, (uint)(base.Simulator.Time + DataConfig.Battle.MouseRespawnBuffDuration), 1u);
+            base.BuffManager.ApplyBuffAddedEvent(DataConfig.Battle.MouseRespawnBuffTemplateId, (uint)base.Id, base.Simulator.Time + DataConfig.Battle.MouseRespawnBuffDuration, 1u);
         }
 
         internal void ApplyCanAttackChangedEvent(InstanceId modifierId, bool canAttack)

@@ -127,7 +127,7 @@ namespace Brivabex.Protocol.Battle
         /// </summary>
         public static uint SafeSub(this uint a, uint b)
         {
-            return (uint)(a > b ? a - b : 0);
+            return a > b ? a - b : 0;
         }
 
         /// <summary>

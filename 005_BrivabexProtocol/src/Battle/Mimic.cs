@@ -48,7 +48,7 @@ namespace Brivabex.Protocol.Battle
             // attacker. Once dead, further contacts are ignored.
             if (base.IsServer && base.Character.Life.IsAlive && other.IsCharacterCollider(out Character character) && TargetFilterUtils.FilterTarget(base.Character, character, TargetTeamFilter.Enemies, TargetRoleFilter.All, TargetStatusFilter.Ground) && character.Life.CanBeAttacked())
             {
-                character.BuffManager.ApplyBuffAddedEvent(DataConfig.Battle.MimicBuffTemplateId, (uint)base.Id, (uint)(base.Simulator.Time + DataConfig.Battle.MimicBuffDuration), 1u);
+                character.BuffManager.ApplyBuffAddedEvent(DataConfig.Battle.MimicBuffTemplateId, (uint)base.Id, base.Simulator.Time + DataConfig.Battle.MimicBuffDuration, 1u);
                 OwnerCharacter.SkillManager.ApplySkillEffectsTakenEvent((uint)character.Id, null, OwnerCharacter.CharacterSkill.SkillTemplate.Id);
                 base.Life.ApplyHPDamagedEvent((uint)character.Id, DiedEvent.DeathReason.Mimic, base.RuneManager.MaxHP);
             }

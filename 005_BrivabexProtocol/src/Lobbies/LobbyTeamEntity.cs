@@ -43,7 +43,7 @@ namespace Brivabex.Protocol.Lobbies
                     int slotCount = 0;
                     // The comparison is widened to long, so a uint MaxCount is compared without
                     // sign trouble. A MaxCount of 0 adds no slot for that pref.
-                    while ((long)slotCount < (long)((ulong)memPref.MaxCount))
+                    while (slotCount < memPref.MaxCount)
                     {
                         LobbyTeamSnapshot.TeamSlot entry = new LobbyTeamSnapshot.TeamSlot
                         {

@@ -31,7 +31,7 @@ namespace Brivabex.Protocol.Users
             var pageCost = DataConfig.User.Runes.RunePage.NewRunePageCost(request.NewPageIndex);
             if (pageCost == null)
                 e.R = RunePageBoughtEvent.Result.MaxCount;
-            else if (Player.Diamonds.Value < (uint)pageCost.Value)
+            else if (Player.Diamonds.Value < pageCost.Value)
                 e.R = RunePageBoughtEvent.Result.DiamondNotEnough;
             else
                 e.CurrencyDecreased = Player.Diamonds.Decrease(pageCost.Value);
@@ -67,7 +67,7 @@ namespace Brivabex.Protocol.Users
                 return e;
             }
 
-            if (Player.Gold.Value < (uint)template.UnlockGold)
+            if (Player.Gold.Value < template.UnlockGold)
             {
                 e.R = RuneUnlockedEvent.Result.GoldNotEnough;
                 return e;
@@ -132,7 +132,7 @@ namespace Brivabex.Protocol.Users
                 return e;
             }
 
-            if (request.RunePageSlots.Length > (long)DataConfig.User.Runes.RunePage.MaxSlotCount)
+            if (request.RunePageSlots.Length > DataConfig.User.Runes.RunePage.MaxSlotCount)
             {
                 e.R = RunePageUpdatedEvent.Result.InvalidRunePageSlotCount;
                 return e;
@@ -163,7 +163,7 @@ namespace Brivabex.Protocol.Users
                     return e;
                 }
 
-                if (runeTypeCount.TryGetValue(slot.RuneType, out var value) && value >= (long) slot.Count)
+                if (runeTypeCount.TryGetValue(slot.RuneType, out var value) && value >= slot.Count)
                 {
                     e.R = RunePageUpdatedEvent.Result.MaxRunePageSlotRuneCount;
                     return e;

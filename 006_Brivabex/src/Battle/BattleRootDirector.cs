@@ -153,7 +153,7 @@ namespace Brivabex.Battle
             m_user = GetComponent<BattleUser>();
             m_user.OnSimulatorStarted += () =>
             {
-                var scene = (ScenePawn)((SimulatorObject)m_user.Scene).Context;
+                var scene = (ScenePawn)m_user.Scene.Context;
                 scene.CameraFreeMode = m_cameraFreeMode;
             };
         }

@@ -186,7 +186,7 @@ namespace Brivabex.Battle
             // Same 3-use limit as the roll hint, counted separately.
             if (m_useSkillLoops < 3)
             {
-                QigongBombTemplate template = (QigongBombTemplate) DataConfig.Items.FindElement<QigongBombTemplate>("AirRing");
+                QigongBombTemplate template = DataConfig.Items.FindElement<QigongBombTemplate>("AirRing");
 
                 Int32 layers = CollisionLayerUtils.GetBlockableElementMask();
                 Mouse nearestMouse = null;

@@ -19,7 +19,7 @@ namespace Brivabex.Battle
     private void Awake()
     {
       m_cheeseRender = transform.Find("Icon").GetComponent<SpriteRenderer>();
-      DOTweenAnimation[] animations = (DOTweenAnimation[])m_cheeseRender.transform.GetComponents<DOTweenAnimation>();
+      DOTweenAnimation[] animations = m_cheeseRender.transform.GetComponents<DOTweenAnimation>();
       for (int index = 0; index < animations.Length; index++)
       {
         if (animations[index].id == "scale")

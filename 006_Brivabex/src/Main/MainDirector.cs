@@ -109,9 +109,8 @@ namespace Brivabex.Main
             CancelInvoke("ShowUnlockingPreview");
 
             // The loader may still be loading when this director is disposed. The locker is
-            // disposed only if it was actually obtained. The object cast compares against a true
-            // null, bypassing any overloaded equality.
-            if (m_charactersBundleLoader != null && (object)m_charactersBundleLoader.BundleLocker != null)
+            // disposed only if it was actually obtained.
+            if (m_charactersBundleLoader != null && m_charactersBundleLoader.BundleLocker != null)
             {
                 m_charactersBundleLoader.BundleLocker.Dispose();
             }
@@ -599,9 +598,9 @@ namespace Brivabex.Main
                     }
 
                     CharacterListDirector charactersDirector = GameDirector.Create<CharacterListDirector>();
-                    if ((object)m_charactersBundleLoader.BundleLocker == null)
+                    if (m_charactersBundleLoader.BundleLocker == null)
                     {
-                        charactersDirector.CharactersLoadedPredicate = () => (object)m_charactersBundleLoader.BundleLocker != null;
+                        charactersDirector.CharactersLoadedPredicate = () => m_charactersBundleLoader.BundleLocker != null;
                     }
 
                     PushDirector = charactersDirector;

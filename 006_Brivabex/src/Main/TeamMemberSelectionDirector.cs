@@ -90,7 +90,7 @@ namespace Brivabex.Main
 				yield return query;
 
 				// Keeps the order of userIds, so the teammate list stays sorted by recency.
-				var players = userIds.Select(userId => (IPlayerDetail)query[userId]);
+				var players = userIds.Select(userId => query[userId]);
 				m_window.Reset(players, grid);
 			}
 			else

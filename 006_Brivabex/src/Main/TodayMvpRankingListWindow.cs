@@ -62,7 +62,7 @@ namespace Brivabex.Main
             m_rankingListView.Reset(topRankings, self, RankingListWindow.RankType.TodayMvp);
 
             var tipsText = transform.Find("Tips").GetComponent<Text>();
-            var currentRound = ((RankingsTemplateList)DataConfig.User.Rankings).BestPlayerRankings.FindCurrentRound(ServerTimeHelper.UtcNow);
+            var currentRound = DataConfig.User.Rankings.BestPlayerRankings.FindCurrentRound(ServerTimeHelper.UtcNow);
             TimeSpan? remainTime = null;
             if (currentRound != null)
             {
@@ -96,7 +96,7 @@ namespace Brivabex.Main
             }
             else
             {
-                var nextRound = ((RankingsTemplateList)DataConfig.User.Rankings).BestPlayerRankings.FindNextRound(ServerTimeHelper.UtcNow);
+                var nextRound = DataConfig.User.Rankings.BestPlayerRankings.FindNextRound(ServerTimeHelper.UtcNow);
                 TimeSpan? lastTime = null;
                 if (currentRound != null)
                 {  
@@ -104,7 +104,7 @@ namespace Brivabex.Main
                 }
                 else
                 {
-                    var lastRound = ((RankingsTemplateList)DataConfig.User.Rankings).BestPlayerRankings.FindLastRound(ServerTimeHelper.UtcNow);
+                    var lastRound = DataConfig.User.Rankings.BestPlayerRankings.FindLastRound(ServerTimeHelper.UtcNow);
                     // This assumes a last round exists when there is no current round. Otherwise
                     // this dereferences null.
                     lastTime = lastRound.RoundStartTime;

@@ -68,7 +68,7 @@ namespace Brivabex.UI
 
             // The row treats a player as cat only when the current character's role has a Cat
             // component; every other role gets the mouse icons and counts.
-            bool isCat = ((CharacterComponent)info.Player.CharacterManager.CurrentCharacter.Role).Cat != null;
+            bool isCat = info.Player.CharacterManager.CurrentCharacter.Role.Cat != null;
             var ranking = info.Player.ScoreManager.Ranking;
 
             // First throws if no ColorConfig matches the player's team, so m_colorConfigs must

@@ -233,7 +233,7 @@ namespace Brivabex.UI
                 bool injectNewLine = false;
                 if (!noNext)
                 {
-                    string punctuation = (string)AppRuntime.StringTable["Punctuation"];
+                    string punctuation = AppRuntime.StringTable["Punctuation"];
                     // When the character after this one is punctuation, the break goes before this
                     // character, so the punctuation never opens a line on its own.
                     if (punctuation.IndexOf(content[i + 1]) >= 0)
@@ -424,7 +424,7 @@ namespace Brivabex.UI
                     AndroidJavaClass UnityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
                     AndroidJavaObject activity = UnityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
                     AndroidJavaObject AndroidPlugins = new AndroidJavaObject("com.cm.androidplugins.AndroidPlugins");
-                    bool result = (bool)AndroidPlugins.CallStatic<bool>(methodName, activity);
+                    bool result = AndroidPlugins.CallStatic<bool>(methodName, activity);
                     return result;
                 }
                 catch(System.Exception e)

@@ -61,7 +61,7 @@ namespace Brivabex.Protocol.Battle.AI
                     {
                         continue;
                     }
-                    if (this.Observation.IsTargetedByOtherAI((Vehicle)ev))
+                    if (this.Observation.IsTargetedByOtherAI(ev))
                     {
                         continue;
                     }
@@ -70,7 +70,7 @@ namespace Brivabex.Protocol.Battle.AI
                     {
                         continue;
                     }
-                    if (!this.Observation.IsVisible((SceneElementComponent)ev))
+                    if (!this.Observation.IsVisible(ev))
                     {
                         continue;
                     }

@@ -30,7 +30,7 @@ namespace Brivabex.Protocol.Battle.AI
 
             protected override IAction EvaluateNew()
             {
-                return (IAction)MimicAction.Default;
+                return MimicAction.Default;
             }
 
             protected override bool EvaluateContinue(IAction action)
