@@ -219,7 +219,7 @@ namespace Brivabex.Battle
 
             // Layer offset 2 for the shadow; SetPosition uses the same kind of offsets to order
             // the aiming arrow at -4, the halo at -1 or 1 and the range hint at 5.
-            m_shadow.transform.position = m_character.Transform.GetDynamicStuffPosition(m_shadow.transform.position, 2);
+            m_shadow.transform.position = m_character.Transform.GetDynamicStuffPosition(m_shadow.transform.position, SimulatorExtensions.ShadowOffset);
 
             // ShowAureole is evaluated once here for activation; later updates return early when
             // it is false, so the object stays inactive.
@@ -245,7 +245,7 @@ namespace Brivabex.Battle
                 m_aimingArrow = ScenePawn.GameObjectPool.CreateInstance(m_aimingArrowPrefab, m_modelRoot).GetComponent<AimingArrow>();
                 // The aiming arrow only exists for the local character; UpdateAimingArrow and
                 // OnRelease both rely on that.
-                SetPosition(m_aimingArrow.transform, -4);
+                SetPosition(m_aimingArrow.transform, SimulatorExtensions.AimingArrowOffset);
             }
 
             // Visibility must be computed before UpdatePawn, since avatar, shadow, halo and trail
@@ -1296,19 +1296,19 @@ namespace Brivabex.Battle
                 // Under ground the halo is enlarged by m_aureoleMaxScale, 1.25 by default, and
                 // placed below the avatar since the model itself is hidden.
                 m_aureoleSprite.transform.localScale = m_aureoleDefaultScale * m_avatarPawn.BodyScale * m_aureoleMaxScale;
-                SetPosition(m_aureoleSprite.transform, -1);
+                SetPosition(m_aureoleSprite.transform, SimulatorExtensions.TunnelAureoleOffset);
             }
             else if (m_character.Trampolinist != null && m_character.Trampolinist.IsJumping)
             {
                 // Same compensation as the shadow: the halo shrinks by the jump scale so it reads
                 // as staying on the ground.
                 m_aureoleSprite.transform.localScale = m_aureoleDefaultScale * m_avatarPawn.BodyScale / m_avatarPawn.JumpTransform.localScale.x;
-                SetPosition(m_aureoleSprite.transform, 1);
+                SetPosition(m_aureoleSprite.transform, SimulatorExtensions.AureoleOffset);
             }
             else
             {
                 m_aureoleSprite.transform.localScale = m_aureoleDefaultScale * m_avatarPawn.BodyScale;
-                SetPosition(m_aureoleSprite.transform, 1);
+                SetPosition(m_aureoleSprite.transform, SimulatorExtensions.AureoleOffset);
             }
 
             // The local character's halo is always shown at full visibility; the fade rules below

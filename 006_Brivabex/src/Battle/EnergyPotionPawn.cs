@@ -106,7 +106,7 @@ namespace Brivabex.Battle
                     // hit point.
                     var targetPosition = characterPawn.AvatarPawn.HitTransform.position - m_body.localPosition;
                     transform.position = Vector3.Lerp(transform.position, targetPosition, m_duration / m_maxFlyDuration);
-                    transform.position = ScenePawn.Scene.Template.GetDynamicStuffPosition(transform.position, -3);
+                    transform.position = ScenePawn.Scene.Template.GetDynamicStuffPosition(transform.position, SimulatorExtensions.EffectOffset);
 
                    
                     // Goes back to the pool on arrival or once the time is used up, whichever is

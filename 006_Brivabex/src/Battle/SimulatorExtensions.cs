@@ -44,8 +44,8 @@ namespace Brivabex.Battle
         }
         public static Vector3 GetDynamicStuffPosition(this SceneTemplate s, Vector2 position, int offset = 0)
         {
-            // The range is symmetric; -10 mirrors MaxOffset.
-            if (offset > MaxOffset || offset < -10)
+            // The range is symmetric.
+            if (offset > MaxOffset || offset < -MaxOffset)
             {
                 throw new ArgumentOutOfRangeException("order");
             }

@@ -148,7 +148,7 @@ namespace Brivabex.Battle
                 transform.localScale = Vector3.Lerp(m_scaleV3, Vector3.zero, dur);
                 // Re-applies scene depth from the 2D position at layer -3, overriding the lerped
                 // z.
-                transform.position = SimulatorExtensions.GetDynamicStuffPosition(ScenePawn.Scene.Template, (Vector2)transform.position, -3);
+                transform.position = SimulatorExtensions.GetDynamicStuffPosition(ScenePawn.Scene.Template, (Vector2)transform.position, SimulatorExtensions.EffectOffset);
 
                 // Ends on arrival or once the time is up; the item button is shown only when the
                 // icon reaches it.
