@@ -49,11 +49,10 @@ namespace Brivabex.Battle
             {
                 throw new ArgumentOutOfRangeException("order");
             }
-            var pos = position;
             // Offset is a fraction of the full scene depth span: offset 5 adds 5/11 of Height *
             // UnitSize * DepthInterval to the row's base depth.
-            float z = MapStuffDepth.GetZ(pos.y, s.UnitSize, s.Height, s.DynamicStuffsLayerIndex, s.DepthInterval) + s.Height * s.UnitSize * s.DepthInterval * offset / (MaxOffset + 1f);
-            return new Vector3(pos.x, pos.y, z);
+            float z = MapStuffDepth.GetZ(position.y, s.UnitSize, s.Height, s.DynamicStuffsLayerIndex, s.DepthInterval) + s.Height * s.UnitSize * s.DepthInterval * offset / (MaxOffset + 1f);
+            return new Vector3(position.x, position.y, z);
         }
         /// <summary>
         /// Expects exactly "address:port"; IPv6 text with colons fails the split check.

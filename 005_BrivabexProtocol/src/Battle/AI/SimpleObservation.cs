@@ -516,10 +516,9 @@ namespace Brivabex.Protocol.Battle.AI
             {
                 return false;
             }
-            var mask = s_blockMask;
             var selfPos = Character.Transform.Position + Character.Collider.Center;
             var diff = enemy.Transform.Position + enemy.Collider.Center - selfPos;
-            if (Character.Scene.Physics.Raycast(out var hitResult, selfPos, Vector2D.Normalize(diff), diff.Length(), mask))
+            if (Character.Scene.Physics.Raycast(out var hitResult, selfPos, Vector2D.Normalize(diff), diff.Length(), s_blockMask))
             {
                 return hitResult.Collider.LayerId == (int)CollisionLayer.Wall || hitResult.Collider.LayerId == (int)CollisionLayer.WallSide;
             }
