@@ -99,10 +99,10 @@ namespace Brivabex.Protocol.Battle
                     var origin = path[path.Count - 1];
                     // A segment no longer than MinDistance adds no vertex. Its length is still
                     // spent and any new direction still applies.
-                    float temp = maxDistance;
+                    float distanceBefore = maxDistance;
                     result = CalculateRushDestination(ref origin, ref direction, ref maxDistance, out hit);
                     if (result == RushPathResult.Interrupt) break;
-                    else if (temp - maxDistance > m_template.MinDistance) path.Add(origin);
+                    else if (distanceBefore - maxDistance > m_template.MinDistance) path.Add(origin);
 
 
                     // Only Refract continues the path. A character hit or a head-on wall ends it.

@@ -55,26 +55,26 @@ namespace Brivabex.Protocol.Battle.AI
                 }
                 // Only brooms are candidates. Each must be idle, not claimed by another AI and
                 // visible.
-                foreach (Broom ev in this.Character.Scene.Brooms)
+                foreach (Broom broom in this.Character.Scene.Brooms)
                 {
-                    if (!ev.IsIdle)
+                    if (!broom.IsIdle)
                     {
                         continue;
                     }
-                    if (this.Observation.IsTargetedByOtherAI(ev))
+                    if (this.Observation.IsTargetedByOtherAI(broom))
                     {
                         continue;
                     }
                     // The enemy-danger check applies only when this character is a mouse.
-                    if (this.Character.Mouse != null && this.Observation.IsEnemyDangerous(ev.Transform.Position))
+                    if (this.Character.Mouse != null && this.Observation.IsEnemyDangerous(broom.Transform.Position))
                     {
                         continue;
                     }
-                    if (!this.Observation.IsVisible(ev))
+                    if (!this.Observation.IsVisible(broom))
                     {
                         continue;
                     }
-                    targets.Add(ev);
+                    targets.Add(broom);
                 }
                 return true;
             }
