@@ -54,7 +54,7 @@ namespace DG.Tweening
             Func<Quaternion> get = () => local ? target.localRotation : target.rotation;
             Action<Quaternion> set = q => { if (local) target.localRotation = q; else target.rotation = q; };
             var end = Quaternion.Euler(endValue);
-            return (Tweener)new FunctionTweener(duration,
+            return new FunctionTweener(duration,
                 () => { start = get(); startEuler = local ? target.localEulerAngles : target.eulerAngles; },
                 f =>
                 {
