@@ -10,11 +10,11 @@ namespace Brivabex.Protocol.Analytics {
 /// configs decode to.
 /// </summary>
 public enum StepGroupId {
-    CatTutorial1 = (int) 0,
-    MouseTutorial1 = (int) 1,
-    CatTutorial2 = (int) 2,
-    MouseTutorial2 = (int) 3,
-    Training = (int) 4,
+    CatTutorial1 = 0,
+    MouseTutorial1 = 1,
+    CatTutorial2 = 2,
+    MouseTutorial2 = 3,
+    Training = 4,
     Cat1Tutorial = 5,
     Tutorial = 6,
     Yidongshaozhang = 7,

@@ -6,9 +6,9 @@ namespace Brivabex.Protocol.Battle {
 /// Ok is 0, so a default-initialized result reads as Ok.
 /// </summary>
 public enum AbortCheeseResult {
-    Ok = (int) 0,
-    LostControl = (int) 1,
-    NotHoldingCheese = (int) 2,
-    NotOnGround = (int) 3,
+    Ok = 0,
+    LostControl = 1,
+    NotHoldingCheese = 2,
+    NotOnGround = 3,
 }
 }

@@ -8,8 +8,8 @@ namespace Brivabex.Protocol.Battle {
 /// </summary>
 [global::System.Flags]
 public enum CharacterFlags {
-    Cat = (int) 1,
-    Mouse = (int) 2,
-    All = (int) 3,
+    Cat = 1,
+    Mouse = 2,
+    All = 3,
 }
 }

@@ -6,10 +6,10 @@ namespace Brivabex.Protocol.Battle {
 /// Humanoid is 0, so an unset motion mode reads as Humanoid.
 /// </summary>
 public enum CharacterMotionMode {
-    Humanoid = (int) 0,
-    Momentum = (int) 1,
-    Uniform = (int) 2,
-    Follow = (int) 3,
-    MomentumKnockback = (int) 4,
+    Humanoid = 0,
+    Momentum = 1,
+    Uniform = 2,
+    Follow = 3,
+    MomentumKnockback = 4,
 }
 }

@@ -8,14 +8,14 @@ namespace Brivabex.Protocol.Battle {
 /// </summary>
 [global::System.Flags]
 public enum InterruptionFilter {
-    Skill = (int) 1,
-    Item = (int) 2,
-    TrampolinistAim = (int) 4,
-    DriveVehicle = (int) 8,
-    EatCheese = (int) 16,
-    TransportCheese = (int) 32,
-    Bubble = (int) 64,
-    Knockback = (int) 128,
-    All = (int) 2147483647,
+    Skill = 1,
+    Item = 2,
+    TrampolinistAim = 4,
+    DriveVehicle = 8,
+    EatCheese = 16,
+    TransportCheese = 32,
+    Bubble = 64,
+    Knockback = 128,
+    All = 2147483647,
 }
 }

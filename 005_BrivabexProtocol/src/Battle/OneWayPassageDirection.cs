@@ -6,9 +6,9 @@ namespace Brivabex.Protocol.Battle {
 /// Up is 0, the default. Each value equals the matching NavMeshArea one-way value minus 2.
 /// </summary>
 public enum OneWayPassageDirection {
-    Up = (int) 0,
-    Down = (int) 1,
-    Left = (int) 2,
-    Right = (int) 3,
+    Up = 0,
+    Down = 1,
+    Left = 2,
+    Right = 3,
 }
 }

@@ -6,11 +6,11 @@ namespace Brivabex.Protocol.Battle {
 /// Ok is 0, the default. Every other member is a distinct non-Ok outcome.
 /// </summary>
 public enum PickItemResult {
-    Ok = (int) 0,
-    LostControl = (int) 1,
-    HoldingOtherItem = (int) 2,
-    ItemAlreadyPicked = (int) 3,
-    PickerRoleNotMatch = (int) 4,
-    PickerFullAP = (int) 5,
+    Ok = 0,
+    LostControl = 1,
+    HoldingOtherItem = 2,
+    ItemAlreadyPicked = 3,
+    PickerRoleNotMatch = 4,
+    PickerFullAP = 5,
 }
 }

@@ -6,13 +6,13 @@ namespace Brivabex.Protocol.Battle {
 /// Ok is 0, the default. The other seven members are distinct non-Ok outcomes.
 /// </summary>
 public enum UseItemResult {
-    Ok = (int) 0,
-    LostControl = (int) 1,
-    NotHoldingItem = (int) 2,
-    Unusable = (int) 3,
-    AlreadyUsed = (int) 4,
-    NoFakeableElementAround = (int) 5,
-    HasEnemyAround = (int) 6,
-    SkillBeingUsed = (int) 7,
+    Ok = 0,
+    LostControl = 1,
+    NotHoldingItem = 2,
+    Unusable = 3,
+    AlreadyUsed = 4,
+    NoFakeableElementAround = 5,
+    HasEnemyAround = 6,
+    SkillBeingUsed = 7,
 }
 }

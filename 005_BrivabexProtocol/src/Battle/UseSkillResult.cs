@@ -6,14 +6,14 @@ namespace Brivabex.Protocol.Battle {
 /// Ok is 0, the default. The other eight members are distinct non-Ok outcomes.
 /// </summary>
 public enum UseSkillResult {
-    Ok = (int) 0,
-    GameOver = (int) 1,
-    Death = (int) 2,
-    AttackCooldown = (int) 3,
-    CharacterSkillBeingUsed = (int) 4,
-    TrampolinistNotIdle = (int) 5,
-    CanNotUseSkill = (int) 6,
-    SkillCooldown = (int) 7,
-    ItemBeingReleasing = (int) 8,
+    Ok = 0,
+    GameOver = 1,
+    Death = 2,
+    AttackCooldown = 3,
+    CharacterSkillBeingUsed = 4,
+    TrampolinistNotIdle = 5,
+    CanNotUseSkill = 6,
+    SkillCooldown = 7,
+    ItemBeingReleasing = 8,
 }
 }

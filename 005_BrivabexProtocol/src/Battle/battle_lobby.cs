@@ -4,15 +4,15 @@ using ProtoSharp.Runtime;
 
 namespace Brivabex.Protocol.Battle {
 /// <summary>
-/// Stored as a byte, so values must stay within 0 to 255 despite the int casts.
+/// Stored as a byte, so values must stay within 0 to 255.
 /// </summary>
 public enum BattleEntry : byte {
-    Development = (int) 0,
-    Tutorial = (int) 1,
-    TrainingCamp = (int) 2,
-    FreestyleMatch = (int) 3,
-    LadderTournament = (int) 4,
-    Directly = (int) 5,
+    Development = 0,
+    Tutorial = 1,
+    TrainingCamp = 2,
+    FreestyleMatch = 3,
+    LadderTournament = 4,
+    Directly = 5,
 }
 
 /// <summary>
@@ -20,28 +20,28 @@ public enum BattleEntry : byte {
 /// </summary>
 [global::System.Flags]
 public enum BattleFlags {
-    None = (int) 0,
-    CompleteMatch = (int) 1,
-    NewbieBattle = (int) 2,
+    None = 0,
+    CompleteMatch = 1,
+    NewbieBattle = 2,
 }
 
 public enum BattleGameplay : byte {
-    Cheese = (byte) 0,
-    Sym3v3 = (byte) 1,
+    Cheese = 0,
+    Sym3v3 = 1,
     Tournament = Sym3v3,
-    Story = (byte) 3,
-    BattleGround = (byte) 4,
-    Survival = (byte) 5,
-    Battle1V1V1V1 = (byte) 6,
-    Tag = (byte) 7,
-    ScoreBattle = (byte) 8,
-    Pass = (byte) 9,
+    Story = 3,
+    BattleGround = 4,
+    Survival = 5,
+    Battle1V1V1V1 = 6,
+    Tag = 7,
+    ScoreBattle = 8,
+    Pass = 9,
 }
 
 public enum BattleRoomSize : byte {
-    Small = (byte) 0,
-    Medium = (byte) 1,
-    Large = (byte) 2,
-    Shared = (byte) 3,
+    Small = 0,
+    Medium = 1,
+    Large = 2,
+    Shared = 3,
 }
 }

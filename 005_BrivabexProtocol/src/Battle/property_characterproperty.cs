@@ -7,19 +7,19 @@ namespace Brivabex.Protocol.Battle {
 /// two enums must not be mixed.
 /// </summary>
 public enum BooleanPropertyName {
-    CanMove = (int) 0,
-    CanRotate = (int) 1,
-    CanAttack = (int) 2,
-    CanBeAttack = (int) 3,
-    CanUseSkill = (int) 4,
-    CanDriveVehicle = (int) 5,
-    CanTransportTimeBomb = (int) 6,
+    CanMove = 0,
+    CanRotate = 1,
+    CanAttack = 2,
+    CanBeAttack = 3,
+    CanUseSkill = 4,
+    CanDriveVehicle = 5,
+    CanTransportTimeBomb = 6,
 }
 
 public enum FloatPropertyName {
-    MaxSpeed = (int) 0,
-    MomentumAcceleration = (int) 1,
-    BounceMaxSpeed = (int) 2,
-    ViewRadius = (int) 3,
+    MaxSpeed = 0,
+    MomentumAcceleration = 1,
+    BounceMaxSpeed = 2,
+    ViewRadius = 3,
 }
 }

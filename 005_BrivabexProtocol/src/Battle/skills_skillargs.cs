@@ -9,32 +9,32 @@ namespace Brivabex.Protocol.Battle {
 /// </summary>
 [global::System.Flags]
 public enum TargetTeamFilter {
-    None = (int) 0,
-    Self = (int) 1,
-    Friends = (int) 2,
-    Enemies = (int) 4,
-    FriendsAndSelf = (int) 3,
-    All = (int) 7,
+    None = 0,
+    Self = 1,
+    Friends = 2,
+    Enemies = 4,
+    FriendsAndSelf = 3,
+    All = 7,
 }
 
 [global::System.Flags]
 public enum TargetRoleFilter {
-    None = (int) 0,
-    Cat = (int) 1,
-    Mouse = (int) 2,
-    All = (int) 3,
+    None = 0,
+    Cat = 1,
+    Mouse = 2,
+    All = 3,
 }
 
 [global::System.Flags]
 public enum TargetStatusFilter {
-    None = (int) 0,
-    Blocking = (int) 1,
-    Visible = (int) 2,
-    Ground = (int) 4,
-    All = (int) 7,
+    None = 0,
+    Blocking = 1,
+    Visible = 2,
+    Ground = 4,
+    All = 7,
     /// <summary>
     /// ExceptBlocking is 6, which is Visible | Ground, or All without Blocking.
     /// </summary>
-    ExceptBlocking = (int) 6,
+    ExceptBlocking = 6,
 }
 }

@@ -6,11 +6,11 @@ namespace Brivabex.Protocol.Chat {
 /// Battle is 0, so an unset room type reads as Battle.
 /// </summary>
 public enum ChatRoomType {
-    Battle = (int) 0,
-    Contact = (int) 1,
-    LobbyTeam = (int) 2,
-    System = (int) 3,
-    World = (int) 4,
+    Battle = 0,
+    Contact = 1,
+    LobbyTeam = 2,
+    System = 3,
+    World = 4,
     Faction = 7,
     Notification = 8,
     Public = 9,

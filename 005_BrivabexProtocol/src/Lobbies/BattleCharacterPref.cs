@@ -7,9 +7,9 @@ namespace Brivabex.Protocol.Lobbies {
 /// Random is 0, so an unset preference means Random.
 /// </summary>
 public enum BattleCharacterPref {
-    Random = (int) 0,
-    Cat = (int) 1,
-    Mouse = (int) 2,
+    Random = 0,
+    Cat = 1,
+    Mouse = 2,
     None = Random,
     Role0Character = Cat,
     Freestyle = Mouse,

@@ -8,11 +8,11 @@ namespace Brivabex.Protocol.Lobbies {
 /// is Random here and Neutral there.
 /// </summary>
 public enum BattleTeamPref {
-    Random = (int) 0,
-    Cat = (int) 1,
-    Mouse = (int) 2,
-    Red = (int) 3,
-    Blue = (int) 4,
+    Random = 0,
+    Cat = 1,
+    Mouse = 2,
+    Red = 3,
+    Blue = 4,
     Single = Random,
     Group = Single,
     None = Random,

@@ -6,28 +6,28 @@ namespace Brivabex.Protocol.Battle.Tutorials {
 /// Center is 0, the default anchor. The four corners come after the four edges.
 /// </summary>
 public enum UIAnchor {
-    Center = (int) 0,
-    Top = (int) 1,
-    Bottom = (int) 2,
-    Left = (int) 3,
-    Right = (int) 4,
-    TopLeft = (int) 5,
-    TopRight = (int) 6,
-    BottomLeft = (int) 7,
-    BottomRight = (int) 8,
+    Center = 0,
+    Top = 1,
+    Bottom = 2,
+    Left = 3,
+    Right = 4,
+    TopLeft = 5,
+    TopRight = 6,
+    BottomLeft = 7,
+    BottomRight = 8,
 }
 
 public enum UIHintType {
-    Arrow = (int) 0,
-    Click = (int) 1,
-    Slide = (int) 2,
-    Press = (int) 3,
-    Highlight = (int) 4,
+    Arrow = 0,
+    Click = 1,
+    Slide = 2,
+    Press = 3,
+    Highlight = 4,
 }
 
 public enum UITextType {
-    Popup = (int) 0,
-    Target = (int) 1,
-    Tips = (int) 2,
+    Popup = 0,
+    Target = 1,
+    Tips = 2,
 }
 }
