@@ -32,13 +32,13 @@ namespace Brivabex.Protocol.Battle
         {
             if (message == null) throw new System.ArgumentNullException("message");
             var writer = new ProtoSharp.ProtoWriter();
-            writer.WriteBytes((uint)127, PickableItemTemplate_Serializer.Serialize_Static(message));
+            writer.WriteBytes(127, PickableItemTemplate_Serializer.Serialize_Static(message));
             if (message.BuffTemplateId == null) throw new ProtoSharp.ProtoMissingRequiredFieldException(typeof(AddBuffItemTemplate), 1, "BuffTemplateId");
-            writer.WriteString((uint)1, message.BuffTemplateId, ProtoSharp.ProtoFieldEncoding.PrefixedByVarintLength); // encoding is overridden
+            writer.WriteString(1, message.BuffTemplateId, ProtoSharp.ProtoFieldEncoding.PrefixedByVarintLength); // encoding is overridden
             // Fixed32 always takes four bytes, so a duration of 5 costs four bytes instead of the
             // one a varint would. Value-type fields cannot be null, so only the string is checked.
-            writer.WriteUInt32((uint)2, message.BuffDuration, ProtoSharp.ProtoFieldEncoding.Fixed32); // encoding is overridden
-            writer.WriteBool((uint)3, message.AutoUse);
+            writer.WriteUInt32(2, message.BuffDuration, ProtoSharp.ProtoFieldEncoding.Fixed32); // encoding is overridden
+            writer.WriteBool(3, message.AutoUse);
             return writer.ToBytesBuffer();
         }
 
@@ -77,7 +77,7 @@ namespace Brivabex.Protocol.Battle
                     case 1: message.BuffTemplateId = field.ToString(ProtoSharp.ProtoFieldEncoding.PrefixedByVarintLength); flag_BuffTemplateId = true; break; // encoding is overridden
                     case 2: message.BuffDuration = field.ToUInt32(ProtoSharp.ProtoFieldEncoding.Fixed32); flag_BuffDuration = true; break; // encoding is overridden
                     case 3: message.AutoUse = field.ToBool(); flag_AutoUse = true; break;
-                    case (uint)127:
+                    case 127:
                     {
                         var refValue = field.ToBytesRef();
                         // An empty base payload skips the base reader, so base fields keep their

@@ -30,14 +30,14 @@ namespace Brivabex.Protocol.Battle
         {
             if (message == null) throw new System.ArgumentNullException("message");
             var writer = new ProtoSharp.ProtoWriter();
-            writer.WriteBytes((uint)127, SkillItemTemplate_Serializer.Serialize_Static(message));
+            writer.WriteBytes(127, SkillItemTemplate_Serializer.Serialize_Static(message));
             if (message.BubbleFloatBuffTemplateId == null) throw new ProtoSharp.ProtoMissingRequiredFieldException(typeof(BubbleTemplate), 1, "BubbleFloatBuffTemplateId");
-            writer.WriteString((uint)1, message.BubbleFloatBuffTemplateId, ProtoSharp.ProtoFieldEncoding.PrefixedByVarintLength); // encoding is overridden
+            writer.WriteString(1, message.BubbleFloatBuffTemplateId, ProtoSharp.ProtoFieldEncoding.PrefixedByVarintLength); // encoding is overridden
             // A fixed four-byte encoding is used whatever the value. A duration of 0 still
             // occupies four bytes and is still written.
-            writer.WriteUInt32((uint)2, message.BubbleFloatBuffDuration, ProtoSharp.ProtoFieldEncoding.Fixed32); // encoding is overridden
+            writer.WriteUInt32(2, message.BubbleFloatBuffDuration, ProtoSharp.ProtoFieldEncoding.Fixed32); // encoding is overridden
             // A float is written unconditionally, so 0 is sent and read back as present.
-            writer.WriteFloat((uint)3, message.FlySpeed);
+            writer.WriteFloat(3, message.FlySpeed);
             return writer.ToBytesBuffer();
         }
 
@@ -76,7 +76,7 @@ namespace Brivabex.Protocol.Battle
                     case 1: message.BubbleFloatBuffTemplateId = field.ToString(ProtoSharp.ProtoFieldEncoding.PrefixedByVarintLength); flag_BubbleFloatBuffTemplateId = true; break; // encoding is overridden
                     case 2: message.BubbleFloatBuffDuration = field.ToUInt32(ProtoSharp.ProtoFieldEncoding.Fixed32); flag_BubbleFloatBuffDuration = true; break; // encoding is overridden
                     case 3: message.FlySpeed = field.ToFloat(); flag_FlySpeed = true; break;
-                    case (uint)127:
+                    case 127:
                     {
                         var refValue = field.ToBytesRef();
                         // A zero-length base message leaves all skill-item fields at their

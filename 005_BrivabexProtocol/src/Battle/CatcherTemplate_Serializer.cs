@@ -30,13 +30,13 @@ namespace Brivabex.Protocol.Battle
         {
             if (message == null) throw new System.ArgumentNullException("message");
             var writer = new ProtoSharp.ProtoWriter();
-            writer.WriteBytes((uint)127, PickableItemTemplate_Serializer.Serialize_Static(message));
+            writer.WriteBytes(127, PickableItemTemplate_Serializer.Serialize_Static(message));
             if (message.CatcherBuffTemplateId == null) throw new ProtoSharp.ProtoMissingRequiredFieldException(typeof(CatcherTemplate), 1, "CatcherBuffTemplateId");
-            writer.WriteString((uint)1, message.CatcherBuffTemplateId, ProtoSharp.ProtoFieldEncoding.PrefixedByVarintLength); // encoding is overridden
+            writer.WriteString(1, message.CatcherBuffTemplateId, ProtoSharp.ProtoFieldEncoding.PrefixedByVarintLength); // encoding is overridden
             // Both durations use fixed four-byte encoding. For example, 1000 takes four bytes
             // here, where a varint would take two.
-            writer.WriteUInt32((uint)2, message.CatcherBuffDuration, ProtoSharp.ProtoFieldEncoding.Fixed32); // encoding is overridden
-            writer.WriteUInt32((uint)3, message.ExistenceDuration, ProtoSharp.ProtoFieldEncoding.Fixed32); // encoding is overridden
+            writer.WriteUInt32(2, message.CatcherBuffDuration, ProtoSharp.ProtoFieldEncoding.Fixed32); // encoding is overridden
+            writer.WriteUInt32(3, message.ExistenceDuration, ProtoSharp.ProtoFieldEncoding.Fixed32); // encoding is overridden
             return writer.ToBytesBuffer();
         }
 
@@ -75,7 +75,7 @@ namespace Brivabex.Protocol.Battle
                     case 1: message.CatcherBuffTemplateId = field.ToString(ProtoSharp.ProtoFieldEncoding.PrefixedByVarintLength); flag_CatcherBuffTemplateId = true; break; // encoding is overridden
                     case 2: message.CatcherBuffDuration = field.ToUInt32(ProtoSharp.ProtoFieldEncoding.Fixed32); flag_CatcherBuffDuration = true; break; // encoding is overridden
                     case 3: message.ExistenceDuration = field.ToUInt32(ProtoSharp.ProtoFieldEncoding.Fixed32); flag_ExistenceDuration = true; break; // encoding is overridden
-                    case (uint)127:
+                    case 127:
                     {
                         var refValue = field.ToBytesRef();
                         // The base reader runs only for a non-empty payload. Otherwise

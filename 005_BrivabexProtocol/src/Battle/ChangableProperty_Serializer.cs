@@ -115,7 +115,7 @@ namespace Brivabex.Protocol.Battle
 
         public static object DeserializeObject_Static(byte[] buffer, int start, int length)
         {
-            return (object)Deserialize_Static(buffer, start, length);
+            return Deserialize_Static(buffer, start, length);
         }
 
         public ChangableBooleanProperty Deserialize(byte[] buffer, int start, int length)
@@ -246,7 +246,7 @@ namespace Brivabex.Protocol.Battle
 
         public static object DeserializeObject_Static(byte[] buffer, int start, int length)
         {
-            return (object)Deserialize_Static(buffer, start, length);
+            return Deserialize_Static(buffer, start, length);
         }
 
         public ChangableEnumProperty Deserialize(byte[] buffer, int start, int length)

@@ -136,7 +136,7 @@ namespace Brivabex.Protocol.Battle
             int start,
             int length)
         {
-            return Deserialize_Static((byte[]) buffer, start, length);
+            return Deserialize_Static(buffer, start, length);
         }
         
         public EnergyPotionEaterSnapshot Deserialize(byte[] buffer, int start, int length)

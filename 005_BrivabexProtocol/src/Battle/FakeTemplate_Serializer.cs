@@ -29,10 +29,10 @@ namespace Brivabex.Protocol.Battle
         {
             if (message == null) throw new System.ArgumentNullException("message");
             var writer = new ProtoSharp.ProtoWriter();
-            writer.WriteBytes((uint)127, PickableItemTemplate_Serializer.Serialize_Static(message));
-            writer.WriteUInt32((uint)2, message.FakeDuration, ProtoSharp.ProtoFieldEncoding.Fixed32); // encoding is overridden
-            writer.WriteFloat((uint)3, message.FakeQueryRadius);
-            writer.WriteFloat((uint)4, message.FakeAbortRadius);
+            writer.WriteBytes(127, PickableItemTemplate_Serializer.Serialize_Static(message));
+            writer.WriteUInt32(2, message.FakeDuration, ProtoSharp.ProtoFieldEncoding.Fixed32); // encoding is overridden
+            writer.WriteFloat(3, message.FakeQueryRadius);
+            writer.WriteFloat(4, message.FakeAbortRadius);
             // A null array writes nothing, and so does an empty one. Either reads back as an empty
             // array, never null.
             if (message.CanBeInterruptedBuffs != null)
@@ -41,7 +41,7 @@ namespace Brivabex.Protocol.Battle
                 {
                     // Each entry becomes its own tag-5 field in array order. Three entries produce
                     // three tag-5 fields, read back in the same order.
-                    writer.WriteString((uint)5, __item, ProtoSharp.ProtoFieldEncoding.PrefixedByVarintLength); // encoding is overridden
+                    writer.WriteString(5, __item, ProtoSharp.ProtoFieldEncoding.PrefixedByVarintLength); // encoding is overridden
                 }
             }
             return writer.ToBytesBuffer();
@@ -83,7 +83,7 @@ namespace Brivabex.Protocol.Battle
                     case 4: message.FakeAbortRadius = field.ToFloat(); flag_FakeAbortRadius = true; break;
                     // Repeated tag 5 appends rather than overwrites. Duplicate strings are kept.
                     case 5: __list_CanBeInterruptedBuffs.Add(field.ToString(ProtoSharp.ProtoFieldEncoding.PrefixedByVarintLength)); break; // encoding is overridden
-                    case (uint)127:
+                    case 127:
                     {
                         var refValue = field.ToBytesRef();
                         // An empty base payload skips the pickable-item reader entirely.

@@ -30,15 +30,15 @@ namespace Brivabex.Protocol.Battle
         {
             if (message == null) throw new System.ArgumentNullException("message");
             var writer = new ProtoSharp.ProtoWriter();
-            writer.WriteBytes((uint)127, PickableItemTemplate_Serializer.Serialize_Static(message));
+            writer.WriteBytes(127, PickableItemTemplate_Serializer.Serialize_Static(message));
             if (message.InsideBuffTemplateId == null) throw new ProtoSharp.ProtoMissingRequiredFieldException(typeof(GluePuddleTemplate), 1, "InsideBuffTemplateId");
-            writer.WriteString((uint)1, message.InsideBuffTemplateId, ProtoSharp.ProtoFieldEncoding.PrefixedByVarintLength); // encoding is overridden
+            writer.WriteString(1, message.InsideBuffTemplateId, ProtoSharp.ProtoFieldEncoding.PrefixedByVarintLength); // encoding is overridden
             if (message.OutsideBuffTemplateId == null) throw new ProtoSharp.ProtoMissingRequiredFieldException(typeof(GluePuddleTemplate), 2, "OutsideBuffTemplateId");
-            writer.WriteString((uint)2, message.OutsideBuffTemplateId, ProtoSharp.ProtoFieldEncoding.PrefixedByVarintLength); // encoding is overridden
+            writer.WriteString(2, message.OutsideBuffTemplateId, ProtoSharp.ProtoFieldEncoding.PrefixedByVarintLength); // encoding is overridden
             // Both durations are always written with fixed four-byte encoding. Zero is written
             // too, and on reading it counts as present.
-            writer.WriteUInt32((uint)3, message.OutsideBuffDuration, ProtoSharp.ProtoFieldEncoding.Fixed32); // encoding is overridden
-            writer.WriteUInt32((uint)4, message.ExistenceDuration, ProtoSharp.ProtoFieldEncoding.Fixed32); // encoding is overridden
+            writer.WriteUInt32(3, message.OutsideBuffDuration, ProtoSharp.ProtoFieldEncoding.Fixed32); // encoding is overridden
+            writer.WriteUInt32(4, message.ExistenceDuration, ProtoSharp.ProtoFieldEncoding.Fixed32); // encoding is overridden
             return writer.ToBytesBuffer();
         }
 
@@ -78,7 +78,7 @@ namespace Brivabex.Protocol.Battle
                     case 2: message.OutsideBuffTemplateId = field.ToString(ProtoSharp.ProtoFieldEncoding.PrefixedByVarintLength); flag_OutsideBuffTemplateId = true; break; // encoding is overridden
                     case 3: message.OutsideBuffDuration = field.ToUInt32(ProtoSharp.ProtoFieldEncoding.Fixed32); flag_OutsideBuffDuration = true; break; // encoding is overridden
                     case 4: message.ExistenceDuration = field.ToUInt32(ProtoSharp.ProtoFieldEncoding.Fixed32); flag_ExistenceDuration = true; break; // encoding is overridden
-                    case (uint)127:
+                    case 127:
                     {
                         var refValue = field.ToBytesRef();
                         // A zero-length base payload leaves pickable-item fields at their

@@ -230,7 +230,7 @@ namespace Brivabex.Protocol.Battle
 
         public static object DeserializeObject_Static(byte[] buffer, int start, int length)
         {
-            return (object)Deserialize_Static(buffer, start, length);
+            return Deserialize_Static(buffer, start, length);
         }
 
         public ThrowItemTemplate Deserialize(byte[] buffer, int start, int length)
@@ -367,7 +367,7 @@ namespace Brivabex.Protocol.Battle
 
         public static object DeserializeObject_Static(byte[] buffer, int start, int length)
         {
-            return (object)Deserialize_Static(buffer, start, length);
+            return Deserialize_Static(buffer, start, length);
         }
 
         public ThrowItemReleasingStartedEvent Deserialize(byte[] buffer, int start, int length)

@@ -171,7 +171,7 @@ namespace Brivabex.Protocol.Battle
                             ProtoReader subReader = new ProtoReader(bufferRef.Buffer, bufferRef.Start, bufferRef.Length);
                             // The cast makes the parent serializer fill this same object, not a
                             // separate one.
-                            SceneElementTemplate_Serializer.DeserializeFields_Static(((SceneElementTemplate)(message)), subReader);
+                            SceneElementTemplate_Serializer.DeserializeFields_Static(message, subReader);
                         }
 
                         break;

@@ -142,7 +142,7 @@ namespace Brivabex.Protocol.Battle
                             ProtoReader subReader = new ProtoReader(treasureBufferRef1.Buffer, treasureBufferRef1.Start, treasureBufferRef1.Length);
                             // Inherited fields are written onto this same message through the
                             // cast.
-                            SceneElementTemplate_Serializer.DeserializeFields_Static(((SceneElementTemplate)(message)), subReader);
+                            SceneElementTemplate_Serializer.DeserializeFields_Static(message, subReader);
                         }
 
                         break;

@@ -147,7 +147,7 @@ namespace Brivabex.Protocol.Battle
                             ProtoReader subReader = new ProtoReader(treasureBufferRef1.Buffer, treasureBufferRef1.Start, treasureBufferRef1.Length);
                             // The cast lets the parent serializer fill the inherited part of this
                             // same object.
-                            SceneElementTemplate_Serializer.DeserializeFields_Static(((SceneElementTemplate)(message)), subReader);
+                            SceneElementTemplate_Serializer.DeserializeFields_Static(message, subReader);
                         }
 
                         break;

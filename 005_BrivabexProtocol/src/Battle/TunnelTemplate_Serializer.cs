@@ -165,7 +165,7 @@ namespace Brivabex.Protocol.Battle
 
         public static object DeserializeObject_Static(byte[] buffer, int start, int length)
         {
-            return (object)Deserialize_Static(buffer, start, length);
+            return Deserialize_Static(buffer, start, length);
         }
 
         public TunnelTemplate Deserialize(byte[] buffer, int start, int length)

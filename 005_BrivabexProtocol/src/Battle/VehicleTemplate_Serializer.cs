@@ -184,7 +184,7 @@ namespace Brivabex.Protocol.Battle
                             ProtoReader subReader = new ProtoReader(bufferRef.Buffer, bufferRef.Start, bufferRef.Length);
                             // Through the cast, the parent serializer writes into this same
                             // VehicleTemplate.
-                            SceneElementTemplate_Serializer.DeserializeFields_Static(((SceneElementTemplate)(message)), subReader);
+                            SceneElementTemplate_Serializer.DeserializeFields_Static(message, subReader);
                         }
 
                         break;

@@ -63,7 +63,7 @@ namespace Brivabex.Protocol.Users
             {
                 switch (_fieldReader.@Tag)
                 {
-                    case ((int)1):
+                    case 1:
                     {
                         // The int is cast straight to ItemType with no range check. A value with
                         // no named member is kept as it is rather than rejected.
@@ -71,7 +71,7 @@ namespace Brivabex.Protocol.Users
                         _has_Type = true;
                         break;
                     }
-                    case ((int)127):
+                    case 127:
                     {
                         ProtoBufferRef _sub_ref_ = _fieldReader.@ToBytesRef();
                         // An empty block is skipped. When tag 127 is absent or empty, the base

@@ -77,12 +77,12 @@ namespace Brivabex.Protocol.Users
             {
                 switch (_fieldReader.@Tag)
                 {
-                    case ((int)1):
+                    case 1:
                     {
                         _collection_ItemFallLists.Add(_fieldReader.@ToString((ProtoSharp.ProtoFieldEncoding)(4)));
                         break;
                     }
-                    case ((int)2):
+                    case 2:
                     {
                         message.@OpenMinutes = _fieldReader.@ToUInt32((ProtoSharp.ProtoFieldEncoding)(1));
                         _has_OpenMinutes = true;
@@ -91,7 +91,7 @@ namespace Brivabex.Protocol.Users
                     // The base block is decoded into this same message instance, not into a
                     // separate object. A repeated tag 127 applies its fields again over the
                     // earlier ones.
-                    case ((int)127):
+                    case 127:
                     {
                         ProtoBufferRef _sub_ref_ = _fieldReader.@ToBytesRef();
                         // An empty block is skipped. When tag 127 is absent or empty, the base

@@ -35,7 +35,7 @@ namespace Brivabex.Protocol.Messages
         {
             // Casting to object avoids any user-defined == on the message type and compares
             // references only.
-            if ((object)message == null)
+            if (message == null)
             {
                 throw new ArgumentNullException("message");
             }

@@ -150,7 +150,7 @@ namespace Brivabex.Protocol.Messages
           }
           case 12: {
             // A field present on the wire always produces a non-null property here.
-            message.LadderSeasonId = (uint?)field.ToUInt32(ProtoFieldEncoding.Varint);
+            message.LadderSeasonId = field.ToUInt32(ProtoFieldEncoding.Varint);
             break;
           }
           case 13: {
@@ -158,7 +158,7 @@ namespace Brivabex.Protocol.Messages
             break;
           }
           case 14: {
-            message.LadderTierCups = (uint?)field.ToUInt32(ProtoFieldEncoding.Varint);
+            message.LadderTierCups = field.ToUInt32(ProtoFieldEncoding.Varint);
             break;
           }
           case 15: {

@@ -45,7 +45,7 @@ namespace Brivabex.Protocol.Messages
             writer.WriteInt32(1, (int)message.R, ProtoFieldEncoding.VInt);
             // Only null is skipped. An empty string is still written, so on read it stays distinct
             // from a missing layout, which stays null.
-            if (message.Layout != null) writer.WriteString(2, (string)message.Layout, ProtoFieldEncoding.UTF8);
+            if (message.Layout != null) writer.WriteString(2, message.Layout, ProtoFieldEncoding.UTF8);
             return writer.ToBytesBuffer();
         }
 

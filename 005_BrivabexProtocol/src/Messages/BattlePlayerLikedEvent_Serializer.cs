@@ -38,7 +38,7 @@ namespace Brivabex.Protocol.Messages
         /// </summary>
         public static byte[] Serialize_Static(BattlePlayerLikedEvent message)
         {
-            if (((object)message) == null)
+            if (message == null)
                 throw new ArgumentNullException("message");
 
             var writer = new ProtoWriter();
@@ -136,7 +136,7 @@ namespace Brivabex.Protocol.Messages
         public BattlePlayerLikedEvent Deserialize(byte[] buffer)
         {
             // Null input produces the missing-R error rather than a NullReferenceException.
-            if (((object)buffer) == null)
+            if (buffer == null)
                 return Deserialize_Static(null, 0, 0);
             return Deserialize_Static(buffer, 0, buffer.Length);
         }
@@ -148,7 +148,7 @@ namespace Brivabex.Protocol.Messages
 
         object IProtoSerializer.Deserialize(byte[] buffer)
         {
-            if (((object)buffer) == null)
+            if (buffer == null)
                 return Deserialize_Static(null, 0, 0);
             return Deserialize_Static(buffer, 0, buffer.Length);
         }

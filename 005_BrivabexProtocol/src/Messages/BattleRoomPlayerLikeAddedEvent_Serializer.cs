@@ -46,7 +46,7 @@ namespace Brivabex.Protocol.Messages
             writer.WriteBytes(2, global::Brivabex.Protocol.Messages.BattleRoomSnapshot_PlayerLike_Serializer.Serialize_Static(message.PlayerLike)); 
             // The object cast gives a reference null test regardless of any operators on the
             // property's type.
-            if ((object)message.UpdateWorldScore != null)
+            if (message.UpdateWorldScore != null)
             {
                 writer.WriteBytes(4, global::Brivabex.Protocol.Messages.UpdateWorldScore_Serializer.Serialize_Static(message.UpdateWorldScore));
             }

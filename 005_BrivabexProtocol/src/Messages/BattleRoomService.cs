@@ -121,7 +121,7 @@ public class BattleRoomCreatedEvent_Serializer : global::ProtoSharp.IProtoSerial
 		if (message.LoginToken != null)
 		{
 			// A null token writes no tag, so on read it stays unset.
-			writer.WriteString(8, (String)(message.LoginToken), ProtoFieldEncoding.LengthDelimited);
+			writer.WriteString(8, message.LoginToken, ProtoFieldEncoding.LengthDelimited);
 		}
 		return writer.ToBytesBuffer();
 	}
@@ -137,7 +137,7 @@ public class BattleRoomCreatedEvent_Serializer : global::ProtoSharp.IProtoSerial
 	/// <summary>序列化对象</summary>
 	public byte[] Serialize(BattleRoomCreatedEvent message)
 	{
-		return Serialize_Static((BattleRoomCreatedEvent)message);
+		return Serialize_Static(message);
 	}
 
 	/// <summary>序列化对象</summary>
@@ -378,16 +378,16 @@ public class BattleRoomSnapshot_Serializer : global::ProtoSharp.IProtoSerializer
 		writer.WriteBytes(1, global::Brivabex.Protocol.Lobbies.LobbyUid_Serializer.Serialize_Static(message.LobbyUid));
 
 		// (必须，int)BattleRoomId
-		writer.WriteUInt64(2, (UInt64)(message.BattleRoomId), ProtoFieldEncoding.Immediate2Bytes);
+		writer.WriteUInt64(2, message.BattleRoomId, ProtoFieldEncoding.Immediate2Bytes);
 
 		// (必须，int)ChatRoomId
-		writer.WriteUInt64(3, (UInt64)(message.ChatRoomId), ProtoFieldEncoding.Immediate2Bytes);
+		writer.WriteUInt64(3, message.ChatRoomId, ProtoFieldEncoding.Immediate2Bytes);
 
 		// (必须，int)Status
 		writer.WriteInt32(4, (Int32)(message.Status), ProtoFieldEncoding.Integer);
 
 		// (必须，int)CreateTime
-		writer.WriteInt64(5, (Int64)(message.CreateTime), ProtoFieldEncoding.Immediate2Bytes);
+		writer.WriteInt64(5, message.CreateTime, ProtoFieldEncoding.Immediate2Bytes);
 
 		// (可选，重复)HumanPlayers
 		if (message.HumanPlayers != null)
@@ -414,7 +414,7 @@ public class BattleRoomSnapshot_Serializer : global::ProtoSharp.IProtoSerializer
 		// (可选，string)LoginToken
 		if (message.LoginToken != null)
 		{
-			writer.WriteString(8, (String)(message.LoginToken), ProtoFieldEncoding.LengthDelimited);
+			writer.WriteString(8, message.LoginToken, ProtoFieldEncoding.LengthDelimited);
 		}
 
 		// (可选，obj)SceneSettings
@@ -426,7 +426,7 @@ public class BattleRoomSnapshot_Serializer : global::ProtoSharp.IProtoSerializer
 		// (可选，string)ServerAddress
 		if (message.ServerAddress != null)
 		{
-			writer.WriteString(12, (String)(message.ServerAddress), ProtoFieldEncoding.LengthDelimited);
+			writer.WriteString(12, message.ServerAddress, ProtoFieldEncoding.LengthDelimited);
 		}
 
 		// (可选，ushort?)ServerPort
@@ -434,13 +434,13 @@ public class BattleRoomSnapshot_Serializer : global::ProtoSharp.IProtoSerializer
 		{
 			// The ushort port travels as an Int32 with Integer encoding and is narrowed back to
 			// UInt16 on read.
-			writer.WriteInt32(13, (Int32)(message.ServerPort.Value), ProtoFieldEncoding.Integer);
+			writer.WriteInt32(13, message.ServerPort.Value, ProtoFieldEncoding.Integer);
 		}
 
 		// (可选，long?)StartTime
 		if (message.StartTime != null)
 		{
-			writer.WriteInt64(14, (Int64)(message.StartTime.Value), ProtoFieldEncoding.Immediate2Bytes);
+			writer.WriteInt64(14, message.StartTime.Value, ProtoFieldEncoding.Immediate2Bytes);
 		}
 
 		// (可选，obj)BattleResult
@@ -452,7 +452,7 @@ public class BattleRoomSnapshot_Serializer : global::ProtoSharp.IProtoSerializer
 		// (可选，long?)CompleteTime
 		if (message.CompleteTime != null)
 		{
-			writer.WriteInt64(22, (Int64)(message.CompleteTime.Value), ProtoFieldEncoding.Immediate2Bytes);
+			writer.WriteInt64(22, message.CompleteTime.Value, ProtoFieldEncoding.Immediate2Bytes);
 		}
 
 		// (可选，重复)PlayerLikes
@@ -479,7 +479,7 @@ public class BattleRoomSnapshot_Serializer : global::ProtoSharp.IProtoSerializer
 	/// <summary>序列化对象</summary>
 	public byte[] Serialize(BattleRoomSnapshot message)
 	{
-		return Serialize_Static((BattleRoomSnapshot)message);
+		return Serialize_Static(message);
 	}
 
 	/// <summary>序列化对象</summary>
@@ -838,7 +838,7 @@ public class CreateBattleRoom_Serializer : ProtoSharp.IProtoSerializer<CreateBat
 	/// <summary>序列化对象</summary>
 	public byte[] Serialize(CreateBattleRoom message)
 	{
-		return Serialize_Static((CreateBattleRoom)message);
+		return Serialize_Static(message);
 	}
 
 	/// <summary>序列化对象</summary>

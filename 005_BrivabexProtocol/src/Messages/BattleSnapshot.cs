@@ -215,7 +215,7 @@ namespace Brivabex.Protocol.Messages
         public uint GetChapterId(CharacterRole character, BattleGameplay gameplay)
         {
             var group = Groups.Find(g => g.Gameplay == gameplay && g.Character == character);
-            return (uint?) group?.ChapterId ?? 0;
+            return (group?.ChapterId) ?? 0;
         }
 
         /// <summary>

@@ -47,7 +47,7 @@ namespace Brivabex.Protocol.Messages
             var writer = new ProtoWriter();
             // LobbyUid is required, so serialization fails here before any bytes are produced.
             // Otherwise it would emit a message that Deserialize_Static rejects.
-            if (message.LobbyUid == (Brivabex.Protocol.Lobbies.LobbyUid)null) { throw new ProtoMissingRequiredFieldException(typeof(BattleSnapshot.Battle), 1, "LobbyUid"); }
+            if (message.LobbyUid == null) { throw new ProtoMissingRequiredFieldException(typeof(BattleSnapshot.Battle), 1, "LobbyUid"); }
             writer.WriteBytes(1, Brivabex.Protocol.Lobbies.LobbyUid_Serializer.Serialize_Static(message.LobbyUid));
             // ApplicationId and Status are always written, even at default values, because tags 2
             // and 3 are required on read.
@@ -75,7 +75,7 @@ namespace Brivabex.Protocol.Messages
             }
             if (message.ServerPort != null)
             {
-                writer.WriteInt32(22, (int)message.ServerPort.Value, ProtoFieldEncoding.Variant);
+                writer.WriteInt32(22, message.ServerPort.Value, ProtoFieldEncoding.Variant);
             }
             if (message.LoginToken != null)
             {

@@ -40,7 +40,7 @@ namespace Brivabex.Protocol.Messages
         /// </summary>
         public static byte[] Serialize_Static(ChannelLogoutedEvent message)
         {
-            if (((object)message) == null)
+            if (message == null)
                 throw new ArgumentNullException("message");
 
             var writer = new ProtoWriter();
@@ -148,7 +148,7 @@ namespace Brivabex.Protocol.Messages
         public ChannelLogoutedEvent Deserialize(byte[] buffer)
         {
             // Null is sent down the empty-input path.
-            if (((object)buffer) == null)
+            if (buffer == null)
                 return Deserialize_Static(null, 0, 0);
             return Deserialize_Static(buffer, 0, buffer.Length);
         }
@@ -160,7 +160,7 @@ namespace Brivabex.Protocol.Messages
 
         object IProtoSerializer.Deserialize(byte[] buffer)
         {
-            if (((object)buffer) == null)
+            if (buffer == null)
                 return Deserialize_Static(null, 0, 0);
             return Deserialize_Static(buffer, 0, buffer.Length);
         }

@@ -34,7 +34,7 @@ namespace Brivabex.Protocol.Messages
         }
         public static Byte[] Serialize_Static(ChannelSnapshot message)
         {
-            if (((System.Object) (message)) == null) {
+            if (message == null) {
                 throw new ArgumentNullException("message");
             }
             ProtoWriter writer = new ProtoWriter();
@@ -149,7 +149,7 @@ namespace Brivabex.Protocol.Messages
         {
             // Null or empty input cannot hold any required time and is reported as missing tag 1,
             // the first of them.
-            if (((System.Object) (buffer)) == null || (buffer.Length == 0) || (length == 0)) {
+            if (buffer == null || (buffer.Length == 0) || (length == 0)) {
                 throw new ProtoMissingRequiredFieldException(typeof(ChannelSnapshot), 1, "LastLoginTime");
             }
             if (start < 0 || start >= buffer.Length) {
@@ -174,7 +174,7 @@ namespace Brivabex.Protocol.Messages
         public ChannelSnapshot Deserialize(Byte[] buffer)
         {
             // Null maps to (null, 0, 0) so it reaches the same missing-field exception.
-            if (((System.Object) (buffer)) == null) {
+            if (buffer == null) {
                 return Deserialize_Static(null, 0, 0);
             } else {
                 return Deserialize_Static(buffer, 0, buffer.Length);
@@ -186,7 +186,7 @@ namespace Brivabex.Protocol.Messages
         }
         Object IProtoSerializer.Deserialize(Byte[] buffer)
         {
-            if (((System.Object) (buffer)) == null) {
+            if (buffer == null) {
                 return Deserialize_Static(null, 0, 0);
             } else {
                 return Deserialize_Static(buffer, 0, buffer.Length);

@@ -51,7 +51,7 @@ namespace Brivabex.Protocol.Messages
       // Only null is rejected. An empty string is written and satisfies the reader's required
       // check.
       if (message.CharacterTemplateId == null)
-        throw new ProtoMissingRequiredFieldException(typeof(CharacterBoughtEvent), (Int32)2, "CharacterTemplateId");
+        throw new ProtoMissingRequiredFieldException(typeof(CharacterBoughtEvent), 2, "CharacterTemplateId");
       writer.WriteString(2, message.CharacterTemplateId, ProtoFieldEncoding.Bytes);
       if (message.CurrencyDecreaseds != null)
         foreach (var field in message.CurrencyDecreaseds)
@@ -123,16 +123,16 @@ namespace Brivabex.Protocol.Messages
       // Checks run after all tags are consumed, so field order in the buffer is irrelevant. R is
       // reported first when both are missing.
       if (!required_R)
-        throw new ProtoMissingRequiredFieldException(typeof(CharacterBoughtEvent), (Int32)1, "R");
+        throw new ProtoMissingRequiredFieldException(typeof(CharacterBoughtEvent), 1, "R");
       if (!required_CharacterTemplateId)
-        throw new ProtoMissingRequiredFieldException(typeof(CharacterBoughtEvent), (Int32)2, "CharacterTemplateId");
+        throw new ProtoMissingRequiredFieldException(typeof(CharacterBoughtEvent), 2, "CharacterTemplateId");
     }
 
     public static CharacterBoughtEvent Deserialize_Static(byte[] buffer, int start, int length)
     {
       // Empty input cannot hold tag 1, so it is reported as missing R.
       if (buffer == null || buffer.Length == 0 || length == 0)
-        throw new ProtoMissingRequiredFieldException(typeof(CharacterBoughtEvent), (Int32)1, "R");
+        throw new ProtoMissingRequiredFieldException(typeof(CharacterBoughtEvent), 1, "R");
 
       if (start < 0 || start >= buffer.Length)
         throw new ArgumentOutOfRangeException("start");

@@ -36,7 +36,7 @@ namespace Brivabex.Protocol.Messages
         
             var writer = new ProtoWriter();
             // The base Event goes under tag 127 first, and R is always written.
-            writer.WriteBytes(127, Event_Serializer.Serialize_Static((Event)message));
+            writer.WriteBytes(127, Event_Serializer.Serialize_Static(message));
             writer.WriteInt32(1, (int)message.R, ProtoFieldEncoding.Varint);
             // The null checks sit between writes. If one throws, the partly filled writer is
             // dropped and no bytes are returned.

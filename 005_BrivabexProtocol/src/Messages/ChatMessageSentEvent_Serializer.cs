@@ -82,7 +82,7 @@ public class ChatMessageSentEvent_Serializer : global::ProtoSharp.IProtoSerializ
 		writer1.WriteUInt64(2, message.ChatRoomId, ProtoFieldEncoding.Fixed64);
 		// ChatRoomUid is optional in this message and is left out when null.
 		// ChatRoomAttachedEvent, by contrast, requires it.
-		if (message.ChatRoomUid != (ChatRoomUid) null)
+		if (message.ChatRoomUid != null)
 		{
 			writer1.WriteBytes(3, ChatRoomUid_Serializer.Serialize_Static(message.ChatRoomUid));
 		}

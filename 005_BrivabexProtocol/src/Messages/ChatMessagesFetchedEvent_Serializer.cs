@@ -50,7 +50,7 @@ namespace Brivabex.Protocol.Messages
         /// </summary>
         public static byte[] Serialize_Static(ChatMessagesFetchedEvent message)
         {
-            if ((object)message == null)
+            if (message == null)
             {
                 throw new ArgumentNullException("message");
             }

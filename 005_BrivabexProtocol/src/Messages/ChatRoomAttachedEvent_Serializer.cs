@@ -80,7 +80,7 @@ public class ChatRoomAttachedEvent_Serializer : global::ProtoSharp.IProtoSeriali
 		// ChatRoomUid is required on both sides here, unlike in ChatMessageSentEvent. This throw
 		// comes after tags 127 and 1 are written; the writer is then dropped and no bytes are
 		// returned.
-		if (message.ChatRoomUid == (ChatRoomUid) null)
+		if (message.ChatRoomUid == null)
 		{
 			throw (new ProtoMissingRequiredFieldException(typeof(ChatRoomAttachedEvent), 2, "ChatRoomUid"));
 		}

@@ -35,7 +35,7 @@ namespace Brivabex.Protocol.Messages
 		
 		public static byte[] Serialize_Static(CreateChatRoom message)
 		{
-			if ((object)message == null)
+			if (message == null)
 			{
 				throw new ArgumentNullException("message");
 			}

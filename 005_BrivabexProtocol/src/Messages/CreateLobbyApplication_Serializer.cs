@@ -100,7 +100,7 @@ namespace Brivabex.Protocol.Messages
 
       // The check runs after the loop, so field order in the buffer does not matter.
       if (!required_UserId)
-        throw new ProtoMissingRequiredFieldException(typeof(CreateLobbyApplication), (Int32)1, "UserId");
+        throw new ProtoMissingRequiredFieldException(typeof(CreateLobbyApplication), 1, "UserId");
 
       message.Users = collector_Users.ToArray();
     }
@@ -110,7 +110,7 @@ namespace Brivabex.Protocol.Messages
       // An empty buffer cannot carry the required tag 1, so it is reported as missing UserId
       // rather than as a range error.
       if (buffer == null || buffer.Length == 0 || length == 0)
-        throw new ProtoMissingRequiredFieldException(typeof(CreateLobbyApplication), (Int32)1, "UserId");
+        throw new ProtoMissingRequiredFieldException(typeof(CreateLobbyApplication), 1, "UserId");
 
       if (start < 0 || start >= buffer.Length)
         throw new ArgumentOutOfRangeException("start");

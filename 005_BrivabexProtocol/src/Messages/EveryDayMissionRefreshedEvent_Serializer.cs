@@ -49,7 +49,7 @@ namespace Brivabex.Protocol.Messages
             var writer = new ProtoWriter();
             // Base Event fields travel nested under tag 127 and are written before the fields of
             // this type.
-            writer.WriteBytes(127, Event_Serializer.Serialize_Static((Event)message));
+            writer.WriteBytes(127, Event_Serializer.Serialize_Static(message));
             // R is always written, even at its default value, because the reader rejects a message
             // without it.
             writer.WriteInt32(1, (int)message.R, ProtoFieldEncoding.Varint);

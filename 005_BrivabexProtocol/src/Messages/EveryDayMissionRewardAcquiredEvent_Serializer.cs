@@ -38,7 +38,7 @@ namespace Brivabex.Protocol.Messages
         
             var writer = new ProtoWriter();
             // The base Event goes under tag 127 first, as in the other event serializers.
-            writer.WriteBytes(127, Event_Serializer.Serialize_Static((Event)message));
+            writer.WriteBytes(127, Event_Serializer.Serialize_Static(message));
             writer.WriteInt32(1, (int)message.R, ProtoFieldEncoding.Varint);
             // This message does not use tag 2. OldMission is tag 3 and NewMission is tag 4.
             if(message.OldMission != null)

@@ -45,7 +45,7 @@ namespace Brivabex.Protocol.Messages
 					if (x == null) throw new ProtoNullValueException();
 					// Each element becomes one tag 1 entry, in array order, and the reader
 					// rebuilds the array in the same order.
-					__writer.WriteBytes((int)1, ChangeLobbyTeamMemberPrefs_TeamSlot_Serializer.Serialize_Static((ChangeLobbyTeamMemberPrefs.TeamSlot)x));
+					__writer.WriteBytes(1, ChangeLobbyTeamMemberPrefs_TeamSlot_Serializer.Serialize_Static(x));
 				}
 			}
 			return __writer.ToBytesBuffer();

@@ -16,7 +16,7 @@ namespace Brivabex.Protocol.Messages
 		public static readonly IconProcessStatusChangedEvent_Serializer Instance = new IconProcessStatusChangedEvent_Serializer();
 		public byte[] Serialize(IconProcessStatusChangedEvent message) { return Serialize_Static(message); }
 		public IconProcessStatusChangedEvent Deserialize(byte[] buffer, int start, int length) { return Deserialize_Static(buffer, start, length); }
-		public IconProcessStatusChangedEvent Deserialize(byte[] buffer) { if (null == buffer) return Deserialize_Static(null, 0, 0); else return Deserialize_Static(buffer, 0, unchecked((int)buffer.Length)); }
+		public IconProcessStatusChangedEvent Deserialize(byte[] buffer) { if (null == buffer) return Deserialize_Static(null, 0, 0); else return Deserialize_Static(buffer, 0, unchecked(buffer.Length)); }
 
 
 		public Guid MetaId { get { return MetaId_Static; } }
@@ -34,7 +34,7 @@ namespace Brivabex.Protocol.Messages
 		/// </summary>
 		public static byte[] Serialize_Static(IconProcessStatusChangedEvent message)
 		{
-			if ((object)message == null) throw new ArgumentNullException("message");
+			if (message == null) throw new ArgumentNullException("message");
 
 
 			ProtoWriter __writer = new ProtoWriter();
@@ -106,7 +106,7 @@ namespace Brivabex.Protocol.Messages
 		}
 		public static object DeserializeObject_Static(byte[] buffer, int start, int length) { return Deserialize_Static(buffer, start, length); }
 		object IProtoSerializer.Deserialize(byte[] buffer, int start, int length) { return Deserialize_Static(buffer, start, length); }
-		object IProtoSerializer.Deserialize(byte[] buffer) { if (null == buffer) return Deserialize_Static(null, 0, 0); else return Deserialize_Static(buffer, 0, unchecked((int)buffer.Length)); }
+		object IProtoSerializer.Deserialize(byte[] buffer) { if (null == buffer) return Deserialize_Static(null, 0, 0); else return Deserialize_Static(buffer, 0, unchecked(buffer.Length)); }
 
 
 	}

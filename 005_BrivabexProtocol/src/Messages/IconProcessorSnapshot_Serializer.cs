@@ -34,7 +34,7 @@ namespace Brivabex.Protocol.Messages
         }
         public static Byte[] Serialize_Static(IconProcessorSnapshot message)
         {
-            if (((System.Object) (message)) == null) {
+            if (message == null) {
                 throw new ArgumentNullException("message");
             }
             ProtoWriter writer = new ProtoWriter();
@@ -92,7 +92,7 @@ namespace Brivabex.Protocol.Messages
         {
             // Null or empty input cannot hold tag 1, so it is reported as that missing field
             // before any range check.
-            if (((System.Object) (buffer)) == null || (buffer.Length == 0) || (length == 0)) {
+            if (buffer == null || (buffer.Length == 0) || (length == 0)) {
                 throw new ProtoMissingRequiredFieldException(typeof(IconProcessorSnapshot), 1, "ProcessStatus");
             }
             if (start < 0 || start >= buffer.Length) {
@@ -118,7 +118,7 @@ namespace Brivabex.Protocol.Messages
         {
             // A null buffer is mapped to (null, 0, 0). It then fails with the same missing-field
             // exception rather than on buffer.Length.
-            if (((System.Object) (buffer)) == null) {
+            if (buffer == null) {
                 return Deserialize_Static(null, 0, 0);
             } else {
                 return Deserialize_Static(buffer, 0, buffer.Length);
@@ -130,7 +130,7 @@ namespace Brivabex.Protocol.Messages
         }
         Object IProtoSerializer.Deserialize(Byte[] buffer)
         {
-            if (((System.Object) (buffer)) == null) {
+            if (buffer == null) {
                 return Deserialize_Static(null, 0, 0);
             } else {
                 return Deserialize_Static(buffer, 0, buffer.Length);

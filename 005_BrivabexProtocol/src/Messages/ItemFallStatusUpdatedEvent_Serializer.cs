@@ -39,7 +39,7 @@ namespace Brivabex.Protocol.Messages
         /// </summary>
         public static byte[] Serialize_Static(ItemFallStatusUpdatedEvent message)
         {
-            if (((object)message) == null)
+            if (message == null)
                 throw new ArgumentNullException("message");
 
             var writer = new ProtoWriter();
@@ -147,7 +147,7 @@ namespace Brivabex.Protocol.Messages
         public ItemFallStatusUpdatedEvent Deserialize(byte[] buffer)
         {
             // Null is routed through the empty-input path so it produces the missing-Key error.
-            if (((object)buffer) == null)
+            if (buffer == null)
                 return Deserialize_Static(null, 0, 0);
             return Deserialize_Static(buffer, 0, buffer.Length);
         }
@@ -159,7 +159,7 @@ namespace Brivabex.Protocol.Messages
 
         object IProtoSerializer.Deserialize(byte[] buffer)
         {
-            if (((object)buffer) == null)
+            if (buffer == null)
                 return Deserialize_Static(null, 0, 0);
             return Deserialize_Static(buffer, 0, buffer.Length);
         }

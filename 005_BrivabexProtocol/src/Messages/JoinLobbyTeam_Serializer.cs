@@ -40,14 +40,14 @@ namespace Brivabex.Protocol.Messages
 			var __writer = new ProtoWriter();
 			// The enum goes out as its underlying int in variable-length form. Tags 1, 3 and 4 are
 			// written even when they hold default values.
-			__writer.WriteInt32((int)1, (int)message.InvitationType, ProtoFieldEncoding.VariableLength);
+			__writer.WriteInt32(1, (int)message.InvitationType, ProtoFieldEncoding.VariableLength);
 			// LobbyTeamUid is required, so a null value fails here rather than producing bytes the
 			// reader would reject.
 			if (message.LobbyTeamUid == null) throw new ProtoMissingRequiredFieldException(typeof(JoinLobbyTeam), 2, "LobbyTeamUid");
-			__writer.WriteBytes((int)2, LobbyTeamUid_Serializer.Serialize_Static((LobbyTeamUid)message.LobbyTeamUid));
+			__writer.WriteBytes(2, LobbyTeamUid_Serializer.Serialize_Static(message.LobbyTeamUid));
 			// Fixed-length encoding, so the sequence always takes eight bytes whatever its value.
-			__writer.WriteUInt64((int)3, (ulong)message.InvitationSequence, ProtoFieldEncoding.FixedLength);
-			__writer.WriteBool((int)4, (bool)message.AcceptInvitation);
+			__writer.WriteUInt64(3, message.InvitationSequence, ProtoFieldEncoding.FixedLength);
+			__writer.WriteBool(4, message.AcceptInvitation);
 			return __writer.ToBytesBuffer();
 		}
 

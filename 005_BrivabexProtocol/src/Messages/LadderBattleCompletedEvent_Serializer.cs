@@ -45,7 +45,7 @@ namespace Brivabex.Protocol.Messages
         }
         public static byte[] Serialize_Static(LadderBattleCompletedEvent message)
         {
-            if ((object)message == null)
+            if (message == null)
             {
                 throw new ArgumentNullException("message");
             }
@@ -64,7 +64,7 @@ namespace Brivabex.Protocol.Messages
             writer.WriteUInt32(4, message.CupsAfterChanged, ProtoFieldEncoding.Variant);
             writer.WriteInt32(5, (int)message.Tier, ProtoFieldEncoding.Variant);
             // ItemIncreased is written only when present. Without tag 6 it is left unset on read.
-            if ((object)message.ItemIncreased != null)
+            if (message.ItemIncreased != null)
             {
                 writer.WriteBytes(6, global::Brivabex.Protocol.Messages.RandomItemsIncreasedEvent_Serializer.Serialize_Static(message.ItemIncreased));
             }

@@ -66,7 +66,7 @@ namespace Brivabex.Protocol.Messages
       // LobbyUid is a reference, so null is rejected here. Missing scalar fields cannot be
       // detected on write.
       if (message.LobbyUid == null)
-        throw new ProtoMissingRequiredFieldException(typeof(LobbyApplicationCreatedEvent), (Int32)4, "LobbyUid");
+        throw new ProtoMissingRequiredFieldException(typeof(LobbyApplicationCreatedEvent), 4, "LobbyUid");
       writer.WriteBytes(4, LobbyUid_Serializer.Serialize_Static(message.LobbyUid));
       writer.WriteUInt64(5, message.ApplicationId, ProtoFieldEncoding.VariableLength);
 
@@ -142,23 +142,23 @@ namespace Brivabex.Protocol.Messages
       // Checks run in tag order after the loop, so only the first missing field is reported. For
       // example, if both R and LobbyUid are absent, R is named.
       if (!required_R)
-        throw new ProtoMissingRequiredFieldException(typeof(LobbyApplicationCreatedEvent), (Int32)1, "R");
+        throw new ProtoMissingRequiredFieldException(typeof(LobbyApplicationCreatedEvent), 1, "R");
       if (!required_UserId)
-        throw new ProtoMissingRequiredFieldException(typeof(LobbyApplicationCreatedEvent), (Int32)2, "UserId");
+        throw new ProtoMissingRequiredFieldException(typeof(LobbyApplicationCreatedEvent), 2, "UserId");
       // Users is assigned before the later checks. If one of them throws, the half-filled message
       // is never returned.
       message.Users = collector_Users.ToArray();
       if (!required_LobbyUid)
-        throw new ProtoMissingRequiredFieldException(typeof(LobbyApplicationCreatedEvent), (Int32)4, "LobbyUid");
+        throw new ProtoMissingRequiredFieldException(typeof(LobbyApplicationCreatedEvent), 4, "LobbyUid");
       if (!required_ApplicationId)
-        throw new ProtoMissingRequiredFieldException(typeof(LobbyApplicationCreatedEvent), (Int32)5, "ApplicationId");
+        throw new ProtoMissingRequiredFieldException(typeof(LobbyApplicationCreatedEvent), 5, "ApplicationId");
     }
 
     public static LobbyApplicationCreatedEvent Deserialize_Static(byte[] buffer, int start, int length)
     {
       // Empty input is reported as missing R, the lowest required tag.
       if (buffer == null || buffer.Length == 0 || length == 0)
-        throw new ProtoMissingRequiredFieldException(typeof(LobbyApplicationCreatedEvent), (Int32)1, "R");
+        throw new ProtoMissingRequiredFieldException(typeof(LobbyApplicationCreatedEvent), 1, "R");
 
       if (start < 0 || start >= buffer.Length)
         throw new ArgumentOutOfRangeException("start");

@@ -29,13 +29,13 @@ namespace Brivabex.Protocol.Messages
         public static byte[] Serialize_Static(LobbyApplicationStatusChangedEvent message)
         {
             // The object cast keeps the null test a reference check.
-            if ((object)message == null) throw new ArgumentNullException("message");
+            if (message == null) throw new ArgumentNullException("message");
             ProtoWriter writer = new ProtoWriter();
             writer.WriteBytes(127, Brivabex.Protocol.EventSourcing.Event_Serializer.Serialize_Static(message));
             writer.WriteInt32(1, (int)message.R, ProtoFieldEncoding.VarInt);
             // A null LobbyUid fails the write with the same missing-field exception the reader
             // raises. The writer already holds the envelope and R, but it is discarded.
-            if (message.LobbyUid == (Brivabex.Protocol.Lobbies.LobbyUid)null) throw new ProtoMissingRequiredFieldException(typeof(LobbyApplicationStatusChangedEvent), 2, "LobbyUid");
+            if (message.LobbyUid == null) throw new ProtoMissingRequiredFieldException(typeof(LobbyApplicationStatusChangedEvent), 2, "LobbyUid");
             // The lobby uid is nested as its own byte block, built by its own serializer.
             writer.WriteBytes(2, Brivabex.Protocol.Lobbies.LobbyUid_Serializer.Serialize_Static(message.LobbyUid));
             // ApplicationId takes eight bytes as FIXED and must be read with FIXED too.

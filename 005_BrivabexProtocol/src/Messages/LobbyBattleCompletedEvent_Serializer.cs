@@ -52,7 +52,7 @@ namespace Brivabex.Protocol.Messages
 
         public static byte[] Serialize_Static(LobbyBattleCompletedEvent message)
         {
-            if ((object)message == null) throw new ArgumentNullException("message");
+            if (message == null) throw new ArgumentNullException("message");
             var writer = new ProtoWriter();
             // The base event's fields are always written first, nested under tag 127, even when
             // they are empty. Reading looks for them under that same tag.
@@ -63,15 +63,15 @@ namespace Brivabex.Protocol.Messages
             {
                 writer.WriteBytes(2, Brivabex.Protocol.Battle.GameResult_Serializer.Serialize_Static(message.GameResult));
             }
-            if ((object)message.DefaultCharacterUpdated != null)
+            if (message.DefaultCharacterUpdated != null)
             {
                 writer.WriteBytes(3, DefaultCharacterUpdatedEvent_Serializer.Serialize_Static(message.DefaultCharacterUpdated));
             }
-            if ((object)message.ExpIncreased != null)
+            if (message.ExpIncreased != null)
             {
                 writer.WriteBytes(4, Brivabex.Protocol.Utils.ExpIncreasedEvent_Serializer.Serialize_Static(message.ExpIncreased));
             }
-            if ((object)message.CurrencyIncreased != null)
+            if (message.CurrencyIncreased != null)
             {
                 writer.WriteBytes(5, Brivabex.Protocol.Utils.CurrencyIncreasedEvent_Serializer.Serialize_Static(message.CurrencyIncreased));
             }
@@ -83,21 +83,21 @@ namespace Brivabex.Protocol.Messages
                 if (item == null) throw new ProtoNullValueException();
                 writer.WriteBytes(6, WorldScore_Serializer.Serialize_Static(item));
             }
-            if ((object)message.LadderBattleCompleted != null)
+            if (message.LadderBattleCompleted != null)
             {
                 writer.WriteBytes(7, LadderBattleCompletedEvent_Serializer.Serialize_Static(message.LadderBattleCompleted));
             }
             if (message.EveryDayMissionIncreaseds != null)
             foreach (var item in message.EveryDayMissionIncreaseds)
             {
-                if ((object)item == null) throw new ProtoNullValueException();
+                if (item == null) throw new ProtoNullValueException();
                 writer.WriteBytes(8, EveryDayMissionIncreasedEvent_Serializer.Serialize_Static(item));
             }
-            if ((object)message.EveryDayMissionReset != null)
+            if (message.EveryDayMissionReset != null)
             {
                 writer.WriteBytes(9, EveryDayMissionResetEvent_Serializer.Serialize_Static(message.EveryDayMissionReset));
             }
-            if (message.LobbyUid != (Brivabex.Protocol.Lobbies.LobbyUid)null)
+            if (message.LobbyUid != null)
             {
                 writer.WriteBytes(10, Brivabex.Protocol.Lobbies.LobbyUid_Serializer.Serialize_Static(message.LobbyUid));
             }
@@ -116,7 +116,7 @@ namespace Brivabex.Protocol.Messages
                 if (item == null) throw new ProtoNullValueException();
                 writer.WriteBytes(15, QueryBattleRoomStatusAck_PlayerLike_Serializer.Serialize_Static(item));
             }
-            if ((object)message.DefaultRunePageIndexUpdated != null)
+            if (message.DefaultRunePageIndexUpdated != null)
             {
                 writer.WriteBytes(16, DefaultRunePageIndexUpdatedEvent_Serializer.Serialize_Static(message.DefaultRunePageIndexUpdated));
             }

@@ -57,9 +57,9 @@ namespace Brivabex.Protocol.Messages
                 }
             writer.WriteUInt64(5, message.MatchId, ProtoFieldEncoding.Fixed);
             if (message.BattleGameplay.HasValue)
-                writer.WriteInt32(6, (int)(byte)message.BattleGameplay.Value, ProtoFieldEncoding.VarInt);
+                writer.WriteInt32(6, (byte)message.BattleGameplay.Value, ProtoFieldEncoding.VarInt);
             if (message.BattleRoomSize.HasValue)
-                writer.WriteInt32(7, (int)(byte)message.BattleRoomSize.Value, ProtoFieldEncoding.VarInt);
+                writer.WriteInt32(7, (byte)message.BattleRoomSize.Value, ProtoFieldEncoding.VarInt);
             if (message.BattleFlags.HasValue)
                 writer.WriteInt32(8, (int)message.BattleFlags.Value, ProtoFieldEncoding.VarInt);
             if (message.Scene != null)

@@ -108,7 +108,7 @@ namespace Brivabex.Protocol.Messages
                 var totalCount = entries.Sum(e => e.TotalCount);
                 // When no games match, including no entries at all, 0.5 is returned as a neutral
                 // rate and there is no division by zero.
-                return totalCount > 0 ? (float)winCount / (float)totalCount : 0.5f;
+                return totalCount > 0 ? winCount / (float)totalCount : 0.5f;
             }
         }
         

@@ -55,8 +55,8 @@ namespace Brivabex.Protocol.Messages
             var writer = new ProtoWriter();
             // BattleGameplay and BattleRoomSize pass through Byte, so an enum value above 255
             // would go out as its low 8 bits, for example 300 as 44.
-            writer.WriteInt32(1, (Int32)(Byte)message.BattleGameplay, ProtoFieldEncoding.Int32);
-            writer.WriteInt32(2, (Int32)(Byte)message.BattleRoomSize, ProtoFieldEncoding.Int32);
+            writer.WriteInt32(1, (Byte)message.BattleGameplay, ProtoFieldEncoding.Int32);
+            writer.WriteInt32(2, (Byte)message.BattleRoomSize, ProtoFieldEncoding.Int32);
             // CharacterRole skips the Byte step and is sent at full integer width.
             writer.WriteInt32(3, (Int32)message.CharacterRole, ProtoFieldEncoding.Int32);
             // WinCount and TotalCount are written and read independently, and no relation between

@@ -30,7 +30,7 @@ namespace Brivabex.Protocol.Messages
         {
             // The cast to object forces a reference check, so an overloaded == on the message type
             // cannot change it.
-            if ((object)message == null) throw new ArgumentNullException("message");
+            if (message == null) throw new ArgumentNullException("message");
             ProtoWriter writer = new ProtoWriter();
             // The envelope is written first as its own nested byte block. Tag 127 keeps it clear
             // of the event's own low tags.

@@ -29,7 +29,7 @@ namespace Brivabex.Protocol.Messages
         {
             // The object cast keeps this a plain reference check, whatever == the message type
             // defines.
-            if ((object)message == null) throw new ArgumentNullException("message");
+            if (message == null) throw new ArgumentNullException("message");
             ProtoWriter writer = new ProtoWriter();
             // The envelope bytes are built by the shared Event serializer and nested whole under
             // tag 127, ahead of the result.

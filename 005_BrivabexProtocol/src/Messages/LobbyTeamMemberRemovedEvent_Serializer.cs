@@ -30,7 +30,7 @@ namespace Brivabex.Protocol.Messages
         
         public static byte[] Serialize_Static(LobbyTeamMemberRemovedEvent message)
         {
-            if ((object) message == null)
+            if (message == null)
                 throw new ArgumentNullException("message");
 
             ProtoWriter target = new ProtoWriter();

@@ -35,7 +35,7 @@ namespace Brivabex.Protocol.Messages
                 throw new ProtoMissingRequiredFieldException(typeof(LobbyTeamMessageEnvelop), 2, "Message");
             // The message body is encoded by BasicMessageSerializer and stored as the bytes of tag
             // 2.
-            writer.WriteBytes(2, ((ProtoCustomSerializer<BasicMessage>)BasicMessageSerializer.Instance).Serialize(message.Message));
+            writer.WriteBytes(2, BasicMessageSerializer.Instance.Serialize(message.Message));
             return writer.ToBytesBuffer();
         }
         public static byte[] SerializeObject_Static(object message) { return Serialize_Static((LobbyTeamMessageEnvelop)message); }
@@ -61,7 +61,7 @@ namespace Brivabex.Protocol.Messages
                     case 2:
                         {
                             var bufref = fr.ToBytesRef();
-                            message.Message = ((ProtoCustomSerializer<BasicMessage>)BasicMessageSerializer.Instance).Deserialize(bufref.Buffer, bufref.Start, bufref.Length);
+                            message.Message = BasicMessageSerializer.Instance.Deserialize(bufref.Buffer, bufref.Start, bufref.Length);
                         }
                         read_Message = true;
                         break;

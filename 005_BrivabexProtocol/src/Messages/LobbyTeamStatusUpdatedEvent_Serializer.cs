@@ -31,7 +31,7 @@ namespace Brivabex.Protocol.Messages
 
         public static byte[] Serialize_Static(LobbyTeamStatusUpdatedEvent message)
         {
-            if ((object)message == null) throw new ArgumentNullException("message");
+            if (message == null) throw new ArgumentNullException("message");
             ProtoWriter writer = new ProtoWriter();
             writer.WriteBytes(127, Brivabex.Protocol.EventSourcing.Event_Serializer.Serialize_Static(message));
             writer.WriteInt32(1, (int)message.R, ProtoFieldEncoding.VarInt);

@@ -28,7 +28,7 @@ namespace Brivabex.Protocol.Messages
         
         public static byte[] Serialize_Static(LobbyUserInvitationRemovedEvent message)
         {
-            if ((object) message == null)
+            if (message == null)
                 throw new ArgumentNullException("message");
 
             ProtoWriter target = new ProtoWriter();

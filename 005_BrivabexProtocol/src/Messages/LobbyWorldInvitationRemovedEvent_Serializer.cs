@@ -34,7 +34,7 @@ namespace Brivabex.Protocol.Messages
 
         public static byte[] Serialize_Static(LobbyWorldInvitationRemovedEvent message)
         {
-            if ((object)message == null)
+            if (message == null)
             {
                 throw new System.ArgumentNullException("message");
             }

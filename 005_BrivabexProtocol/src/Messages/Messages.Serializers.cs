@@ -825,7 +825,7 @@ namespace Brivabex.Protocol.Messages
             writer.WriteString(7, message.SceneName, ProtoFieldEncoding.LengthDelimited);
             if (message.ServerAddress == null) throw new ProtoMissingRequiredFieldException(typeof(LobbyBattleStatusChangedEvent), 8, "ServerAddress");
             writer.WriteString(8, message.ServerAddress, ProtoFieldEncoding.LengthDelimited);
-            writer.WriteUInt32(9, (uint)message.ServerPort, ProtoFieldEncoding.Varint);
+            writer.WriteUInt32(9, message.ServerPort, ProtoFieldEncoding.Varint);
             return writer.ToBytesBuffer();
         }
 

@@ -14,7 +14,7 @@ namespace Brivabex.Protocol.Messages
 		public static readonly ObjectProcessorSnapshot_Serializer Instance = new ObjectProcessorSnapshot_Serializer();
 		public byte[] Serialize(ObjectProcessorSnapshot message) { return Serialize_Static(message); }
 		public ObjectProcessorSnapshot Deserialize(byte[] buffer, int start, int length) { return Deserialize_Static(buffer, start, length); }
-		public ObjectProcessorSnapshot Deserialize(byte[] buffer) { if (null == buffer) return Deserialize_Static(null, 0, 0); else return Deserialize_Static(buffer, 0, unchecked((int)buffer.Length)); }
+		public ObjectProcessorSnapshot Deserialize(byte[] buffer) { if (null == buffer) return Deserialize_Static(null, 0, 0); else return Deserialize_Static(buffer, 0, unchecked(buffer.Length)); }
 
 
 		public Guid MetaId { get { return MetaId_Static; } }
@@ -28,7 +28,7 @@ namespace Brivabex.Protocol.Messages
 
 		public static byte[] Serialize_Static(ObjectProcessorSnapshot message)
 		{
-			if ((object)message == null) throw new ArgumentNullException("message");
+			if (message == null) throw new ArgumentNullException("message");
 
 
 			ProtoWriter __writer = new ProtoWriter();
@@ -39,7 +39,7 @@ namespace Brivabex.Protocol.Messages
 			// Each chunk is its own tag-3 block, one per element, in array order. A null array
 			// writes nothing. A null element throws ProtoNullValueException, and no bytes are
 			// returned.
-			if ((object)message.Chunks != null) { foreach (var _item in message.Chunks) { if ((object)_item == null) throw new ProtoNullValueException(); __writer.WriteBytes(3, ObjectProcessorSnapshot_Chunk_Serializer.Serialize_Static(_item)); } }
+			if (message.Chunks != null) { foreach (var _item in message.Chunks) { if (_item == null) throw new ProtoNullValueException(); __writer.WriteBytes(3, ObjectProcessorSnapshot_Chunk_Serializer.Serialize_Static(_item)); } }
 			__writer.WriteInt64(4, message.CreateTime, ProtoFieldEncoding.Default);
 			__writer.WriteInt64(5, message.UpdateTime, ProtoFieldEncoding.Default);
 			return __writer.ToBytesBuffer();
@@ -138,7 +138,7 @@ namespace Brivabex.Protocol.Messages
 		}
 		public static object DeserializeObject_Static(byte[] buffer, int start, int length) { return Deserialize_Static(buffer, start, length); }
 		object IProtoSerializer.Deserialize(byte[] buffer, int start, int length) { return Deserialize_Static(buffer, start, length); }
-		object IProtoSerializer.Deserialize(byte[] buffer) { if (null == buffer) return Deserialize_Static(null, 0, 0); else return Deserialize_Static(buffer, 0, unchecked((int)buffer.Length)); }
+		object IProtoSerializer.Deserialize(byte[] buffer) { if (null == buffer) return Deserialize_Static(null, 0, 0); else return Deserialize_Static(buffer, 0, unchecked(buffer.Length)); }
 
 
 	}

@@ -13,7 +13,7 @@ namespace Brivabex.Protocol.Messages
 		public static readonly ObjectStorageChunkDataUpdatedEvent_Serializer Instance = new ObjectStorageChunkDataUpdatedEvent_Serializer();
 		public byte[] Serialize(ObjectStorageChunkDataUpdatedEvent message) { return Serialize_Static(message); }
 		public ObjectStorageChunkDataUpdatedEvent Deserialize(byte[] buffer, int start, int length) { return Deserialize_Static(buffer, start, length); }
-		public ObjectStorageChunkDataUpdatedEvent Deserialize(byte[] buffer) { if (null == buffer) return Deserialize_Static(null, 0, 0); else return Deserialize_Static(buffer, 0, unchecked((int)buffer.Length)); }
+		public ObjectStorageChunkDataUpdatedEvent Deserialize(byte[] buffer) { if (null == buffer) return Deserialize_Static(null, 0, 0); else return Deserialize_Static(buffer, 0, unchecked(buffer.Length)); }
 
 
 		public Guid MetaId { get { return MetaId_Static; } }
@@ -31,7 +31,7 @@ namespace Brivabex.Protocol.Messages
 		/// </summary>
 		public static byte[] Serialize_Static(ObjectStorageChunkDataUpdatedEvent message)
 		{
-			if ((object)message == null) throw new ArgumentNullException("message");
+			if (message == null) throw new ArgumentNullException("message");
 
 
 			ProtoWriter __writer = new ProtoWriter();
@@ -39,7 +39,7 @@ namespace Brivabex.Protocol.Messages
 			__writer.WriteInt32(1, unchecked((int)message.R), ProtoFieldEncoding.ZigZag);
 			// Writer and reader both use the default varint encoding for tag 2, and they must stay
 			// matched.
-			__writer.WriteInt32(2, unchecked((int)message.ChunkIndex), ProtoFieldEncoding.Default);
+			__writer.WriteInt32(2, unchecked(message.ChunkIndex), ProtoFieldEncoding.Default);
 			if ((object)message.ChunkFilePath != null) { __writer.WriteString(3, message.ChunkFilePath, ProtoFieldEncoding.String); }
 			return __writer.ToBytesBuffer();
 		}
@@ -109,6 +109,6 @@ namespace Brivabex.Protocol.Messages
 		}
 		public static object DeserializeObject_Static(byte[] buffer, int start, int length) { return Deserialize_Static(buffer, start, length); }
 		object IProtoSerializer.Deserialize(byte[] buffer, int start, int length) { return Deserialize_Static(buffer, start, length); }
-		object IProtoSerializer.Deserialize(byte[] buffer) { if (null == buffer) return Deserialize_Static(null, 0, 0); else return Deserialize_Static(buffer, 0, unchecked((int)buffer.Length)); }
+		object IProtoSerializer.Deserialize(byte[] buffer) { if (null == buffer) return Deserialize_Static(null, 0, 0); else return Deserialize_Static(buffer, 0, unchecked(buffer.Length)); }
 	}
 }

@@ -58,7 +58,7 @@ namespace Brivabex.Protocol.Messages
             // on read.
             writer.WriteInt32(1, (Int32)message.R, ProtoFieldEncoding.Variable);
             // ObjectType passes through a byte, so only values 0 to 255 survive.
-            writer.WriteInt32(2, (Int32)((Byte)message.ObjectType), ProtoFieldEncoding.Variable);
+            writer.WriteInt32(2, (Byte)message.ObjectType, ProtoFieldEncoding.Variable);
             writer.WriteUInt64(3, message.ObjectId, ProtoFieldEncoding.FixedSigned);
             // ChunkIndex is a signed Int32, so a negative index is written and read back as is.
             // Nothing here limits its range.

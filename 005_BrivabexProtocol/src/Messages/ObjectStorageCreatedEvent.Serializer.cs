@@ -20,7 +20,7 @@ namespace Brivabex.Protocol.Messages
 		/// A null buffer is not rejected with ArgumentNullException. It goes through
 		/// Deserialize_Static and fails as a missing R field.
 		/// </summary>
-		public ObjectStorageCreatedEvent Deserialize(byte[] buffer) { if (null == buffer) return Deserialize_Static(null, 0, 0); else return Deserialize_Static(buffer, 0, unchecked((int)buffer.Length)); }
+		public ObjectStorageCreatedEvent Deserialize(byte[] buffer) { if (null == buffer) return Deserialize_Static(null, 0, 0); else return Deserialize_Static(buffer, 0, unchecked(buffer.Length)); }
 
 
 		public Guid MetaId { get { return MetaId_Static; } }
@@ -38,7 +38,7 @@ namespace Brivabex.Protocol.Messages
 		/// </summary>
 		public static byte[] Serialize_Static(ObjectStorageCreatedEvent message)
 		{
-			if ((object)message == null) throw new ArgumentNullException("message");
+			if (message == null) throw new ArgumentNullException("message");
 
 
 			ProtoWriter __writer = new ProtoWriter();
@@ -146,7 +146,7 @@ namespace Brivabex.Protocol.Messages
 		}
 		public static object DeserializeObject_Static(byte[] buffer, int start, int length) { return Deserialize_Static(buffer, start, length); }
 		object IProtoSerializer.Deserialize(byte[] buffer, int start, int length) { return Deserialize_Static(buffer, start, length); }
-		object IProtoSerializer.Deserialize(byte[] buffer) { if (null == buffer) return Deserialize_Static(null, 0, 0); else return Deserialize_Static(buffer, 0, unchecked((int)buffer.Length)); }
+		object IProtoSerializer.Deserialize(byte[] buffer) { if (null == buffer) return Deserialize_Static(null, 0, 0); else return Deserialize_Static(buffer, 0, unchecked(buffer.Length)); }
 
 
 	}

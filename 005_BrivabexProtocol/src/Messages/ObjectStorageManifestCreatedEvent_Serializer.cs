@@ -58,7 +58,7 @@ namespace Brivabex.Protocol.Messages
             writer.WriteInt32(1, (Int32)message.R, ProtoFieldEncoding.Variable);
             // ObjectType is narrowed to a byte before widening to Int32, so only values 0 to 255
             // reach the wire.
-            writer.WriteInt32(2, (Int32)((Byte)message.ObjectType), ProtoFieldEncoding.Variable);
+            writer.WriteInt32(2, (Byte)message.ObjectType, ProtoFieldEncoding.Variable);
             // FileBytes is an unsigned 32-bit value, so sizes up to 4,294,967,295 bytes fit.
             writer.WriteUInt32(3, message.FileBytes, ProtoFieldEncoding.Variable);
             // ObjectId and ChunkSize are written only when they have a value. A reader that finds

@@ -35,7 +35,7 @@ namespace Brivabex.Protocol.Messages
         }
         public static Byte[] Serialize_Static(ObjectStorageSnapshot message)
         {
-            if (((System.Object) (message)) == null) {
+            if (message == null) {
                 throw new ArgumentNullException("message");
             }
             ProtoWriter writer = new ProtoWriter();
@@ -43,7 +43,7 @@ namespace Brivabex.Protocol.Messages
             if (message.Icons != null) {
                 foreach (ObjectStorageSnapshot.IconManifest item in message.Icons) {
                     // One null entry aborts the whole message rather than being skipped.
-                    if (((System.Object) (item)) == null) {
+                    if (item == null) {
                         throw new ProtoNullValueException();
                     }
                     writer.WriteBytes(  1, ObjectStorageSnapshot_IconManifest_Serializer.Serialize_Static(item));
@@ -86,7 +86,7 @@ namespace Brivabex.Protocol.Messages
             // error. DeserializeFields_Static does not run here, so Icons keeps the constructor's
             // value instead of a fresh list. The range checks are skipped too, so length 0 returns
             // for any start.
-            if (((System.Object) (buffer)) == null || (buffer.Length == 0) || (length == 0)) {
+            if (buffer == null || (buffer.Length == 0) || (length == 0)) {
                 return new ObjectStorageSnapshot();
             } else {
                 if (start < 0 || start >= buffer.Length) {
@@ -112,7 +112,7 @@ namespace Brivabex.Protocol.Messages
         public ObjectStorageSnapshot Deserialize(Byte[] buffer)
         {
             // Null maps to (null, 0, 0), which yields an empty snapshot instead of an exception.
-            if (((System.Object) (buffer)) == null) {
+            if (buffer == null) {
                 return Deserialize_Static(null, 0, 0);
             } else {
                 return Deserialize_Static(buffer, 0, buffer.Length);
@@ -124,7 +124,7 @@ namespace Brivabex.Protocol.Messages
         }
         Object IProtoSerializer.Deserialize(Byte[] buffer)
         {
-            if (((System.Object) (buffer)) == null) {
+            if (buffer == null) {
                 return Deserialize_Static(null, 0, 0);
             } else {
                 return Deserialize_Static(buffer, 0, buffer.Length);

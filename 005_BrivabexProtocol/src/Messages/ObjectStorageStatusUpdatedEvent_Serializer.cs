@@ -56,7 +56,7 @@ namespace Brivabex.Protocol.Messages
             writer.WriteBytes(127, Brivabex.Protocol.EventSourcing.Event_Serializer.Serialize_Static(message));
             writer.WriteInt32(1, (Int32)message.R, ProtoFieldEncoding.Variable);
             // ObjectType goes through a byte, so only values 0 to 255 reach the wire.
-            writer.WriteInt32(2, (Int32)((Byte)message.ObjectType), ProtoFieldEncoding.Variable);
+            writer.WriteInt32(2, (Byte)message.ObjectType, ProtoFieldEncoding.Variable);
             writer.WriteUInt64(3, message.ObjectId, ProtoFieldEncoding.FixedSigned);
             // A Status without a value is omitted. A reader then leaves Status as constructed,
             // since it has no required-field check.

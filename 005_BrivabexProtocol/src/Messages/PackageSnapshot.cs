@@ -80,7 +80,7 @@ namespace Brivabex.Protocol.Messages
             /// adds 1 800 000. Null while opening has not started.
             /// </summary>
             public long? CompleteOpenTime => StartOpenTime == null
-                ? (long?) null
+                ? null
                 : ServerTimeHelper.ToClient(StartOpenTime.Value) + TreasureTemplate.OpenMinutes * 1000 * 60;
 
             public bool IsOpenStarted => StartOpenTime.HasValue;

@@ -38,11 +38,11 @@ namespace Brivabex.Protocol.Messages
 			var __writer = new ProtoWriter();
 			// The base part is serialized by Event_Serializer into its own byte block and written
 			// first.
-			__writer.WriteBytes((int)127, Event_Serializer.Serialize_Static((Event)message));
-			__writer.WriteInt32((int)1, (int)message.R, ProtoFieldEncoding.VariableLength);
+			__writer.WriteBytes(127, Event_Serializer.Serialize_Static(message));
+			__writer.WriteInt32(1, (int)message.R, ProtoFieldEncoding.VariableLength);
 			// A null name writes nothing, so after reading, NewName keeps the value the
 			// constructor gave it.
-			if (message.NewName != null) __writer.WriteString((int)2, (string)message.NewName, ProtoFieldEncoding.LengthPrefixed);
+			if (message.NewName != null) __writer.WriteString(2, message.NewName, ProtoFieldEncoding.LengthPrefixed);
 			return __writer.ToBytesBuffer();
 		}
 

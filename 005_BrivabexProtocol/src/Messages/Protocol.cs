@@ -24,7 +24,7 @@ namespace Brivabex.Protocol.Messages {
         public static byte[] Serialize_Static(global::Brivabex.Protocol.Messages.BattleRoomStartedEvent message) {
             // Casting both sides to object makes this a reference test that no == overload on the
             // message type can change.
-            if((object)message == (object)null) {
+            if(message == null) {
                 throw new System.ArgumentNullException("message");
             }
             // The serializer keeps no state. Each call builds its own writer, and nothing is
@@ -33,16 +33,16 @@ namespace Brivabex.Protocol.Messages {
             // The inherited Event fields travel as one nested blob under tag 127 and are written
             // before this type's own fields. The reader accepts tag 127 at any position, so
             // reading does not depend on this order.
-            writer.WriteBytes(127, global::Brivabex.Protocol.EventSourcing.Event_Serializer.Serialize_Static(((global::Brivabex.Protocol.EventSourcing.Event)message)));
+            writer.WriteBytes(127, global::Brivabex.Protocol.EventSourcing.Event_Serializer.Serialize_Static(message));
             writer.WriteInt32(1, (int)message.R, ProtoSharp.ProtoFieldEncoding.Variable);
             // A null address writes nothing. On read, a missing tag 5 leaves the property as the
             // new instance set it.
-            if((global::System.Object)message.ServerAddress != (global::System.Object)null) {
+            if(message.ServerAddress != (global::System.Object)null) {
                 writer.WriteString(5, message.ServerAddress, ProtoSharp.ProtoFieldEncoding.LengthEncoded);
             }
             // The port is always written, including 0. It is not required on read, so a missing
             // tag 6 leaves the default.
-            writer.WriteInt32(6, (int)message.ServerPort, ProtoSharp.ProtoFieldEncoding.Variable);
+            writer.WriteInt32(6, message.ServerPort, ProtoSharp.ProtoFieldEncoding.Variable);
             return writer.ToBytesBuffer();
         }
 
@@ -104,7 +104,7 @@ namespace Brivabex.Protocol.Messages {
                             // This fills the inherited Event part of this same instance. It uses a
                             // separate reader limited to the nested bytes, so the base type's tag
                             // numbers never mix with this message's tags.
-                            global::Brivabex.Protocol.EventSourcing.Event_Serializer.DeserializeFields_Static(((global::Brivabex.Protocol.EventSourcing.Event)message), reader1);
+                            global::Brivabex.Protocol.EventSourcing.Event_Serializer.DeserializeFields_Static(message, reader1);
                         }
 
                     break;
@@ -250,13 +250,13 @@ namespace Brivabex.Protocol.Messages {
         /// </summary>
         /// <param name="message">Instance of ValidateUser to serialize</param>
         public static byte[] Serialize_Static(global::Brivabex.Protocol.Messages.ValidateUser message) {
-            if((object)message == (object)null) {
+            if(message == null) {
                 throw new System.ArgumentNullException("message");
             }
             ProtoSharp.ProtoWriter writer = new ProtoSharp.ProtoWriter();
             // Required fields are enforced on write as well. A message missing LoginCredentials or
             // LoginIP throws here, and no bytes are produced.
-            if(message.LoginCredentials == (object)null) {
+            if(message.LoginCredentials == null) {
                 throw new ProtoSharp.ProtoMissingRequiredFieldException(typeof(global::Brivabex.Protocol.Messages.ValidateUser), 1, "LoginCredentials");
             }
             // The credentials are serialized by their own serializer and embedded as a single
@@ -264,13 +264,13 @@ namespace Brivabex.Protocol.Messages {
             writer.WriteBytes(1, global::Brivabex.Protocol.Messages.LoginCredentials_Serializer.Serialize_Static(message.LoginCredentials));
             // This check runs after the credentials were already serialized, so a missing address
             // still throws and the work done so far is discarded.
-            if(message.LoginIP == (object)null) {
+            if(message.LoginIP == null) {
                 throw new ProtoSharp.ProtoMissingRequiredFieldException(typeof(global::Brivabex.Protocol.Messages.ValidateUser), 2, "LoginIP");
             }
             // The address is encoded by the library's IP address serializer. The cast reaches its
             // typed Serialize taking an IPAddress, and the reader uses the same serializer for tag
             // 2.
-            writer.WriteBytes(2, ((ProtoSharp.Extensions.ProtoCustomSerializer<System.Net.IPAddress>)ProtoSharp.Extensions.ProtoIPAddressSerializer.Instance).Serialize(message.LoginIP));
+            writer.WriteBytes(2, ProtoSharp.Extensions.ProtoIPAddressSerializer.Instance.Serialize(message.LoginIP));
             return writer.ToBytesBuffer();
         }
 
@@ -312,7 +312,7 @@ namespace Brivabex.Protocol.Messages {
                         var dataRef1 = field.ToBytesRef();
                         // The nested bytes of tag 2 are decoded by the same IP address serializer
                         // used on write. Any failure it raises propagates out of this method.
-                        message.LoginIP = ((ProtoSharp.Extensions.ProtoCustomSerializer<System.Net.IPAddress>)ProtoSharp.Extensions.ProtoIPAddressSerializer.Instance).Deserialize(dataRef1.Buffer, dataRef1.Start, dataRef1.Length);
+                        message.LoginIP = ProtoSharp.Extensions.ProtoIPAddressSerializer.Instance.Deserialize(dataRef1.Buffer, dataRef1.Start, dataRef1.Length);
                         verify1 = true;
                     break;
                     default:
@@ -455,7 +455,7 @@ namespace Brivabex.Protocol.Messages {
             // requires tag 1. The tag numbers are the wire contract: changing one makes that field
             // unreadable in existing data.
             writer.WriteInt32(1, (int)message.Type, ProtoSharp.ProtoFieldEncoding.Variable);
-            if((global::System.Object)message.Text != (global::System.Object)null) {
+            if(message.Text != (global::System.Object)null) {
                 writer.WriteString(2, message.Text, ProtoSharp.ProtoFieldEncoding.LengthEncoded);
             }
             // Every field after Type is optional and written only when set. On read, an absent tag
@@ -688,13 +688,13 @@ namespace Brivabex.Protocol.Messages {
         /// </summary>
         /// <param name="message">Instance of ChatRoomUserAddedEvent to serialize</param>
         public static byte[] Serialize_Static(global::Brivabex.Protocol.Messages.ChatRoomUserAddedEvent message) {
-            if((object)message == (object)null) {
+            if(message == null) {
                 throw new System.ArgumentNullException("message");
             }
             ProtoSharp.ProtoWriter writer = new ProtoSharp.ProtoWriter();
             // As in BattleRoomStartedEvent, the inherited Event fields go first, as a nested blob
             // under tag 127.
-            writer.WriteBytes(127, global::Brivabex.Protocol.EventSourcing.Event_Serializer.Serialize_Static(((global::Brivabex.Protocol.EventSourcing.Event)message)));
+            writer.WriteBytes(127, global::Brivabex.Protocol.EventSourcing.Event_Serializer.Serialize_Static(message));
             writer.WriteInt32(1, (int)message.R, ProtoSharp.ProtoFieldEncoding.Variable);
             // UserId is always written in fixed eight-byte form. A value of 0 is written too and
             // satisfies the required check on read.
@@ -743,7 +743,7 @@ namespace Brivabex.Protocol.Messages {
                         // An empty tag 127 payload leaves the inherited fields untouched.
                         if(dataRef0.Length > 0) {
                             var reader1 = new ProtoSharp.ProtoReader(dataRef0.Buffer, dataRef0.Start, dataRef0.Length);
-                            global::Brivabex.Protocol.EventSourcing.Event_Serializer.DeserializeFields_Static(((global::Brivabex.Protocol.EventSourcing.Event)message), reader1);
+                            global::Brivabex.Protocol.EventSourcing.Event_Serializer.DeserializeFields_Static(message, reader1);
                         }
 
                     break;
@@ -875,13 +875,13 @@ namespace Brivabex.Protocol.Messages {
         /// </summary>
         /// <param name="message">Instance of ChatRoomUserRemovedEvent to serialize</param>
         public static byte[] Serialize_Static(global::Brivabex.Protocol.Messages.ChatRoomUserRemovedEvent message) {
-            if((object)message == (object)null) {
+            if(message == null) {
                 throw new System.ArgumentNullException("message");
             }
             ProtoSharp.ProtoWriter writer = new ProtoSharp.ProtoWriter();
             // The inherited Event fields go first, as a nested blob under tag 127, matching the
             // added event.
-            writer.WriteBytes(127, global::Brivabex.Protocol.EventSourcing.Event_Serializer.Serialize_Static(((global::Brivabex.Protocol.EventSourcing.Event)message)));
+            writer.WriteBytes(127, global::Brivabex.Protocol.EventSourcing.Event_Serializer.Serialize_Static(message));
             writer.WriteInt32(1, (int)message.R, ProtoSharp.ProtoFieldEncoding.Variable);
             // UserId is always written as eight fixed bytes. A value of 0 still counts as present
             // on read.
@@ -927,7 +927,7 @@ namespace Brivabex.Protocol.Messages {
                         // An empty tag 127 payload leaves the inherited fields untouched.
                         if(dataRef0.Length > 0) {
                             var reader1 = new ProtoSharp.ProtoReader(dataRef0.Buffer, dataRef0.Start, dataRef0.Length);
-                            global::Brivabex.Protocol.EventSourcing.Event_Serializer.DeserializeFields_Static(((global::Brivabex.Protocol.EventSourcing.Event)message), reader1);
+                            global::Brivabex.Protocol.EventSourcing.Event_Serializer.DeserializeFields_Static(message, reader1);
                         }
 
                     break;

@@ -56,7 +56,7 @@ namespace Brivabex.Protocol.Messages
             if (message.ServerPort.HasValue)
             {
                 // Written as an Int32 varint, and read back with a cast to UInt16.
-                writer.WriteInt32(12, (System.Int32)message.ServerPort.Value, ProtoSharp.ProtoFieldEncoding.Variable);
+                writer.WriteInt32(12, message.ServerPort.Value, ProtoSharp.ProtoFieldEncoding.Variable);
             }
             if (message.BattleResult != null)
             {

@@ -31,7 +31,7 @@ namespace Brivabex.Protocol.Messages
 		
 		public static byte[] Serialize_Static(QueryChatRoom message)
 		{
-			if ((object)message == null)
+			if (message == null)
 			{
 				throw new ArgumentNullException("message");
 			}

@@ -32,7 +32,7 @@ namespace Brivabex.Protocol.Messages
 		
 		public static byte[] Serialize_Static(QueryChatRoomAck message)
 		{
-			if ((object)message == null)
+			if (message == null)
 			{
 				throw new ArgumentNullException("message");
 			}

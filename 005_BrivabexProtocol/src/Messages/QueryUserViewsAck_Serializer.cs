@@ -41,7 +41,7 @@ namespace Brivabex.Protocol.Messages
                 (Int32)message.R, ProtoFieldEncoding.Base128Signed);
 
             // IList<UserViewProps>? UserViews
-            if ((object)message.UserViews != null)
+            if (message.UserViews != null)
             {
                 // Each view becomes a separate tag 2 field in list order. A null list and an empty
                 // list give the same bytes.

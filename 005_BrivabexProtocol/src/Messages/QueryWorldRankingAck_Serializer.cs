@@ -35,7 +35,7 @@ namespace Brivabex.Protocol.Messages
         }
         public static Byte[] Serialize_Static(QueryWorldRankingAck message)
         {
-            if (((System.Object) (message)) == null) {
+            if (message == null) {
                 throw new ArgumentNullException("message");
             }
             ProtoWriter writer = new ProtoWriter();
@@ -47,7 +47,7 @@ namespace Brivabex.Protocol.Messages
             if (message.PlayerRankings != null) {
                 foreach (PlayerRanking item in message.PlayerRankings) {
                     // One null entry aborts the whole message rather than being skipped.
-                    if (((System.Object) (item)) == null) {
+                    if (item == null) {
                         throw new ProtoNullValueException();
                     }
                     writer.WriteBytes(  2, PlayerRanking_Serializer.Serialize_Static(item));
@@ -101,7 +101,7 @@ namespace Brivabex.Protocol.Messages
         public static QueryWorldRankingAck Deserialize_Static(Byte[] buffer, Int32 start, Int32 length)
         {
             // Null or empty input cannot carry tag 1 and is reported as missing R.
-            if (((System.Object) (buffer)) == null || (buffer.Length == 0) || (length == 0)) {
+            if (buffer == null || (buffer.Length == 0) || (length == 0)) {
                 throw new ProtoMissingRequiredFieldException(typeof(QueryWorldRankingAck), 1, "R");
             }
             if (start < 0 || start >= buffer.Length) {
@@ -125,7 +125,7 @@ namespace Brivabex.Protocol.Messages
         }
         public QueryWorldRankingAck Deserialize(Byte[] buffer)
         {
-            if (((System.Object) (buffer)) == null) {
+            if (buffer == null) {
                 return Deserialize_Static(null, 0, 0);
             } else {
                 return Deserialize_Static(buffer, 0, buffer.Length);
@@ -137,7 +137,7 @@ namespace Brivabex.Protocol.Messages
         }
         Object IProtoSerializer.Deserialize(Byte[] buffer)
         {
-            if (((System.Object) (buffer)) == null) {
+            if (buffer == null) {
                 return Deserialize_Static(null, 0, 0);
             } else {
                 return Deserialize_Static(buffer, 0, buffer.Length);

@@ -35,14 +35,14 @@ namespace Brivabex.Protocol.Messages
         }
         public static Byte[] Serialize_Static(QueryWorldRankingsAck message)
         {
-            if (((System.Object) (message)) == null) {
+            if (message == null) {
                 throw new ArgumentNullException("message");
             }
             ProtoWriter writer = new ProtoWriter();
             writer.WriteInt32(  1, (Int32) message.R, ProtoFieldEncoding.Varint);
             if (message.PlayerRankings != null) {
                 foreach (PlayerRanking item in message.PlayerRankings) {
-                    if (((System.Object) (item)) == null) {
+                    if (item == null) {
                         throw new ProtoNullValueException();
                     }
                     // Each entry is a separate tag 2 record. A null entry throws before it is
@@ -107,7 +107,7 @@ namespace Brivabex.Protocol.Messages
         public static QueryWorldRankingsAck Deserialize_Static(Byte[] buffer, Int32 start, Int32 length)
         {
             // Null or empty input is reported as missing tag 1, since it cannot contain it.
-            if (((System.Object) (buffer)) == null || (buffer.Length == 0) || (length == 0)) {
+            if (buffer == null || (buffer.Length == 0) || (length == 0)) {
                 throw new ProtoMissingRequiredFieldException(typeof(QueryWorldRankingsAck), 1, "R");
             }
             if (start < 0 || start >= buffer.Length) {
@@ -132,7 +132,7 @@ namespace Brivabex.Protocol.Messages
         public QueryWorldRankingsAck Deserialize(Byte[] buffer)
         {
             // Null maps to (null, 0, 0) so it fails like an empty buffer.
-            if (((System.Object) (buffer)) == null) {
+            if (buffer == null) {
                 return Deserialize_Static(null, 0, 0);
             } else {
                 return Deserialize_Static(buffer, 0, buffer.Length);
@@ -144,7 +144,7 @@ namespace Brivabex.Protocol.Messages
         }
         Object IProtoSerializer.Deserialize(Byte[] buffer)
         {
-            if (((System.Object) (buffer)) == null) {
+            if (buffer == null) {
                 return Deserialize_Static(null, 0, 0);
             } else {
                 return Deserialize_Static(buffer, 0, buffer.Length);

@@ -44,19 +44,19 @@ namespace Brivabex.Protocol.Messages {
 		public static byte[] Serialize_Static(QueryWorldRanking message) {
 			// The cast to object makes this a reference comparison, so an overloaded == on the
 			// message type is never run.
-			if ((object)message == null) {
+			if (message == null) {
 				throw new ArgumentNullException("message");
 			}
 			var writer = new ProtoWriter();
 			// UserId is a value type and is always written, even when zero, so the reader's
 			// required-field check is satisfied.
-			writer.WriteUInt64(1, (System.UInt64)(message.UserId), ProtoFieldEncoding.Variant);
+			writer.WriteUInt64(1, message.UserId, ProtoFieldEncoding.Variant);
 			// A null RankingUids writes no tag 2 at all. The reader then returns an empty array,
 			// not null.
 			if (message.RankingUids != null) {
 				foreach (Brivabex.Protocol.Rankings.RankingsUid __item in message.RankingUids) {
 					// One null entry aborts the whole call, and no partial buffer is returned.
-					if (__item == (Brivabex.Protocol.Rankings.RankingsUid)(null)) {
+					if (__item == null) {
 						throw new ProtoNullValueException();
 					}
 					byte[] buffer = Brivabex.Protocol.Rankings.RankingsUid_Serializer.Serialize_Static(__item);
@@ -94,7 +94,7 @@ namespace Brivabex.Protocol.Messages {
 				switch ((Int32)__field.Tag) {
 				case 1:
 					// If tag 1 appears more than once, the last value wins.
-					message.UserId = (System.UInt64)(__field.ToUInt64(ProtoFieldEncoding.Variant));
+					message.UserId = __field.ToUInt64(ProtoFieldEncoding.Variant);
 					__Has_UserId = true;
 					break;
 				case 2:
@@ -206,13 +206,13 @@ namespace Brivabex.Protocol.Messages {
 		
 		#region Serializers
 		public static byte[] Serialize_Static(QueryWorldRankings message) {
-			if ((object)message == null) {
+			if (message == null) {
 				throw new ArgumentNullException("message");
 			}
 			var writer = new ProtoWriter();
 			// The check comes before writing, so a missing RankingsUid throws here rather than
 			// producing bytes the reader would reject.
-			if (message.RankingsUid == (Brivabex.Protocol.Rankings.RankingsUid)(null)) {
+			if (message.RankingsUid == null) {
 				throw new ProtoMissingRequiredFieldException(typeof(QueryWorldRankings), 1, "RankingsUid");
 			}
 			{
@@ -222,7 +222,7 @@ namespace Brivabex.Protocol.Messages {
 			// Fixed32 always takes four bytes, so a TopCount of 10 and one of 4,000,000 cost the
 			// same. DeserializeFields_Static reads tag 2 with the same encoding, so change both
 			// together.
-			writer.WriteUInt32(2, (System.UInt32)(message.TopCount), ProtoFieldEncoding.Fixed32);
+			writer.WriteUInt32(2, message.TopCount, ProtoFieldEncoding.Fixed32);
 			return writer.ToBytesBuffer();
 		}
 
@@ -256,7 +256,7 @@ namespace Brivabex.Protocol.Messages {
 					}
 					break;
 				case 2:
-					message.TopCount = (System.UInt32)(__field.ToUInt32(ProtoFieldEncoding.Fixed32));
+					message.TopCount = __field.ToUInt32(ProtoFieldEncoding.Fixed32);
 					__Has_TopCount = true;
 					break;
 				}

@@ -35,7 +35,7 @@ namespace Brivabex.Protocol.Messages
         {
             // The cast to object makes this a reference check that ignores any == overload on the
             // message type.
-            if ((object)message == null)
+            if (message == null)
             {
                 throw new ArgumentNullException("message");
             }

@@ -49,11 +49,11 @@ namespace Brivabex.Protocol.Messages
             {
                 // This field is written only when NewPageIndex has a value. A zero index is still
                 // sent, so absence and zero stay distinct.
-                @__writer.WriteUInt32(2, (UInt32)message.NewPageIndex.Value, ProtoFieldEncoding.Base128Signed);
+                @__writer.WriteUInt32(2, message.NewPageIndex.Value, ProtoFieldEncoding.Base128Signed);
             }
 
             // CurrencyDecreasedEvent? CurrencyDecreased
-            if ((object)message.CurrencyDecreased != null)
+            if (message.CurrencyDecreased != null)
             {
                 // Casting to object forces a reference check, which bypasses any == operator the
                 // type may define.

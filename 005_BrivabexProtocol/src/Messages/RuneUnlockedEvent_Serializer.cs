@@ -53,7 +53,7 @@ namespace Brivabex.Protocol.Messages
             }
 
             // CurrencyDecreasedEvent? CurrencyDecreased
-            if ((object)message.CurrencyDecreased != null)
+            if (message.CurrencyDecreased != null)
             {
                 // Casting to object makes this a reference null check, unaffected by any ==
                 // overload on the type.

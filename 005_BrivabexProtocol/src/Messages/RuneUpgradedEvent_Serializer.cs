@@ -53,10 +53,10 @@ namespace Brivabex.Protocol.Messages
             }
 
             // UInt32 Level
-            @__writer.WriteUInt32(3, (UInt32)message.Level, ProtoFieldEncoding.Base128Signed);
+            @__writer.WriteUInt32(3, message.Level, ProtoFieldEncoding.Base128Signed);
 
             // CurrencyDecreasedEvent? CurrencyDecreased
-            if ((object)message.CurrencyDecreased != null)
+            if (message.CurrencyDecreased != null)
             {
                 // Casting to object makes this a pure reference check, bypassing any == operator
                 // the type defines.

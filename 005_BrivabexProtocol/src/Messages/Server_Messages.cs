@@ -45,43 +45,43 @@ namespace Brivabex.Protocol.Messages {
 			var writer = new ProtoWriter();
 			// A null required string raises the same exception the reader would. An empty string
 			// is not null and is written as a zero-length field.
-			if (message.DeviceId == (String)(null)) {
+			if (message.DeviceId == null) {
 				throw new ProtoMissingRequiredFieldException(typeof(DeviceInfo), 1, "DeviceId");
 			}
 			writer.WriteString(1, message.DeviceId, ProtoFieldEncoding.LengthDelimited);
-			if (message.AppVersion == (String)(null)) {
+			if (message.AppVersion == null) {
 				throw new ProtoMissingRequiredFieldException(typeof(DeviceInfo), 2, "AppVersion");
 			}
 			writer.WriteString(2, message.AppVersion, ProtoFieldEncoding.LengthDelimited);
 			// AbVersion is a value type and is always written, zero included.
-			writer.WriteUInt32(3, (System.UInt32)(message.AbVersion), ProtoFieldEncoding.Fixed32);
+			writer.WriteUInt32(3, message.AbVersion, ProtoFieldEncoding.Fixed32);
 			// Optional strings are written only when non-null. On read, an absent tag leaves the
 			// property as a new DeviceInfo has it.
-			if (message.Cpu != (String)(null)) {
+			if (message.Cpu != null) {
 				writer.WriteString(4, message.Cpu, ProtoFieldEncoding.LengthDelimited);
 			}
-			if (message.Gpu != (String)(null)) {
+			if (message.Gpu != null) {
 				writer.WriteString(5, message.Gpu, ProtoFieldEncoding.LengthDelimited);
 			}
-			if (message.SystemHardware != (String)(null)) {
+			if (message.SystemHardware != null) {
 				writer.WriteString(6, message.SystemHardware, ProtoFieldEncoding.LengthDelimited);
 			}
-			if (message.TelecomOper != (String)(null)) {
+			if (message.TelecomOper != null) {
 				writer.WriteString(7, message.TelecomOper, ProtoFieldEncoding.LengthDelimited);
 			}
-			if (message.Network != (String)(null)) {
+			if (message.Network != null) {
 				writer.WriteString(8, message.Network, ProtoFieldEncoding.LengthDelimited);
 			}
-			if (message.RegChannel != (String)(null)) {
+			if (message.RegChannel != null) {
 				writer.WriteString(9, message.RegChannel, ProtoFieldEncoding.LengthDelimited);
 			}
-			if (message.LoginChannel != (String)(null)) {
+			if (message.LoginChannel != null) {
 				writer.WriteString(10, message.LoginChannel, ProtoFieldEncoding.LengthDelimited);
 			}
-			if (message.LoginIP != (String)(null)) {
+			if (message.LoginIP != null) {
 				writer.WriteString(11, message.LoginIP, ProtoFieldEncoding.LengthDelimited);
 			}
-			if (message.AppleInfo != (AppleInfo)(null)) {
+			if (message.AppleInfo != null) {
 				// AppleInfo is encoded to its own buffer and embedded as the bytes of tag 12.
 				byte[] buffer = AppleInfo_Serializer.Serialize_Static(message.AppleInfo);
 				writer.WriteBytes(12, buffer);
@@ -113,40 +113,40 @@ namespace Brivabex.Protocol.Messages {
 			foreach (var __field in reader) {
 				switch ((Int32)__field.Tag) {
 				case 1:
-					message.DeviceId = (String)(__field.ToString(ProtoFieldEncoding.LengthDelimited));
+					message.DeviceId = __field.ToString(ProtoFieldEncoding.LengthDelimited);
 					__Has_DeviceId = true;
 					break;
 				case 2:
-					message.AppVersion = (String)(__field.ToString(ProtoFieldEncoding.LengthDelimited));
+					message.AppVersion = __field.ToString(ProtoFieldEncoding.LengthDelimited);
 					__Has_AppVersion = true;
 					break;
 				case 3:
-					message.AbVersion = (System.UInt32)(__field.ToUInt32(ProtoFieldEncoding.Fixed32));
+					message.AbVersion = __field.ToUInt32(ProtoFieldEncoding.Fixed32);
 					__Has_AbVersion = true;
 					break;
 				case 4:
-					message.Cpu = (String)(__field.ToString(ProtoFieldEncoding.LengthDelimited));
+					message.Cpu = __field.ToString(ProtoFieldEncoding.LengthDelimited);
 					break;
 				case 5:
-					message.Gpu = (String)(__field.ToString(ProtoFieldEncoding.LengthDelimited));
+					message.Gpu = __field.ToString(ProtoFieldEncoding.LengthDelimited);
 					break;
 				case 6:
-					message.SystemHardware = (String)(__field.ToString(ProtoFieldEncoding.LengthDelimited));
+					message.SystemHardware = __field.ToString(ProtoFieldEncoding.LengthDelimited);
 					break;
 				case 7:
-					message.TelecomOper = (String)(__field.ToString(ProtoFieldEncoding.LengthDelimited));
+					message.TelecomOper = __field.ToString(ProtoFieldEncoding.LengthDelimited);
 					break;
 				case 8:
-					message.Network = (String)(__field.ToString(ProtoFieldEncoding.LengthDelimited));
+					message.Network = __field.ToString(ProtoFieldEncoding.LengthDelimited);
 					break;
 				case 9:
-					message.RegChannel = (String)(__field.ToString(ProtoFieldEncoding.LengthDelimited));
+					message.RegChannel = __field.ToString(ProtoFieldEncoding.LengthDelimited);
 					break;
 				case 10:
-					message.LoginChannel = (String)(__field.ToString(ProtoFieldEncoding.LengthDelimited));
+					message.LoginChannel = __field.ToString(ProtoFieldEncoding.LengthDelimited);
 					break;
 				case 11:
-					message.LoginIP = (String)(__field.ToString(ProtoFieldEncoding.LengthDelimited));
+					message.LoginIP = __field.ToString(ProtoFieldEncoding.LengthDelimited);
 					break;
 				case 12:
 					{
@@ -262,35 +262,35 @@ namespace Brivabex.Protocol.Messages {
 				throw new ArgumentNullException("message");
 			}
 			var writer = new ProtoWriter();
-			if (message.DisplayName != (String)(null)) {
+			if (message.DisplayName != null) {
 				writer.WriteString(1, message.DisplayName, ProtoFieldEncoding.LengthDelimited);
 			}
 			// Level and Exp always take four bytes each, whatever their value.
-			writer.WriteUInt32(2, (System.UInt32)(message.Level), ProtoFieldEncoding.Fixed32);
-			writer.WriteUInt32(3, (System.UInt32)(message.Exp), ProtoFieldEncoding.Fixed32);
+			writer.WriteUInt32(2, message.Level, ProtoFieldEncoding.Fixed32);
+			writer.WriteUInt32(3, message.Exp, ProtoFieldEncoding.Fixed32);
 			// Gold and Diamonds share the CurrencyPropertyProps serializer and differ only by tag.
 			// If the tag numbers were swapped on one side only, the two currencies would swap
 			// without any error.
-			if (message.Gold == (Brivabex.Protocol.Utils.CurrencyPropertyProps)(null)) {
+			if (message.Gold == null) {
 				throw new ProtoMissingRequiredFieldException(typeof(PlayerSnapshot), 4, "Gold");
 			}
 			{
 				byte[] buffer = Brivabex.Protocol.Utils.CurrencyPropertyProps_Serializer.Serialize_Static(message.Gold);
 				writer.WriteBytes(4, buffer);
 			}
-			if (message.Diamonds == (Brivabex.Protocol.Utils.CurrencyPropertyProps)(null)) {
+			if (message.Diamonds == null) {
 				throw new ProtoMissingRequiredFieldException(typeof(PlayerSnapshot), 5, "Diamonds");
 			}
 			{
 				byte[] buffer = Brivabex.Protocol.Utils.CurrencyPropertyProps_Serializer.Serialize_Static(message.Diamonds);
 				writer.WriteBytes(5, buffer);
 			}
-			if (message.Signature != (String)(null)) {
+			if (message.Signature != null) {
 				writer.WriteString(8, message.Signature, ProtoFieldEncoding.LengthDelimited);
 			}
 			// Gender goes out as its Int32 value in four bytes.
 			writer.WriteInt32(9, (Int32)(message.Gender), ProtoFieldEncoding.Fixed32);
-			if (message.Location != (String)(null)) {
+			if (message.Location != null) {
 				writer.WriteString(10, message.Location, ProtoFieldEncoding.LengthDelimited);
 			}
 			if (message.SignInTimes != null) {
@@ -298,10 +298,10 @@ namespace Brivabex.Protocol.Messages {
 				// takes ten.
 				writer.WritePackedInt64s(12, message.SignInTimes, ProtoFieldEncoding.Variant);
 			}
-			writer.WriteUInt32(13, (System.UInt32)(message.ContinuousSignCount), ProtoFieldEncoding.Fixed32);
+			writer.WriteUInt32(13, message.ContinuousSignCount, ProtoFieldEncoding.Fixed32);
 			// Earlier fields are already in the writer at this point, but throwing discards the
 			// writer, so no partial bytes escape.
-			if (message.PlayerIcon == (PlayerIcon)(null)) {
+			if (message.PlayerIcon == null) {
 				throw new ProtoMissingRequiredFieldException(typeof(PlayerSnapshot), 14, "PlayerIcon");
 			}
 			{
@@ -343,14 +343,14 @@ namespace Brivabex.Protocol.Messages {
 			foreach (var __field in reader) {
 				switch ((Int32)__field.Tag) {
 				case 1:
-					message.DisplayName = (String)(__field.ToString(ProtoFieldEncoding.LengthDelimited));
+					message.DisplayName = __field.ToString(ProtoFieldEncoding.LengthDelimited);
 					break;
 				case 2:
-					message.Level = (System.UInt32)(__field.ToUInt32(ProtoFieldEncoding.Fixed32));
+					message.Level = __field.ToUInt32(ProtoFieldEncoding.Fixed32);
 					__Has_Level = true;
 					break;
 				case 3:
-					message.Exp = (System.UInt32)(__field.ToUInt32(ProtoFieldEncoding.Fixed32));
+					message.Exp = __field.ToUInt32(ProtoFieldEncoding.Fixed32);
 					__Has_Exp = true;
 					break;
 				case 4:
@@ -368,7 +368,7 @@ namespace Brivabex.Protocol.Messages {
 					}
 					break;
 				case 8:
-					message.Signature = (String)(__field.ToString(ProtoFieldEncoding.LengthDelimited));
+					message.Signature = __field.ToString(ProtoFieldEncoding.LengthDelimited);
 					break;
 				case 9:
 					// The cast does not check the value, so an Int32 outside Gender's named
@@ -377,7 +377,7 @@ namespace Brivabex.Protocol.Messages {
 					__Has_Gender = true;
 					break;
 				case 10:
-					message.Location = (String)(__field.ToString(ProtoFieldEncoding.LengthDelimited));
+					message.Location = __field.ToString(ProtoFieldEncoding.LengthDelimited);
 					break;
 				case 12:
 					// Several tag-12 chunks may arrive, and each is appended in order.
@@ -386,7 +386,7 @@ namespace Brivabex.Protocol.Messages {
 					}
 					break;
 				case 13:
-					message.ContinuousSignCount = (System.UInt32)(__field.ToUInt32(ProtoFieldEncoding.Fixed32));
+					message.ContinuousSignCount = __field.ToUInt32(ProtoFieldEncoding.Fixed32);
 					__Has_ContinuousSignCount = true;
 					break;
 				case 14:
@@ -514,7 +514,7 @@ namespace Brivabex.Protocol.Messages {
 			if (message.Groups != null) {
 				foreach (BattleTutorialProgress.Group __item in message.Groups) {
 					// A null Group aborts the whole call.
-					if (__item == (BattleTutorialProgress.Group)(null)) {
+					if (__item == null) {
 						throw new ProtoNullValueException();
 					}
 					byte[] buffer = BattleTutorialProgress_Group_Serializer.Serialize_Static(__item);

@@ -35,7 +35,7 @@ namespace Brivabex.Protocol.Messages
         {
             // The cast to object bypasses any overloaded == on the message type, so this is a
             // plain reference check.
-            if ((object)message == null)
+            if (message == null)
             {
                 throw new ArgumentNullException("message");
             }

@@ -47,7 +47,7 @@ namespace Brivabex.Protocol.Messages
         }
         public static byte[] Serialize_Static(SignedInEvent message)
         {
-            if ((object)message == null)
+            if (message == null)
             {
                 throw new ArgumentNullException("message");
             }
@@ -74,7 +74,7 @@ namespace Brivabex.Protocol.Messages
                 foreach (var item in message.EveryDaySignCurrencyIncreaseds)
                 {
                     // A null entry in any reward list throws instead of being skipped.
-                    if ((object)item == null)
+                    if (item == null)
                     {
                         throw new ProtoNullValueException();
                     }
@@ -85,7 +85,7 @@ namespace Brivabex.Protocol.Messages
             {
                 foreach (var item in message.ContinuousSignCurrencyIncreaseds)
                 {
-                    if ((object)item == null)
+                    if (item == null)
                     {
                         throw new ProtoNullValueException();
                     }
@@ -96,7 +96,7 @@ namespace Brivabex.Protocol.Messages
             {
                 foreach (var item in message.EveryDaySignItemIncreaseds)
                 {
-                    if ((object)item == null)
+                    if (item == null)
                     {
                         throw new ProtoNullValueException();
                     }
@@ -107,7 +107,7 @@ namespace Brivabex.Protocol.Messages
             {
                 foreach (var item in message.ContinuousSignItemIncreaseds)
                 {
-                    if ((object)item == null)
+                    if (item == null)
                     {
                         throw new ProtoNullValueException();
                     }

@@ -38,19 +38,19 @@ namespace Brivabex.Protocol.Messages
 				throw new ArgumentNullException("message");
 			var __writer = new ProtoWriter();
 			// The base block is written first, through Event_Serializer.
-			__writer.WriteBytes((int)127, Event_Serializer.Serialize_Static((Event)message));
-			__writer.WriteInt32((int)1, (int)message.R, ProtoFieldEncoding.VariableLength);
+			__writer.WriteBytes(127, Event_Serializer.Serialize_Static(message));
+			__writer.WriteInt32(1, (int)message.R, ProtoFieldEncoding.VariableLength);
 			// Enum values are written in their int form. The reader casts ints back without
 			// checking that they are defined members, so an unknown value passes through
 			// unchanged.
-			__writer.WriteInt32((int)2, (int)message.BattleTeamPref, ProtoFieldEncoding.VariableLength);
-			__writer.WriteInt32((int)3, (int)message.BattleCharacterPref, ProtoFieldEncoding.VariableLength);
+			__writer.WriteInt32(2, (int)message.BattleTeamPref, ProtoFieldEncoding.VariableLength);
+			__writer.WriteInt32(3, (int)message.BattleCharacterPref, ProtoFieldEncoding.VariableLength);
 			// LobbyUid is optional here, so null writes nothing, whereas JoinLobbyTeam throws on a
 			// null LobbyTeamUid.
-			if (message.LobbyUid != null) __writer.WriteBytes((int)4, LobbyUid_Serializer.Serialize_Static((LobbyUid)message.LobbyUid));
+			if (message.LobbyUid != null) __writer.WriteBytes(4, LobbyUid_Serializer.Serialize_Static(message.LobbyUid));
 			// ApplicationId takes eight fixed bytes when present. If it is absent, ApplicationId
 			// stays as constructed after reading.
-			if (message.ApplicationId.HasValue) __writer.WriteUInt64((int)5, (ulong)message.ApplicationId.Value, ProtoFieldEncoding.FixedLength);
+			if (message.ApplicationId.HasValue) __writer.WriteUInt64(5, message.ApplicationId.Value, ProtoFieldEncoding.FixedLength);
 			return __writer.ToBytesBuffer();
 		}
 

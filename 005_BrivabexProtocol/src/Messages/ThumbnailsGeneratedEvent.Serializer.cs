@@ -13,7 +13,7 @@ namespace Brivabex.Protocol.Messages
 		public static readonly ThumbnailsGeneratedEvent_Serializer Instance = new ThumbnailsGeneratedEvent_Serializer();
 		public byte[] Serialize(ThumbnailsGeneratedEvent message) { return Serialize_Static(message); }
 		public ThumbnailsGeneratedEvent Deserialize(byte[] buffer, int start, int length) { return Deserialize_Static(buffer, start, length); }
-		public ThumbnailsGeneratedEvent Deserialize(byte[] buffer) { if (null == buffer) return Deserialize_Static(null, 0, 0); else return Deserialize_Static(buffer, 0, unchecked((int)buffer.Length)); }
+		public ThumbnailsGeneratedEvent Deserialize(byte[] buffer) { if (null == buffer) return Deserialize_Static(null, 0, 0); else return Deserialize_Static(buffer, 0, unchecked(buffer.Length)); }
 
 
 		public Guid MetaId { get { return MetaId_Static; } }
@@ -31,7 +31,7 @@ namespace Brivabex.Protocol.Messages
 		/// </summary>
 		public static byte[] Serialize_Static(ThumbnailsGeneratedEvent message)
 		{
-			if ((object)message == null) throw new ArgumentNullException("message");
+			if (message == null) throw new ArgumentNullException("message");
 
 
 			ProtoWriter __writer = new ProtoWriter();
@@ -107,7 +107,7 @@ namespace Brivabex.Protocol.Messages
 		/// <summary>
 		/// Null goes through the same path and raises the missing-field exception.
 		/// </summary>
-		object IProtoSerializer.Deserialize(byte[] buffer) { if (null == buffer) return Deserialize_Static(null, 0, 0); else return Deserialize_Static(buffer, 0, unchecked((int)buffer.Length)); }
+		object IProtoSerializer.Deserialize(byte[] buffer) { if (null == buffer) return Deserialize_Static(null, 0, 0); else return Deserialize_Static(buffer, 0, unchecked(buffer.Length)); }
 
 
 	}

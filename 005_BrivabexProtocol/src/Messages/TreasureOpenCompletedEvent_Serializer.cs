@@ -36,7 +36,7 @@ namespace Brivabex.Protocol.Messages
         
             var writer = new ProtoWriter();
             // The base Event goes under tag 127 first, then the fields of this type in tag order.
-            writer.WriteBytes(127, Event_Serializer.Serialize_Static((Event)message));
+            writer.WriteBytes(127, Event_Serializer.Serialize_Static(message));
             writer.WriteInt32(1, (int)message.R, ProtoFieldEncoding.Varint);
             // SlotIndex and UseDiamonds are always written, even at 0 or false, because the reader
             // rejects a message without them.

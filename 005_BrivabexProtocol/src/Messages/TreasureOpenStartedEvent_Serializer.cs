@@ -47,7 +47,7 @@ namespace Brivabex.Protocol.Messages
         /// </summary>
         public static byte[] Serialize_Static(TreasureOpenStartedEvent message)
         {
-            if (((object)message) == null)
+            if (message == null)
                 throw new ArgumentNullException("message");
 
             var writer = new ProtoWriter();
@@ -161,7 +161,7 @@ namespace Brivabex.Protocol.Messages
         {
             // Null takes the empty-input path, so it raises the same missing-field error as an
             // empty array.
-            if (((object)buffer) == null)
+            if (buffer == null)
                 return Deserialize_Static(null, 0, 0);
             return Deserialize_Static(buffer, 0, buffer.Length);
         }
@@ -173,7 +173,7 @@ namespace Brivabex.Protocol.Messages
 
         object IProtoSerializer.Deserialize(byte[] buffer)
         {
-            if (((object)buffer) == null)
+            if (buffer == null)
                 return Deserialize_Static(null, 0, 0);
             return Deserialize_Static(buffer, 0, buffer.Length);
         }

@@ -38,14 +38,14 @@ namespace Brivabex.Protocol.Messages
 			var __writer = new ProtoWriter();
 			// The index is always written, so a serialized page is never zero bytes, even with no
 			// slots.
-			__writer.WriteUInt32((int)1, (uint)message.RunePageIndex, ProtoFieldEncoding.VariableLength);
+			__writer.WriteUInt32(1, message.RunePageIndex, ProtoFieldEncoding.VariableLength);
 			if (message.RunePageSlots != null)
 			{
 				foreach (var x in message.RunePageSlots)
 				{
 					// A null slot cannot be encoded and fails the whole message.
 					if (x == null) throw new ProtoNullValueException();
-					__writer.WriteBytes((int)2, RuneSnapshot_RunePageSlot_Serializer.Serialize_Static((RuneSnapshot.RunePageSlot)x));
+					__writer.WriteBytes(2, RuneSnapshot_RunePageSlot_Serializer.Serialize_Static(x));
 				}
 			}
 			return __writer.ToBytesBuffer();

@@ -35,7 +35,7 @@ namespace Brivabex.Protocol.Messages
         }
         public static Byte[] Serialize_Static(UpdateWorldScore message)
         {
-            if (((System.Object) (message)) == null) {
+            if (message == null) {
                 throw new ArgumentNullException("message");
             }
             ProtoWriter writer = new ProtoWriter();
@@ -47,7 +47,7 @@ namespace Brivabex.Protocol.Messages
             if (message.WorldScores != null) {
                 foreach (WorldScore item in message.WorldScores) {
                     // One null entry aborts the whole message, and no partial buffer is returned.
-                    if (((System.Object) (item)) == null) {
+                    if (item == null) {
                         throw new ProtoNullValueException();
                     }
                     writer.WriteBytes(  2, WorldScore_Serializer.Serialize_Static(item));
@@ -98,7 +98,7 @@ namespace Brivabex.Protocol.Messages
         public static UpdateWorldScore Deserialize_Static(Byte[] buffer, Int32 start, Int32 length)
         {
             // Null or empty input cannot hold UserId and is reported as that missing field.
-            if (((System.Object) (buffer)) == null || (buffer.Length == 0) || (length == 0)) {
+            if (buffer == null || (buffer.Length == 0) || (length == 0)) {
                 throw new ProtoMissingRequiredFieldException(typeof(UpdateWorldScore), 1, "UserId");
             }
             if (start < 0 || start >= buffer.Length) {
@@ -123,7 +123,7 @@ namespace Brivabex.Protocol.Messages
         public UpdateWorldScore Deserialize(Byte[] buffer)
         {
             // Null maps to (null, 0, 0) so it reaches the same missing-field exception.
-            if (((System.Object) (buffer)) == null) {
+            if (buffer == null) {
                 return Deserialize_Static(null, 0, 0);
             } else {
                 return Deserialize_Static(buffer, 0, buffer.Length);
@@ -135,7 +135,7 @@ namespace Brivabex.Protocol.Messages
         }
         Object IProtoSerializer.Deserialize(Byte[] buffer)
         {
-            if (((System.Object) (buffer)) == null) {
+            if (buffer == null) {
                 return Deserialize_Static(null, 0, 0);
             } else {
                 return Deserialize_Static(buffer, 0, buffer.Length);

@@ -36,11 +36,11 @@ namespace Brivabex.Protocol.Messages
 			if (message == null)
 				throw new ArgumentNullException("message");
 			var __writer = new ProtoWriter();
-			__writer.WriteBytes((int)127, Event_Serializer.Serialize_Static((Event)message));
-			__writer.WriteInt32((int)1, (int)message.R, ProtoFieldEncoding.VariableLength);
+			__writer.WriteBytes(127, Event_Serializer.Serialize_Static(message));
+			__writer.WriteInt32(1, (int)message.R, ProtoFieldEncoding.VariableLength);
 			// The icon id is written only when HasValue, taking eight fixed bytes. If it is absent
 			// on the wire, NewIconId stays as constructed after reading.
-			if (message.NewIconId.HasValue) __writer.WriteUInt64((int)2, (ulong)message.NewIconId.Value, ProtoFieldEncoding.FixedLength);
+			if (message.NewIconId.HasValue) __writer.WriteUInt64(2, message.NewIconId.Value, ProtoFieldEncoding.FixedLength);
 			return __writer.ToBytesBuffer();
 		}
 

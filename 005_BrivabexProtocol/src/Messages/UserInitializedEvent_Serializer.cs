@@ -39,7 +39,7 @@ namespace Brivabex.Protocol.Messages
         /// </summary>
         public static byte[] Serialize_Static(UserInitializedEvent message)
         {
-            if (((object)message) == null)
+            if (message == null)
                 throw new ArgumentNullException("message");
 
             var writer = new ProtoWriter();
@@ -133,7 +133,7 @@ namespace Brivabex.Protocol.Messages
         public UserInitializedEvent Deserialize(byte[] buffer)
         {
             // Null takes the same path as empty input.
-            if (((object)buffer) == null)
+            if (buffer == null)
                 return Deserialize_Static(null, 0, 0);
             return Deserialize_Static(buffer, 0, buffer.Length);
         }
@@ -145,7 +145,7 @@ namespace Brivabex.Protocol.Messages
 
         object IProtoSerializer.Deserialize(byte[] buffer)
         {
-            if (((object)buffer) == null)
+            if (buffer == null)
                 return Deserialize_Static(null, 0, 0);
             return Deserialize_Static(buffer, 0, buffer.Length);
         }

@@ -29,7 +29,7 @@ namespace Brivabex.Protocol.Messages
         {
             // The cast to object makes this a reference comparison that no operator overload can
             // alter.
-            if ((object)message == null) throw new ArgumentNullException("message");
+            if (message == null) throw new ArgumentNullException("message");
             ProtoWriter writer = new ProtoWriter();
             // The envelope is serialized separately and embedded as one byte block under tag 127.
             writer.WriteBytes(127, Brivabex.Protocol.EventSourcing.Event_Serializer.Serialize_Static(message));

@@ -51,10 +51,10 @@ namespace Brivabex.Protocol.Messages
             writer.WriteUInt64(2, message.UserId, ProtoFieldEncoding.LittleEndian); 
             // The cast to object makes this a plain reference null test, ignoring any == operator
             // defined for the message type.
-            if ((object)message.Message == null) { throw new ProtoMissingRequiredFieldException(typeof(global::Brivabex.Protocol.Messages.UserLogEnvelop), 3, "Message"); }
+            if (message.Message == null) { throw new ProtoMissingRequiredFieldException(typeof(global::Brivabex.Protocol.Messages.UserLogEnvelop), 3, "Message"); }
             // The cast throws InvalidCastException if the shared instance is not a
             // ProtoCustomSerializer of BasicMessage.
-            writer.WriteBytes(3, ((ProtoCustomSerializer<global::Dvm.BasicMessage>)global::Dvm.BasicMessageSerializer.Instance).Serialize(message.Message)); 
+            writer.WriteBytes(3, BasicMessageSerializer.Instance.Serialize(message.Message)); 
             writer.WriteUInt32(4, message.PlayerLevel, ProtoFieldEncoding.VarInt); 
             // A null Channel or Player omits the tag entirely, and the reader then leaves that
             // property untouched.
@@ -112,7 +112,7 @@ namespace Brivabex.Protocol.Messages
                         case 3:
                         {
                             ProtoBufferRef subBuffer = fr.ToBytesRef();
-                            message.Message = ((ProtoCustomSerializer<global::Dvm.BasicMessage>)global::Dvm.BasicMessageSerializer.Instance).Deserialize(subBuffer.Buffer, subBuffer.Start, subBuffer.Length);
+                            message.Message = BasicMessageSerializer.Instance.Deserialize(subBuffer.Buffer, subBuffer.Start, subBuffer.Length);
                             validate_Message = true;
                             break;
                         }

@@ -45,7 +45,7 @@ namespace Brivabex.Protocol.Messages
         }
         public static byte[] Serialize_Static(UserViewChangedEvent message)
         {
-            if ((object)message == null)
+            if (message == null)
             {
                 throw new ArgumentNullException("message");
             }

@@ -329,7 +329,7 @@ namespace Brivabex.Protocol.Rankings
             if (message.WorldRankingAdjustmentParams != null)
             {
                 // All parameters go into one packed field.
-                writer.WritePackedFloats(1, (IEnumerable<float>)message.WorldRankingAdjustmentParams);
+                writer.WritePackedFloats(1, message.WorldRankingAdjustmentParams);
             }
             writer.WriteUInt32(2, message.RankingAdjustmentSamplePlayerCount, ProtoFieldEncoding.Varint);
             writer.WriteUInt32(3, message.AllTimeRankingAdjustmentDefaultPlayerCount, ProtoFieldEncoding.Varint);

@@ -30,7 +30,7 @@ namespace Brivabex.Protocol.Users
             var writer = new ProtoWriter();
 
             // field #1
-            writer.WriteBytes(127, RuneTemplate_Serializer.Serialize_Static((RuneTemplate)message));
+            writer.WriteBytes(127, RuneTemplate_Serializer.Serialize_Static(message));
             // The base bytes are written before the buffs, but the reader accepts either order. A
             // null Buffs writes no entries and reads back as an empty array. A null entry throws,
             // and no bytes are returned.
@@ -114,7 +114,7 @@ namespace Brivabex.Protocol.Users
         }
         public static object DeserializeObject_Static(byte[] buffer, int start, int length)
         {
-            return (BuffRuneTemplate)Deserialize_Static(buffer, start, length);
+            return Deserialize_Static(buffer, start, length);
         }
         [ExcludeFromCodeCoverage] public BuffRuneTemplate Deserialize(byte[] buffer, int start, int length) { return Deserialize_Static(buffer, start, length); }
         [ExcludeFromCodeCoverage] public BuffRuneTemplate Deserialize(byte[] buffer) { if (buffer == null) { return Deserialize_Static(null, 0, 0); } return Deserialize_Static(buffer, 0, buffer.Length); }

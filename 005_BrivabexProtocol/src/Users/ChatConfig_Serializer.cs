@@ -111,7 +111,7 @@ namespace Brivabex.Protocol.Users
             {
                 switch (_fieldReader.@Tag)
                 {
-                    case ((int)1):
+                    case 1:
                     {
                         // The reference is a slice of the outer buffer, and
                         // ChatRoomTemplate_Serializer decodes one room from it. Any exception
@@ -120,67 +120,67 @@ namespace Brivabex.Protocol.Users
                         _collection_ChatRooms.Add(ChatRoomTemplate_Serializer.Deserialize_Static(_sub_ref_ChatRooms.Buffer, _sub_ref_ChatRooms.Start, _sub_ref_ChatRooms.Length));
                         break;
                     }
-                    case ((int)2):
+                    case 2:
                     {
                         message.@MaxMessageContentLength = _fieldReader.@ToUInt32((ProtoSharp.ProtoFieldEncoding)(1));
                         _has_MaxMessageContentLength = true;
                         break;
                     }
-                    case ((int)3):
+                    case 3:
                     {
                         message.@MaxWorldChannelCount = _fieldReader.@ToUInt32((ProtoSharp.ProtoFieldEncoding)(1));
                         _has_MaxWorldChannelCount = true;
                         break;
                     }
-                    case ((int)4):
+                    case 4:
                     {
                         message.@WorldChatCooldownDuration = _fieldReader.@ToUInt32((ProtoSharp.ProtoFieldEncoding)(1));
                         _has_WorldChatCooldownDuration = true;
                         break;
                     }
-                    case ((int)5):
+                    case 5:
                     {
                         message.@UpdateBlockListIntervalMinutes = _fieldReader.@ToUInt32((ProtoSharp.ProtoFieldEncoding)(1));
                         _has_UpdateBlockListIntervalMinutes = true;
                         break;
                     }
-                    case ((int)6):
+                    case 6:
                     {
                         message.@WorldInvitationCooldownDuration = _fieldReader.@ToUInt32((ProtoSharp.ProtoFieldEncoding)(1));
                         _has_WorldInvitationCooldownDuration = true;
                         break;
                     }
-                    case ((int)7):
+                    case 7:
                     {
                         message.@MaxQueryMessageCount = _fieldReader.@ToUInt32((ProtoSharp.ProtoFieldEncoding)(1));
                         _has_MaxQueryMessageCount = true;
                         break;
                     }
-                    case ((int)8):
+                    case 8:
                     {
                         message.@ChatMessageExpirationDays = _fieldReader.@ToUInt32((ProtoSharp.ProtoFieldEncoding)(1));
                         _has_ChatMessageExpirationDays = true;
                         break;
                     }
-                    case ((int)9):
+                    case 9:
                     {
                         message.@ExpirationIntervalMinutes = _fieldReader.@ToUInt32((ProtoSharp.ProtoFieldEncoding)(1));
                         _has_ExpirationIntervalMinutes = true;
                         break;
                     }
-                    case ((int)10):
+                    case 10:
                     {
                         message.@NotificationIntervalSeconds = _fieldReader.@ToUInt32((ProtoSharp.ProtoFieldEncoding)(1));
                         _has_NotificationIntervalSeconds = true;
                         break;
                     }
-                    case ((int)11):
+                    case 11:
                     {
                         message.@MaxStoreMessageCount = _fieldReader.@ToUInt32((ProtoSharp.ProtoFieldEncoding)(1));
                         _has_MaxStoreMessageCount = true;
                         break;
                     }
-                    case ((int)12):
+                    case 12:
                     {
                         message.@MaxNotifyMessageContentLength = _fieldReader.@ToUInt32((ProtoSharp.ProtoFieldEncoding)(1));
                         _has_MaxNotifyMessageContentLength = true;

@@ -127,7 +127,7 @@ namespace Brivabex.Protocol.Users
         }
         public static object DeserializeObject_Static(byte[] buffer, int start, int length)
         {
-            return (MissionGroup)Deserialize_Static(buffer, start, length);
+            return Deserialize_Static(buffer, start, length);
         }
         [ExcludeFromCodeCoverage] public MissionGroup Deserialize(byte[] buffer, int start, int length) { return Deserialize_Static(buffer, start, length); }
         [ExcludeFromCodeCoverage] public MissionGroup Deserialize(byte[] buffer) { if (buffer == null) { return Deserialize_Static(null, 0, 0); } return Deserialize_Static(buffer, 0, buffer.Length); }

@@ -30,7 +30,7 @@ namespace Brivabex.Protocol.Users
             var writer = new ProtoWriter();
 
             // field #1
-            writer.WriteBytes(127, RuneTemplate_Serializer.Serialize_Static((RuneTemplate)message));
+            writer.WriteBytes(127, RuneTemplate_Serializer.Serialize_Static(message));
             // Each list element becomes its own tag entry. A null list writes none and reads back
             // as an empty array. A null element throws, and no bytes are returned.
             if (message.FloatProperties != null)
@@ -132,7 +132,7 @@ namespace Brivabex.Protocol.Users
         }
         public static object DeserializeObject_Static(byte[] buffer, int start, int length)
         {
-            return (PropertyModifyRuneTemplate)Deserialize_Static(buffer, start, length);
+            return Deserialize_Static(buffer, start, length);
         }
         [ExcludeFromCodeCoverage] public PropertyModifyRuneTemplate Deserialize(byte[] buffer, int start, int length) { return Deserialize_Static(buffer, start, length); }
         [ExcludeFromCodeCoverage] public PropertyModifyRuneTemplate Deserialize(byte[] buffer) { if (buffer == null) { return Deserialize_Static(null, 0, 0); } return Deserialize_Static(buffer, 0, buffer.Length); }

@@ -30,7 +30,7 @@ namespace Brivabex.Protocol.Users
             var writer = new ProtoWriter();
 
             // field #1
-            writer.WriteBytes(127, ItemFallList_Serializer.Serialize_Static((ItemFallList)message));
+            writer.WriteBytes(127, ItemFallList_Serializer.Serialize_Static(message));
             // A null ItemFalls writes no tag 1 entries, so it reads back as an empty array, not
             // null. A null element throws, and the caller gets no bytes at all.
             if (message.ItemFalls != null)
@@ -113,7 +113,7 @@ namespace Brivabex.Protocol.Users
         }
         public static object DeserializeObject_Static(byte[] buffer, int start, int length)
         {
-            return (RoundTableItemFallList)Deserialize_Static(buffer, start, length);
+            return Deserialize_Static(buffer, start, length);
         }
         [ExcludeFromCodeCoverage] public RoundTableItemFallList Deserialize(byte[] buffer, int start, int length) { return Deserialize_Static(buffer, start, length); }
         [ExcludeFromCodeCoverage] public RoundTableItemFallList Deserialize(byte[] buffer) { if (buffer == null) { return Deserialize_Static(null, 0, 0); } return Deserialize_Static(buffer, 0, buffer.Length); }

@@ -42,7 +42,7 @@ namespace Brivabex.Protocol.Users
         /// and reaches the ArgumentNullException.
         /// </summary>
         public static byte[] SerializeObject_Static(object message) { return Serialize_Static((RuneTemplate.FloatPropertyModifier)message); }
-        public byte[] Serialize(RuneTemplate.FloatPropertyModifier message) { return Serialize_Static((RuneTemplate.FloatPropertyModifier)message); }
+        public byte[] Serialize(RuneTemplate.FloatPropertyModifier message) { return Serialize_Static(message); }
         byte[] IProtoSerializer.Serialize(object message) { return Serialize_Static((RuneTemplate.FloatPropertyModifier)message); }
         public static void DeserializeFields_Static(RuneTemplate.FloatPropertyModifier message, ProtoReader reader)
         {
@@ -144,7 +144,7 @@ namespace Brivabex.Protocol.Users
             return writer.ToBytesBuffer();
         }
         public static byte[] SerializeObject_Static(object message) { return Serialize_Static((RuneTemplate.UIntPropertyModifier)message); }
-        public byte[] Serialize(RuneTemplate.UIntPropertyModifier message) { return Serialize_Static((RuneTemplate.UIntPropertyModifier)message); }
+        public byte[] Serialize(RuneTemplate.UIntPropertyModifier message) { return Serialize_Static(message); }
         byte[] IProtoSerializer.Serialize(object message) { return Serialize_Static((RuneTemplate.UIntPropertyModifier)message); }
         public static void DeserializeFields_Static(RuneTemplate.UIntPropertyModifier message, ProtoReader reader)
         {
@@ -225,7 +225,7 @@ namespace Brivabex.Protocol.Users
             return writer.ToBytesBuffer();
         }
         public static byte[] SerializeObject_Static(object message) { return Serialize_Static((RuneTemplate.BuffModifier)message); }
-        public byte[] Serialize(RuneTemplate.BuffModifier message) { return Serialize_Static((RuneTemplate.BuffModifier)message); }
+        public byte[] Serialize(RuneTemplate.BuffModifier message) { return Serialize_Static(message); }
         byte[] IProtoSerializer.Serialize(object message) { return Serialize_Static((RuneTemplate.BuffModifier)message); }
         public static void DeserializeFields_Static(RuneTemplate.BuffModifier message, ProtoReader reader)
         {
@@ -313,7 +313,7 @@ namespace Brivabex.Protocol.Users
             return writer.ToBytesBuffer();
         }
         public static byte[] SerializeObject_Static(object message) { return Serialize_Static((UserConfig.NewbieBattlesConfig)message); }
-        public byte[] Serialize(UserConfig.NewbieBattlesConfig message) { return Serialize_Static((UserConfig.NewbieBattlesConfig)message); }
+        public byte[] Serialize(UserConfig.NewbieBattlesConfig message) { return Serialize_Static(message); }
         byte[] IProtoSerializer.Serialize(object message) { return Serialize_Static((UserConfig.NewbieBattlesConfig)message); }
         public static void DeserializeFields_Static(UserConfig.NewbieBattlesConfig message, ProtoReader reader)
         {
@@ -397,7 +397,7 @@ namespace Brivabex.Protocol.Users
             return writer.ToBytesBuffer();
         }
         public static byte[] SerializeObject_Static(object message) { return Serialize_Static((ItemTemplateList)message); }
-        public byte[] Serialize(ItemTemplateList message) { return Serialize_Static((ItemTemplateList)message); }
+        public byte[] Serialize(ItemTemplateList message) { return Serialize_Static(message); }
         byte[] IProtoSerializer.Serialize(object message) { return Serialize_Static((ItemTemplateList)message); }
         public static void DeserializeFields_Static(ItemTemplateList message, ProtoReader reader)
         {
@@ -473,7 +473,7 @@ namespace Brivabex.Protocol.Users
             return writer.ToBytesBuffer();
         }
         public static byte[] SerializeObject_Static(object message) { return Serialize_Static((WeightedItemFallList)message); }
-        public byte[] Serialize(WeightedItemFallList message) { return Serialize_Static((WeightedItemFallList)message); }
+        public byte[] Serialize(WeightedItemFallList message) { return Serialize_Static(message); }
         byte[] IProtoSerializer.Serialize(object message) { return Serialize_Static((WeightedItemFallList)message); }
         public static void DeserializeFields_Static(WeightedItemFallList message, ProtoReader reader)
         {

@@ -118,38 +118,38 @@ namespace Brivabex.Protocol.Users
             {
                 switch (_fieldReader.@Tag)
                 {
-                    case ((int)1):
+                    case 1:
                     {
                         message.@Count = _fieldReader.@ToUInt32((ProtoSharp.ProtoFieldEncoding)(1));
                         _has_Count = true;
                         break;
                     }
-                    case ((int)2):
+                    case 2:
                     {
                         _collection_Mice.Add(_fieldReader.@ToString((ProtoSharp.ProtoFieldEncoding)(4)));
                         break;
                     }
-                    case ((int)3):
+                    case 3:
                     {
                         _collection_Cats.Add(_fieldReader.@ToString((ProtoSharp.ProtoFieldEncoding)(4)));
                         break;
                     }
-                    case ((int)4):
+                    case 4:
                     {
                         _collection_MouseAIs.Add(_fieldReader.@ToString((ProtoSharp.ProtoFieldEncoding)(4)));
                         break;
                     }
-                    case ((int)5):
+                    case 5:
                     {
                         _collection_CatAIs.Add(_fieldReader.@ToString((ProtoSharp.ProtoFieldEncoding)(4)));
                         break;
                     }
-                    case ((int)6):
+                    case 6:
                     {
                         _collection_Scenes.Add(_fieldReader.@ToString((ProtoSharp.ProtoFieldEncoding)(4)));
                         break;
                     }
-                    case ((int)7):
+                    case 7:
                     {
                         message.@ExpectWinRate = _fieldReader.@ToFloat();
                         _has_ExpectWinRate = true;

@@ -74,13 +74,13 @@ namespace Brivabex.Protocol.Users
             {
                 switch (_fieldReader.@Tag)
                 {
-                    case ((int)1):
+                    case 1:
                     {
                         message.@Name = _fieldReader.@ToString((ProtoSharp.ProtoFieldEncoding)(4));
                         _has_Name = true;
                         break;
                     }
-                    case ((int)2):
+                    case 2:
                     {
                         message.@UnlockLevel = _fieldReader.@ToUInt32((ProtoSharp.ProtoFieldEncoding)(1));
                         _has_UnlockLevel = true;

@@ -74,7 +74,7 @@ namespace Brivabex.Protocol.Utils {
         /// \param message[in] The `CurrencyDecreasedEvent` message in object that will be serialized.
         /// \return Returns the `Byte[]` of the serialized `CurrencyDecreasedEvent` message.
         public static byte[] SerializeObject_Static(object message) {
-            var serializer = (CurrencyDecreasedEvent_Serializer)Instance;
+            var serializer = Instance;
             // InvalidCastException follows for a wrong type. A null reaches Serialize_Static and
             // throws ArgumentNullException.
             return serializer.Serialize((CurrencyDecreasedEvent)message);
@@ -193,7 +193,7 @@ namespace Brivabex.Protocol.Utils {
         /// \param length[in] The length in the buffer that will be read.
         /// \return Returns the deserialized `CurrencyDecreasedEvent` message object in `Object` type.
         public static object DeserializeObject_Static(byte[] buffer, int start, int length) {
-            var serializer = (CurrencyDecreasedEvent_Serializer)Instance;
+            var serializer = Instance;
             return serializer.Deserialize(buffer, start, length);
         }
 

@@ -82,7 +82,7 @@ namespace Brivabex.Protocol.Utils {
         public static byte[] SerializeObject_Static(object message) {
             // A message of another type fails this cast with InvalidCastException. A null passes
             // the cast and is then rejected by Serialize_Static.
-            var serializer = (CurrencyEvent_Serializer)Instance;
+            var serializer = Instance;
             return serializer.Serialize((CurrencyEvent)message);
         }
 
@@ -218,7 +218,7 @@ namespace Brivabex.Protocol.Utils {
         /// \param length[in] The length in the buffer that will be read.
         /// \return Returns the deserialized `CurrencyEvent` message object in `Object` type.
         public static object DeserializeObject_Static(byte[] buffer, int start, int length) {
-            var serializer = (CurrencyEvent_Serializer)Instance;
+            var serializer = Instance;
             return serializer.Deserialize(buffer, start, length);
         }
 

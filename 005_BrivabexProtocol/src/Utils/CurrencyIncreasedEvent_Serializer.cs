@@ -76,7 +76,7 @@ namespace Brivabex.Protocol.Utils {
         public static byte[] SerializeObject_Static(object message) {
             // A wrong type throws InvalidCastException. A null goes on to Serialize_Static and
             // throws ArgumentNullException.
-            var serializer = (CurrencyIncreasedEvent_Serializer)Instance;
+            var serializer = Instance;
             return serializer.Serialize((CurrencyIncreasedEvent)message);
         }
 
@@ -193,7 +193,7 @@ namespace Brivabex.Protocol.Utils {
         /// \param length[in] The length in the buffer that will be read.
         /// \return Returns the deserialized `CurrencyIncreasedEvent` message object in `Object` type.
         public static object DeserializeObject_Static(byte[] buffer, int start, int length) {
-            var serializer = (CurrencyIncreasedEvent_Serializer)Instance;
+            var serializer = Instance;
             return serializer.Deserialize(buffer, start, length);
         }
 

@@ -82,7 +82,7 @@ namespace Brivabex.Protocol.Utils {
         public static byte[] SerializeObject_Static(object message) {
             // A wrong runtime type throws InvalidCastException here. A null reaches
             // Serialize_Static and throws ArgumentNullException there.
-            var serializer = (ExpIncreasedEvent_Serializer)Instance;
+            var serializer = Instance;
             return serializer.Serialize((ExpIncreasedEvent)message);
         }
 
@@ -226,7 +226,7 @@ namespace Brivabex.Protocol.Utils {
         /// \param length[in] The length in the buffer that will be read.
         /// \return Returns the deserialized `ExpIncreasedEvent` message object in `Object` type.
         public static object DeserializeObject_Static(byte[] buffer, int start, int length) {
-            var serializer = (ExpIncreasedEvent_Serializer)Instance;
+            var serializer = Instance;
             return serializer.Deserialize(buffer, start, length);
         }
 

@@ -84,7 +84,7 @@ namespace Brivabex.Protocol.Utils {
         /// \param message[in] The `KeywordFilter.Data` message in object that will be serialized.
         /// \return Returns the `Byte[]` of the serialized `KeywordFilter.Data` message.
         public static byte[] SerializeObject_Static(object message) {
-            var serializer = (KeywordFilter_Data_Serializer)Instance;
+            var serializer = Instance;
             return serializer.Serialize((KeywordFilter.Data)message);
         }
 
@@ -189,7 +189,7 @@ namespace Brivabex.Protocol.Utils {
         /// \param length[in] The length in the buffer that will be read.
         /// \return Returns the deserialized `KeywordFilter.Data` message object in `Object` type.
         public static object DeserializeObject_Static(byte[] buffer, int start, int length) {
-            var serializer = (KeywordFilter_Data_Serializer)Instance;
+            var serializer = Instance;
             return serializer.Deserialize(buffer, start, length);
         }
 

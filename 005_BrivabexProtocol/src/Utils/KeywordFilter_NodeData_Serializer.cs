@@ -87,7 +87,7 @@ namespace Brivabex.Protocol.Utils {
         /// \param message[in] The `KeywordFilter.NodeData` message in object that will be serialized.
         /// \return Returns the `Byte[]` of the serialized `KeywordFilter.NodeData` message.
         public static byte[] SerializeObject_Static(object message) {
-            var serializer = (KeywordFilter_NodeData_Serializer)Instance;
+            var serializer = Instance;
             return serializer.Serialize((KeywordFilter.NodeData)message);
         }
 
@@ -213,7 +213,7 @@ namespace Brivabex.Protocol.Utils {
         /// \param length[in] The length in the buffer that will be read.
         /// \return Returns the deserialized `KeywordFilter.NodeData` message object in `Object` type.
         public static object DeserializeObject_Static(byte[] buffer, int start, int length) {
-            var serializer = (KeywordFilter_NodeData_Serializer)Instance;
+            var serializer = Instance;
             return serializer.Deserialize(buffer, start, length);
         }
 

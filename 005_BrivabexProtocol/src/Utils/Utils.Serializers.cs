@@ -243,7 +243,7 @@ namespace Brivabex.Protocol.Utils
             if (message == null) throw new ArgumentNullException("message");
 
             var writer = new ProtoWriter();
-            writer.WriteUInt32(1, (uint)message.Character, ProtoFieldEncoding.Varint);
+            writer.WriteUInt32(1, message.Character, ProtoFieldEncoding.Varint);
             writer.WriteUInt32(2, message.NodeId, ProtoFieldEncoding.Varint);
             return writer.ToBytesBuffer();
         }

@@ -16,7 +16,7 @@ namespace Brivabex.Protocol.Battle.Physics
         /// 碰撞体大小。
         /// </summary>
         [ProtoField(1)]
-        [FastBuff.FbField((byte)1)]
+        [FastBuff.FbField(1)]
         public Vector2D Size;
     }
 }

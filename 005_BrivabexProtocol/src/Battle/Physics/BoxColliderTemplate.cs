@@ -18,7 +18,7 @@ namespace Brivabex.Protocol.Battle.Physics
         /// </summary>
         [XmlAttribute]
         [ProtoField(1)]
-        [FastBuff.FbField((byte)1)]
+        [FastBuff.FbField(1)]
         public float SizeX;
 
         /// <summary>
@@ -26,7 +26,7 @@ namespace Brivabex.Protocol.Battle.Physics
         /// </summary>
         [XmlAttribute]
         [ProtoField(2)]
-        [FastBuff.FbField((byte)2)]
+        [FastBuff.FbField(2)]
         public float SizeY;
 
         /// <summary>

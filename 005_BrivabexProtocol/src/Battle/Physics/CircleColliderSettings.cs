@@ -16,7 +16,7 @@ namespace Brivabex.Protocol.Battle.Physics
         /// 碰撞体半径。
         /// </summary>
         [ProtoField(1)]
-        [FastBuff.FbField((byte)1)]
+        [FastBuff.FbField(1)]
         public float Radius;
     }
 }

@@ -18,7 +18,7 @@ namespace Brivabex.Protocol.Battle.Physics
         /// </summary>
         [XmlAttribute]
         [ProtoField(1)]
-        [FastBuff.FbField((byte)1)]
+        [FastBuff.FbField(1)]
         public float Radius;
 
         /// <summary>

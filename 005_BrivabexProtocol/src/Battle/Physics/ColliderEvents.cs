@@ -14,7 +14,7 @@ namespace Brivabex.Protocol.Battle.Physics
         /// 碰撞体中心。
         /// </summary>
         [ProtoField(1)]
-        [FastBuff.FbField((byte)1)]
+        [FastBuff.FbField(1)]
         public Vector2D Center;
     }
 

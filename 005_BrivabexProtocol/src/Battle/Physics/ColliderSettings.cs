@@ -16,14 +16,14 @@ namespace Brivabex.Protocol.Battle.Physics
         /// 碰撞体中心。
         /// </summary>
         [ProtoField(1)]
-        [FastBuff.FbField((byte)1)]
+        [FastBuff.FbField(1)]
         public Vector2D Center;
 
         /// <summary>
         /// 所属碰撞层。
         /// </summary>
         [ProtoField(2)]
-        [FastBuff.FbField((byte)2)]
+        [FastBuff.FbField(2)]
         public int LayerId;
     }
 }

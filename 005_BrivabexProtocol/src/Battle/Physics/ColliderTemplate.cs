@@ -19,7 +19,7 @@ namespace Brivabex.Protocol.Battle.Physics
         /// </summary>
         [XmlAttribute]
         [ProtoField(1)]
-        [FastBuff.FbField((byte)1)]
+        [FastBuff.FbField(1)]
         public CollisionLayer LayerId;
 
         /// <summary>
@@ -27,7 +27,7 @@ namespace Brivabex.Protocol.Battle.Physics
         /// </summary>
         [XmlAttribute]
         [ProtoField(2)]
-        [FastBuff.FbField((byte)2)]
+        [FastBuff.FbField(2)]
         public float OffsetX;
 
         /// <summary>
@@ -35,7 +35,7 @@ namespace Brivabex.Protocol.Battle.Physics
         /// </summary>
         [XmlAttribute]
         [ProtoField(3)]
-        [FastBuff.FbField((byte)3)]
+        [FastBuff.FbField(3)]
         public float OffsetY;
 
         /// <summary>
@@ -78,14 +78,14 @@ namespace Brivabex.Protocol.Battle.Physics
         /// 方形碰撞体。
         /// </summary>
         [ProtoField(1)]
-        [FastBuff.FbField((byte)1)]
+        [FastBuff.FbField(1)]
         public List<BoxColliderTemplate> BoxColliders;
 
         /// <summary>
         /// 圆形碰撞体。
         /// </summary>
         [ProtoField(2)]
-        [FastBuff.FbField((byte)2)]
+        [FastBuff.FbField(2)]
         public List<CircleColliderTemplate> CircleColliders;
 
         /// <summary>

@@ -45,8 +45,8 @@ namespace Brivabex.Protocol.Battle.Tutorials
             var writer = new ProtoSharp.ProtoWriter();
             // The byte cast here must match the byte cast in DeserializeFields_Static. A value
             // above 255 keeps only its low 8 bits, so 300 would be written and read back as 44.
-            writer.WriteInt32(2, (int)(byte)message.BattleGameplay, ProtoSharp.ProtoFieldEncoding.Variable);
-            writer.WriteInt32(3, (int)(byte)message.BattleRoomSize, ProtoSharp.ProtoFieldEncoding.Variable);
+            writer.WriteInt32(2, (byte)message.BattleGameplay, ProtoSharp.ProtoFieldEncoding.Variable);
+            writer.WriteInt32(3, (byte)message.BattleRoomSize, ProtoSharp.ProtoFieldEncoding.Variable);
             if (message.Scene == null)
             {
                 throw new ProtoSharp.ProtoMissingRequiredFieldException(typeof (TutorialChapterTemplate), 4, "Scene");
