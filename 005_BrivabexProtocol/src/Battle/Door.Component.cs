@@ -132,7 +132,7 @@ namespace Brivabex.Protocol.Battle
             {
                 Center = doorColliderTemplate.Offset,
                 Size = doorColliderTemplate.Size + m_direction * m_template.TriggerSize * 2,
-                LayerId = 21
+                LayerId = (int)CollisionLayer.Trigger
             });
             if (m_template.InitialOpen)
             {

@@ -131,7 +131,7 @@ namespace Brivabex.Protocol.Battle
             {
                 Center = doorColliderTemplate.Offset,
                 Size = doorColliderTemplate.Size + m_direction * m_template.TriggerSize * 2,
-                LayerId = 21
+                LayerId = (int)CollisionLayer.Trigger
             });
             // The durations are uint, so <= 0 means exactly 0. A zero duration gives a null
             // StopTime, and the initial state then never changes by itself.
