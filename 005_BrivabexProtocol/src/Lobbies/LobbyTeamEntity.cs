@@ -26,9 +26,9 @@ namespace Brivabex.Protocol.Lobbies
         private void OnInitialization(LobbyTeamSnapshot snapshot)
         {
             LobbyType lobbyType;
-            ulong num;
-            EntityIdHelper.ParseLobbyTeamEntityId(this.Snapshot.EntityId, out lobbyType, out num);
-            snapshot.LobbyTeamUid = new LobbyTeamUid(lobbyType, num);
+            ulong teamId;
+            EntityIdHelper.ParseLobbyTeamEntityId(this.Snapshot.EntityId, out lobbyType, out teamId);
+            snapshot.LobbyTeamUid = new LobbyTeamUid(lobbyType, teamId);
             LobbyTeamTemplate lobbyTeamTemplate = DataConfig.User.Lobby.LobbyTeams.FindElement(this.Snapshot.LobbyTeamUid.Type);
             // GroupBy keeps teams in order of first appearance. PositionOrder restarts at 0 for
             // each team and keeps counting across that team's character prefs. Example: team A
@@ -43,7 +43,7 @@ namespace Brivabex.Protocol.Lobbies
                     int slotCount = 0;
                     // The comparison is widened to long, so a uint MaxCount is compared without
                     // sign trouble. A MaxCount of 0 adds no slot for that pref.
-                    while ((long)slotCount < (long)((ulong)memPref.MaxCount))
+                    while (slotCount < memPref.MaxCount)
                     {
                         LobbyTeamSnapshot.TeamSlot entry = new LobbyTeamSnapshot.TeamSlot
                         {

@@ -516,10 +516,9 @@ namespace Brivabex.Protocol.Battle.AI
             {
                 return false;
             }
-            var mask = s_blockMask;
             var selfPos = Character.Transform.Position + Character.Collider.Center;
             var diff = enemy.Transform.Position + enemy.Collider.Center - selfPos;
-            if (Character.Scene.Physics.Raycast(out var hitResult, selfPos, Vector2D.Normalize(diff), diff.Length(), mask))
+            if (Character.Scene.Physics.Raycast(out var hitResult, selfPos, Vector2D.Normalize(diff), diff.Length(), s_blockMask))
             {
                 return hitResult.Collider.LayerId == (int)CollisionLayer.Wall || hitResult.Collider.LayerId == (int)CollisionLayer.WallSide;
             }
@@ -874,7 +873,7 @@ namespace Brivabex.Protocol.Battle.AI
         public Vector2D? GetEnemyMouseCenter()
         {
             var position = Vector2D.Zero;
-            var num = 0;
+            var count = 0;
             foreach (var mouse in Character.Scene.Mice)
             {
                 if (mouse.Life.IsDead || mouse.Character == Character || Character.Team.IsFriend(mouse.Team))
@@ -882,11 +881,11 @@ namespace Brivabex.Protocol.Battle.AI
                     continue;
                 }
                 position += mouse.Transform.Position;
-                num++;
+                count++;
             }
 
             // Returns null when no alive enemy mouse exists, which avoids dividing by zero.
-            return num == 0 ? null : position / num;
+            return count == 0 ? null : position / count;
         }
         
         /// <summary>
