@@ -346,7 +346,7 @@ namespace Brivabex.Protocol.Users
                 evt.R = TreasureIncreasedEvent.Result.MaxTreasureSlotCount;
                 return evt;
             }
-            uint index = GetAvailableSlotIndex();
+            uint index = evt.TreasureSlotIndex;
             while (taken.Contains(index) || FindTreasureSlot(index) != null)
                 ++index;
             evt.TreasureSlotIndex = index;
