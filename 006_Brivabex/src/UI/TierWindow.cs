@@ -154,6 +154,7 @@ namespace Brivabex.UI
             {
                 this.LogError("#2682 TierTemplate {0} is Error!", m_currentTier);
             }
+            var finalTierTemplate = Protocol.DataConfig.User.LadderTournament.Tiers.FindElement(finalTier);
             var bTierChange = m_currentTier != finalTier;
             // When the tier changes, direction comes from tier order and cups are ignored. A
             // demotion counts as a decrease even if finalCups is higher.
@@ -195,7 +196,7 @@ namespace Brivabex.UI
                 // being entered.
                 if (!increase && m_currentTier != finalTier)
                 {
-                    m_currentCups = Protocol.DataConfig.User.LadderTournament.Tiers.FindElement(finalTier).Cups;
+                    m_currentCups = finalTierTemplate.Cups;
                 }
 
                 m_stars.Clear();
@@ -211,10 +212,9 @@ namespace Brivabex.UI
             {
                 // Redraws only when the stars fit the normal layout (at most MaxCups). Otherwise
                 // the special counter stays as it is.
-                var enteredTier = Protocol.DataConfig.User.LadderTournament.Tiers.FindElement(finalTier);
-                if (template.LastTier != null && m_currentCups >= enteredTier.Cups && enteredTier.Cups <= MaxCups)
+                if (template.LastTier != null && m_currentCups >= finalTierTemplate.Cups && finalTierTemplate.Cups <= MaxCups)
                 {
-                    ResetStars(false, enteredTier.Cups);
+                    ResetStars(false, finalTierTemplate.Cups);
                 }
                 else if (template.LastTier == null)
                 {
