@@ -325,9 +325,7 @@ namespace FastBuff
         public void Add(IEnumerable<string> values, Encoding encoding)
         {
             AddSequence_VarLength(values,
-                v => {
-                    return GetSize(v, encoding);
-                },
+                v => GetSize(v, encoding),
                 v => Add(v, encoding)
             );
         }
