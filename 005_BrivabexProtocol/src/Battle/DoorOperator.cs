@@ -114,7 +114,7 @@ namespace Brivabex.Protocol.Battle
         private void OnOpenDoorCommand(OpenDoorCommand c)
         {
             // Both sides run the check, but only the server changes the door.
-            if (OperableDoor != null && CanOperateDoor() && OperableDoor.CanBeOpened(this))
+            if (CanOpenDoor() != null)
             {
                 if (IsServer)
                 {
@@ -125,7 +125,7 @@ namespace Brivabex.Protocol.Battle
 
         private void OnCloseDoorCommand(CloseDoorCommand c)
         {
-            if (OperableDoor != null && CanOperateDoor() && OperableDoor.CanBeClosed(this))
+            if (CanCloseDoor() != null)
             {
                 if (IsServer)
                 {
