@@ -3892,16 +3892,6 @@ namespace Brivabex.Battle
                     }
                 }
 
-                public void RemoveAllBuffIcons()
-                {
-                    // Each removal runs only after its close tween, so the list is not changed
-                    // during this loop.
-                    foreach(var i in m_buffs)
-                    {
-                        RemoveBuffIcon(i.Transform.name);
-                    }
-                }
-
                 public void PlayEpAnimation()
                 {
                     if(!m_epAnimation.CmIsPlaying())
