@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
 using UnityEngine;
@@ -25,7 +24,7 @@ namespace Brivabex.Users
                 // The URL's path is mirrored under the cache directory, inside a folder named
                 // after a hash of the full URL, so each distinct URL has its own cache file.
                 m_cacheFilePath = string.Format("{0}/{1}/{2}{3}",
-                    Application.temporaryCachePath, m_downloader.m_cacheDirectory, HashUri(m_uri), m_uri.AbsolutePath);
+                    Application.temporaryCachePath, m_downloader.m_cacheDirectory, App.Manifest.GetMD5String(Encoding.UTF8.GetBytes(m_uri.ToString())), m_uri.AbsolutePath);
                 m_forceDownLoad = forceDownload;
 
                 // Expiry is counted from when the request is created, not from when it finishes.
@@ -265,15 +264,6 @@ namespace Brivabex.Users
             private void LogError(string msg, params object[] args)
             {
                 Debug.LogErrorFormat(msg, args);
-            }
-
-            private static string HashUri(Uri uri)
-            {
-                using (MD5 md5 = MD5.Create())
-                {
-                    byte[] hash = md5.ComputeHash(Encoding.UTF8.GetBytes(uri.ToString()));
-                    return BitConverter.ToString(hash).Replace("-", "");
-                }
             }
 
             private static bool IsGif(byte[] bytes)
