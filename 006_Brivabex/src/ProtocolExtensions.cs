@@ -52,8 +52,7 @@ namespace Brivabex
         /// </summary>
         public static bool IsFollowing(this IPlayerDetail player)
         {
-            var c = AppRuntime.User.Entity.Contacts.FindContact(player.UserId);
-            return c != null && c.IsFollowing;
+            return AppRuntime.User.Entity.Contacts.FindContact(player.UserId, c => c.IsFollowing) != null;
         }
 
         /// <summary>
