@@ -1,8 +1,12 @@
 using System;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
 using Brivabex;
 using Brivabex.App;
 using Brivabex.Main;
+using Brivabex.Network;
 using Brivabex.Protocol;
 using Brivabex.Protocol.Messages;
 using Brivabex.Protocol.Users;
@@ -392,6 +396,30 @@ namespace Client.Tests
             music.PlayMain();
             Assert.True(PlayerLoop.RunUntil(() => source.volume >= volume, 300), "the fade did not end");
             Assert.Same(main, source.clip);
+        }
+
+        /// <summary>
+        /// The lobby's connect given up while still pending, as ConnectionDirector's timeout does by
+        /// disposing its Connector: the aborted connect ends as a failed one, passed to onConnect.
+        /// </summary>
+        [Fact]
+        public void ConnectorDisposedWhileConnectingEndsAsFailed()
+        {
+            // A port that never accepts, its backlog of one filled, drops the next connect's SYN.
+            using (var port = new TcpListener(IPAddress.Loopback, 0))
+            using (var first = new TcpClient())
+            using (var answered = new ManualResetEventSlim())
+            {
+                port.Start(0);
+                first.Connect((IPEndPoint)port.LocalEndpoint);
+                var config = new Connection.Config { ReceiveBufferSize = 1024, SendBufferSize = 1024 };
+                var failed = false;
+                var connector = new Connector((IPEndPoint)port.LocalEndpoint, config, c => { failed = c == null; answered.Set(); });
+                Assert.False(connector.FetchConnection(out _), "not pending");
+                connector.Dispose();
+                Assert.True(answered.Wait(TimeSpan.FromSeconds(20)), "no answer");
+                Assert.True(failed, "connected");
+            }
         }
 
         /// <summary>Runs frames until the condition holds, for at most 20 seconds: the server answers on the wall clock.</summary>

@@ -878,7 +878,8 @@ namespace Brivabex.Network
 		{
 			lock (m_lock) {
 				try {
-					m_socket.EndConnect (ar);
+					// Dispose closes and nulls m_socket, the connect still pending or just done.
+					(m_socket ?? throw new ObjectDisposedException ("connector")).EndConnect (ar);
 				}
 				catch(ObjectDisposedException) {
 					// ignore this
