@@ -342,6 +342,38 @@ namespace Client.Tests
         }
 
         /// <summary>
+        /// The Following list: a followed player unfollowed on the profile opened from his row
+        /// leaves the list when the profile closes.
+        /// </summary>
+        [Fact]
+        public void ContactListFollowsChangesMadeOnAProfile()
+        {
+            ClientHost.Start();
+            var main = ClientHost.ToMainWindow("Fan");
+            var idol = ClientHost.SecondPlayer("idol");
+            try
+            {
+                ClientHost.Send(() => idol.ChangePlayerName(new ChangePlayerName { NewName = "Idol" }), () => AppRuntime.User.FollowContact(idol.Entity.UserId));
+                Click(main.transform.Find("EntryBar/Home"));
+                Click(main.transform.Find("Pages/Home/Pane_PlayerInfo/Following"));
+                var contacts = WaitFor<ContactListWindow>();
+                Func<Brivabex.UI.ContactListPlayerItem[]> rows = () => contacts.GetComponentsInChildren<Brivabex.UI.ContactListPlayerItem>();
+                Assert.True(Until(() => rows().Length == 1), "no row");
+                Click(rows()[0].GetComponentInChildren<TeamPlayerInfoWidget>().transform.Find("Portrait"));
+                Click(contacts.transform.Find("ContactListView(Clone)/ExtraButtons/Buttons/View"));
+                var info = WaitFor<PlayerInfoWindow>();
+                Click(info.transform.Find("PlayerInfoView/Buttons/UnfollowButton"));
+                Assert.True(Until(() => AppRuntime.User.Entity.Contacts.FollowingCount == 0), "not unfollowed");
+                Close(info);
+                Assert.True(Until(() => rows().Length == 0), "the unfollowed player stays listed");
+            }
+            finally
+            {
+                idol.Dispose();
+            }
+        }
+
+        /// <summary>
         /// An owned character's colour window: its Body tab, a picked colour previewed on the model
         /// and undone by Cancel, a random one saved by OK and shown again when it reopens.
         /// </summary>

@@ -87,6 +87,9 @@ namespace Brivabex.Main
 
         private IEnumerator ViewPlayerInfo(ulong userId)
         {
+            // Read before the profile screen opens and compared after it closes, so a follow or
+            // unfollow made there reloads the list.
+            var count = AppRuntime.User.Entity.Contacts.FollowingCount;
             var rq = AppRuntime.User.UserViewQuery.Query(this, userId, true);
             yield return rq;
 
@@ -101,9 +104,6 @@ namespace Brivabex.Main
                 yield return MessageBox.Show(message);
             }
 
-            // Both counts are read after the profile screen closes, so they are always equal and
-            // the list is never reloaded from here.
-            var count = AppRuntime.User.Entity.Contacts.FollowingCount;
             var newCount = AppRuntime.User.Entity.Contacts.FollowingCount;
 
             if (newCount != count)
