@@ -342,13 +342,18 @@ namespace Client.Tests
         }
 
         /// <summary>
-        /// The Following list: a followed player unfollowed on the profile opened from his row
-        /// leaves the list when the profile closes.
+        /// Lists that follow a change of follows: on the Following list, a followed player
+        /// unfollowed on the profile opened from his row leaves the list when the profile closes;
+        /// on the team room's picker, a follower who stops following leaves its Follower tab when
+        /// the tab is shown again.
         /// </summary>
         [Fact]
-        public void ContactListFollowsChangesMadeOnAProfile()
+        public void ContactListsReloadAfterAFollowChanges()
         {
             ClientHost.Start();
+            // The follow notifications stay in the user's store: one of its own keeps them from the next tests' user of the same id.
+            var persistent = Application.persistentDataPath;
+            Application.persistentDataPath = System.IO.Directory.CreateTempSubdirectory("persistent").FullName;
             var main = ClientHost.ToMainWindow("Fan");
             var idol = ClientHost.SecondPlayer("idol");
             try
@@ -366,10 +371,27 @@ namespace Client.Tests
                 Assert.True(Until(() => AppRuntime.User.Entity.Contacts.FollowingCount == 0), "not unfollowed");
                 Close(info);
                 Assert.True(Until(() => rows().Length == 0), "the unfollowed player stays listed");
+                Close(contacts);
+
+                ClientHost.Send(() => idol.FollowContact(AppRuntime.User.Entity.UserId));
+                Click(main.transform.Find("EntryBar/Battle"));
+                Click(main.transform.Find("Pages/Battle/Pane_CheeseGrabbing"));
+                Click(WaitFor<BattleGameplaySelectionWindow>().transform.Find("Cheese"));
+                var room = WaitFor<BaseTeamRoomWindow>();
+                TeamRoomPlayerItem free = null;
+                Assert.True(Until(() => (free = room.GetComponentsInChildren<TeamRoomPlayerItem>().FirstOrDefault(s => s.ShowPlus)) != null), "no free slot");
+                Click(free.transform);
+                var followers = WaitFor<TeamMemberSelectionWindow>().transform.Find("FollowerViewHolder");
+                Assert.True(Until(() => followers.GetComponentsInChildren<Brivabex.UI.ContactListPlayerItem>().Length == 1), "no follower");
+                ClientHost.Send(() => idol.UnfollowContact(AppRuntime.User.Entity.UserId));
+                Click(followers.parent.Find("Tabs/Team"));
+                Click(followers.parent.Find("Tabs/Follower"));
+                Assert.True(Until(() => followers.gameObject.activeSelf && followers.GetComponentsInChildren<Brivabex.UI.ContactListPlayerItem>().Length == 0), "the former follower stays listed");
             }
             finally
             {
                 idol.Dispose();
+                Application.persistentDataPath = persistent;
             }
         }
 

@@ -68,9 +68,9 @@ namespace Brivabex.Main
 
 			m_currentView = viewHolder.GetChild(0).GetComponent<ContactListView>();
 
+			m_currentView.ResetPlayers(players, ContactListViewType.WithoutExtraButton);
 			if (players != null)
 			{
-				m_currentView.ResetPlayers(players, ContactListViewType.WithoutExtraButton);
 				// Restores a remembered selection only when the list has players.
 				if (players.Any())
 				{
