@@ -476,6 +476,26 @@ namespace Client.Tests
             }
         }
 
+        /// <summary>
+        /// A Connector given a local endpoint that is taken, for a host name resolved on an IO thread:
+        /// the failed bind ends the connect as failed.
+        /// </summary>
+        [Fact]
+        public void ConnectorWhoseBindFailsEndsAsFailed()
+        {
+            using (var taken = new TcpListener(IPAddress.Loopback, 0))
+            using (var answered = new ManualResetEventSlim())
+            {
+                taken.Start();
+                var bind = (IPEndPoint)taken.LocalEndpoint;
+                var config = new Connection.Config { ReceiveBufferSize = 1024, SendBufferSize = 1024 };
+                var failed = false;
+                using (new Connector("localhost", (ushort)bind.Port, config, c => { failed = c == null; answered.Set(); }, bind))
+                    Assert.True(answered.Wait(TimeSpan.FromSeconds(20)), "no answer");
+                Assert.True(failed, "connected");
+            }
+        }
+
         /// <summary>Runs frames until the condition holds, for at most 20 seconds: the server answers on the wall clock.</summary>
         static bool Until(Func<bool> condition)
         {

@@ -839,10 +839,10 @@ namespace Brivabex.Network
 			// Only IPv4 sockets are created, so a host that resolves only to IPv6 cannot be
 			// reached.
 			m_socket = new Socket (AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
-			if (m_bind != null) {
-				m_socket.Bind (m_bind);
-			}
 			try {
+				if (m_bind != null) {
+					m_socket.Bind (m_bind);
+				}
 				m_socket.BeginConnect (m_remote, OnConnect, null);
 			}
 			catch {
