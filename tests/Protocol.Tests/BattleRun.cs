@@ -32,7 +32,7 @@ namespace Brivabex.Protocol.Tests
     }
 
     /// <summary>
-    /// Drives one battle on the shipped map: user 1 plays the cat, user 2 the mouse.
+    /// Drives one battle on the shipped map: user 1 plays the cat, users 2 and up the mice (Mouse1, Mouse2, ...).
     /// With a ServerSimulator, commands go through a CommandFrame and the cat moves by SyncTransformCommand,
     /// as a client would send them; each step is recorded into a ServerReplay.
     /// </summary>
@@ -43,10 +43,10 @@ namespace Brivabex.Protocol.Tests
         public readonly ServerReplay Replay;
         public const uint Step = 50;
 
-        public BattleRun(bool server)
+        public BattleRun(bool server, int mice = 1)
         {
             TestConfig.EnsureLoaded();
-            var settings = CreateSettings();
+            var settings = CreateSettings(mice);
             if (server)
             {
                 Simulator = new ServerSimulator(new BattleTestContext(), 7);
@@ -58,16 +58,13 @@ namespace Brivabex.Protocol.Tests
             Tick();
         }
 
-        public static BattleSceneSettings CreateSettings()
+        public static BattleSceneSettings CreateSettings(int mice = 1)
         {
             return new BattleSceneSettings
             {
                 SceneName = "Small",
-                Players = new[]
-                {
-                    PlayerSettings.CreateWithAllCharacters(BattleTeamId.Cat, 1, "cat", 1, "Cat1"),
-                    PlayerSettings.CreateWithAllCharacters(BattleTeamId.Mouse, 2, "mouse", 1, "Mouse1"),
-                },
+                Players = new[] { PlayerSettings.CreateWithAllCharacters(BattleTeamId.Cat, 1, "cat", 1, "Cat1") }
+                    .Concat(Enumerable.Range(2, mice).Select(id => PlayerSettings.CreateWithAllCharacters(BattleTeamId.Mouse, (ulong)id, "mouse", 1, "Mouse1"))).ToArray(),
                 Teams = new[] { new TeamSettings { TeamId = BattleTeamId.Cat, MaxScore = 3 }, new TeamSettings { TeamId = BattleTeamId.Mouse, MaxScore = 3 } },
                 EnableCharacterAI = false,
             };
@@ -107,13 +104,14 @@ namespace Brivabex.Protocol.Tests
         {
             if (Simulator is ServerSimulator)
                 Send(CatPlayer.ConnectionManager, new PlayerConnectCommand(), 1);
-            Send(MousePlayer.ConnectionManager, new PlayerConnectCommand(), 2);
+            var mice = Scene.Players.Where(p => p.UserId > 1).ToList();
+            mice.ForEach(p => Send(p.ConnectionManager, new PlayerConnectCommand(), p.UserId));
             Tick();
             Send(CatPlayer.CharacterManager, new ChooseCharacterCommand { CharacterTemplateId = "Cat1", SkinTemplateId = "Cat1Default", IsSubmit = true }, 1);
-            Send(MousePlayer.CharacterManager, new ChooseCharacterCommand { CharacterTemplateId = "Mouse1", SkinTemplateId = "Mouse1Default", IsSubmit = true }, 2);
+            mice.ForEach(p => Send(p.CharacterManager, new ChooseCharacterCommand { CharacterTemplateId = $"Mouse{p.UserId - 1}", SkinTemplateId = $"Mouse{p.UserId - 1}Default", IsSubmit = true }, p.UserId));
             Tick(100);
             Send(CatPlayer.CharacterManager, new PlayerReadyCommand(), 1);
-            Send(MousePlayer.CharacterManager, new PlayerReadyCommand(), 2);
+            mice.ForEach(p => Send(p.CharacterManager, new PlayerReadyCommand(), p.UserId));
             Tick(100);
         }
 

@@ -49,6 +49,45 @@ namespace Brivabex.Protocol.Tests
         }
 
         [Fact]
+        public void MouseLeavingSecondTombstone_DuringQte_KeepsTheQteOfTheChargedOne()
+        {
+            // The cat catches two mice side by side; the third stands on both tombstones and, while the QTE
+            // of the one it charges runs, steps off the other. Mice move by SyncTransformCommand, as their
+            // clients send it. That tombstone fills as this QTE comes due, so no later QTE can follow.
+            var run = new BattleRun(server: false, mice: 3);
+            run.StartGame();
+            var mice = run.Scene.Mice.Select(m => m.Character).ToArray();
+            void Walk(Character mouse, Vector2D to)
+            {
+                for (int i = 0; i < 100 && mouse.Transform.Position != to; i++)
+                {
+                    var step = to - mouse.Transform.Position;
+                    step = step * Math.Min(1, 0.3f / step.Length());
+                    run.Send(mouse.Motion, new SyncTransformCommand { Position = mouse.Transform.Position + step, Velocity = step * 20 }, mouse.Player.UserId);
+                    run.Tick();
+                }
+            }
+            Walk(mice[0], new Vector2D(6, 8));
+            Walk(mice[1], new Vector2D(6.8f, 8));
+            foreach (var victim in mice.Take(2))
+                for (int i = 0; i < 200 && victim.Life.IsAlive; i++)
+                    run.MoveCatTowards(victim.Transform.Position);
+            for (int i = 0; i < 10; i++)
+                run.MoveCatTowards(new Vector2D(4, 2));
+            Walk(mice[2], new Vector2D(6.4f, 8));
+            var charger = mice[2].TombstoneCharger;
+            for (int i = 0; i < 300 && !charger.IsQte; i++)
+                run.Tick();
+            Assert.True(charger.IsQte);
+            Assert.Equal(2, run.Scene.Tombstones.Count);
+
+            var charged = charger.Tombstone;
+            Walk(mice[2], charged.Transform.Position);
+            Assert.Same(charged, charger.Tombstone);
+            Assert.True(charger.IsQte);
+        }
+
+        [Fact]
         public void ServerBattle_WithoutPlayerList_LeavesConnectionPhase()
         {
             TestConfig.EnsureLoaded();

@@ -305,14 +305,15 @@ namespace Brivabex.Protocol.Battle
                     break;
                 
                 case TombstoneChargerChargingSnapshot s:
-                    // A running QTE must end first, because QteStoppedEvent is handled only while
-                    // Charging. Passing true clears QteStartTime, so no new QTE gets scheduled.
-                    if (s.QteStopTime.HasValue)
-                    {
-                        ApplyQteStoppedEvent(true);
-                    }
                     if (tombstone == null || s.TombstoneEntityId == tombstone.Entity.Id)
                     {
+                        // A running QTE must end first, because QteStoppedEvent is handled only
+                        // while Charging. Passing true clears QteStartTime, so no new QTE gets
+                        // scheduled.
+                        if (s.QteStopTime.HasValue)
+                        {
+                            ApplyQteStoppedEvent(true);
+                        }
                         tombstone = Tombstone;   // store it, because 'Tombstone' property will be wrong later.
 
                         ApplyEvent(new TombstoneChargerChargingStoppedEvent());
