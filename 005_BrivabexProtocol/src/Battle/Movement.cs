@@ -7,6 +7,7 @@ namespace Brivabex.Protocol.Battle
     [ProtoMessage]
     public partial class MovementTemplate
     {
+        [ProtoField(2)]
         public uint MaxSpeed;
         [ProtoField(1)]
         public uint MaxSpinSpeed;
