@@ -243,7 +243,7 @@ namespace Brivabex.Protocol.Lobbies
                 var humanPlayers = ToHumanPlayers(template).ToArray();
                 string scene = template.GetRandomScene(Maker.m_random, MinPlayerLevel);
 
-                return new Match(humanPlayers, null, template.BattleGameplay, template.BattleRoomSize, BattleFlags.CompleteMatch, scene);
+                return new Match(humanPlayers, null, template, template.BattleGameplay, template.BattleRoomSize, BattleFlags.CompleteMatch, scene);
             }
 
             private IEnumerable<BattleRoomSnapshot.HumanPlayer> ToHumanPlayers(LobbyTemplate.GameplayTemplate gameplay)
@@ -448,12 +448,13 @@ namespace Brivabex.Protocol.Lobbies
 
         private class Match : IMatch
         {
-            public Match(IList<BattleRoomSnapshot.HumanPlayer> humanPlayers, IList<BattleRoomSnapshot.AIPlayer> aiPlayers,
+            public Match(IList<BattleRoomSnapshot.HumanPlayer> humanPlayers, IList<BattleRoomSnapshot.AIPlayer> aiPlayers, LobbyTemplate.GameplayTemplate gameplay,
                 BattleGameplay battleGameplay, BattleRoomSize battleRoomSize, BattleFlags battleFlags, string scene)
             {
                 HumanPlayers = humanPlayers;
                 AIPlayers = aiPlayers;
 
+                Gameplay = gameplay;
                 BattleGameplay = battleGameplay;
                 BattleRoomSize = battleRoomSize;
                 BattleFlags = battleFlags;
@@ -538,7 +539,7 @@ namespace Brivabex.Protocol.Lobbies
                 var minPlayerLevel = m_applications.Min(a => a.MinPlayerLevel);
                 string scene = m_gameplay.GetRandomScene(m_maker.m_random, minPlayerLevel);
 
-                return new Match(humanPlayers, aiPlayers, m_gameplay.BattleGameplay, m_gameplay.BattleRoomSize, BattleFlags.None, scene);
+                return new Match(humanPlayers, aiPlayers, m_gameplay, m_gameplay.BattleGameplay, m_gameplay.BattleRoomSize, BattleFlags.None, scene);
             }
 
             private IEnumerable<BattleRoomSnapshot.AIPlayer> CreateAIPlayers(BattleRoomSnapshot.HumanPlayer[] humanPlayers)
