@@ -1,8 +1,12 @@
 using System;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
 using Brivabex;
 using Brivabex.App;
 using Brivabex.Main;
+using Brivabex.Network;
 using Brivabex.Protocol;
 using Brivabex.Protocol.Messages;
 using Brivabex.Protocol.Users;
@@ -338,6 +342,60 @@ namespace Client.Tests
         }
 
         /// <summary>
+        /// Lists that follow a change of follows: on the Following list, a followed player
+        /// unfollowed on the profile opened from his row leaves the list when the profile closes;
+        /// on the team room's picker, a follower who stops following leaves its Follower tab when
+        /// the tab is shown again.
+        /// </summary>
+        [Fact]
+        public void ContactListsReloadAfterAFollowChanges()
+        {
+            ClientHost.Start();
+            // The follow notifications stay in the user's store: one of its own keeps them from the next tests' user of the same id.
+            var persistent = Application.persistentDataPath;
+            Application.persistentDataPath = System.IO.Directory.CreateTempSubdirectory("persistent").FullName;
+            var main = ClientHost.ToMainWindow("Fan");
+            var idol = ClientHost.SecondPlayer("idol");
+            try
+            {
+                ClientHost.Send(() => idol.ChangePlayerName(new ChangePlayerName { NewName = "Idol" }), () => AppRuntime.User.FollowContact(idol.Entity.UserId));
+                Click(main.transform.Find("EntryBar/Home"));
+                Click(main.transform.Find("Pages/Home/Pane_PlayerInfo/Following"));
+                var contacts = WaitFor<ContactListWindow>();
+                Func<Brivabex.UI.ContactListPlayerItem[]> rows = () => contacts.GetComponentsInChildren<Brivabex.UI.ContactListPlayerItem>();
+                Assert.True(Until(() => rows().Length == 1), "no row");
+                Click(rows()[0].GetComponentInChildren<TeamPlayerInfoWidget>().transform.Find("Portrait"));
+                Click(contacts.transform.Find("ContactListView(Clone)/ExtraButtons/Buttons/View"));
+                var info = WaitFor<PlayerInfoWindow>();
+                Click(info.transform.Find("PlayerInfoView/Buttons/UnfollowButton"));
+                Assert.True(Until(() => AppRuntime.User.Entity.Contacts.FollowingCount == 0), "not unfollowed");
+                Close(info);
+                Assert.True(Until(() => rows().Length == 0), "the unfollowed player stays listed");
+                Close(contacts);
+
+                ClientHost.Send(() => idol.FollowContact(AppRuntime.User.Entity.UserId));
+                Click(main.transform.Find("EntryBar/Battle"));
+                Click(main.transform.Find("Pages/Battle/Pane_CheeseGrabbing"));
+                Click(WaitFor<BattleGameplaySelectionWindow>().transform.Find("Cheese"));
+                var room = WaitFor<BaseTeamRoomWindow>();
+                TeamRoomPlayerItem free = null;
+                Assert.True(Until(() => (free = room.GetComponentsInChildren<TeamRoomPlayerItem>().FirstOrDefault(s => s.ShowPlus)) != null), "no free slot");
+                Click(free.transform);
+                var followers = WaitFor<TeamMemberSelectionWindow>().transform.Find("FollowerViewHolder");
+                Assert.True(Until(() => followers.GetComponentsInChildren<Brivabex.UI.ContactListPlayerItem>().Length == 1), "no follower");
+                ClientHost.Send(() => idol.UnfollowContact(AppRuntime.User.Entity.UserId));
+                Click(followers.parent.Find("Tabs/Team"));
+                Click(followers.parent.Find("Tabs/Follower"));
+                Assert.True(Until(() => followers.gameObject.activeSelf && followers.GetComponentsInChildren<Brivabex.UI.ContactListPlayerItem>().Length == 0), "the former follower stays listed");
+            }
+            finally
+            {
+                idol.Dispose();
+                Application.persistentDataPath = persistent;
+            }
+        }
+
+        /// <summary>
         /// An owned character's colour window: its Body tab, a picked colour previewed on the model
         /// and undone by Cancel, a random one saved by OK and shown again when it reopens.
         /// </summary>
@@ -392,6 +450,50 @@ namespace Client.Tests
             music.PlayMain();
             Assert.True(PlayerLoop.RunUntil(() => source.volume >= volume, 300), "the fade did not end");
             Assert.Same(main, source.clip);
+        }
+
+        /// <summary>
+        /// The lobby's connect given up while still pending, as ConnectionDirector's timeout does by
+        /// disposing its Connector: the aborted connect ends as a failed one, passed to onConnect.
+        /// </summary>
+        [Fact]
+        public void ConnectorDisposedWhileConnectingEndsAsFailed()
+        {
+            // A port that never accepts, its backlog of one filled, drops the next connect's SYN.
+            using (var port = new TcpListener(IPAddress.Loopback, 0))
+            using (var first = new TcpClient())
+            using (var answered = new ManualResetEventSlim())
+            {
+                port.Start(0);
+                first.Connect((IPEndPoint)port.LocalEndpoint);
+                var config = new Connection.Config { ReceiveBufferSize = 1024, SendBufferSize = 1024 };
+                var failed = false;
+                var connector = new Connector((IPEndPoint)port.LocalEndpoint, config, c => { failed = c == null; answered.Set(); });
+                Assert.False(connector.FetchConnection(out _), "not pending");
+                connector.Dispose();
+                Assert.True(answered.Wait(TimeSpan.FromSeconds(20)), "no answer");
+                Assert.True(failed, "connected");
+            }
+        }
+
+        /// <summary>
+        /// A Connector given a local endpoint that is taken, for a host name resolved on an IO thread:
+        /// the failed bind ends the connect as failed.
+        /// </summary>
+        [Fact]
+        public void ConnectorWhoseBindFailsEndsAsFailed()
+        {
+            using (var taken = new TcpListener(IPAddress.Loopback, 0))
+            using (var answered = new ManualResetEventSlim())
+            {
+                taken.Start();
+                var bind = (IPEndPoint)taken.LocalEndpoint;
+                var config = new Connection.Config { ReceiveBufferSize = 1024, SendBufferSize = 1024 };
+                var failed = false;
+                using (new Connector("localhost", (ushort)bind.Port, config, c => { failed = c == null; answered.Set(); }, bind))
+                    Assert.True(answered.Wait(TimeSpan.FromSeconds(20)), "no answer");
+                Assert.True(failed, "connected");
+            }
         }
 
         /// <summary>Runs frames until the condition holds, for at most 20 seconds: the server answers on the wall clock.</summary>

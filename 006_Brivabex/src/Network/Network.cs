@@ -839,10 +839,10 @@ namespace Brivabex.Network
 			// Only IPv4 sockets are created, so a host that resolves only to IPv6 cannot be
 			// reached.
 			m_socket = new Socket (AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
-			if (m_bind != null) {
-				m_socket.Bind (m_bind);
-			}
 			try {
+				if (m_bind != null) {
+					m_socket.Bind (m_bind);
+				}
 				m_socket.BeginConnect (m_remote, OnConnect, null);
 			}
 			catch {
@@ -878,7 +878,8 @@ namespace Brivabex.Network
 		{
 			lock (m_lock) {
 				try {
-					m_socket.EndConnect (ar);
+					// Dispose closes and nulls m_socket, the connect still pending or just done.
+					(m_socket ?? throw new ObjectDisposedException ("connector")).EndConnect (ar);
 				}
 				catch(ObjectDisposedException) {
 					// ignore this
