@@ -71,7 +71,6 @@ namespace Brivabex.Protocol.Tests
         }
 
         public Player CatPlayer => Scene.Players.First(p => p.UserId == 1);
-        public Player MousePlayer => Scene.Players.First(p => p.UserId == 2);
         public Character Cat => Scene.Cats.First().Character;
         public Character Mouse => Scene.Mice.First().Character;
         public bool IsGameOver => Scene.GameManager.ProcessController.IsGameOver;
